@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ButtonHeaderGoldEgg : MonoBehaviour
+{
+	public void OnClickButtonGoldEgg()
+	{
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class PopupManager : MonoBehaviour {
+
+	public string PopupPath = string.Empty;
+	// ポップアップ表示名を格納
+	public string PopupName = string.Empty;
+	
+	// ポップアップの生成
+	public void Open() {
+		GameObject prefab = Resources.Load<GameObject>(Common.PathCombine (PopupPath, PopupName));
+		if(!prefab) return;
+
+		PopupPanelController popupPanel = prefab.GetComponent<PopupPanelController>();
+		if (popupPanel) {
+			popupPanel.OpenByChild(prefab);
+			BackButtonDispatcher.Add(popupPanel.Close, false);
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//レシピ詳細ポップアップ
+public class PopupRecipeDetail : PopupController
+{
+
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class SpriteFill : MonoBehaviour {
+	// デバッグ用スクリプト
+	void Start ()
+	{
+		SetFillAngle(0.5f);
+	}
+	void Update ()
+	{
+	}
+
+	public void SetFillAngle(float angle)
+	{
+		UISprite s = gameObject.GetComponent<UISprite>();
+		s.fillAmount = angle;
+	}
+}

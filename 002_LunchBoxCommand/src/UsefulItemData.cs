@@ -1,0 +1,9 @@
+using UnityEngine;
+using System;
+
+[Serializable]
+public class UsefulItemData
+{
+	public int id;
+	public int count;
+}

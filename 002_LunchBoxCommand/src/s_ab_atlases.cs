@@ -1,0 +1,48 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using MiniJSON2; //Json文字列をdictionary等の業界標準の形に整形する
+
+public class s_ab_atlases : ScriptableObject
+{
+	[Serializable]
+	public class Record
+	{
+		public int id;
+		public string path;
+		public string atlas_name;
+
+		public Record()
+		{
+		}
+
+		/// <summary>
+		/// 参照の切れたデータを新しく作成し複製する
+		/// </summary>
+		/// <returns>The clone.</returns>
+		public Record Clone ()
+		{
+			return (Record)this.MemberwiseClone ();
+		}
+	}
+
+	public List<Record> records;
+
+	/// <summary>
+	/// 参照の切れたデータを新しく作成し複製する
+	/// </summary>
+	/// <returns>The clone.</returns>
+	public s_ab_atlases Clone ()
+	{
+		s_ab_atlases clone_data = ScriptableObject.CreateInstance<s_ab_atlases>();
+		if (this.records == null)
+			return clone_data;
+
+		clone_data.records = new List<Record>();
+
+		for (int i = 0; i < this.records.Count; i++)
+			clone_data.records.Add (this.records[i].Clone ());
+
+		return clone_data;
+	}
+}

@@ -1,0 +1,43 @@
+using System;
+using UnityEngine;
+using System.Collections.Generic;
+
+// スプレッドシートのデータを格納するためのクラスです
+// DataManagerDatas.csのClone()を忘れずに編集してください
+
+// スプレッドシートのデータを格納するためのクラスです
+// DataManagerDatas.csのClone()を忘れずに編集してください
+
+public class s_fund_suttlement_text : ScriptableObject {
+	[Serializable]
+	public class Record {
+		/// <summary>
+		/// The table has a single text column and no id, so rows are addressed only by their
+		/// position in the list.
+		/// </summary>
+		public string Text;
+
+		/// <summary>
+		/// A single string field, so the member-wise copy is independent.
+		/// </summary>
+		public Record Clone() {
+			return (Record)this.MemberwiseClone ();
+		}
+	}
+
+	public List<Record> records;
+
+	public s_fund_suttlement_text Clone() {
+		s_fund_suttlement_text newInstance = ScriptableObject.CreateInstance<s_fund_suttlement_text>();
+		// Null records give a copy with null records, not an empty list.
+		if (this.records == null) {
+			return newInstance;
+		}
+
+		newInstance.records = new List<Record>();
+		for (int i = 0; i < this.records.Count; i++) {
+			newInstance.records.Add (this.records [i].Clone ());
+		}
+		return newInstance;
+	}
+}
