@@ -204,6 +204,7 @@ public class AchievementManager : GMonoBehaviour
 		INVALID = 0,
 		USUALLY = 1,
 		DAILY = 2,
+		MAX = 3,
 	}
 
 	/// <summary>

@@ -44,7 +44,7 @@ public class ButtonItemTrade:GMonoBehaviour
     private void SetIconSprite(GameObject parent,DataItem.Data item_data)
     {
         // アイコンの切り替え.
-        if( item_data.mCategory == (int)DataItem.eITEM_CATEGORY.CHARACTER_EGG )
+        if( item_data.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_GUDETAMA )
         {
             UISprite sprite_chara_icon = Common.ComponentFindChild<UISprite>( parent, "Icons/CharaIcon" );
 
@@ -65,8 +65,8 @@ public class ButtonItemTrade:GMonoBehaviour
                 icon_back.color = new Color32( 233,165,63,255 );
             }
         }
-        else if( item_data.mCategory == (int)DataItem.eITEM_CATEGORY.LUNCH_BOX ||
-                 item_data.mCategory == (int)DataItem.eITEM_CATEGORY.EXPENDABLE_LUNCH_BOX )
+        else if( item_data.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX ||
+                 item_data.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX_GUDETAMA )
         {
             UISprite sprite_lunch_box = Common.ComponentFindChild<UISprite>( parent, "Icons/BentoIcon" );
 
@@ -85,7 +85,7 @@ public class ButtonItemTrade:GMonoBehaviour
             UISprite icon_back = Common.ComponentFindChild<UISprite>( parent, "Icons/IconBack/Back" );
             if( icon_back != null )
             {
-                if( item_data.mCategory == (int)DataItem.eITEM_CATEGORY.EXPENDABLE_LUNCH_BOX)
+                if( item_data.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX_GUDETAMA)
                 {
                     icon_back.color = new Color32( 233,165,63,255 );
                 }

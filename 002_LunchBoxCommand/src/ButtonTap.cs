@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prg.PrgObject;
 
 public class ButtonTap : GMonoBehaviour {
 

@@ -51,7 +51,7 @@ public class ButtonTapjoyOfferWall : GMonoBehaviour
 			// mPlace, which was set in Init.
 			switch (place)
 			{
-				case (int)TapJoyHelper.eOFFER_WALL_PLACE.RECIPE:
+				case (int)TapJoyHelper.eOFFER_WALL_PLACE.BUY_RECIPE:
 					if (g2User.GetUserData().mLevel >= gameCtrlData.mOpenOfferWallRecipeLv)
 					{
 						is_active = gameCtrlData.mIsOfferWallBuyRecipe;
@@ -65,7 +65,7 @@ public class ButtonTapjoyOfferWall : GMonoBehaviour
 					}
 					break;
 
-				case (int)TapJoyHelper.eOFFER_WALL_PLACE.MONEY:
+				case (int)TapJoyHelper.eOFFER_WALL_PLACE.PURCHASE_POP:
 					if (g2User.GetUserData().mLevel >= gameCtrlData.mOpenOfferWallPurchaseLv)
 					{
 						is_active = gameCtrlData.mIsOfferWallPurchasePop;
@@ -133,10 +133,10 @@ public class ButtonTapjoyOfferWall : GMonoBehaviour
 			case (int)TapJoyHelper.eOFFER_WALL_PLACE.GACHA:
 				MobileInsightHelper.SendEvent(MobileInsightHelper.EVENT_TYPE.EV_WALL_GACHA);
 				break;
-			case (int)TapJoyHelper.eOFFER_WALL_PLACE.RECIPE:
+			case (int)TapJoyHelper.eOFFER_WALL_PLACE.BUY_RECIPE:
 				MobileInsightHelper.SendEvent(MobileInsightHelper.EVENT_TYPE.EV_WALL_RECIPE);
 				break;
-			case (int)TapJoyHelper.eOFFER_WALL_PLACE.MONEY:
+			case (int)TapJoyHelper.eOFFER_WALL_PLACE.PURCHASE_POP:
 				MobileInsightHelper.SendEvent(MobileInsightHelper.EVENT_TYPE.EV_WALL_PURCHASE_POP);
 				break;
 		}

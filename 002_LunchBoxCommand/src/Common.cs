@@ -5,7 +5,7 @@ using UnityEngine;
 //==================================================================================================
 //Common
 //==================================================================================================
-public class Common
+public static class Common
 {
 	//定数.
 	public const float DURATION_DEFAULT = 0.25f;
@@ -195,7 +195,7 @@ public class Common
 		return go.activeSelf;
 	}
 	
-	public static bool GoSetActive(GameObject go, bool is_enable)
+	public static bool GoSetActive(this GameObject go, bool is_enable)
 	{
 		if (!go) return false;
 
@@ -316,13 +316,13 @@ public class Common
 		return GoSetParent(go, go_parent, pos, Vector3.one, 0);
 	}
 
-	public static bool GoSetParent(GameObject go, GameObject go_parent)
+	public static bool GoSetParent(this GameObject go, GameObject go_parent)
 	{
 		return GoSetParent(go, go_parent, Vector3.zero, Vector3.one, 0);
 	}
 
 
-	public static GameObject GoFindChild(GameObject go, string child_name)
+	public static GameObject GoFindChild(this GameObject go, string child_name)
 	{
 		if (child_name == null) return null;
 		if (!go) return null;
@@ -336,7 +336,7 @@ public class Common
 		return null;
 	}
 
-	public static T ComponentFindChild<T>(GameObject go, string child_name)
+	public static T ComponentFindChild<T>(this GameObject go, string child_name)
 	{
 		GameObject child = GoFindChild(go, child_name);
 		// Only null or destroyed objects yield default(T). A child that lacks the component still
@@ -397,7 +397,7 @@ public class Common
 		return true;
 	}
 
-	public static bool GoSetLabelText(GameObject go, string text)
+	public static bool GoSetLabelText(this GameObject go, string text)
 	{
 		if (!go || text == null) return false;
 
@@ -464,7 +464,7 @@ public class Common
 
 	public static void GoSetUISprite(GameObject go, string spr_name, bool is_pixel_perfect)
 	{
-		GoSetUISprite(go, spr_name, null, is_pixel_perfect);
+		GoSetUISprite(go, spr_name, (UIAtlas)null, is_pixel_perfect);
 	}
 
 	public static void GoSetUISprite(GameObject go, string spr_name, string atlas_path, bool is_pixel_perfect = false)

@@ -219,7 +219,7 @@ public sealed class Constants
 
 	public static string FLAG_COMPLETE_USER_REVIEW = "Flag_Complete_User_Review";
 
-	public static readonly string SERVER_NAME 	= "http://game-server.example/";
+	public static readonly string SERVER_NAME 	= System.Environment.GetEnvironmentVariable("LUNCHBOX_SERVER") ?? "http://game-server.example/";
 	public static readonly int DEFAULT_EGG_ID   = 1;
 
 	// スクリーンショットのパスまわり

@@ -137,7 +137,7 @@ public class CookWareKitchenData {
 					continue;
 				}
 
-				if(UserRecipe.GetRecipeStatus(data.mId) == UserRecipe.eRECIPE_STATUS.DISABLE ) continue;
+				if(UserRecipe.GetRecipeStatus(data.mId) == UserRecipe.eRecipeStatus.INVISIBLE ) continue;
 				unlock_recipe_ids.Add(data.mId);
 			}
 		}

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using Prg.PrgObject;
 
 public class CookingArrow : GMonoBehaviour {
   public enum LR_Arrow {
@@ -60,7 +59,7 @@ public class CookingArrow : GMonoBehaviour {
       (state == HomeStateCooking.eCOOKING_STATE.COOKING_GUDETAMA
        || state == HomeStateCooking.eCOOKING_STATE.COOKING_END_GUDETAMA
        || state == HomeStateCooking.eCOOKING_STATE.SELECT_GUDETAMA
-       || state == HomeStateCooking.eCOOKING_STATE.NONE
+       || state == HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE
        || state == HomeStateCooking.eCOOKING_STATE.SELECT_TABLE_GUDETAMA);
 
     return is_enable;

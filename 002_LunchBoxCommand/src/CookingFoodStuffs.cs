@@ -14,7 +14,7 @@ public class CookingFoodStuffs : MonoBehaviour {
 	/// Positions are taken by index, so the position table for the cookware must have at least as
 	/// many rows as the egg has foodstuffs.
 	/// </summary>
-	public void Init (int eggId, int cookWareId, bool isAlreadyCooking) {
+	public void Init (int eggId, int cookWareId, bool isAlreadyCooking = false) {
 		this.cookingFoodStuffPositions = StaticDataLoader.GetFoodStuffPositionByID (cookWareId);
 
 		float foodStuffDelaySecond = 0.0f;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Prg.PrgObject;
 
 public class CookingScrollPanel : GMonoBehaviour {
   private const int INVALID_ID = -1;

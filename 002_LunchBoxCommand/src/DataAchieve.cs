@@ -19,7 +19,7 @@ public class DataAchieve
         /// <summary>
         /// デイリー
         /// </summary>
-        DIALY = 2,
+        DAILY = 2,
     }
     
     /// <summary>
@@ -205,6 +205,53 @@ public class DataAchieve
         /// かくれんぼ卵発見数（卵版）
         /// </summary>
         DAILY_HIDE_SEEK_DISCOVER_EGG_TOTAL = 118,
+    }
+
+    /// <summary>
+    /// 報酬種類（Data.Present.mContentType。プレゼント・交換と同じ番号）
+    /// </summary>
+    public enum ContentType
+    {
+        UNKNOWN = 0,
+        GP = 1,
+        EGG_GOLD = 2,
+        EGG_SILVER = 3,
+        ITEM = 4,
+        CHARA = 5,
+        FOOD_WARE = 6,
+        RECIPE = 7,
+    }
+
+    /// <summary>
+    /// クライアント集計の状態タイプ（Data.mType）。同じ集計をする eACHIEVE_TYPE と同じ番号、対応のないものは 201 から
+    /// </summary>
+    public enum eCONTENTS_TYPE
+    {
+        NUMBER_TEM = eACHIEVE_TYPE.GP_REPDIGIT,
+        OWN_TOTAL_GP = eACHIEVE_TYPE.DAILY_GP_REPDIGIT,
+        OWN_TOTAL_GP_BALANCE = eACHIEVE_TYPE.GP_SAVE_TOTAL,
+        OWN_TOTAL_GP_NUMBER = eACHIEVE_TYPE.DAILY_GP_SAVE,
+        OWN_TAP_COUNT_TOTAL = eACHIEVE_TYPE.TAP_COUNT,
+        OWN_TAP_COUNT_TABLEEGG_NUMBER = eACHIEVE_TYPE.DAILY_TAP_COUNT,
+        OWN_TAP_COUNT_TABLEEGG_BALANCE = eACHIEVE_TYPE.PARTICULAR_EGG_TAP_COUNT,
+        OWN_TAP_COUNT_TABLEEGG_FIXOK_NUMBER = eACHIEVE_TYPE.DAILY_PARTICULAR_EGG_TAP_COUNT,
+        OWN_SOY_SAUCE_TOTAL = eACHIEVE_TYPE.SOY_SAUCE_GET_COUNT,
+        OWN_SOY_SAUCE_TOTAL_NUMBER = eACHIEVE_TYPE.DAILY_SOY_SAUCE_GET_COUNT,
+        ITEM_DERICIOUS_COUNT = eACHIEVE_TYPE.COLLECT_REFORM_ITEM,
+        EGG_GET = eACHIEVE_TYPE.HIDE_SEEK_DISCOVER_TOTAL,
+        EGG_GET_FIX = eACHIEVE_TYPE.HIDE_SEEK_DISCOVER_EGG_TOTAL,
+        ITEM_COMP = 201,
+        EGG_COMP = 202,
+        USE_BONUS_CODE = 203,
+        DELIVERY_NIPPON_HAM = 204,
+        NO_USE_GP_MONEY_SAME_LUNCHBOX = 205,
+        USE_GP_MONEY_SAME_LUNCHBOX = 206,
+        GET_GUDETAMA_LUNCHBOX = 207,
+        GET_GUDETAMA24_LUNCHBOX = 208,
+        GET_GUDETAMA48_LUNCHBOX = 209,
+        GET_GUDETAMA_LUNCHBOX_NUMBER = 210,
+        GET_GUDETAMA24_LUNCHBOX_NUMBER = 211,
+        GET_GUDETAMA48_LUNCHBOX_NUMBER = 212,
     }
 
     /// <summary>

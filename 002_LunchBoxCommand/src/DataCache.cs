@@ -202,7 +202,7 @@ public class DataCache
     /// <param name="ver">登録する情報のバージョン</param>
     /// <param name="obj">登録するオブジェクト</param>
     /// <returns></returns>
-    public static bool EntryCache<T>(string dc_name, int ver, System.Object obj)
+    public static bool EntryCache<T>(string dc_name, int ver, T obj)
     {
         if (!Directory.Exists(DC_FILE_PATH))
         {

@@ -73,6 +73,16 @@ public class DataItem
 		CURRENCY			= 100,	// 通貨（特別な役割を持つゲーム内通貨の為、要保守）
 	}
 
+	// アイテムボックスで使うアイテムの効果（eEFF_TYPE と重ならない番号）
+	public enum eITEM_EFFECT
+	{
+		EFFECT_LP				= 201,	// RP回復
+		EFFECT_HP				= 202,	// HP回復
+		EFFECT_LM				= 203,	// 時間回復
+		EFFECT_HM				= 204,	// 時間回復(ハート)
+		EFFECT_OPEN_GUDETAMA	= 205,	// ぐでたま開放
+	}
+
 	#endregion
 
 	#region	データ

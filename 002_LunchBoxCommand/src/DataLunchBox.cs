@@ -120,6 +120,7 @@ public class DataLunchBox
 		STAMP,
 		LUNCHBOX_GUDETAMA,
 		LUNCHBOX,
+		SWEETS,
 	}
 
 	public enum eLUNCHBOX_TYPE

@@ -24,6 +24,7 @@ public class DataShop : MonoBehaviour
 		LUNCHBOX_SAVE_SLOT,					// 弁当セーブ・スロット拡張
 		LUNCHBOX_LIMIT_OPEN,				// 弁当解放
 		ROT_AVOVIDANCE,						// 調理回避
+		CUTLERY_ITEM,						// 食器アイテム購入
 	}
 	/// <summary>
 	/// 支払いタイプ

@@ -17,7 +17,7 @@ public class DisableRecipeObject : MonoBehaviour
 		if( SceneManager.Search().sceneRoot.IsOpenPopup() ) return ;
 
 		//スライド中なら処理しない.
-		if( SceneManager.Search().sceneRoot.GetComponent<SceneHome>().moveController.state != MoveController.eState.IDLE_RIGHT ) return ;
+		if( SceneManager.Search().sceneRoot.GetComponent<SceneHome>().moveController.state != HomeMoveController.eState.IDLE ) return ;
 
 		// Reached only with no popup open and the home view idle on the right side.
 		GameObject obj = Resources.Load<PopupSimpleLock>("Panels/PopupSimpleLock").OpenByChildAndGetInstance();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DragUtil;
 
 /// <summary>
 /// イベント ヨーロッパ料理大会 メイン管理
@@ -720,7 +719,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 		globalObject.soundManager.PlaySE(SoundManager.eSEName.MaxComboSuccess.ToString(), false);
 
 		// ポップアップを開く
-		PopupPanelController controller = go.GetComponent<PopupPanelController>();
+		PopupController controller = go.GetComponent<PopupController>();
 		if (controller != null) {
 			controller.OpenByChild( go );
 			BackButtonDispatcher.Add( controller.Close, false );
@@ -883,7 +882,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 		}
 
 		// ポップアップを開く
-		PopupPanelController controller = go.GetComponent<PopupPanelController>();
+		PopupController controller = go.GetComponent<PopupController>();
 		if (controller != null) {
 			controller.OpenByChild( go );
 			BackButtonDispatcher.Add( controller.Close, false );
@@ -1289,7 +1288,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 		Common.GoSetLabelText( Common.GoFindChild(go,"TransformObject/Scroll/ScrollView/Label"), mEventData.mDescription);
 
 		// ポップアップを開く
-		PopupPanelController controller = go.GetComponent<PopupPanelController>();
+		PopupController controller = go.GetComponent<PopupController>();
 		if (controller != null) {
 			controller.OpenByChild( go );
 			BackButtonDispatcher.Add( controller.Close, false );
@@ -1307,7 +1306,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 		}
 
 		// ポップアップを開く
-		PopupPanelController controller = go.GetComponent<PopupPanelController>();
+		PopupController controller = go.GetComponent<PopupController>();
 		if (controller != null) {
 			controller.OpenByChild( go );
 			BackButtonDispatcher.Add( controller.Close, false );
@@ -1452,7 +1451,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 		
 
 		// ポップアップを開く
-		PopupPanelController controller = go.GetComponent<PopupPanelController>();
+		PopupController controller = go.GetComponent<PopupController>();
 		if (controller != null) {
 			controller.OpenByChild( go );
 			BackButtonDispatcher.Add( controller.Close, false );
@@ -1541,7 +1540,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 		
 
 		// ポップアップを開く
-		PopupPanelController controller = go.GetComponent<PopupPanelController>();
+		PopupController controller = go.GetComponent<PopupController>();
 		if (controller != null) {
 			controller.OpenByChild( go );
 			BackButtonDispatcher.Add( controller.Close, false );

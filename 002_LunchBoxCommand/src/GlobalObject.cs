@@ -3,8 +3,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 
-using GDnative;
-using Server;
 
 /// <summary>
 /// Startup state machine driven from LateUpdate: each state either advances at once or parks in

@@ -73,7 +73,7 @@ public class HomeStateIdle : HomeStateObjectBase
                     objectCanCook.SetActive(false);
 
                     // 簡易的なモードの時はタップしても写真が撮れるのでボタンを表示
-                    if( moveController.state == HomeMoveController.State.wait )
+                    if( moveController.state == HomeMoveController.eState.IDLE )
                     {
                         moveController.SetActiveScreenShotButton( true );
                     }
@@ -88,7 +88,7 @@ public class HomeStateIdle : HomeStateObjectBase
                         objectCanCook.SetActive(true);
                     }
 
-                    if( moveController.state == HomeMoveController.State.wait )
+                    if( moveController.state == HomeMoveController.eState.IDLE )
                     {
                         moveController.SetActiveScreenShotButton( true );
                     }
@@ -152,7 +152,7 @@ public class HomeStateIdle : HomeStateObjectBase
             if (kitchenData.unlock_recipe_ids.Count == 0) {
                 continue;
             }
-            if (kitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.IDLE ||
+            if (kitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE ||
                 kitchenData.cooking_state == HomeStateCooking.eCOOKING_STATE.SELECT_GUDETAMA) {
                 ++countNot;
             }
@@ -228,7 +228,7 @@ public class HomeStateIdle : HomeStateObjectBase
 
         // Only scrolls while the controller is idle, so it won't interfere with an automatic move
         // in progress.
-        if(moveController.state != HomeMoveController.State.wait)
+        if(moveController.state != HomeMoveController.eState.IDLE)
         {
             return;
         }

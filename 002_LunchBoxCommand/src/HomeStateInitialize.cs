@@ -169,7 +169,7 @@ public class HomeStateInitialize : HomeStateObjectBase
 		{
 			// The lunchbox tutorial opens only once the unlocking item is owned; until then the
 			// checks fall through to the next tutorial.
-			DataItem.Data itemData = DataItem.GetItemDataByEffType( (int)DataItem.eEFF_TYPE.ENABLE_LUNCHBOX );
+			DataItem.Data itemData = DataItem.GetItemDataByEffType( (int)DataItem.eEFF_TYPE.LUNCH_BOX_OPEN );
 			if( UserItem.IsHave( itemData.mId ) )
 			{
 				SceneManager.Search().OpenTScene("TSceneLunchbox");
@@ -180,7 +180,7 @@ public class HomeStateInitialize : HomeStateObjectBase
 		//アイテム交換所チュートリアル.
 		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 18 ) ) != 1 )
 		{
-			DataItem.Data itemData = DataItem.GetItemDataByEffType( (int)DataItem.eEFF_TYPE.ENABLE_ITEM_TRADE_HOME );
+			DataItem.Data itemData = DataItem.GetItemDataByEffType( (int)DataItem.eEFF_TYPE.OPEN_ITEM_TRADE );
 			// Here the item data is null-checked before use, so a missing trade item definition
 			// just skips this tutorial.
 			if ( itemData != null && UserItem.IsHave( itemData.mId ) )
@@ -206,7 +206,7 @@ public class HomeStateInitialize : HomeStateObjectBase
 		HomeScrollButtonRight.SetActive(false);
 	
 		//通話たまご回収のお知らせを予約する.
-		int eggId = StaticDataLoader.GetConstantById(StaticDataLoader.CONSTANT_ID.SILVER_EGG_LIMIT);
+		int eggId = StaticDataLoader.GetConstantById((int)Constants.eConstants.EXCHANGE_SILVER_EGG_COUNT_MAX);
 		// A notice is reserved only when the silver egg count has reached the configured limit,
 		// for example 120 eggs against a limit of 100.
 		if (g2User.GetUserData().mSilverEgg >= eggId) {
@@ -330,10 +330,10 @@ public class HomeStateInitialize : HomeStateObjectBase
         // The smoke line count defaults to the full voice table and is lowered to a configured
         // maximum when the lamp item is not owned.
         globalObject.cacheSave.SmokeSerifCountMax = StaticDataLoader.GetSmokeVoiceTimeDatas().Count;
-        DataItem.Data FortuneLampItemData = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.EPICURE_2);
+        DataItem.Data FortuneLampItemData = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.SMOKE_COUNT_UP);
         if (!UserItem.IsHave(FortuneLampItemData.mId))
         {
-            globalObject.cacheSave.SmokeSerifCountMax = StaticDataLoader.GetConstantById(StaticDataLoader.CONSTANT_ID.SMOKE_SHORT_SERIF_MAX);
+            globalObject.cacheSave.SmokeSerifCountMax = StaticDataLoader.GetConstantById((int)Constants.eConstants.SERIF_SMOKE_ITEM_NOT_POSSESSION);
         }
 	}
 
@@ -377,7 +377,7 @@ public class HomeStateInitialize : HomeStateObjectBase
 			return false;
 		}
 
-		List<DataAchieve.Data> achieveDatas = DataAchieve.GetAchieveDatasByCategory(DataAchieve.eACHIEVE_CATEGORY.DIALY);
+		List<DataAchieve.Data> achieveDatas = DataAchieve.GetAchieveDatasByCategory(DataAchieve.eACHIEVE_CATEGORY.DAILY);
 		if (achieveDatas == null)
 		{
 			return false;
@@ -529,13 +529,13 @@ public class HomeStateInitialize : HomeStateObjectBase
 	public void OpenCheckFunction()
 	{
 		//コラボガチャの表示が必要かチェック.
-		DataItem.Data functionData = DataItem.GetItemDataByEffType( ( int )DataItem.eEFF_TYPE.ENABLE_COLLABO_GACHA );
+		DataItem.Data functionData = DataItem.GetItemDataByEffType( ( int )DataItem.eEFF_TYPE.GACHA );
 		// The gacha object is shown only when the collabo gacha item is owned, and then a
 		// system-open notice is reserved.
 		Common.GoSetActive( Common.GoFindChild( rootObject , "Gacha" ) , UserItem.IsHave( functionData.mId ) );
 		if( UserItem.IsHave( functionData.mId ) )
 		{
-			globalObject.userAnnounce.ReserveAnnounce( CacheSave.eAnnounceType.SYSTEM_OPEN , ( int )DataItem.eEFF_TYPE.ENABLE_COLLABO_GACHA , 1 );
+			globalObject.userAnnounce.ReserveAnnounce( CacheSave.eAnnounceType.SYSTEM_OPEN , ( int )DataItem.eEFF_TYPE.GACHA , 1 );
 		}
 
 		//リンク拠点に紐付いた機能を開放.
@@ -550,13 +550,13 @@ public class HomeStateInitialize : HomeStateObjectBase
 		}
 
 		//ねっぱん図鑑の開放.
-		functionData = DataItem.GetItemDataByEffType( ( int )DataItem.eEFF_TYPE.ENABLE_ENCYCLOPEDIA );
+		functionData = DataItem.GetItemDataByEffType( ( int )DataItem.eEFF_TYPE.DICTIONARY_OPEN );
 		GameObject objectDictionaryHolder = Common.GoFindChild( rootObjectHome.gameObject , "TransformObject/RootObjectTable/TransformObjectTable/ObjectDictionary" );
 		// The encyclopedia and lunchbox objects follow whether their unlocking items are owned.
 		objectDictionaryHolder.SetActive( UserItem.IsHave( functionData.mId ) );
 
 		//アイテムたまごの開放.
-		functionData = DataItem.GetItemDataByEffType( ( int )DataItem.eEFF_TYPE.ENABLE_LUNCHBOX );
+		functionData = DataItem.GetItemDataByEffType( ( int )DataItem.eEFF_TYPE.LUNCH_BOX_OPEN );
 		GameObject objectLunchboxHolder = Common.GoFindChild( rootObjectHome.gameObject , "TransformObject/RootObjectTable/TransformObjectTable/ObjectLunchBox" );
 		objectLunchboxHolder.SetActive( UserItem.IsHave( functionData.mId ) );
 	}
@@ -577,7 +577,7 @@ public class HomeStateInitialize : HomeStateObjectBase
 				break;
 			}
 			//コラボガチャ開放アイテムを持っていなければイベントを表示しない.
-			DataItem.Data functionItem = DataItem.GetItemDataByEffType( ( int )DataItem.eEFF_TYPE.ENABLE_COLLABO_GACHA );
+			DataItem.Data functionItem = DataItem.GetItemDataByEffType( ( int )DataItem.eEFF_TYPE.GACHA );
 			if( !UserItem.IsHave( functionItem.mId ) )
 			{
 				return;
@@ -871,7 +871,7 @@ public class HomeStateInitialize : HomeStateObjectBase
 
 		// 広告データを取得.
 		// 固定でIDが４は念なのINTERSTITIALへのアクセス.
-		int id = (int)StaticDataLoader.AD_NEND_ID.INTERSTITIAL;
+		int id = (int)Constants.eAdNendId.AD_NEND_ID_HOME_INTERSTITIAL_ANDROID;
 		// The interval is in seconds; with 300, no interstitial shows within five minutes of the
 		// last one.
 		interval = StaticDataLoader.GetAdNendDataById(id).union_int;

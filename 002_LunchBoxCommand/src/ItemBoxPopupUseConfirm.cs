@@ -115,7 +115,7 @@ public class ItemBoxPopupUseConfirm : GMonoBehaviour
 				{
 					// Lunch box items borrow the icon of the box opened by this item id as a
 					// one-time item; if none matches, the icon sprite is left unchanged.
-					DataLunchBox.Data lb_data = DataLunchBox.GetLunchBoxObjectByOpenId(mItemData.mId, (int)DataLunchBox.eLUNCHBOX_OPEN_TYPE.ONETIME_ITEM);
+					DataLunchBox.Data lb_data = DataLunchBox.GetLunchBoxObjectByOpenId(mItemData.mId, (int)DataLunchBox.eOPEN_TYPE.HAVE_ITEM);
 					if(lb_data != null)
 					{
 						globalObject.atlases.SetLunchboxSprite(Common.ComponentFindChild<UISprite>(self, SPR_ICON_ITEM), Atlases.eLunchBoxAtlasType.ICON, lb_data.mSpData.mIconName);
@@ -192,7 +192,7 @@ public class ItemBoxPopupUseConfirm : GMonoBehaviour
 
 		/////////////////////
 		//バックボタン
-		PopupPanelController p = this.GetComponent<PopupPanelController>();
+		PopupController p = this.GetComponent<PopupController>();
 		if(p != null)
 		{
 			// Registers the close on the back-button stack; the successful use pops it again
@@ -265,7 +265,7 @@ public class ItemBoxPopupUseConfirm : GMonoBehaviour
 
 		/////////////////////
 		//バックボタン
-		PopupPanelController p = this.GetComponent<PopupPanelController>();
+		PopupController p = this.GetComponent<PopupController>();
 		if(p != null)
 		{
 			BackButtonDispatcher.Add(p.Close, false);
@@ -308,9 +308,9 @@ public class ItemBoxPopupUseConfirm : GMonoBehaviour
 
 		// One-time boxes show the count of the item that opens them; other box categories show 1
 		// or the game-wide box limit.
-		switch ((DataLunchBox.eLUNCHBOX_OPEN_TYPE)lunchbox_data.mOpen.mOpenType)
+		switch ((DataLunchBox.eOPEN_TYPE)lunchbox_data.mOpen.mOpenType)
 		{
-			case DataLunchBox.eLUNCHBOX_OPEN_TYPE.ONETIME_ITEM:
+			case DataLunchBox.eOPEN_TYPE.HAVE_ITEM:
 			{
 				UserItem.Data user_item_data = UserItem.GetItemDataById(lunchbox_data.mOpen.mOpenId);
 				if (user_item_data != null)
@@ -353,7 +353,7 @@ public class ItemBoxPopupUseConfirm : GMonoBehaviour
 
 		/////////////////////
 		//バックボタン
-		PopupPanelController p = this.GetComponent<PopupPanelController>();
+		PopupController p = this.GetComponent<PopupController>();
 		if(p != null)
 		{
 			BackButtonDispatcher.Add(p.Close, false);

@@ -131,7 +131,7 @@ public class LockingRecipeObject : MonoBehaviour
 		// idle in WAIT.
 		if (!SceneManager.Search().sceneRoot.IsOpenPopup())
 		{
-			if(SceneManager.Search().sceneRoot.GetComponent<SceneHome>().moveController.state != MoveController.eState.WAIT)
+			if(SceneManager.Search().sceneRoot.GetComponent<SceneHome>().moveController.state != HomeMoveController.eState.IDLE)
 				return;
 
 			PopupController popupController = Resources.Load<PopupController>("Panels/PopupBuyRecipe");

@@ -897,7 +897,7 @@ public class LunchBoxManager : GMonoBehaviour {
 				return;
 			}
 
-			if( foodIcon.eFoodCategory == DataLunchBox.eLUNCHBOX_CATEGORY.MELVAZO ||
+			if( foodIcon.eFoodCategory == DataLunchBox.eLUNCHBOX_CATEGORY.GUDETAMA ||
 			    foodIcon.eFoodCategory == DataLunchBox.eLUNCHBOX_CATEGORY.OKAZU ||
 			    foodIcon.eFoodCategory == DataLunchBox.eLUNCHBOX_CATEGORY.STAMP ) {
 				if(foodIcon.have <= 0) {
@@ -1102,7 +1102,7 @@ public class LunchBoxManager : GMonoBehaviour {
 			// categories.
 			if (placement_type != ePlacementType.UNKNOWN) {
 				if (placement_type == ePlacementType.GUDE_PANEL) {
-					if (data.mCategory != (int)DataLunchBox.eLUNCHBOX_CATEGORY.MELVAZO &&
+					if (data.mCategory != (int)DataLunchBox.eLUNCHBOX_CATEGORY.GUDETAMA &&
 					    data.mCategory != (int)DataLunchBox.eLUNCHBOX_CATEGORY.STAMP) {
 						continue;
 					}
@@ -1124,18 +1124,18 @@ public class LunchBoxManager : GMonoBehaviour {
 			switch (data.mOpen.mOpenType) {
 				// Always-open items get the global maximum as stock. Egg- and stamp-unlocked items
 				// are skipped entirely when the player has none.
-				case (int)DataLunchBox.eLUNCHBOX_OPEN.ALWAYS:
+				case (int)DataLunchBox.eOPEN_TYPE.DEFAULT_OPEN:
 					have = GameCtrl.GetData().mLunchBoxLimitMax;
 				break;
 
-				case (int)DataLunchBox.eLUNCHBOX_OPEN.MADE_EGG:
+				case (int)DataLunchBox.eOPEN_TYPE.GUDETAMA_COOKING:
 					have = UserEgg.GetMadeCount(data.mUnionId);
 					if (have <= 0) {
 						continue;
 					}
 				break;
 				
-				case (int)DataLunchBox.eLUNCHBOX_OPEN.STAMP:
+				case (int)DataLunchBox.eOPEN_TYPE.HAVE_ITEM:
 					have = UserItem.GetItemHaveCountById(data.mOpen.mOpenId);
 					if (have <= 0) {
 						continue;
@@ -1151,7 +1151,7 @@ public class LunchBoxManager : GMonoBehaviour {
 			GameObject icon = null;
 
 			switch (data.mCategory) {
-				case (int)DataLunchBox.eLUNCHBOX_CATEGORY.MELVAZO:
+				case (int)DataLunchBox.eLUNCHBOX_CATEGORY.GUDETAMA:
 					icon = CreateFoodIcon(data.mId, data.mCategory, have, data.mSpData.mIconName, gudePanel.GetGrid().gameObject);
 					break;
 

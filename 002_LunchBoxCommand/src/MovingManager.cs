@@ -107,7 +107,7 @@ public class MovingManager : GMonoBehaviour
 		// Type is static and read in PopupMovingCheck.Start, so it must be set before the popup is
 		// opened.
 		PopupMovingCheck.Type = PopupMovingCheck.eType.ID_CANCEL_CONFIRM;
-		Resources.Load<PopupPanelController>("Panels/PopupMovingCheck").OpenByChildAndGetInstance();
+		Resources.Load<PopupController>("Panels/PopupMovingCheck").OpenByChildAndGetInstance();
 	}
 
 	private void OnTapDetail()

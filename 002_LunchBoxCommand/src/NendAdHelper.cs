@@ -60,8 +60,8 @@ public class NendAdHelper : MonoBehaviour {
 				NendAdBanner nendAdBanner 
 					= Resources.Load<NendAdBanner>("Ad/NendFooterBanner");
 
-				s_ad_nend_data.Record dataIos = StaticDataLoader.GetAdNendDataById((int)Constants.eAdNendId.Footer_Ios);
-				s_ad_nend_data.Record dataAndroid = StaticDataLoader.GetAdNendDataById((int)Constants.eAdNendId.Footer_Android);
+				s_ad_nend_data.Record dataIos = StaticDataLoader.GetAdNendDataById((int)Constants.eAdNendId.AD_NEND_ID_FOOTER_IOS);
+				s_ad_nend_data.Record dataAndroid = StaticDataLoader.GetAdNendDataById((int)Constants.eAdNendId.AD_NEND_ID_FOOTER_ANDROID);
 
 				nendAdBanner.SetAccount(dataIos.api_key, dataIos.spot_id,
 				                        dataAndroid.api_key, dataAndroid.spot_id);
@@ -113,11 +113,11 @@ public class NendAdHelper : MonoBehaviour {
 
 				#if UNITY_IOS && !UNITY_EDITOR
 				{
-					adId =(int) Constants.eAdNendId.Gacha_Ios;
+					adId =(int) Constants.eAdNendId.AD_NEND_ID_HOME_INTERSTITIAL_IOS;
 				}
 				#else
 				{
-					adId = (int)Constants.eAdNendId.Gacha_Android;
+					adId = (int)Constants.eAdNendId.AD_NEND_ID_HOME_INTERSTITIAL_ANDROID;
 				}
 				#endif
 
@@ -177,8 +177,8 @@ public class NendAdHelper : MonoBehaviour {
 		NendAdBanner nendAdBanner 
 			= Resources.Load<NendAdBanner>(APP_END_PATH);
 		
-		s_ad_nend_data.Record dataIos = StaticDataLoader.GetAdNendDataById((int)Constants.eAdNendId.End_Ios);
-		s_ad_nend_data.Record dataAndroid = StaticDataLoader.GetAdNendDataById((int)Constants.eAdNendId.Footer_Android);
+		s_ad_nend_data.Record dataIos = StaticDataLoader.GetAdNendDataById((int)Constants.eAdNendId.AD_NEND_ID_APPLICATION_QUIT_ANDROID);
+		s_ad_nend_data.Record dataAndroid = StaticDataLoader.GetAdNendDataById((int)Constants.eAdNendId.AD_NEND_ID_FOOTER_ANDROID);
 		
 		nendAdBanner.SetAccount(dataIos.api_key, dataIos.spot_id,
 		                        dataAndroid.api_key, dataAndroid.spot_id);

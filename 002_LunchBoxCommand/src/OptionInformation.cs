@@ -49,11 +49,11 @@ public class OptionInformation : GMonoBehaviour
 		// frameは有効にして、Imageを無効に
 		GameObject goFrame = this.gameObject;
 		// Exactly one category icon is active; an unknown category shows none.
-		Common.GoSetActive( Common.GoFindChild( goFrame, "Category/News" ), info.mCategory == (int)DataInformation.eCategory.NEWS );
-		Common.GoSetActive( Common.GoFindChild( goFrame, "Category/Event" ), info.mCategory == (int)DataInformation.eCategory.EVENT );
-		Common.GoSetActive( Common.GoFindChild( goFrame, "Category/Update" ), info.mCategory == (int)DataInformation.eCategory.UPDATE );
-		Common.GoSetActive( Common.GoFindChild( goFrame, "Category/Maintenance" ), info.mCategory == (int)DataInformation.eCategory.MAINTENANCE );
-		Common.GoSetActive( Common.GoFindChild( goFrame, "Category/Failure" ), info.mCategory == (int)DataInformation.eCategory.FAILURE );
+		Common.GoSetActive( Common.GoFindChild( goFrame, "Category/News" ), info.mCategory == (int)DataInformation.eCATEGORY.NEWS );
+		Common.GoSetActive( Common.GoFindChild( goFrame, "Category/Event" ), info.mCategory == (int)DataInformation.eCATEGORY.EVENT );
+		Common.GoSetActive( Common.GoFindChild( goFrame, "Category/Update" ), info.mCategory == (int)DataInformation.eCATEGORY.VERSION_UP );
+		Common.GoSetActive( Common.GoFindChild( goFrame, "Category/Maintenance" ), info.mCategory == (int)DataInformation.eCATEGORY.MAINTENANCE );
+		Common.GoSetActive( Common.GoFindChild( goFrame, "Category/Failure" ), info.mCategory == (int)DataInformation.eCATEGORY.OBSTACLE );
 
 	}
 

@@ -147,7 +147,7 @@ public class PanelFlipController : MiniGameController
 		else
 		{
 			int ticket_num = 0;
-			DataItem.Data item_data = DataItem.GetItemDataByEffType( DataItem.EFFECT_TYPE.MINI_GAME_PANEL_FLIP_CHANCE_ADD );
+			DataItem.Data item_data = DataItem.GetItemDataByEffType( (int)DataItem.eEFF_TYPE.PANEL_FLIP_PLAY );
 			if( item_data != null )
 			{
 				ticket_num = UserItem.GetItemHaveCountById( item_data.mId );
@@ -188,7 +188,7 @@ public class PanelFlipController : MiniGameController
 		case ePlayType.TICKET:
 			// チケットあり.
 			int ticket_num = 0;
-			DataItem.Data item_data = DataItem.GetItemDataByEffType( DataItem.EFFECT_TYPE.MINI_GAME_PANEL_FLIP_CHANCE_ADD );
+			DataItem.Data item_data = DataItem.GetItemDataByEffType( (int)DataItem.eEFF_TYPE.PANEL_FLIP_PLAY );
 			if( item_data != null )
 			{
 				ticket_num = UserItem.GetItemHaveCountById( item_data.mId );
@@ -760,7 +760,7 @@ public class PanelFlipController : MiniGameController
 		}
 		Common.GoGridReset( goParent );
 
-		PopupPanelController controller = goPopupPrefab.GetComponent<PopupPanelController>();
+		PopupController controller = goPopupPrefab.GetComponent<PopupController>();
 		if( controller )
 		{
 			controller.OpenByChild( goPopupPrefab );
@@ -782,7 +782,7 @@ public class PanelFlipController : MiniGameController
 		HeaderAccessor.footerObject_ReloadHomeButton.SetActive( false );
 		HeaderAccessor.footerObject.SetActive( false );
 
-		PopupPanelController controller = mGoPopupRewardDetail.GetComponent<PopupPanelController>();
+		PopupController controller = mGoPopupRewardDetail.GetComponent<PopupController>();
 		controller.Close();
 	}
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GDnative;
 
 /*
  * SEを鳴らすのに使う汎用クラス

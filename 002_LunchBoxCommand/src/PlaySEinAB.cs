@@ -1,5 +1,4 @@
 using UnityEngine;
-using GDnative;
 
 /*
  *  AssetBundle内のSEを鳴らすのに使う

@@ -141,14 +141,14 @@ public class PopupAchievement : PopupController
 
 				switch( itemData.mCategory )
 				{
-					case ( int )DataItem.Category.PRESENT_CHARA:
+					case ( int )DataItem.eITEM_CATEGORY.ITEM_GUDETAMA:
 					{
 						goContentChara.gameObject.SetActive( true );
 						sprite = Common.ComponentFindChild< UISprite >( goContentChara, "Icon" );
 						globalObject.atlases.SetSpriteByEggId( sprite, itemData.mEffect.mEffId, Atlases.eCharaSpriteType.SMALL );
 						// Always true inside this case; eggId is set so the title step can hide a
 						// character not yet earned.
-						if( itemData.mCategory == ( int )DataItem.Category.PRESENT_CHARA ){
+						if( itemData.mCategory == ( int )DataItem.eITEM_CATEGORY.ITEM_GUDETAMA ){
 							eggId = itemData.mEffect.mEffId;
 						}
 						if( sprite ){
@@ -156,12 +156,12 @@ public class PopupAchievement : PopupController
 						}
 						break;
 					}
-					case ( int )DataItem.Category.LUNCH_BOX_SET:
-					case ( int )DataItem.Category.LUNCH_BOX_MAKE:
+					case ( int )DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX:
+					case ( int )DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX_GUDETAMA:
 						goContentLunch.gameObject.SetActive( true );
 						//Lunch用の色作成
 						SetIconBackColor( goContentLunchBack, Constants.COLOR_BG_LUNCH_BOX);//lunch-back
-						if(itemData.mCategory == ( int )DataItem.Category.LUNCH_BOX_SET){
+						if(itemData.mCategory == ( int )DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX){
 							//お弁当
 							Common.GoSetActive( Common.GoFindChild(goContentLunch,"GudetamaIcon"),false);
 							sprite = Common.ComponentFindChild< UISprite >( goContentLunch, "BentoIcon" );
@@ -177,7 +177,7 @@ public class PopupAchievement : PopupController
 						if(mLunchBoxData!=null)
 							globalObject.atlases.SetLunchboxSprite(sprite,Atlases.eLunchBoxAtlasType.ICON,mLunchBoxData.mSpData.mIconName);
 						break;
-					case ( int )DataItem.Category.PRESENT_CLEAR_CUSTOM:
+					case ( int )DataItem.eITEM_CATEGORY.REFORM:
 						//リタマゴ設定変更券
 						goContentReform.gameObject.SetActive( true );
 						sprite = Common.ComponentFindChild< UISprite >( goContentReform, "Icon" );

@@ -100,7 +100,7 @@ public class PopupAdMovie : GMonoBehaviour {
 		// フッタを非表示
 		HeaderAccessor.footerObject.SetActive(false); 
 		// ポップアップを閉じる
-		PopupPanelController controller = this.GetComponent<PopupPanelController>();
+		PopupController controller = this.GetComponent<PopupController>();
 		if (controller) {
 			controller.Close();
 		}

@@ -213,9 +213,9 @@ public class PopupBuyLunchBoxLimit : PopupController {
 	/// </summary>
 	private bool IsBuyable() {
 		switch(mShopData.mPayType) {
-			case (int)DataShop.ePayType.GP:
+			case (int)DataShop.ePAY_TYPE.GP:
 				return globalObject.cacheSave.GetNowTotalGP() >= mShopData.mPrice;
-			case (int)DataShop.ePayType.GOLDEGG:
+			case (int)DataShop.ePAY_TYPE.GOLD_EGG:
 				return g2User.GetUserData().mGoldEgg >= mShopData.mPrice;
 		}
 		return false;
@@ -280,11 +280,11 @@ public class PopupBuyLunchBoxLimit : PopupController {
 	private void Reflesh() {
 		bool isGold = false;
 		switch(mShopData.mPayType) {
-			case (int)DataShop.ePayType.GP:
+			case (int)DataShop.ePAY_TYPE.GP:
 				SetGPLabel(mShopData.mPrice);
 				m_isBuyable = mShopData.mPrice <= globalObject.cacheSave.GetNowTotalGP();
 				break;
-			case (int)DataShop.ePayType.GOLDEGG:
+			case (int)DataShop.ePAY_TYPE.GOLD_EGG:
 				SetGoldLabel(mShopData.mPrice);
 				m_isBuyable = mShopData.mPrice <= g2User.GetUserData().mGoldEgg;
 				isGold = true;
@@ -301,7 +301,7 @@ public class PopupBuyLunchBoxLimit : PopupController {
 		gameObject.SetActive(true);
 
 		m_isBuyable = IsBuyable();
-		Purchasable(m_isBuyable, mShopData.mPayType == (int)DataShop.ePayType.GOLDEGG);
+		Purchasable(m_isBuyable, mShopData.mPayType == (int)DataShop.ePAY_TYPE.GOLD_EGG);
 	}
 
 	private enum eState {

@@ -208,7 +208,7 @@ public class PopupBuyRecipe : PopupController
         // and isPurchaseable false, so the popup opens greyed out.
         switch( mRecipe.mCondition.mCookingCondition )
         {
-        case DataRecipe.TypeCooking.NEED_GOLDEGG:
+        case (int)DataRecipe.eCOOKING_CONDITION.NEED_JEWEL:
 			Common.ComponentFindChild<UISprite>( gameObject, "TransformObject/Price/GPCoin" ).spriteName = "IconGold";
 			labelPriceGold.text = GDUtillity.IntToCommaString(mRecipe.mCondition.mCookingConditionValue);
 			labelPriceGold.gameObject.SetActive( true );
@@ -216,7 +216,7 @@ public class PopupBuyRecipe : PopupController
 			// buy request decides whether the purchase really succeeds.
 			isPurchaseable = ( g2User.GetUserData().mGoldEgg >= mRecipe.mCondition.mCookingConditionValue );
             break;
-        case DataRecipe.TypeCooking.NEED_HERO_POINT:
+        case (int)DataRecipe.eCOOKING_CONDITION.NEED_COIN:
 			labelPriceGP.text = GDUtillity.IntToCommaString(mRecipe.mCondition.mCookingConditionValue);
 			labelPriceGP.gameObject.SetActive( true );
 			isPurchaseable = ( globalObject.cacheSave.GetNowTotalGP() >= mRecipe.mCondition.mCookingConditionValue );
@@ -273,12 +273,12 @@ public class PopupBuyRecipe : PopupController
 			// offer wall buttons.
 			switch ( mRecipe.mCondition.mCookingCondition )
 			{
-			case DataRecipe.TypeCooking.NEED_HERO_POINT:
+			case (int)DataRecipe.eCOOKING_CONDITION.NEED_COIN:
 				attention.spriteName = "GPAttention";
 				buttonBuyGoldEgg.SetActive( false );
 				purchaseButton.gameObject.SetActive( true );
 				break;
-			case DataRecipe.TypeCooking.NEED_GOLDEGG:
+			case (int)DataRecipe.eCOOKING_CONDITION.NEED_JEWEL:
 				attention.spriteName = "GoldEggAttention";
 				buttonBuyGoldEgg.SetActive( true );
 				purchaseButton.gameObject.SetActive( false );
@@ -401,7 +401,7 @@ public class PopupBuyRecipe : PopupController
             HomeStateCooking stateObject = (HomeStateCooking)HomeStateManagement.GetHomeStateManagement().GetCurrentStateObject();
 
             //一覧表示状態だったら一覧更新
-            if (stateObject.GetCurrentState() == HomeStateCooking.eCOOKING_STATE.RECIPE_SCROLL)
+            if (stateObject.GetCurrentState() == HomeStateCooking.eCOOKING_STATE.SELECT_RECIPE)
             {
                 stateObject.ReloadRecipeList();
             }
@@ -429,10 +429,10 @@ public class PopupBuyRecipe : PopupController
 		bool isPurchaseable = false;
 		switch( mRecipe.mCondition.mCookingCondition )
 		{
-		case DataRecipe.TypeCooking.NEED_GOLDEGG:
+		case (int)DataRecipe.eCOOKING_CONDITION.NEED_JEWEL:
 			isPurchaseable = ( g2User.GetUserData().mGoldEgg >= mRecipe.mCondition.mCookingConditionValue );
 			break;
-		case DataRecipe.TypeCooking.NEED_HERO_POINT:
+		case (int)DataRecipe.eCOOKING_CONDITION.NEED_COIN:
 			isPurchaseable = ( globalObject.cacheSave.GetNowTotalGP() >= mRecipe.mCondition.mCookingConditionValue );
 			break;
 		default:

@@ -91,7 +91,7 @@ public class PopupCommon : GMonoBehaviour
 	
 	void closePopup()
 	{
-		PopupPanelController ppc = gameObject.GetComponent<PopupPanelController>();
+		PopupController ppc = gameObject.GetComponent<PopupController>();
 		if( ppc )
 		{
 			ppc.Close();
@@ -199,7 +199,7 @@ public class PopupCommon : GMonoBehaviour
 	    )
 	{
 		// Returns null if the panel cannot be opened; callers must handle that.
-		GameObject go = Resources.Load<PopupPanelController>("Panels/PopupCommon").OpenByChildAndGetInstance();
+		GameObject go = Resources.Load<PopupController>("Panels/PopupCommon").OpenByChildAndGetInstance();
 
 		if( !go )
 		{

@@ -142,6 +142,14 @@ public class PopupController : GMonoBehaviour
 	}
 	
 	/// <summary>
+	/// 作ってあるポップアップを開く、他のポップアップの子どもとして
+	/// </summary>
+	public void OpenByChild(GameObject instance)
+	{
+		scene.OpenPopup(instance,true);
+	}
+	
+	/// <summary>
 	/// ポップアップを開いてインスタンスを返す、他のポップアップの子どもとして
 	/// </summary>
 	public GameObject OpenByChildAndGetInstance()

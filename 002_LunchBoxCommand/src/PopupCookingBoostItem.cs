@@ -214,15 +214,15 @@ public class PopupCookingBoostItem : PopupController
 			switch( mSelTab )
 			{
 			case eTab.SUCCESS_UP:
-				if( data.mEffect.mEffId != DataItemEffect.SUCCESS_UP && data.mEffect.mEffId != DataItemEffect.FORCING_SUCCESS ) continue;
+				if( data.mEffect.mEffId != (int)DataItem.eEFF_TYPE.SUCCESS_UP && data.mEffect.mEffId != (int)DataItem.eEFF_TYPE.FORCING_SUCCESS ) continue;
 				break;
 
 			case eTab.HAPPENING_UP:
-				if( data.mEffect.mEffId != DataItemEffect.HAPPENING_UP && data.mEffect.mEffId != DataItemEffect.FORCING_HAPPENING ) continue;
+				if( data.mEffect.mEffId != (int)DataItem.eEFF_TYPE.HAPPENING_UP && data.mEffect.mEffId != (int)DataItem.eEFF_TYPE.FORCING_HAPPENING ) continue;
 				break;
 
 			case eTab.SLOWER_ROULETTE:
-				if( data.mEffect.mEffId != DataItemEffect.SLOWER_ROULETTE ) continue;
+				if( data.mEffect.mEffId != (int)DataItem.eEFF_TYPE.SLOWER_ROULETTE ) continue;
 				break;
 
 			default:
@@ -409,7 +409,7 @@ public class PopupCookingBoostItem : PopupController
 		switch( data.mEffect.mEffId )
 		{
 		// 確成功率100%アップ系を選択した場合
-		case DataItemEffect.FORCING_SUCCESS:
+		case (int)DataItem.eEFF_TYPE.FORCING_SUCCESS:
 			// The i-- relies on SelectBootItemClear removing the entry from this same list, so the
 			// item that moves into slot i is checked next. Forcing-success keeps only other
 			// forcing-success items.
@@ -421,7 +421,7 @@ public class PopupCookingBoostItem : PopupController
 			}
 			break;
 		// 確サプライズ率100%アップ系を選択した場合
-		case DataItemEffect.FORCING_HAPPENING:
+		case (int)DataItem.eEFF_TYPE.FORCING_HAPPENING:
 			// Forcing-happening keeps only other forcing-happening items.
 			for( int i = 0; i < selectBoostItem.Count; i++ )
 			{
@@ -431,7 +431,7 @@ public class PopupCookingBoostItem : PopupController
 			}
 			break;
 		// 成功率上昇系を選択した場合
-		case DataItemEffect.SUCCESS_UP:
+		case (int)DataItem.eEFF_TYPE.SUCCESS_UP:
 			// Success-up can combine with other success-up items and with slower-roulette.
 			// Everything else is cleared.
 			for( int i = 0; i < selectBoostItem.Count; i++ )
@@ -443,7 +443,7 @@ public class PopupCookingBoostItem : PopupController
 			}
 			break;
 		// サプライズ率上昇系を選択した場合
-		case DataItemEffect.HAPPENING_UP:
+		case (int)DataItem.eEFF_TYPE.HAPPENING_UP:
 			// Happening-up can combine with other happening-up items and with slower-roulette.
 			for( int i = 0; i < selectBoostItem.Count; i++ )
 			{
@@ -454,7 +454,7 @@ public class PopupCookingBoostItem : PopupController
 			}
 			break;
 		// ルーレット減速系を選択した場合
-		case DataItemEffect.SLOWER_ROULETTE:
+		case (int)DataItem.eEFF_TYPE.SLOWER_ROULETTE:
 			// Slower-roulette keeps the success-up, happening-up and slower-roulette items, and
 			// clears only the forcing kinds.
 			for( int i = 0; i < selectBoostItem.Count; i++ )

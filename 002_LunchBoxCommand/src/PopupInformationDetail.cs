@@ -110,11 +110,11 @@ public class PopupInformationDetail : PopupController {
 
 		// frameは有効にして、Imageを無効に
 		GameObject goFrame = this.gameObject;
-		Common.GoSetActive( Common.GoFindChild( goFrame, "TransformObject/Category/News" ), info.mCategory == (int)DataInformation.eCategory.NEWS );
-		Common.GoSetActive( Common.GoFindChild( goFrame, "TransformObject/Category/Event" ), info.mCategory == (int)DataInformation.eCategory.EVENT );
-		Common.GoSetActive( Common.GoFindChild( goFrame, "TransformObject/Category/Update" ), info.mCategory == (int)DataInformation.eCategory.UPDATE );
-		Common.GoSetActive( Common.GoFindChild( goFrame, "TransformObject/Category/Maintenance" ), info.mCategory == (int)DataInformation.eCategory.MAINTENANCE );
-		Common.GoSetActive( Common.GoFindChild( goFrame, "TransformObject/Category/Failure" ), info.mCategory == (int)DataInformation.eCategory.FAILURE );
+		Common.GoSetActive( Common.GoFindChild( goFrame, "TransformObject/Category/News" ), info.mCategory == (int)DataInformation.eCATEGORY.NEWS );
+		Common.GoSetActive( Common.GoFindChild( goFrame, "TransformObject/Category/Event" ), info.mCategory == (int)DataInformation.eCATEGORY.EVENT );
+		Common.GoSetActive( Common.GoFindChild( goFrame, "TransformObject/Category/Update" ), info.mCategory == (int)DataInformation.eCATEGORY.VERSION_UP );
+		Common.GoSetActive( Common.GoFindChild( goFrame, "TransformObject/Category/Maintenance" ), info.mCategory == (int)DataInformation.eCATEGORY.MAINTENANCE );
+		Common.GoSetActive( Common.GoFindChild( goFrame, "TransformObject/Category/Failure" ), info.mCategory == (int)DataInformation.eCATEGORY.OBSTACLE );
 
         //スクロールビューの深さ修正
         UIPanel thisPanel = Common.ComponentFindChild<UIPanel>( this.gameObject, "TransformObject/ScrollView" );

@@ -11,7 +11,7 @@ public class PopupManager : MonoBehaviour {
 		GameObject prefab = Resources.Load<GameObject>(Common.PathCombine (PopupPath, PopupName));
 		if(!prefab) return;
 
-		PopupPanelController popupPanel = prefab.GetComponent<PopupPanelController>();
+		PopupController popupPanel = prefab.GetComponent<PopupController>();
 		if (popupPanel) {
 			popupPanel.OpenByChild(prefab);
 			BackButtonDispatcher.Add(popupPanel.Close, false);

@@ -17,7 +17,7 @@ public class PopupMoving : GMonoBehaviour
 		}
 
 
-		PopupPanelController pPanel = base.GetComponent<PopupPanelController>();
+		PopupController pPanel = base.GetComponent<PopupController>();
 		if ( pPanel != null ) {
 			// Back key closes this popup; the entry stays registered until the dispatcher pops it.
 			BackButtonDispatcher.Add( new BackButtonDispatcher.BackDelegate( pPanel.Close ) );
@@ -27,6 +27,6 @@ public class PopupMoving : GMonoBehaviour
 	private void OnTapIssue()
 	{
 		PopupMovingCheck.Type = PopupMovingCheck.eType.ID_ISSUE_CONFIRM;
-		Resources.Load<PopupPanelController>("Panels/PopupMovingCheck").OpenByChildAndGetInstance();
+		Resources.Load<PopupController>("Panels/PopupMovingCheck").OpenByChildAndGetInstance();
 	}
 }

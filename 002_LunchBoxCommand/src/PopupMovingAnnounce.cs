@@ -10,7 +10,7 @@ public class PopupMovingAnnounce : GMonoBehaviour
 
 		Common.GoSetCallBackButtonOnClickEvent(Common.GoFindChild(this.gameObject, "TransformObject/ButtonNext"), this, "OnTapIssue");
 
-		PopupPanelController panel = base.GetComponent<PopupPanelController>();
+		PopupController panel = base.GetComponent<PopupController>();
 		if ( panel != null ) {
 			BackButtonDispatcher.Add( new BackButtonDispatcher.BackDelegate( panel.Close ) );
 		}
@@ -21,6 +21,6 @@ public class PopupMovingAnnounce : GMonoBehaviour
 		// Pops and runs this popup's own Close handler before opening the next popup, so only one
 		// entry is on the dispatcher.
 		BackButtonDispatcher.PopAndExecute();
-		Resources.Load<PopupPanelController>("Panels/PopupMoving").OpenByChildAndGetInstance();
+		Resources.Load<PopupController>("Panels/PopupMoving").OpenByChildAndGetInstance();
 	}
 }

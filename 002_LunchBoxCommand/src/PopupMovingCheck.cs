@@ -50,7 +50,7 @@ public class PopupMovingCheck : GMonoBehaviour
 		case eType.ID_CANCEL_CONFIRM:	Common.GoSetCallBackButtonOnClickEvent(Common.GoFindChild(this.gameObject, "TransformObject/ButtonRoot/ButtonIDMake"), this, "OnTapCancel");		break;
 		}
 
-		PopupPanelController panel = base.GetComponent<PopupPanelController>();
+		PopupController panel = base.GetComponent<PopupController>();
 		if ( panel != null ) {
 			BackButtonDispatcher.Add( new BackButtonDispatcher.BackDelegate( panel.Close ) );
 		}
@@ -85,7 +85,7 @@ public class PopupMovingCheck : GMonoBehaviour
 				// A success response with a missing or empty password is treated like a failure.
 				if ( result != null && !string.IsNullOrEmpty(result.moving_password) )
 				{
-					PopupPanelController panel = base.GetComponent<PopupPanelController>();
+					PopupController panel = base.GetComponent<PopupController>();
 					if ( panel != null ) {
 						panel.Close();
 					}

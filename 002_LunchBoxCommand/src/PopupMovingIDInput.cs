@@ -25,7 +25,7 @@ public class PopupMovingIDInput : GMonoBehaviour
 
 		Common.GoSetCallBackButtonOnClickEvent(Common.GoFindChild(this.gameObject, "TransformObject/ButtonSubmit"), this, "OnTapExec");
 
-		PopupPanelController panel = base.GetComponent<PopupPanelController>();
+		PopupController panel = base.GetComponent<PopupController>();
 		if ( panel != null ) {
 			BackButtonDispatcher.Add( new BackButtonDispatcher.BackDelegate( panel.Close ) );
 		}
@@ -94,13 +94,13 @@ public class PopupMovingIDInput : GMonoBehaviour
 			bool	bSuccess	= BaseServer.IsSuccess( res_str );
 			if ( bSuccess )
 			{
-				PopupPanelController panel = base.GetComponent<PopupPanelController>();
+				PopupController panel = base.GetComponent<PopupController>();
 				if ( panel != null ) {
 					panel.Close();
 				}
 
 				PopupMovingCommon.Type = PopupMovingCommon.eType.MOVING_COMPLETE;
-				Resources.Load<PopupPanelController>("Panels/PopupMovingCommon").OpenByChildAndGetInstance();
+				Resources.Load<PopupController>("Panels/PopupMovingCommon").OpenByChildAndGetInstance();
 				mState = eState.IDLE;
 			}
 			else

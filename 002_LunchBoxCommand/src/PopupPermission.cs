@@ -24,7 +24,7 @@ public class PopupPermission : GMonoBehaviour
 
 	public void ClosePopup()
 	{
-		PopupPanelController popupPanel = gameObject.GetComponent<PopupPanelController>();
+		PopupController popupPanel = gameObject.GetComponent<PopupController>();
 		
 		if( popupPanel != null ){
 			popupPanel.Close();
@@ -113,7 +113,7 @@ public class PopupPermission : GMonoBehaviour
 		,OnTapQuit		on_tap_quit
 		)
 	{
-		var popup = Resources.Load<PopupPanelController>( "Panels/PopupAndroidPermission" );
+		var popup = Resources.Load<PopupController>( "Panels/PopupAndroidPermission" );
 
 		GameObject popupObject = popup.OpenByChildAndGetInstance();
 		if( popupObject == null ){

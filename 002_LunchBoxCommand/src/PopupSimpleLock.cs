@@ -60,7 +60,7 @@ public class PopupSimpleLock : PopupController {
 		}
 		// バックキー
 		// 開く時に追加
-		BackButtonDispatcher.Add(BackButton, booster : false);
+		BackButtonDispatcher.Add(BackButton, stopperFlag : false);
 	}
 
 	// 戻るボタン処理

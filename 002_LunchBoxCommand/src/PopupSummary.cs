@@ -27,22 +27,22 @@ public class PopupSummary : GMonoBehaviour {
 
 		// Boxごとの所持チェック
 		DataItem.Data item_data;
-		item_data = DataItem.GetItemDataByEffType(DataItem.eEFF_TYPE.ENABLE_USE);
+		item_data = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.DICTIONARY_OPEN);
 		// Each box is shown only if the player owns the unlocking item; if no item has that effect
 		// type the entry keeps its prefab visibility.
 		if (item_data != null) Common.GoSetActive(Common.GoFindChild(this.gameObject, "TransformObject/ScrollView/Grid/Dictionary"), UserItem.IsHave(item_data.mId));
 
-		item_data = DataItem.GetItemDataByEffType(DataItem.eEFF_TYPE.ENABLE_CRAFT);
+		item_data = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.LUNCH_BOX_OPEN);
 		if (item_data != null) Common.GoSetActive(Common.GoFindChild(this.gameObject, "TransformObject/ScrollView/Grid/LunchBox"), UserItem.IsHave(item_data.mId));
 
-		item_data = DataItem.GetItemDataByEffType(DataItem.eEFF_TYPE.ENABLE_GACHA);
+		item_data = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.GACHA);
 		if (item_data != null) Common.GoSetActive(Common.GoFindChild(this.gameObject, "TransformObject/ScrollView/Grid/Gacha"), UserItem.IsHave(item_data.mId));
 
 		// シリアルコード
 		Common.GoSetActive(Common.GoFindChild(this.gameObject, "TransformObject/ScrollView/Grid/SerialCode"), GameCtrl.GetData().mIsSerial);
 
 		// チャレンジ
-		string flag_name = StaticDataLoader.GetTutorialFlagNameById((int)FLAG_ID_TUTORIAL.SHOW_DRAW_CARD_LVL_6);
+		string flag_name = StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_CHALLENGE_END);
 		// The challenge entry appears once the tutorial flag for the level 6 card draw has been
 		// set above zero.
 		Common.GoSetActive(Common.GoFindChild(this.gameObject, "TransformObject/ScrollView/Grid/Challenge"), globalObject.cacheSave.GetFlagValue(flag_name) > 0);
@@ -69,7 +69,7 @@ public class PopupSummary : GMonoBehaviour {
 
 		// 料理パーティ
 		bool is_cook_event_show = false;
-		DataItem.Data gacha_item_data = DataItem.GetItemDataByEffType(DataItem.eEFF_TYPE.ENABLE_GACHA);
+		DataItem.Data gacha_item_data = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.GACHA);
 		// Unlike the boxes above, this lookup has no null check before reading mId; the cooking
 		// party entry also needs the gacha unlock item.
 		if (UserItem.IsHave(gacha_item_data.mId) == true) {
@@ -100,7 +100,7 @@ public class PopupSummary : GMonoBehaviour {
 		// フッタ非表示
 		HeaderAccessor.footerObject.SetActive(false);
 
-		PopupPanelController controller = this.GetComponent<PopupPanelController>();
+		PopupController controller = this.GetComponent<PopupController>();
 		if( controller != null ){
 			controller.Close();
 		}

@@ -40,7 +40,7 @@ public class ReformContent:GMonoBehaviour
         {
             return;
         }
-        GameObject confirm_popup_child = Resources.Load<PopupPanelController>("Panels/PopupReformSelectMenu").OpenByChildAndGetInstance();
+        GameObject confirm_popup_child = Resources.Load<PopupController>("Panels/PopupReformSelectMenu").OpenByChildAndGetInstance();
         if(confirm_popup_child)
         {
             ReformPopupChangeConfirm confirm_popup_cotroller = confirm_popup_child.GetComponent<ReformPopupChangeConfirm>();

@@ -53,7 +53,7 @@ public class ReformPopupChangeConfirm:GMonoBehaviour
             Common.GoSetActive(Common.GoFindChild(go_pop,"TransformObject/ButtonShop"),true);
             Common.GoSetCallBackButtonOnClickEvent(Common.GoFindChild(go_pop,"TransformObject/ButtonShop"),this,"OnTapGotoShop");
         }
-        PopupPanelController pop_panel_controller = GetComponent<PopupPanelController>();
+        PopupController pop_panel_controller = GetComponent<PopupController>();
         if(pop_panel_controller != null)
         {
             BackButtonDispatcher.Add(pop_panel_controller.Close,false);

@@ -290,15 +290,15 @@ public class Roulette : GMonoBehaviour
 		scrollText.Init();
 
 		//「時間短縮」が有効
-		DataItem.Data rDataSpeedUp = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.SPEED_UP);
+		DataItem.Data rDataSpeedUp = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.COOK_ITEM_ROULETTE_SLOW);
 		if(UserItem.IsHave(rDataSpeedUp.mId))
 		{
-			scrollText.Add((int)ScrollText.eScrollText.SPEED_UP);
+			scrollText.Add((int)Constants.eScrollTextId.ROULETTE_SLOWER_ROULETTE);
 		}
 
 		if(IsTimeOverd())
 		{
-			scrollText.Add((int)ScrollText.eScrollText.TIME_OVER);
+			scrollText.Add((int)Constants.eScrollTextId.ROULETTE_OVERTIME);
 		}
 
 		if(mSelectedBoostItems != null)
@@ -310,16 +310,16 @@ public class Roulette : GMonoBehaviour
 				DataItem.Data data = DataItem.GetItemDataById(i.id);
 				switch(data.mEffect.mEffId)
 				{
-					case (int)DataItem.eEFF_TYPE.SYMPATHY:
-						scrollText.Add((int)ScrollText.eScrollText.SYMPATHY);
+					case (int)DataItem.eEFF_TYPE.SLOWER_ROULETTE:
+						scrollText.Add((int)Constants.eScrollTextId.ROULETTE_USING_SLOWER_CUBE);
 						break;
 					case (int)DataItem.eEFF_TYPE.SUCCESS_UP:
 					case (int)DataItem.eEFF_TYPE.FORCING_SUCCESS:
-						scrollText.Add((int)ScrollText.eScrollText.SUCCEED_UP);
+						scrollText.Add((int)Constants.eScrollTextId.ROULETTE_USING_BOOST_ITEM);
 						break;
 					case (int)DataItem.eEFF_TYPE.HAPPENING_UP:
 					case (int)DataItem.eEFF_TYPE.FORCING_HAPPENING:
-						scrollText.Add((int)ScrollText.eScrollText.HAPPENING_UP);
+						scrollText.Add((int)Constants.eScrollTextId.ROULETTE_USING_BOOST_SUPPRIZE_ITEM);
 						break;
 				}
 			}
@@ -466,14 +466,14 @@ public class Roulette : GMonoBehaviour
 		mSpeedMax = mRouletteData.mSpeed;
 
 		//スピードアイテムを使っているかどうか
-		DataItem.Data speedData = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.SPEED_UP);
+		DataItem.Data speedData = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.COOK_ITEM_ROULETTE_SLOW);
 		if(UserItem.IsHave(speedData.mId))
 		{
 			mSpeedMax -= mSpeedMax * (speedData.mEffect.mEffParam1 / 100.0f);
 		}
 
 		//掌握系
-		DataItem.Data data3 = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.STOP_SELF);
+		DataItem.Data data3 = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.ROULETTE_STOP);
 		if(UserItem.IsHave(data3.mId))
 		{
 			mStopSelf = true;

@@ -79,7 +79,7 @@ public class SceneDictionary : GMonoBehaviour
 	void OnSceneChanged() {
 		// Tutorial opens on every visit until its flag equals exactly 1.
 		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById(
-			(int)StaticDataLoader.eTutorialFlagId.DICTIONARY_INTRODUCTION ) ) != 1 ) {
+			(int)TSceneIds.eFlagID.TUTORIAL_DICTIONARY_END ) ) != 1 ) {
 			SceneManager.Search().OpenTScene( "TSceneDictionary" );
 		}
 		globalObject.blinderPanel.inputStealer.SetActive( false );

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Gudetama;
 
 /// <summary>
 /// SelectGudetamaObject
@@ -139,7 +138,7 @@ public class SelectGudetamaObject : GMonoBehaviour
     /// <param name="targetTime">目標時間.</param>
     /// <param name="delay">Delay.</param>
     /// <param name="colliderOn">Collider on.</param>
-    public void SetTarget(Vector2 targetPosition, Vector2 targetScale, float targetTime, float delay, bool colliderOn) {
+    public void SetTarget(Vector2 targetPosition, Vector2 targetScale, float targetTime, float delay, bool colliderOn = true) {
 		Transform local_transform = this.transform.FindChild("TransformObject");
         this.animationManager.SetTarget( local_transform.gameObject , (Vector2)local_transform.localPosition , targetPosition , Vector2.zero , targetScale , targetTime, delay);
         this.bColliderOn = colliderOn;

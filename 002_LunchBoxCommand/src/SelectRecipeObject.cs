@@ -1,5 +1,4 @@
 using UnityEngine;
-using Gudetama;
 using System;
 using System.Collections.Generic;
 
@@ -356,7 +355,7 @@ public class SelectRecipeObject : GMonoBehaviour {
     /// <param name="targetTime">目標時間.</param>
     /// <param name="delay">Delay.</param>
     /// <param name="colliderOn">Collider on.</param>
-    public void SetTarget(Vector2 targetPosition, Vector2 targetScale, float targetTime, float delay, bool colliderOn) {
+    public void SetTarget(Vector2 targetPosition, Vector2 targetScale, float targetTime, float delay, bool colliderOn = true) {
 		Transform local_transform = this.transformObject.transform;
 
         // Animates from the current position and scale, starting at zero scale from Init.

@@ -1,9 +1,4 @@
 using UnityEngine;
-using DataHandler.Cache;
-using DataHandler.System;
-using DataHandler.Option;
-using DataHandler.Notifications;
-using GameSaveData;
 
 /// <summary>
 /// Start画面スクリプト

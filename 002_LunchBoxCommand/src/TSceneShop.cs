@@ -99,7 +99,7 @@ public class TSceneShop : TSceneBase
 		case TSceneIds.eTutorialScene.SHOP_6:
 			// Adds the tap item's shop price to the tap log, then refreshes the popup to show the
 			// new total.
-			DataItem.Data data = DataItem.GetItemDataByEffType((int)DataShop.eEFF_TYPE.ADD_TAP);
+			DataItem.Data data = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.TAP_GP_RATE_UP);
 			DataShop.Data shopData = DataShop.GetShopDataByItemId(data.mId);
 			globalObject.cacheSave.AddGpPlayLogTap((int)shopData.mPrice);
 			mShopManager.mPopupBuyItem.Refresh();

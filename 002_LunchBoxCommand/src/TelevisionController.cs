@@ -94,7 +94,7 @@ public class TelevisionController : GMonoBehaviour {
 		if (!is_continued) {
 			TapJoyHelper.TrackEvent("TvAdMovie", "Open", "", "");
 		}
-		GameObject popup = Resources.Load<PopupPanelController>("Panels/PopupAdMovie").OpenByChildAndGetInstance();
+		GameObject popup = Resources.Load<PopupController>("Panels/PopupAdMovie").OpenByChildAndGetInstance();
 		if (popup) {
 			PopupAdMovie target = popup.GetComponent<PopupAdMovie>();
 			if (!target) {

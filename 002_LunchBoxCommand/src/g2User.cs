@@ -263,7 +263,7 @@ public class g2User
         System.DateTime now_time = GameCtrl.GetNowDateTime();
 
         //サーバーの時間を減算する
-        int snsDuplicationTime = StaticDataLoader.GetConstantById((int)DataGlobalConstant.eGLOBAL_CONSTANT.SNS_DUPLICATION_TIME);
+        int snsDuplicationTime = StaticDataLoader.GetConstantById((int)Constants.eConstants.CHANGE_DATE_HOUR);
         if(0 < snsDuplicationTime)
         {
             last_share_time = last_share_time.AddHours(snsDuplicationTime * -1);

@@ -1,0 +1,5 @@
+// シェアイベントのコンテンツ種別（SendShareEvent のコンテンツIDとして送る）
+public enum MIEventContentType
+{
+	Game_App,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// アプリのバンドルバージョン
+/// </summary>
+public class AppVersion
+{
+	public static readonly string VersionString = Version.getBuildVersion();
+}

@@ -1,0 +1,50 @@
+// Stand-in for the nend ad SDK's interstitial (NendUnityPlugin.AD.NendAdInterstitial): there is no
+// ad network here, so a load answers AdLoaded with nothing loaded and a show answers AdShown with
+// nothing shown; AdClicked never fires.
+using System;
+
+namespace NendUnityPlugin.AD
+{
+	public class NendAdInterstitial
+	{
+		private static NendAdInterstitial mInstance;
+
+		public static NendAdInterstitial Instance
+		{
+			get
+			{
+				if (mInstance == null)
+				{
+					mInstance = new NendAdInterstitial();
+				}
+				return mInstance;
+			}
+		}
+
+		public event EventHandler<NendAdInterstitialClickEventArgs> AdClicked;
+		public event EventHandler<NendAdInterstitialLoadEventArgs> AdLoaded;
+		public event EventHandler<NendAdInterstitialShowEventArgs> AdShown;
+
+		public void Load(string api_key, string spot_id)
+		{
+			if (AdLoaded != null)
+			{
+				NendAdInterstitialLoadEventArgs args = new NendAdInterstitialLoadEventArgs();
+				args.SpotId = spot_id;
+				args.IsLoaded = false;
+				AdLoaded(this, args);
+			}
+		}
+
+		public void Show(string spot_id)
+		{
+			if (AdShown != null)
+			{
+				NendAdInterstitialShowEventArgs args = new NendAdInterstitialShowEventArgs();
+				args.SpotId = spot_id;
+				args.IsShown = false;
+				AdShown(this, args);
+			}
+		}
+	}
+}

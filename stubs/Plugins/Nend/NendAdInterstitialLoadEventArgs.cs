@@ -1,0 +1,11 @@
+// Stand-in for the nend ad SDK's interstitial load report (NendUnityPlugin.AD).
+using System;
+
+namespace NendUnityPlugin.AD
+{
+	public class NendAdInterstitialLoadEventArgs : EventArgs
+	{
+		public string SpotId;
+		public bool IsLoaded;
+	}
+}

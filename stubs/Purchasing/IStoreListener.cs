@@ -1,0 +1,11 @@
+// Stand-in for Unity IAP (UnityEngine.Purchasing): what the game hears from the store.
+namespace UnityEngine.Purchasing
+{
+	public interface IStoreListener
+	{
+		void OnInitialized(IStoreController controller, IExtensionProvider extensions);
+		void OnInitializeFailed(InitializationFailureReason error);
+		PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
+		void OnPurchaseFailed(Product item, PurchaseFailureReason reason);
+	}
+}

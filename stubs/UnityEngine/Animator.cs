@@ -1,0 +1,67 @@
+// Stand-in for the Unity engine: plays animation states. There are no clips, so a state that is played
+// reaches its end on the next frame; the animator holds the state, parameters and settings it was given.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Animator : Behaviour
+	{
+		private string mState = string.Empty;
+		private float mStartTime = 0f;
+		private int mPlayFrame = -1;
+		private Dictionary<string, bool> mBools = new Dictionary<string, bool>();
+		private HashSet<string> mTriggers = new HashSet<string>();
+
+		public float speed = 1f;
+		public AnimatorUpdateMode updateMode = AnimatorUpdateMode.Normal;
+		public RuntimeAnimatorController runtimeAnimatorController;
+
+		public void Play(string stateName)
+		{
+			Play(stateName, -1, float.NegativeInfinity);
+		}
+
+		public void Play(string stateName, int layer)
+		{
+			Play(stateName, layer, float.NegativeInfinity);
+		}
+
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+			mState = stateName;
+			mStartTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
+			mPlayFrame = Time.frameCount;
+		}
+
+		public void CrossFade(string stateName, float transitionDuration)
+		{
+			Play(stateName, -1, float.NegativeInfinity);
+		}
+
+		public void CrossFade(string stateName, float transitionDuration, int layer)
+		{
+			Play(stateName, layer, float.NegativeInfinity);
+		}
+
+		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime)
+		{
+			Play(stateName, layer, normalizedTime);
+		}
+
+		public void SetBool(string name, bool value)
+		{
+			mBools[name] = value;
+		}
+
+		public void SetTrigger(string name)
+		{
+			mTriggers.Add(name);
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			float t = mPlayFrame >= 0 && Time.frameCount > mPlayFrame ? 1f : mStartTime;
+			return new AnimatorStateInfo(mState, t);
+		}
+	}
+}

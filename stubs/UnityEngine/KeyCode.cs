@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine: a key of the keyboard (Escape is the Android back key).
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None = 0,
+		Escape = 27,
+	}
+}

@@ -1,0 +1,134 @@
+using UnityEngine;
+using Xunit;
+using EngineScenes = UnityEngine.SceneManagement.SceneManager;
+
+/// <summary>
+/// Scene changes behind the blinder, tutorial sub-scenes and the popup stack of a scene root.
+/// </summary>
+public class SceneTests
+{
+	private GameObject mBlinder;
+
+	/// <summary>
+	/// The objects the scene code finds: Global, the blinder under GameManager (tagged
+	/// SceneManager, with the SceneManager) and one scene root named after its scene.
+	/// </summary>
+	private SceneRoot createScene(string scene_name)
+	{
+		Engine.Reset();
+		GameObject global		= new GameObject("Global");
+		GameObject game_manager	= new GameObject("GameManager");
+		game_manager.tag		= "SceneManager";
+		mBlinder				= child(game_manager, "UIRoot/Camera(90)Blinder/Panel(90)Blinder");
+		child(mBlinder, "InputStealer").SetActive(false);
+		child(mBlinder, "Loading/BackAttach");
+		mBlinder.AddComponent<Animator>();
+		mBlinder.AddComponent<BlinderPanel>();
+		game_manager.AddComponent<SceneManager>();
+		global.AddComponent<GlobalObject>();
+
+		GameObject root	= new GameObject(scene_name);
+		root.tag		= "SceneRoot";
+		return root.AddComponent<SceneRoot>();
+	}
+
+	private static GameObject child(GameObject parent, string path)
+	{
+		Transform t = parent.transform;
+		foreach (string name in path.Split('/'))
+		{
+			Transform next = t.Find(name);
+			if (next == null)
+			{
+				next = new GameObject(name).transform;
+				next.SetParent(t, false);
+			}
+			t = next;
+		}
+		return t.gameObject;
+	}
+
+	[Fact]
+	public void ChangeSceneWithAnimationLoadsTheSceneOnceTheBlinderHasClosed()
+	{
+		SceneGacha gacha = createScene("Home").gameObject.AddComponent<SceneGacha>();
+		GameObject input_stealer = mBlinder.transform.Find("InputStealer").gameObject;
+
+		SceneManager.Search().ChangeSceneWithAnimation("Gacha");
+		Assert.Empty(EngineScenes.requestedScenes);
+		Assert.True(input_stealer.activeSelf);
+
+		// The end of the blinder's close animation.
+		mBlinder.GetComponent<BlinderPanel>().OnCloseEnd();
+		Assert.Equal(new[] { "Gacha" }, EngineScenes.requestedScenes);
+		GlobalObject global = GameObject.Find("Global").GetComponent<GlobalObject>();
+		Assert.Equal("Gacha", global.currentSceneName);
+
+		// The loaded scene announces itself; the blinder opens and its end hands the input back.
+		gacha.IsLoaded = true;
+		mBlinder.GetComponent<BlinderPanel>().OnOpenEnd();
+		Assert.True(gacha.IsChanged);
+		Assert.False(input_stealer.activeSelf);
+	}
+
+	[Fact]
+	public void ABootedSceneRootAsksForItsOwnScene()
+	{
+		SceneRoot shop = createScene("Shop");
+
+		shop.ReBoot();
+		mBlinder.GetComponent<BlinderPanel>().OnCloseEnd();
+
+		Assert.Equal(new[] { "Shop" }, EngineScenes.requestedScenes);
+	}
+
+	[Fact]
+	public void OpenTSceneAndCloseTSceneOpenAndCloseATutorial()
+	{
+		createScene("Shop");
+		SceneManager scene_manager = SceneManager.Search();
+
+		scene_manager.OpenTScene("TSceneShop");
+		Assert.True(scene_manager.IsTutorialMode());
+		Assert.NotNull(GameObject.Find("TSceneShop").GetComponent<TSceneShop>());
+
+		scene_manager.CloseTScene();
+		Assert.False(scene_manager.IsTutorialMode());
+	}
+
+	[Fact]
+	public void APopupOpenedThroughTheSceneRootIsOpenUntilItCloses()
+	{
+		SceneRoot root = createScene("Home");
+		PopupPresent prefab = new GameObject("PopupPresent").AddComponent<PopupPresent>();
+		bool closed = false;
+
+		GameObject go = prefab.OpenByChildAndGetInstance();
+		PopupPresent popup = go.GetComponent<PopupPresent>();
+		popup.Init(() => closed = true);
+		Assert.True(root.IsOpenPopup());
+
+		popup.Close();
+		// The end of the popup's close animation.
+		popup.DestroySelf();
+
+		Assert.False(root.IsOpenPopup());
+		Assert.True(closed);
+	}
+
+	[Fact]
+	public void ClosingAChildPopupLeavesItsParentOpen()
+	{
+		SceneRoot root = createScene("Home");
+
+		GameObject parent = root.OpenPopup("PopupPresent", false);
+		GameObject child_popup = root.OpenPopup("PopupPresent", true);
+		Assert.Same(parent.transform, child_popup.transform.parent);
+
+		child_popup.GetComponent<PopupController>().DestroySelf();
+		Assert.True(root.IsOpenPopup());
+
+		root.ClosePopupAll();
+		Assert.False(root.IsOpenPopup());
+	}
+}
