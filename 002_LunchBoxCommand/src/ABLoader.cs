@@ -300,7 +300,7 @@ public class ABLoader : MonoBehaviour
 
 			mOpenBundles.Add(ab_name, bundle);
 		}
-		return bundle.LoadAsset(asset_name) as T;
+		return bundle.LoadAsset<T>(asset_name);
 	}
 
 	/// <summary>

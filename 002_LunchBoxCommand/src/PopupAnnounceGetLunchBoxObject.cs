@@ -2,97 +2,11 @@ using UnityEngine;
 
 /// <summary>
 /// お弁当のオブジェクトを手に入れた告知ポップアップ
-/// 文言は告知テキスト表の種類ごとのレコードで、{0} に名前が入る
 /// </summary>
-public class PopupAnnounceGetLunchBoxObject : PopupController
+public class PopupAnnounceGetLunchBoxObject : PopupAnnounceWithName
 {
-	private bool bBackKeyEnable;
-
-	private bool is_click;
-
-	private UserAnnounce.eAnnouncePlace mPlace;
-
-	private UILabel mTitle;
-	private UILabel title
+	protected override string GetName( int id )
 	{
-		get {
-			if( mTitle == null ){
-				mTitle = transform.FindChild ("TransformObject/LabelTitle").GetComponent<UILabel>();
-			}
-			return mTitle;
-		}
-	}
-
-	private UILabel mSubTitle;
-	private UILabel subTitle
-	{
-		get {
-			if( mSubTitle == null ){
-				mSubTitle = transform.FindChild ("TransformObject/LabelSubTitle").GetComponent<UILabel>();
-			}
-			return mSubTitle;
-		}
-	}
-
-	private UILabel mExplain;
-	private UILabel explain
-	{
-		get {
-			if( mExplain == null ){
-				mExplain = transform.FindChild ("TransformObject/Explain/LabelExplain").GetComponent<UILabel>();
-			}
-			return mExplain;
-		}
-	}
-
-	public override void StartOpenAnimation ()
-	{
-		base.StartOpenAnimation ();
-		globalObject.soundManager.PlaySE( SoundManager.eSEName.MaxComboSuccess.ToString() );
-	}
-
-	public void Init( CacheSave.eAnnounceType type, int id, UserAnnounce.eAnnouncePlace place )
-	{
-		mPlace = place;
-		bBackKeyEnable = BackButtonDispatcher.bTempoTemporarilyEffective;
-		is_click = false;
-		BackButtonDispatcher.Add( Close, false );
-
-		subTitle.gameObject.SetActive( false );
-
-		string name = DataLunchBox.GetLunchBoxObjectById( id ).mName;
-		s_announce_text.Record record = StaticDataLoader.GetAnnounceText( StaticDataLoader.GetAnnounceTextIdByCategoryId( (int)type ) );
-		if( record != null )
-		{
-			title.text = string.Format( record.title, name );
-			if( record.sub_title != "NULL" )
-			{
-				subTitle.text = string.Format( record.sub_title, name );
-				subTitle.gameObject.SetActive( true );
-			}
-			explain.text = string.Format( record.text, name );
-		}
-	}
-
-	public override void DestroySelf ()
-	{
-		BackButtonDispatcher.bTempoTemporarilyEffective = bBackKeyEnable;
-
-		// 閉じたら同じ場所の次の告知
-		base.DestroySelf ();
-		globalObject.userAnnounce.CheckPopupAnnounce( mPlace );
-	}
-
-	public void OnClickBackButton()
-	{
-		if( is_click ) return;
-		is_click = true;
-		BackButtonDispatcher.PopAndExecute ();
-	}
-
-	public override void FinishOpen ()
-	{
-		base.FinishOpen ();
-		BackButtonDispatcher.bTempoTemporarilyEffective = true;
+		return DataLunchBox.GetLunchBoxObjectById( id ).mName;
 	}
 }

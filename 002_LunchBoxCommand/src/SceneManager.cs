@@ -111,23 +111,13 @@ public class SceneManager : GMonoBehaviour
 		if (mTScene != null) CloseTScene();
 
 		GameObject prefab = Resources.Load<GameObject>(TSCENE_PATH + tscene_name);
-		if (prefab != null)
+		if (prefab == null)
 		{
-			mTScene = Instantiate(prefab) as GameObject;
-			mTScene.name = tscene_name;
+			Debug.LogError("SceneManager/OpenTScene ERROR! name=" + tscene_name);
+			return;
 		}
-		else
-		{
-			// プレハブが無いときはクラス名が同じコンポーネントだけのオブジェクト
-			System.Type type = System.Type.GetType(tscene_name);
-			if (type == null || !typeof(Component).IsAssignableFrom(type))
-			{
-				Debug.LogError("SceneManager/OpenTScene ERROR! name=" + tscene_name);
-				return;
-			}
-			mTScene = new GameObject(tscene_name);
-			mTScene.AddComponent(type);
-		}
+		mTScene = Instantiate(prefab) as GameObject;
+		mTScene.name = tscene_name;
 	}
 
 	/// <summary>

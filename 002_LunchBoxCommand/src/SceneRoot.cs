@@ -132,25 +132,13 @@ public class SceneRoot : GMonoBehaviour
 
 	private GameObject LoadPopup(string popup_name)
 	{
-		GameObject go;
 		GameObject prefab = Resources.Load<GameObject>(POPUP_PATH + popup_name);
-		if (prefab != null)
+		if (prefab == null)
 		{
-			go = Instantiate(prefab) as GameObject;
+			Debug.LogError("SceneRoot/OpenPopup ERROR! name=" + popup_name);
+			return null;
 		}
-		else
-		{
-			// プレハブが無いときはクラス名が同じコンポーネントだけのオブジェクト(ポップアップなら開閉用の Animator も)
-			System.Type type = System.Type.GetType(popup_name);
-			if (type == null || !typeof(Component).IsAssignableFrom(type))
-			{
-				Debug.LogError("SceneRoot/OpenPopup ERROR! name=" + popup_name);
-				return null;
-			}
-			go = new GameObject();
-			go.AddComponent(type);
-			if (typeof(PopupController).IsAssignableFrom(type)) go.AddComponent<Animator>();
-		}
+		GameObject go = Instantiate(prefab) as GameObject;
 		go.name = popup_name;
 		return go;
 	}

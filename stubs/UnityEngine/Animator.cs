@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: plays animation states. There are no clips, so a state that is played
 // reaches its end on the next frame; the animator holds the state, parameters and settings it was given.
+// The animation events at the ends of the clips are art too: the scene that holds the animator names
+// them (SetEndEvent), and the engine sends each when its state ends.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,6 +13,8 @@ namespace UnityEngine
 		private int mPlayFrame = -1;
 		private Dictionary<string, bool> mBools = new Dictionary<string, bool>();
 		private HashSet<string> mTriggers = new HashSet<string>();
+		private Dictionary<string, string> mEndEvents = new Dictionary<string, string>();
+		private bool mEndSent = true;
 
 		public float speed = 1f;
 		public AnimatorUpdateMode updateMode = AnimatorUpdateMode.Normal;
@@ -31,6 +35,22 @@ namespace UnityEngine
 			mState = stateName;
 			mStartTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
 			mPlayFrame = Time.frameCount;
+			mEndSent = false;
+		}
+
+		/// Not part of Unity's API: the animation event that the clip of a state sends to this object at its end.
+		public void SetEndEvent(string stateName, string methodName)
+		{
+			mEndEvents[stateName] = methodName;
+		}
+
+		/// Sends the end event of the state played, once, when the state has ended.
+		internal void SendEndEvent()
+		{
+			string method;
+			if (mEndSent || Time.frameCount <= mPlayFrame) return;
+			mEndSent = true;
+			if (mEndEvents.TryGetValue(mState, out method)) gameObject.SendMessage(method);
 		}
 
 		public void CrossFade(string stateName, float transitionDuration)

@@ -1,21 +1,49 @@
-// Stand-in for the Unity engine: a bundle of assets. No engine assets can be read from a file here, so a
-// bundle opens when its file exists and holds nothing.
+// Stand-in for the Unity engine: a bundle of assets. The engine's own bundle format can't be read here; a
+// bundle file is JSON instead, one member an asset, holding the serialized fields of the asset (a
+// ScriptableObject table and the like). A bundle opens when its file exists; an asset it does not hold,
+// or a file that is not such JSON, loads as null.
+using System;
 using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
 	public class AssetBundle : Object
 	{
+		private static readonly JsonSerializerOptions sOptions = new JsonSerializerOptions { IncludeFields = true };
+
+		private JsonElement mAssets;
+
 		/// The bundle of a file, or null when the file does not exist.
 		public static AssetBundle LoadFromFile(string path)
 		{
 			if (string.IsNullOrEmpty(path) || !File.Exists(path)) return null;
 			AssetBundle ab = new AssetBundle();
 			ab.name = Path.GetFileName(path);
+			try
+			{
+				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllBytes(path)))
+				{
+					ab.mAssets = doc.RootElement.Clone();
+				}
+			}
+			catch (JsonException)
+			{
+			}
 			return ab;
 		}
 
-		/// Always null: the bundle holds no assets.
+		/// The asset of the name, made as the type asked for from its fields; null when the bundle lacks it.
+		public T LoadAsset<T>(string name) where T : Object
+		{
+			JsonElement fields;
+			if (mAssets.ValueKind != JsonValueKind.Object || !mAssets.TryGetProperty(name, out fields)) return null;
+			T asset = (T)fields.Deserialize(typeof(T), sOptions);
+			asset.name = name;
+			return asset;
+		}
+
+		/// Null: without the type asked for, the fields can't be made into an asset.
 		public Object LoadAsset(string name)
 		{
 			return null;

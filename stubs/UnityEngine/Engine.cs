@@ -25,8 +25,8 @@ namespace UnityEngine
 		//---------------------------------------------------------------------
 		// Public: the frame and the reset
 		//---------------------------------------------------------------------
-		/// Runs one frame: Time advances, pending Start()s run, then Update, invokes, coroutines, LateUpdate,
-		/// end-of-frame coroutines, and the destroys asked for.
+		/// Runs one frame: Time advances, pending Start()s run, then Update, the animation events of the states
+		/// that ended, invokes, coroutines, LateUpdate, end-of-frame coroutines, and the destroys asked for.
 		public static void RunFrame(float deltaTime)
 		{
 			Time.Advance(deltaTime);
@@ -43,6 +43,11 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in Behaviours())
 			{
 				if (mb && mb.mStarted && mb.isActiveAndEnabled) CallLifecycle(mb, "Update");
+			}
+			foreach (Object o in FindObjects(typeof(Animator)))
+			{
+				Animator animator = (Animator)o;
+				if (animator && animator.enabled) animator.SendEndEvent();
 			}
 			RunInvokes();
 			RunCoroutines(false);

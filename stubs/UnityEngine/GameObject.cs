@@ -17,13 +17,18 @@ namespace UnityEngine
 		{
 		}
 
-		public GameObject(string name)
+		public GameObject(string name) : this(name, true)
+		{
+		}
+
+		/// An asset (a prefab) is not part of the scene: nothing runs on it until it is instantiated.
+		internal GameObject(string name, bool inScene)
 		{
 			this.name = name;
 			mTransform = new Transform();
 			mTransform.mGameObject = this;
 			mComponents.Add(mTransform);
-			Engine.Register(this);
+			if (inScene) Engine.Register(this);
 		}
 
 		public Transform transform

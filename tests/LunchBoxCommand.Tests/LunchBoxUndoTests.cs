@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static FirstScene;
 
 /// <summary>
 /// The lunch-box editor's undo: each step the editor records (create, select, move, delete) is
@@ -69,22 +70,6 @@ public class LunchBoxUndoTests
 		sources.AddLast(source);
 		typeof(LunchBoxManager).GetField("mFoodObjectSources", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, sources);
 		return manager;
-	}
-
-	private static GameObject child(GameObject parent, string path)
-	{
-		Transform t = parent.transform;
-		foreach (string name in path.Split('/'))
-		{
-			Transform next = t.Find(name);
-			if (next == null)
-			{
-				next = new GameObject(name).transform;
-				next.parent = t;
-			}
-			t = next;
-		}
-		return t.gameObject;
 	}
 
 	/// <summary>

@@ -1,6 +1,7 @@
 using UnityEngine;
 using Xunit;
 using EngineScenes = UnityEngine.SceneManagement.SceneManager;
+using static FirstScene;
 
 /// <summary>
 /// Scene changes behind the blinder, tutorial sub-scenes and the popup stack of a scene root.
@@ -30,22 +31,6 @@ public class SceneTests
 		GameObject root	= new GameObject(scene_name);
 		root.tag		= "SceneRoot";
 		return root.AddComponent<SceneRoot>();
-	}
-
-	private static GameObject child(GameObject parent, string path)
-	{
-		Transform t = parent.transform;
-		foreach (string name in path.Split('/'))
-		{
-			Transform next = t.Find(name);
-			if (next == null)
-			{
-				next = new GameObject(name).transform;
-				next.SetParent(t, false);
-			}
-			t = next;
-		}
-		return t.gameObject;
 	}
 
 	[Fact]

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -18,21 +17,6 @@ public class UserDataTests : IDisposable
 {
 	public UserDataTests()
 	{
-		// The client reads both settings once; point them at this machine if nothing did yet.
-		if (Environment.GetEnvironmentVariable("LUNCHBOX_DATA") == null)
-		{
-			string data = Path.Combine(Path.GetTempPath(), "lunchbox-test-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(data);
-			Environment.SetEnvironmentVariable("LUNCHBOX_DATA", data);
-		}
-		if (Environment.GetEnvironmentVariable("LUNCHBOX_SERVER") == null)
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			Environment.SetEnvironmentVariable("LUNCHBOX_SERVER", "http://127.0.0.1:" + port + "/");
-		}
 		Engine.Reset();
 	}
 

@@ -1,0 +1,88 @@
+// The start's part of Unity: the root objects of the first scene that the start code finds by name,
+// each with its real components. No other scene content.
+using System;
+using UnityEngine;
+
+public static class FirstScene
+{
+	/// <summary>
+	/// Creates the first scene's root objects: Global, SoundManager, GameManager (with the UIRoot
+	/// objects GlobalObject and the header look up) and StartScene. Components are added once the
+	/// objects stand, as a loaded scene wakes them.
+	/// </summary>
+	public static void Create()
+	{
+		GameObject global			= new GameObject("Global");
+		GameObject sound_manager	= new GameObject("SoundManager");
+		GameObject game_manager		= new GameObject("GameManager");
+		game_manager.tag			= "SceneManager";
+		GameObject ui_root			= child(game_manager, "UIRoot");
+
+		GameObject header_panel		= child(ui_root, "Camera(30)Header/2DOpacity/Panel(30)Header");
+		header_panel.tag			= "HeaderPanel";
+		GameObject item_used_root	= child(header_panel, "Header/HeaderUI/ItemUsedRoot");
+		child(item_used_root, "ItemUsed");
+		GameObject gp_label			= child(header_panel, "Header/HeaderUI/GP/LabelValue");
+		GameObject gold_label		= child(header_panel, "Header/HeaderUI/Gold/LabelValue");
+		GameObject lv_label			= child(header_panel, "Header/HeaderUI/Lv/LabelValue");
+		child(header_panel, "Footer/BackButton");
+		child(header_panel, "Footer/HomeButton");
+		child(header_panel, "Footer/ReloadHomeButton");
+
+		GameObject blinder_panel	= child(ui_root, "Camera(90)Blinder/Panel(90)Blinder");
+		blinder_panel.tag			= "BlinderPanel";
+		child(blinder_panel, "InputStealer");
+		GameObject ab_panel			= child(ui_root, "Camera(90)Blinder/Panel(88)AssetBundle");
+		GameObject connection_panel	= child(ui_root, "Camera(90)Blinder/Panel(85)Connection");
+
+		GameObject start_scene		= new GameObject("StartScene");
+		start_scene.tag				= "SceneRoot";
+		GameObject attention_label	= child(start_scene, "Camera(00)Main/2DOpacity/Panel(00)back/Label");
+
+		gp_label.AddComponent<UILabel>();
+		gold_label.AddComponent<UILabel>();
+		lv_label.AddComponent<UILabel>();
+		attention_label.AddComponent<UILabel>();
+		ui_root.AddComponent<UIRoot>();
+		header_panel.AddComponent<Header>();
+		item_used_root.AddComponent<ItemUsedRoot>();
+		// The blinder's clips end with these animation events (see BlinderPanel).
+		Animator blinder_animator	= blinder_panel.AddComponent<Animator>();
+		blinder_animator.SetEndEvent("Blind", "OnCloseEnd");
+		blinder_animator.SetEndEvent("ToScene", "OnOpenEnd");
+		blinder_panel.AddComponent<BlinderPanel>();
+		// The scene hands the download panel its digit holder (a field set in the scene, as Unity loads it).
+		serialized(ab_panel.AddComponent<ABDownloadManager>(), "countSpriteParent", child(ab_panel, "Count"));
+		connection_panel.AddComponent<ConnectionPanel>();
+		game_manager.AddComponent<GameManager>();
+		game_manager.AddComponent<SceneManager>();
+		sound_manager.AddComponent<SoundManager>();
+		global.AddComponent<LocalNotificationHelper>();
+		global.AddComponent<GlobalObject>();
+		start_scene.AddComponent<SceneRoot>();
+		start_scene.AddComponent<StartScene>();
+	}
+
+	/// <summary>Sets a field the scene holds for a component, as Unity does when it loads the scene.</summary>
+	private static void serialized(Component component, string field, object value)
+	{
+		component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(component, value);
+	}
+
+	/// <summary>The object at path below parent, made with the objects on the way.</summary>
+	public static GameObject child(GameObject parent, string path)
+	{
+		Transform t = parent.transform;
+		foreach (string name in path.Split('/'))
+		{
+			Transform next = t.Find(name);
+			if (next == null)
+			{
+				next = new GameObject(name).transform;
+				next.SetParent(t, false);
+			}
+			t = next;
+		}
+		return t.gameObject;
+	}
+}

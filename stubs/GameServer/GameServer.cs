@@ -1,0 +1,406 @@
+// Stand-in for the game's server: a plain HTTP server on 127.0.0.1 that answers the endpoints the
+// client calls (Constants.SERVER_NAME + "...") with the JSON fields its receive classes read. The
+// master data comes from gamedata.json beside this assembly, the asset bundles (the static data tables)
+// from the folder ab beside it; each user's state is kept in memory.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+namespace ServerStandIn
+{
+	public class GameServer : IDisposable
+	{
+		public const string SUCCESS = "SUCCESS";
+		public const string FAILED = "FAILED";
+		public const string DATA_FILE = "gamedata.json";
+		public const string AB_FOLDER = "ab";
+
+		private delegate JsonObject Handler(Dictionary<string, string> form);
+
+		private readonly object mLock = new object();
+		private readonly JsonObject mGameData;
+		private readonly Dictionary<string, Handler> mHandlers = new Dictionary<string, Handler>();
+		private readonly Dictionary<string, UserState> mUsers = new Dictionary<string, UserState>();
+		private readonly HashSet<string> mFailed = new HashSet<string>();
+		private readonly List<string> mCalls = new List<string>();
+		private HttpListener mListener;
+		private Thread mThread;
+		private int mPort;
+		private int mUserCodeCount;
+
+		/// <summary>Called on the server's thread after each request: the path and the result answered.</summary>
+		public event Action<string, string> Called;
+
+		/// <summary>Port 0 takes a free one. The data file defaults to the one beside this assembly.</summary>
+		public GameServer(int port = 0, string data_path = null)
+		{
+			mPort = port;
+			if (data_path == null)
+			{
+				data_path = Path.Combine(Path.GetDirectoryName(typeof(GameServer).Assembly.Location), DATA_FILE);
+			}
+			mGameData = JsonNode.Parse(File.ReadAllText(data_path)).AsObject();
+
+			mHandlers["user/initialize"] = initialize;
+			mHandlers["user/get_user_datas"] = getUserDatas;
+			mHandlers["user/get_versions"] = getVersions;
+			mHandlers["user/get_server_time"] = getServerTime;
+			mHandlers["user/get_game_data"] = getGameData;
+			mHandlers["user/finish_restore"] = finishRestore;
+			mHandlers["session/set_session_date"] = setSessionDate;
+			mHandlers["save_data/save"] = saveData;
+			mHandlers["save_data/load"] = loadData;
+			mHandlers["payment/buy_jewel_before"] = buyJewelBefore;
+			mHandlers["payment/buy_jewel"] = buyJewel;
+		}
+
+		public int Port { get { return mPort; } }
+
+		/// <summary>The address the client puts before each path, in the form of Constants.SERVER_NAME (ends with '/').</summary>
+		public string Address { get { return "http://127.0.0.1:" + mPort + "/"; } }
+
+		/// <summary>Paths called so far, in order.</summary>
+		public List<string> Calls
+		{
+			get { lock (mLock) { return new List<string>(mCalls); } }
+		}
+
+		public void Start()
+		{
+			if (mPort == 0)
+			{
+				TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
+				tcp.Start();
+				mPort = ((IPEndPoint)tcp.LocalEndpoint).Port;
+				tcp.Stop();
+			}
+			mListener = new HttpListener();
+			mListener.Prefixes.Add(Address);
+			mListener.Start();
+			mThread = new Thread(run);
+			mThread.IsBackground = true;
+			mThread.Start();
+		}
+
+		public void Stop()
+		{
+			if (mListener == null) return;
+			mListener.Close();
+			mListener = null;
+			mThread.Join(1000);
+			mThread = null;
+		}
+
+		public void Dispose()
+		{
+			Stop();
+		}
+
+		/// <summary>Makes the server answer FAILED to a path (e.g. "user/get_game_data"), or answer it again.</summary>
+		public void SetFailed(string path, bool is_failed)
+		{
+			lock (mLock)
+			{
+				if (is_failed) mFailed.Add(path);
+				else mFailed.Remove(path);
+			}
+		}
+
+		/// <summary>Whether the server holds a user with this uid.</summary>
+		public bool HasUser(string uid)
+		{
+			lock (mLock) { return uid != null && mUsers.ContainsKey(uid); }
+		}
+
+		//=====================================================================
+		// 通信
+		//=====================================================================
+		private void run()
+		{
+			HttpListener listener = mListener;
+			while (listener.IsListening)
+			{
+				HttpListenerContext context;
+				try { context = listener.GetContext(); }
+				catch (Exception) { break; }	// Stop
+
+				try { answer(context); }
+				catch (Exception e) { Console.Error.WriteLine("GameServer: " + e); }
+			}
+		}
+
+		private void answer(HttpListenerContext context)
+		{
+			string path = context.Request.Url.AbsolutePath.Trim('/');
+			if (path.StartsWith(AB_FOLDER + "/"))
+			{
+				answerAssetBundle(context, path);
+				return;
+			}
+			string body;
+			using (StreamReader reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
+			{
+				body = reader.ReadToEnd();
+			}
+			Dictionary<string, string> form = parseForm(context.Request.ContentType, body);
+			string query = context.Request.Url.Query;
+			if (query.Length > 1)
+			{
+				foreach (KeyValuePair<string, string> pair in parseUrlEncoded(query.Substring(1))) form[pair.Key] = pair.Value;
+			}
+
+			JsonObject res;
+			int status = 200;
+			lock (mLock)
+			{
+				mCalls.Add(path);
+				Handler handler;
+				if (!mHandlers.TryGetValue(path, out handler))
+				{
+					status = 404;
+					res = result(FAILED);
+				}
+				else if (mFailed.Contains(path))
+				{
+					res = result(FAILED);
+				}
+				else
+				{
+					res = handler(form);
+				}
+			}
+
+			byte[] bytes = Encoding.UTF8.GetBytes(res.ToJsonString());
+			context.Response.StatusCode = status;
+			context.Response.ContentType = "application/json; charset=utf-8";
+			context.Response.ContentLength64 = bytes.Length;
+			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			context.Response.Close();
+
+			Action<string, string> called = Called;
+			if (called != null) called(path, res["result"].ToString());
+		}
+
+		// アセットバンドル：データファイルの横の ab フォルダから
+		private void answerAssetBundle(HttpListenerContext context, string path)
+		{
+			string file = Path.Combine(Path.GetDirectoryName(typeof(GameServer).Assembly.Location), path);
+			byte[] bytes = File.Exists(file) ? File.ReadAllBytes(file) : new byte[0];
+			lock (mLock) { mCalls.Add(path); }
+			context.Response.StatusCode = File.Exists(file) ? 200 : 404;
+			context.Response.ContentLength64 = bytes.Length;
+			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+			context.Response.Close();
+
+			Action<string, string> called = Called;
+			if (called != null) called(path, context.Response.StatusCode.ToString());
+		}
+
+		private static Dictionary<string, string> parseForm(string content_type, string body)
+		{
+			if (content_type != null && content_type.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase))
+			{
+				Dictionary<string, string> form = new Dictionary<string, string>();
+				string boundary = "--" + content_type.Substring(content_type.IndexOf("boundary=", StringComparison.Ordinal) + 9).Trim('"');
+				foreach (string part in body.Split(boundary))
+				{
+					int head_end = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
+					int name_at = part.IndexOf("name=\"", StringComparison.Ordinal);
+					if (head_end < 0 || name_at < 0 || name_at > head_end) continue;
+					string name = part.Substring(name_at + 6, part.IndexOf('"', name_at + 6) - name_at - 6);
+					string value = part.Substring(head_end + 4);
+					if (value.EndsWith("\r\n")) value = value.Substring(0, value.Length - 2);
+					form[name] = value;
+				}
+				return form;
+			}
+			return parseUrlEncoded(body);
+		}
+
+		private static Dictionary<string, string> parseUrlEncoded(string body)
+		{
+			Dictionary<string, string> form = new Dictionary<string, string>();
+			foreach (string pair in body.Split('&', StringSplitOptions.RemoveEmptyEntries))
+			{
+				int eq = pair.IndexOf('=');
+				string key = eq < 0 ? pair : pair.Substring(0, eq);
+				string value = eq < 0 ? string.Empty : pair.Substring(eq + 1);
+				form[WebUtility.UrlDecode(key)] = WebUtility.UrlDecode(value);
+			}
+			return form;
+		}
+
+		//=====================================================================
+		// 応答
+		//=====================================================================
+		private static JsonObject result(string res)
+		{
+			return new JsonObject { ["result"] = res };
+		}
+
+		private static long serverTime()
+		{
+			return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+		}
+
+		private UserState findUser(Dictionary<string, string> form)
+		{
+			string uid;
+			UserState user;
+			if (form.TryGetValue("uid", out uid) && uid != null && mUsers.TryGetValue(uid, out user)) return user;
+			return null;
+		}
+
+		private static string field(Dictionary<string, string> form, string key)
+		{
+			string value;
+			return form.TryGetValue(key, out value) ? value : string.Empty;
+		}
+
+		/// <summary>The user data reply of user/initialize and user/get_user_datas.</summary>
+		private JsonObject userReply(UserState user)
+		{
+			JsonObject res = result(SUCCESS);
+			res["uid"] = user.mUid;
+			res["server_time"] = serverTime();
+			res["user_data"] = user.mUserData.DeepClone();
+			res["game_ctrl"] = mGameData["game_ctrl"].DeepClone();
+			res["asset_bundle_datas"] = mGameData["asset_bundle_datas"].DeepClone();
+			res["aws_ab_url"] = Address + AB_FOLDER + "/";
+			res["store_url"] = mGameData["store_url"].DeepClone();
+			return res;
+		}
+
+		// ユーザー作成
+		private JsonObject initialize(Dictionary<string, string> form)
+		{
+			JsonObject new_user = mGameData["new_user"].AsObject();
+			UserState user = new UserState();
+			user.mUid = Guid.NewGuid().ToString("N");
+			user.mUserData = new_user["user_data"].DeepClone().AsObject();
+			mUserCodeCount++;
+			user.mUserData["mUserCode"] = (100000000 + mUserCodeCount).ToString();
+			foreach (KeyValuePair<string, JsonNode> list in new_user)
+			{
+				if (list.Key != "user_data") user.mLists[list.Key] = list.Value.DeepClone();
+			}
+			mUsers[user.mUid] = user;
+			return userReply(user);
+		}
+
+		// ユーザーデータ取得
+		private JsonObject getUserDatas(Dictionary<string, string> form)
+		{
+			UserState user = findUser(form);
+			if (user == null) return result(FAILED);
+			return userReply(user);
+		}
+
+		// バージョン
+		private JsonObject getVersions(Dictionary<string, string> form)
+		{
+			JsonObject res = result(SUCCESS);
+			res["versions"] = mGameData["versions"].DeepClone();
+			return res;
+		}
+
+		// サーバー時間
+		private JsonObject getServerTime(Dictionary<string, string> form)
+		{
+			JsonObject res = result(SUCCESS);
+			res["server_time"] = serverTime();
+			return res;
+		}
+
+		// 静的データとユーザーの一覧
+		private JsonObject getGameData(Dictionary<string, string> form)
+		{
+			UserState user = findUser(form);
+			if (user == null) return result(FAILED);
+			JsonObject res = result(SUCCESS);
+			foreach (KeyValuePair<string, JsonNode> master in mGameData["master"].AsObject())
+			{
+				res[master.Key] = master.Value.DeepClone();
+			}
+			foreach (KeyValuePair<string, JsonNode> list in user.mLists)
+			{
+				res[list.Key] = list.Value.DeepClone();
+			}
+			return res;
+		}
+
+		// 引き継ぎ完了
+		private JsonObject finishRestore(Dictionary<string, string> form)
+		{
+			UserState user = findUser(form);
+			if (user == null) return result(FAILED);
+			user.mUserData["mIsExport"] = 0;
+			user.mUserData["mPassWord"] = string.Empty;
+			return result(SUCCESS);
+		}
+
+		// セッション日時
+		private JsonObject setSessionDate(Dictionary<string, string> form)
+		{
+			UserState user = findUser(form);
+			if (user == null) return result(FAILED);
+			user.mSessionStartDate = field(form, "start_date");
+			user.mSessionEndDate = field(form, "end_date");
+			return result(SUCCESS);
+		}
+
+		// セーブデータ保存: 送られたまま保持する
+		private JsonObject saveData(Dictionary<string, string> form)
+		{
+			UserState user = findUser(form);
+			if (user == null) return result(FAILED);
+			user.mAppVer = field(form, "app_ver");
+			user.mSaveData = field(form, "save_data");
+			user.mSaveCompress = field(form, "save_compress");
+			return result(SUCCESS);
+		}
+
+		// セーブデータ読み込み: 保持したまま返す
+		private JsonObject loadData(Dictionary<string, string> form)
+		{
+			UserState user = findUser(form);
+			if (user == null) return result(FAILED);
+			JsonObject res = result(SUCCESS);
+			res["app_ver"] = user.mAppVer;
+			res["save_data"] = user.mSaveData;
+			res["save_compress"] = user.mSaveCompress;
+			return res;
+		}
+
+		// 購入前: 商品が販売中なら受け付ける
+		private JsonObject buyJewelBefore(Dictionary<string, string> form)
+		{
+			UserState user = findUser(form);
+			if (user == null) return result(FAILED);
+			string product_id = field(form, "product_id");
+			foreach (JsonNode purchase in mGameData["master"]["list_data_purchase"]["data_purchase"].AsArray())
+			{
+				if (purchase["mProductId"].ToString() == product_id)
+				{
+					user.mPurchaseProductId = product_id;
+					return result(SUCCESS);
+				}
+			}
+			return result(FAILED);
+		}
+
+		/// <summary>
+		/// Receipt check. The stand-in has no store to verify a receipt with, so no receipt passes:
+		/// it answers FAILED and grants nothing.
+		/// </summary>
+		private JsonObject buyJewel(Dictionary<string, string> form)
+		{
+			return result(FAILED);
+		}
+	}
+}

@@ -1,0 +1,28 @@
+// Stand-in for the game server's user store: what the server keeps for one user, in memory only.
+using System.Text.Json.Nodes;
+
+namespace ServerStandIn
+{
+	/// <summary>
+	/// One user's state, as the replies hand it back: the user data, the user's lists
+	/// (eggs, items, cookwares, recipes, achievements, presents) and the save data as the client sent it.
+	/// </summary>
+	public class UserState
+	{
+		public string mUid;
+		public JsonObject mUserData;
+		public JsonObject mLists = new JsonObject();		// user_egg, user_item, ... by reply field name
+
+		// セーブデータ (クライアントが送ったまま保持する)
+		public string mAppVer = string.Empty;
+		public string mSaveData = string.Empty;
+		public string mSaveCompress = string.Empty;
+
+		// セッション
+		public string mSessionStartDate = string.Empty;
+		public string mSessionEndDate = string.Empty;
+
+		// 購入前リクエストを受けた商品ID
+		public string mPurchaseProductId = string.Empty;
+	}
+}
