@@ -208,21 +208,6 @@ public class DataAchieve
     }
 
     /// <summary>
-    /// 報酬種類（Data.Present.mContentType。プレゼント・交換と同じ番号）
-    /// </summary>
-    public enum ContentType
-    {
-        UNKNOWN = 0,
-        GP = 1,
-        EGG_GOLD = 2,
-        EGG_SILVER = 3,
-        ITEM = 4,
-        CHARA = 5,
-        FOOD_WARE = 6,
-        RECIPE = 7,
-    }
-
-    /// <summary>
     /// クライアント集計の状態タイプ（Data.mType）。同じ集計をする eACHIEVE_TYPE と同じ番号、対応のないものは 201 から
     /// </summary>
     public enum eCONTENTS_TYPE

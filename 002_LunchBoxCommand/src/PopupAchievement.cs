@@ -25,7 +25,7 @@ public class PopupAchievement : PopupController
 		// The first pass only picks the subtitle name; a failed lookup leaves it empty.
 		switch( data.mPresent.mContentType )
 		{
-			case ( int )DataAchieve.ContentType.GP:
+			case ( int )UserPresent.eCONTENT_TYPE.GP:
 			{
 				originItemData = DataItem.GetItemDataById( DataItem.ITEM_ID_GP );
 				if( originItemData != null ){
@@ -33,7 +33,7 @@ public class PopupAchievement : PopupController
 				}
 				break;
 			}
-			case ( int )DataAchieve.ContentType.EGG_GOLD:
+			case ( int )UserPresent.eCONTENT_TYPE.GOLD_EGG:
 			{
 				originItemData = DataItem.GetItemDataById( DataItem.ITEM_ID_GOLD_EGG );
 				if( originItemData != null ){
@@ -41,7 +41,7 @@ public class PopupAchievement : PopupController
 				}
 				break;
 			}
-			case ( int )DataAchieve.ContentType.EGG_SILVER:
+			case ( int )UserPresent.eCONTENT_TYPE.SILVER_EGG:
 			{
 				originItemData = DataItem.GetItemDataById( DataItem.ITEM_ID_SILVER_EGG );
 				if( originItemData != null ){
@@ -49,8 +49,8 @@ public class PopupAchievement : PopupController
 				}
 				break;
 			}
-			case ( int )DataAchieve.ContentType.ITEM:
-			case ( int )DataAchieve.ContentType.FOOD_WARE:
+			case ( int )UserPresent.eCONTENT_TYPE.ITEM:
+			case ( int )UserPresent.eCONTENT_TYPE.COOKWARE:
 			{
 				itemData = DataItem.GetItemDataById( data.mPresent.mContentId );
 				if( itemData != null ){
@@ -58,7 +58,7 @@ public class PopupAchievement : PopupController
 				}
 				break;
 			}
-			case ( int )DataAchieve.ContentType.CHARA:
+			case ( int )UserPresent.eCONTENT_TYPE.GUDETAMA:
 			{
 				eggData = DataEgg.GetEggDataById( data.mPresent.mContentId );
 				if( eggData != null ){
@@ -66,7 +66,7 @@ public class PopupAchievement : PopupController
 				}
 				break;
 			}
-			case ( int )DataAchieve.ContentType.RECIPE:
+			case ( int )UserPresent.eCONTENT_TYPE.RECIPE:
 			{
 				recipeData = DataRecipe.GetRecipeDataById( data.mPresent.mContentId );
 				if( recipeData != null ){
@@ -97,7 +97,7 @@ public class PopupAchievement : PopupController
 		
 		switch( data.mPresent.mContentType )
 		{
-			case ( int )DataAchieve.ContentType.GP:	// GP
+			case ( int )UserPresent.eCONTENT_TYPE.GP:	// GP
 			{
 				goContentItem.gameObject.SetActive(  true );
 				goContentItemBack.SetActive( false );
@@ -108,7 +108,7 @@ public class PopupAchievement : PopupController
 				strMsgContent = StaticDataLoader.GetCommonTextByKey( "achieve_announce_gp_title" );
 				break;
 			}
-			case ( int )DataAchieve.ContentType.EGG_GOLD:	// ゴールドコイン
+			case ( int )UserPresent.eCONTENT_TYPE.GOLD_EGG:	// ゴールドコイン
 			{
 				goContentItem.gameObject.SetActive(  true );
 				goContentItemBack.SetActive( false );
@@ -118,7 +118,7 @@ public class PopupAchievement : PopupController
 				strMsgContent = StaticDataLoader.GetCommonTextByKey( "achieve_announce_multiple_item" );
 				break;
 			}
-			case ( int )DataAchieve.ContentType.EGG_SILVER:	// シルバーコイン
+			case ( int )UserPresent.eCONTENT_TYPE.SILVER_EGG:	// シルバーコイン
 			{
 				goContentItem.gameObject.SetActive(  true );
 				goContentItemBack.SetActive( false );
@@ -129,7 +129,7 @@ public class PopupAchievement : PopupController
 				strMsgContent = StaticDataLoader.GetCommonTextByKey( "achieve_announce_multiple_item" );
 				break;
 			}
-			case ( int )DataAchieve.ContentType.ITEM:		// 物品
+			case ( int )UserPresent.eCONTENT_TYPE.ITEM:		// 物品
 			{
 				itemData = DataItem.GetItemDataById( data.mPresent.mContentId );
 				// Only items that are not unique show a quantity line; for unique items
@@ -196,7 +196,7 @@ public class PopupAchievement : PopupController
 
 				break;
 			}
-			case ( int )DataAchieve.ContentType.CHARA:	// 卵
+			case ( int )UserPresent.eCONTENT_TYPE.GUDETAMA:	// 卵
 			{
 				eggId = data.mPresent.mContentId;
 				goContentChara.gameObject.SetActive( true );
@@ -205,7 +205,7 @@ public class PopupAchievement : PopupController
 				sprite.MakePixelPerfect();
 				break;
 			}
-			case ( int )DataAchieve.ContentType.FOOD_WARE:	// 調理器具
+			case ( int )UserPresent.eCONTENT_TYPE.COOKWARE:	// 調理器具
 			{
 				goContentItem.gameObject.SetActive(  true );
 				SetIconBackColor(goContentItemBack, Constants.COLOR_BG_COOK_WARE);
@@ -214,7 +214,7 @@ public class PopupAchievement : PopupController
 				sprite.MakePixelPerfect();
 				break;
 			}
-			case ( int )DataAchieve.ContentType.RECIPE:	// レシピ
+			case ( int )UserPresent.eCONTENT_TYPE.RECIPE:	// レシピ
 			{
 				goContentRecipe.gameObject.SetActive( true );
 				recipeData = DataRecipe.GetRecipeDataById( data.mPresent.mContentId );

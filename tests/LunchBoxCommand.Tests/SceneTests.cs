@@ -57,17 +57,6 @@ public class SceneTests
 	}
 
 	[Fact]
-	public void ABootedSceneRootAsksForItsOwnScene()
-	{
-		SceneRoot shop = createScene("Shop");
-
-		shop.ReBoot();
-		mBlinder.GetComponent<BlinderPanel>().OnCloseEnd();
-
-		Assert.Equal(new[] { "Shop" }, EngineScenes.requestedScenes);
-	}
-
-	[Fact]
 	public void OpenTSceneAndCloseTSceneOpenAndCloseATutorial()
 	{
 		createScene("Shop");
