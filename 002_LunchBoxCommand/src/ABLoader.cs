@@ -88,14 +88,7 @@ public class ABLoader : MonoBehaviour
 	//=====================================================================
 	void Awake()
 	{
-		if (mInstance == null)
-		{
-			mInstance = this;
-		}
-		else
-		{
-			Destroy(this);
-		}
+		mInstance = this;
 	}
 
 	void Update()

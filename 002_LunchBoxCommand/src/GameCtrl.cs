@@ -99,8 +99,6 @@ public class GameCtrl
 	/// <param name="data">ゲーム制御情報</param>
 	public static void SetGameCtrlData(Data data)
 	{
-		if (data == null) { return; }
-
 		mData = data;
 	}
 

@@ -8,8 +8,6 @@ public abstract class PopupAnnounceWithName : PopupController
 {
 	private bool bBackKeyEnable;
 
-	private bool is_click;
-
 	private UserAnnounce.eAnnouncePlace mPlace;
 
 	private UILabel mTitle;
@@ -55,7 +53,6 @@ public abstract class PopupAnnounceWithName : PopupController
 	{
 		mPlace = place;
 		bBackKeyEnable = BackButtonDispatcher.bTempoTemporarilyEffective;
-		is_click = false;
 		BackButtonDispatcher.Add( Close, false );
 
 		subTitle.gameObject.SetActive( false );
@@ -83,13 +80,6 @@ public abstract class PopupAnnounceWithName : PopupController
 		// 閉じたら同じ場所の次の告知
 		base.DestroySelf ();
 		globalObject.userAnnounce.CheckPopupAnnounce( mPlace );
-	}
-
-	public void OnClickBackButton()
-	{
-		if( is_click ) return;
-		is_click = true;
-		BackButtonDispatcher.PopAndExecute ();
 	}
 
 	public override void FinishOpen ()

@@ -25,11 +25,6 @@ public class PopupOptionFundSuttlement : PopupController
 		this.text.text = StaticDataLoader.s_FundSuttlementText.records[1].Text;
 	}
 
-	public void OnClickClose()
-	{
-		BackButtonDispatcher.PopAndExecute();
-	}
-
 	public override void Close()
 	{
 		BackButtonDispatcher.bTempoTemporarilyEffective = bBackKeyEnable;

@@ -42,7 +42,7 @@ public class PopupOptionInformation : PopupController
 		CreateList();
 		SetUnreadNum();
 
-		BackButtonDispatcher.Add(OnClose, false);
+		BackButtonDispatcher.Add(Close, false);
 	}
 
 	public eState GetState()
@@ -90,22 +90,6 @@ public class PopupOptionInformation : PopupController
 			go.GetComponent<OptionPresent>().Init(present, this);
 		}
 		grid.Reposition();
-	}
-
-	public void OnClickClose()
-	{
-		BackButtonDispatcher.PopAndExecute();
-	}
-
-	public void OnClose()
-	{
-		// 詳細や受け取りの最中は閉じない
-		if (mState != eState.IDLE)
-		{
-			BackButtonDispatcher.Add(OnClose, false);
-			return;
-		}
-		Close();
 	}
 
 	public override void DestroySelf()

@@ -27,9 +27,4 @@ public class PopupOptionLicence : PopupOption {
 		licence.text = StaticDataLoader.s_LicenceText.records[ 1 ].Text;
 		BackButtonDispatcher.Add( new BackButtonDispatcher.BackDelegate( this.Close ) );
 	}
-
-	public void OnClickClose()
-	{
-		BackButtonDispatcher.PopAndExecute();
-	}
 }

@@ -38,11 +38,6 @@ public class PopupOptionSetting : PopupOption
 		if( mSliderVoice && mSliderVoice.value != mVoice ) { mVoice = mSliderVoice.value; globalObject.soundManager.SetVoiceVolume( mVoice ); }
 	}
 
-	public void OnClickClose()
-	{
-		BackButtonDispatcher.PopAndExecute();
-	}
-
 	public override void Close()
 	{
 		globalObject.cacheSave.ReqSaveLocal();

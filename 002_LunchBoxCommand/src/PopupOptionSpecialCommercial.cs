@@ -25,11 +25,6 @@ public class PopupOptionSpecialCommercial : PopupController
 		this.text.text = StaticDataLoader.s_SecialCommercialCode.records[1].Text;
 	}
 
-	public void OnClickClose()
-	{
-		BackButtonDispatcher.PopAndExecute();
-	}
-
 	public override void Close()
 	{
 		BackButtonDispatcher.bTempoTemporarilyEffective = bBackKeyEnable;

@@ -9,9 +9,4 @@ public class PopupOptionSupport : PopupController
 	{
 		BackButtonDispatcher.Add( new BackButtonDispatcher.BackDelegate( this.Close ) );
 	}
-
-	public void OnClickClose()
-	{
-		BackButtonDispatcher.PopAndExecute();
-	}
 }

@@ -8,21 +8,11 @@ public class PopupPresent : PopupController
 	public delegate void OnClosed();
 
 	private OnClosed	mOnClosed;
-	private bool		is_click;
 
 	public void Init(OnClosed on_closed)
 	{
 		mOnClosed	= on_closed;
-		is_click	= false;
 		BackButtonDispatcher.Add(Close, false);
-	}
-
-	public void OnClickClose()
-	{
-		// 連打で二つ閉じないように
-		if (is_click) return;
-		is_click = true;
-		BackButtonDispatcher.PopAndExecute();
 	}
 
 	public override void DestroySelf()

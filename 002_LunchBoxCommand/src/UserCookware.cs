@@ -55,15 +55,6 @@ public class UserCookware
 		public int mDoubleupId;			// ダブルアップID
 		public int mDoubleupPanelId;	// ダブルアップで止まったパネルID
 		public CookData mCookData = new CookData();
-
-		/// <summary>
-		/// クローンの作成
-		/// </summary>
-		/// <returns>このインスタンスのクローン</returns>
-		public Data Clone()
-		{
-			return (Data)this.MemberwiseClone();
-		}
 	}
 
 	/// <summary>
@@ -108,10 +99,6 @@ public class UserCookware
 	/// <param name="user_cookwares">受取全データ</param>
 	public static void SetUserCookWareData(List<Data> user_cookwares)
 	{
-		if (user_cookwares == null)
-		{
-			user_cookwares = new List<Data>();
-		}
 		mUserCookwares = new List<Data>(user_cookwares);
 	}
 
@@ -121,8 +108,6 @@ public class UserCookware
 	/// <param name="user_cookware">受取調理器具</param>
 	public static void SetUserCookWareData(Data user_cookware)
 	{
-		if (user_cookware == null) { return; }
-
 		int index = mUserCookwares.FindIndex(x => x.mCookwareId == user_cookware.mCookwareId);
 		if (index < 0)
 		{

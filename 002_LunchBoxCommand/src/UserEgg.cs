@@ -16,15 +16,6 @@ public class UserEgg
 		public int mHideSeekDiscover;		// かくれんぼで見つけた数
 		public bool mIsUniqueVoice;			// 限定台詞を聞いたか
 		public bool mIsRareUniqueVoice;		// レア限定台詞を聞いたか
-
-		/// <summary>
-		/// クローンの作成
-		/// </summary>
-		/// <returns>このインスタンスのクローン</returns>
-		public Data Clone()
-		{
-			return (Data)this.MemberwiseClone();
-		}
 	}
 
 	/// <summary>
@@ -114,10 +105,6 @@ public class UserEgg
 	/// <param name="user_eggs">受取全データ</param>
 	public static void SetEggData(List<Data> user_eggs)
 	{
-		if (user_eggs == null)
-		{
-			user_eggs = new List<Data>();
-		}
 		mUserEggs = new List<Data>(user_eggs);
 	}
 
@@ -127,8 +114,6 @@ public class UserEgg
 	/// <param name="user_egg">受取たまご</param>
 	public static void SetEggData(Data user_egg)
 	{
-		if (user_egg == null) { return; }
-
 		int index = mUserEggs.FindIndex(x => x.mEggId == user_egg.mEggId);
 		if (index < 0)
 		{

@@ -20,15 +20,6 @@ public class UserItem
 	{
 		public int mItemId;		// アイテムID
 		public int mNum;		// 所持数
-
-		/// <summary>
-		/// クローンの作成
-		/// </summary>
-		/// <returns>このインスタンスのクローン</returns>
-		public Data Clone()
-		{
-			return (Data)this.MemberwiseClone();
-		}
 	}
 
 	/// <summary>
@@ -91,10 +82,6 @@ public class UserItem
 	/// <param name="user_items">受取全データ</param>
 	public static void SetItemData(List<Data> user_items)
 	{
-		if (user_items == null)
-		{
-			user_items = new List<Data>();
-		}
 		mUserItems = new List<Data>(user_items);
 	}
 

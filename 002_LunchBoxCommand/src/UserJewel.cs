@@ -10,7 +10,6 @@ public class UserJewel
 	/// </summary>
 	public class Data
 	{
-		public int mJewelNum;		// 所持ジュエル数
 	}
 
 	/// <summary>
@@ -26,10 +25,6 @@ public class UserJewel
 	/// <param name="user_jewels">受取全データ</param>
 	public static void SetUserJewel(List<Data> user_jewels)
 	{
-		if (user_jewels == null)
-		{
-			user_jewels = new List<Data>();
-		}
 		mUserJewels = new List<Data>(user_jewels);
 	}
 

@@ -42,15 +42,6 @@ public class UserPresent
 		public int mId;								// ユーザープレゼントID
 		public string mTitle = string.Empty;		// タイトル
 		public string mDeleteDate = string.Empty;	// 受取期限
-
-		/// <summary>
-		/// クローンの作成
-		/// </summary>
-		/// <returns>このインスタンスのクローン</returns>
-		public Data Clone()
-		{
-			return (Data)this.MemberwiseClone();
-		}
 	}
 
 	/// <summary>
@@ -59,9 +50,9 @@ public class UserPresent
 	private static List<Data> mUserPresents = new List<Data>();
 
 	/// <summary>
-	/// 受け取ったプレゼント（受取演出を出すまで貯める）
+	/// 受け取ったプレゼント（受取演出を出すまで持つ）
 	/// </summary>
-	private static List<Data> mReceivePresents = new List<Data>();
+	private static Data mReceivePresent = null;
 
 	#region Public interface
 
@@ -88,10 +79,6 @@ public class UserPresent
 	/// <param name="user_presents">受取全データ</param>
 	public static void SetUserPresentData(List<Data> user_presents)
 	{
-		if (user_presents == null)
-		{
-			user_presents = new List<Data>();
-		}
 		mUserPresents = new List<Data>(user_presents);
 	}
 
@@ -105,25 +92,23 @@ public class UserPresent
 	}
 
 	/// <summary>
-	/// 受け取ったプレゼントを追加
+	/// 受け取ったプレゼントをセット
 	/// </summary>
 	/// <param name="receive_present">受け取ったプレゼント</param>
 	public static void SetReceivePresentData(Data receive_present)
 	{
-		if (receive_present == null) { return; }
-
-		mReceivePresents.Add(receive_present);
+		mReceivePresent = receive_present;
 	}
 
 	/// <summary>
-	/// 受け取ったプレゼントの取得（表示した側が空にする）
+	/// 受け取ったプレゼントを取り出す（取り出したら空になる）
 	/// </summary>
 	/// <returns>受け取ったプレゼント、無ければnull</returns>
-	public static List<Data> GetReceivePresentData()
+	public static Data GetReceivePresentData()
 	{
-		if (mReceivePresents.Count <= 0) { return null; }
-
-		return mReceivePresents;
+		Data receive_present = mReceivePresent;
+		mReceivePresent = null;
+		return receive_present;
 	}
 
 	#endregion

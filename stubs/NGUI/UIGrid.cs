@@ -3,20 +3,13 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	//1列(行)の数.0なら折り返さない.
 	public int maxPerLine = 0;
 
 	/// <summary>
-	/// Places the active children in their order: left to right (or top to bottom when vertical), starting a new
+	/// Places the active children in their order: left to right, starting a new
 	/// line after maxPerLine. Inactive children are skipped and leave no gap.
 	/// </summary>
 	public void Reposition()
@@ -30,16 +23,8 @@ public class UIGrid : MonoBehaviour
 			int along = maxPerLine > 0 ? index % maxPerLine : index;
 			int line = maxPerLine > 0 ? index / maxPerLine : 0;
 			Vector3 pos = child.localPosition;
-			if (arrangement == Arrangement.Horizontal)
-			{
-				pos.x = along * cellWidth;
-				pos.y = -line * cellHeight;
-			}
-			else
-			{
-				pos.x = line * cellWidth;
-				pos.y = -along * cellHeight;
-			}
+			pos.x = along * cellWidth;
+			pos.y = -line * cellHeight;
 			child.localPosition = pos;
 			++index;
 		}

@@ -1,7 +1,5 @@
 // Stand-in for the AMoAd banner SDK (AMoAdUnityPlugin): there is no ad network here, so no banner
-// ever fills; it keeps which spots are registered and whether each is asked to show.
-using System.Collections.Generic;
-
+// ever fills and nothing is shown.
 public static class AMoAdUnityPlugin
 {
 	public enum BannerSize
@@ -19,32 +17,19 @@ public static class AMoAdUnityPlugin
 		Bottom,
 	}
 
-	// Registered spot ID -> asked to show.
-	public static Dictionary<string, bool> spots = new Dictionary<string, bool>();
-
 	public static void Register(string sid, BannerSize size, HorizontalAlign x, VerticalAlign y)
 	{
-		spots[sid] = false;
 	}
 
 	public static void Show(string sid)
 	{
-		if (spots.ContainsKey(sid))
-		{
-			spots[sid] = true;
-		}
 	}
 
 	public static void Hide(string sid)
 	{
-		if (spots.ContainsKey(sid))
-		{
-			spots[sid] = false;
-		}
 	}
 
 	public static void Dispose(string sid)
 	{
-		spots.Remove(sid);
 	}
 }

@@ -9,14 +9,8 @@ public static class AdColony
 	public static event Action<bool> OnVideoFinished;
 	public static event Action<bool, string> OnAdAvailabilityChange;
 
-	public static string appId;
-	public static string[] zoneIds = new string[0];
-
 	public static void Configure(string app_version, string app_id, params string[] zone_ids)
 	{
-		appId = app_id;
-		zoneIds = zone_ids;
-
 		if (OnAdAvailabilityChange != null)
 		{
 			foreach (string zone in zone_ids)

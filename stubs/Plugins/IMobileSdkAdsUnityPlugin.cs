@@ -27,7 +27,6 @@ public static class IMobileSdkAdsUnityPlugin
 		Bottom,
 	}
 
-	public static bool testMode;
 	public static string observer;
 	// Spot ID -> name of the observer object that was added last before the spot was registered.
 	public static Dictionary<string, string> spots = new Dictionary<string, string>();
@@ -36,7 +35,6 @@ public static class IMobileSdkAdsUnityPlugin
 
 	public static void setTestMode(bool test_mode)
 	{
-		testMode = test_mode;
 	}
 
 	public static void addObserver(string game_object_name)

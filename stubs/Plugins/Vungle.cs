@@ -8,12 +8,8 @@ public static class Vungle
 	public static event Action<bool> adPlayableEvent;
 	public static event Action<AdFinishedEventArgs> onAdFinishedEvent;
 
-	public static string appId;
-	public static bool paused;
-
 	public static void init(string android_app_id, string ios_app_id, string windows_app_id)
 	{
-		appId = android_app_id;
 		if (adPlayableEvent != null)
 		{
 			adPlayableEvent(false);
@@ -37,11 +33,9 @@ public static class Vungle
 
 	public static void onPause()
 	{
-		paused = true;
 	}
 
 	public static void onResume()
 	{
-		paused = false;
 	}
 }

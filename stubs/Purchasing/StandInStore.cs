@@ -15,7 +15,6 @@ namespace UnityEngine.Purchasing
 		private IStoreListener mListener;
 		private ProductCollection mProducts;
 		private List<Product> mPending = new List<Product>();
-		private Action<Product> mDeferredListener;
 		private StandInStoreAnswerer mAnswerer;
 
 		public StandInStore(IStoreListener listener, List<ProductDefinition> definitions)
@@ -51,9 +50,9 @@ namespace UnityEngine.Purchasing
 			return (this is T) ? (T)(object)this : default(T);
 		}
 
+		// No purchase is ever deferred here, so the listener is never called.
 		public void RegisterPurchaseDeferredListener(Action<Product> callback)
 		{
-			mDeferredListener = callback;
 		}
 
 		// Answers the purchases asked for so far.

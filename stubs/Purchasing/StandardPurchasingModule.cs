@@ -1,11 +1,10 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): the standard store module. It is the Google Play
-// configuration too, keeping the public key it is given.
+// configuration too; the stand-in store checks no receipt, so the public key it is given is not kept.
 namespace UnityEngine.Purchasing
 {
 	public class StandardPurchasingModule : IGooglePlayConfiguration
 	{
 		public FakeStoreUIMode useFakeStoreUIMode;
-		public string googlePlayPublicKey;
 
 		public static StandardPurchasingModule Instance()
 		{
@@ -14,7 +13,6 @@ namespace UnityEngine.Purchasing
 
 		public void SetPublicKey(string key)
 		{
-			googlePlayPublicKey = key;
 		}
 	}
 }

@@ -5,8 +5,5 @@ namespace UnityEngine
 {
 	public class AndroidJavaException : Exception
 	{
-		public AndroidJavaException(string message) : base(message)
-		{
-		}
 	}
 }

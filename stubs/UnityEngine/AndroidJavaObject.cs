@@ -27,7 +27,6 @@ namespace UnityEngine
 		/// <summary>The call on another Java object that handed this one back; null when made by new.</summary>
 		public readonly JavaCall returnedBy;
 		public readonly List<JavaCall> calls = new List<JavaCall>();
-		public bool isDisposed;
 
 		public AndroidJavaObject(string className, params object[] args)
 			: this(className, args, null)
@@ -71,11 +70,6 @@ namespace UnityEngine
 			return Answer<T>(Record(methodName, args, true));
 		}
 
-		public T Get<T>(string fieldName)
-		{
-			return Answer<T>(Record(fieldName, null, false));
-		}
-
 		public T GetStatic<T>(string fieldName)
 		{
 			return Answer<T>(Record(fieldName, null, true));
@@ -89,7 +83,6 @@ namespace UnityEngine
 
 		public void Dispose()
 		{
-			isDisposed = true;
 		}
 
 		private JavaCall Record(string methodName, object[] args, bool isStatic)

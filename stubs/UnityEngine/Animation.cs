@@ -12,11 +12,6 @@ namespace UnityEngine
 			get { return mPlayFrame >= 0 && mPlayFrame == Time.frameCount; }
 		}
 
-		public bool Play()
-		{
-			return Play(string.Empty);
-		}
-
 		public bool Play(string animation)
 		{
 			mClip = animation;

@@ -25,11 +25,6 @@ namespace UnityEngine
 			Play(stateName, -1, float.NegativeInfinity);
 		}
 
-		public void Play(string stateName, int layer)
-		{
-			Play(stateName, layer, float.NegativeInfinity);
-		}
-
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
 			mState = stateName;
@@ -51,16 +46,6 @@ namespace UnityEngine
 			if (mEndSent || Time.frameCount <= mPlayFrame) return;
 			mEndSent = true;
 			if (mEndEvents.TryGetValue(mState, out method)) gameObject.SendMessage(method);
-		}
-
-		public void CrossFade(string stateName, float transitionDuration)
-		{
-			Play(stateName, -1, float.NegativeInfinity);
-		}
-
-		public void CrossFade(string stateName, float transitionDuration, int layer)
-		{
-			Play(stateName, layer, float.NegativeInfinity);
 		}
 
 		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime)

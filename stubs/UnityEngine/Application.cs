@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: the running application. persistentDataPath comes from the setting
 // LUNCHBOX_DATA, else a folder under the temp folder.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -13,12 +12,6 @@ namespace UnityEngine
 		public static event LogCallback logMessageReceivedThreaded;
 
 		public static int targetFrameRate = -1;
-
-		/// What OpenURL was asked to open, in order (nothing is opened here).
-		public static List<string> openedURLs = new List<string>();
-
-		/// True once Quit was called.
-		public static bool quitRequested = false;
 
 		public static string productName
 		{
@@ -41,14 +34,13 @@ namespace UnityEngine
 			}
 		}
 
+		// There is no browser here: nothing is opened.
 		public static void OpenURL(string url)
 		{
-			openedURLs.Add(url);
 		}
 
 		public static void Quit()
 		{
-			quitRequested = true;
 		}
 
 		/// Writes a blank image (there is no renderer) under persistentDataPath, as the device does with a bare name.
@@ -67,8 +59,6 @@ namespace UnityEngine
 		internal static void ClearListeners()
 		{
 			logMessageReceivedThreaded = null;
-			openedURLs.Clear();
-			quitRequested = false;
 		}
 	}
 }

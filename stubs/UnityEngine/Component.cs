@@ -34,11 +34,6 @@ namespace UnityEngine
 			return mGameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return mGameObject.GetComponent(type);
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return mGameObject.GetComponents<T>();
@@ -69,19 +64,9 @@ namespace UnityEngine
 			mGameObject.SendMessage(methodName);
 		}
 
-		public void SendMessage(string methodName, object value)
-		{
-			mGameObject.SendMessage(methodName, value);
-		}
-
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			mGameObject.SendMessage(methodName, options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			mGameObject.SendMessage(methodName, value, options);
 		}
 	}
 }

@@ -10,27 +10,12 @@ namespace UnityEngine
 			Write(message, LogType.Log);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Write(message, LogType.Log);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Write(message, LogType.Warning);
 		}
 
-		public static void LogWarning(object message, Object context)
-		{
-			Write(message, LogType.Warning);
-		}
-
 		public static void LogError(object message)
-		{
-			Write(message, LogType.Error);
-		}
-
-		public static void LogError(object message, Object context)
 		{
 			Write(message, LogType.Error);
 		}

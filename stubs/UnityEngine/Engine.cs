@@ -9,16 +9,8 @@ namespace UnityEngine
 {
 	public static class Engine
 	{
-		private class InvokeEntry
-		{
-			public MonoBehaviour mOwner;
-			public string mMethod;
-			public float mTime;
-		}
-
 		private static List<GameObject> sObjects = new List<GameObject>();
 		private static List<Coroutine> sCoroutines = new List<Coroutine>();
-		private static List<InvokeEntry> sInvokes = new List<InvokeEntry>();
 		private static List<Object> sDestroys = new List<Object>();
 		private static Dictionary<string, MethodInfo> sMethods = new Dictionary<string, MethodInfo>();
 
@@ -26,7 +18,7 @@ namespace UnityEngine
 		// Public: the frame and the reset
 		//---------------------------------------------------------------------
 		/// Runs one frame: Time advances, pending Start()s run, then Update, the animation events of the states
-		/// that ended, invokes, coroutines, LateUpdate, end-of-frame coroutines, and the destroys asked for.
+		/// that ended, coroutines, LateUpdate, end-of-frame coroutines, and the destroys asked for.
 		public static void RunFrame(float deltaTime)
 		{
 			Time.Advance(deltaTime);
@@ -49,7 +41,6 @@ namespace UnityEngine
 				Animator animator = (Animator)o;
 				if (animator && animator.enabled) animator.SendEndEvent();
 			}
-			RunInvokes();
 			RunCoroutines(false);
 			foreach (MonoBehaviour mb in Behaviours())
 			{
@@ -61,7 +52,7 @@ namespace UnityEngine
 		}
 
 		/// Destroys every object and clears the engine's static state (Time, Input, scene requests, log
-		/// listeners, coroutines, invokes).
+		/// listeners, coroutines).
 		public static void Reset()
 		{
 			Application.ClearListeners();
@@ -79,7 +70,6 @@ namespace UnityEngine
 			}
 			sObjects.Clear();
 			sCoroutines.Clear();
-			sInvokes.Clear();
 			sDestroys.Clear();
 			Time.Reset();
 			Input.Reset();
@@ -269,7 +259,6 @@ namespace UnityEngine
 				if (active) Disable(mb);
 				if (mb.mAwoken) CallLifecycle(mb, "OnDestroy");
 				StopCoroutines(mb);
-				CancelInvokes(mb);
 			}
 			c.mDestroyed = true;
 		}
@@ -415,7 +404,7 @@ namespace UnityEngine
 			return Invoke(mb, m, null);
 		}
 
-		/// Calls a method of a script by name (StartCoroutine(string), Invoke); null when there is none.
+		/// Calls a method of a script by name (StartCoroutine(string)); null when there is none.
 		internal static object CallMethod(MonoBehaviour mb, string name)
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name, null, false);
@@ -441,38 +430,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 			{
 				Debug.LogError("SendMessage " + name + " has no receiver!");
-			}
-		}
-
-		//---------------------------------------------------------------------
-		// Invoke
-		//---------------------------------------------------------------------
-		internal static void AddInvoke(MonoBehaviour mb, string name, float time)
-		{
-			InvokeEntry e = new InvokeEntry();
-			e.mOwner = mb;
-			e.mMethod = name;
-			e.mTime = Time.time + time;
-			sInvokes.Add(e);
-		}
-
-		private static void CancelInvokes(MonoBehaviour mb)
-		{
-			sInvokes.RemoveAll(e => e.mOwner == (object)mb);
-		}
-
-		private static void RunInvokes()
-		{
-			foreach (InvokeEntry e in sInvokes.ToArray())
-			{
-				if (!sInvokes.Contains(e) || e.mTime > Time.time) continue;
-				if (!e.mOwner)
-				{
-					sInvokes.Remove(e);
-					continue;
-				}
-				sInvokes.Remove(e);
-				CallMethod(e.mOwner, e.mMethod);
 			}
 		}
 

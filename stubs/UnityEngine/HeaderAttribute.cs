@@ -6,11 +6,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = true)]
 	public sealed class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-
 		public HeaderAttribute(string header)
 		{
-			this.header = header;
 		}
 	}
 }

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: the input of the device. There is no device: the start or a test sets the
-// state with the Set... calls; Down/Up report a change since the previous frame.
+// Stand-in for the Unity engine: the input of the device. There is no device, so nothing is pressed or
+// touched; Down/Up report a change since the previous frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -49,30 +49,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key)
 		{
 			return !sKeys.Contains(key) && sKeysPrev.Contains(key);
-		}
-
-		//---------------------------------------------------------------------
-		// Stand-in only: what the start or a test feeds in
-		//---------------------------------------------------------------------
-		public static void SetMousePosition(Vector3 position)
-		{
-			mousePosition = position;
-		}
-
-		public static void SetMouseButton(int button, bool pressed)
-		{
-			sMouse[button] = pressed;
-		}
-
-		public static void SetKey(KeyCode key, bool pressed)
-		{
-			if (pressed) sKeys.Add(key);
-			else sKeys.Remove(key);
-		}
-
-		public static void SetTouches(Touch[] touches)
-		{
-			sTouches = touches == null ? new Touch[0] : (Touch[])touches.Clone();
 		}
 
 		internal static void EndFrame()

@@ -32,13 +32,6 @@ namespace UnityEngine
 			return value;
 		}
 
-		public static int Clamp(int value, int min, int max)
-		{
-			if (value < min) return min;
-			if (value > max) return max;
-			return value;
-		}
-
 		public static float Clamp01(float value)
 		{
 			return Clamp(value, 0f, 1f);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the base of the game's scripts. The engine calls Awake, OnEnable, Start,
-// Update, LateUpdate, OnDisable and OnDestroy by reflection, and runs its coroutines and invokes.
+// Update, LateUpdate, OnDisable and OnDestroy by reflection, and runs its coroutines.
 using System.Collections;
 
 namespace UnityEngine
@@ -24,11 +24,6 @@ namespace UnityEngine
 				return null;
 			}
 			return Engine.StartCoroutine(this, routine);
-		}
-
-		public void Invoke(string methodName, float time)
-		{
-			Engine.AddInvoke(this, methodName, time);
 		}
 	}
 }

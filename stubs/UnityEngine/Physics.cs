@@ -19,7 +19,6 @@ namespace UnityEngine
 				{
 					RaycastHit h = new RaycastHit();
 					h.collider = c;
-					h.distance = d;
 					hits.Add(h);
 				}
 			}

@@ -4,6 +4,5 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider;
-		internal float distance;
 	}
 }

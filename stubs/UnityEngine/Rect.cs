@@ -20,10 +20,5 @@ namespace UnityEngine
 		{
 			return point.x >= x && point.x < x + width && point.y >= y && point.y < y + height;
 		}
-
-		public bool Contains(Vector3 point)
-		{
-			return Contains(new Vector2(point.x, point.y));
-		}
 	}
 }

@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		IPhonePlayer = 8,
 		Android = 11,
 	}
 }

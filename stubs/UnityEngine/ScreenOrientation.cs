@@ -5,7 +5,5 @@ namespace UnityEngine
 	{
 		Portrait = 1,
 		PortraitUpsideDown = 2,
-		LandscapeLeft = 3,
-		LandscapeRight = 4,
 	}
 }

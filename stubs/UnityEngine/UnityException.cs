@@ -5,12 +5,5 @@ namespace UnityEngine
 {
 	public class UnityException : Exception
 	{
-		public UnityException()
-		{
-		}
-
-		public UnityException(string message) : base(message)
-		{
-		}
 	}
 }

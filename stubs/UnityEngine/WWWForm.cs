@@ -11,10 +11,5 @@ namespace UnityEngine
 		{
 			mFields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty));
 		}
-
-		public void AddField(string fieldName, int i)
-		{
-			AddField(fieldName, i.ToString());
-		}
 	}
 }

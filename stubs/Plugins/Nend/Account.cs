@@ -1,16 +1,8 @@
-// Stand-in for the nend ad SDK's account (NendUnityPlugin.Common): the API key and spot ID an ad
-// spot was set up with.
+// Stand-in for the nend ad SDK's account (NendUnityPlugin.Common): its namespace, which NendAdHelper.cs
+// names in a using directive without using any of its types; this class keeps the namespace there.
 namespace NendUnityPlugin.Common
 {
 	public class Account
 	{
-		public string apiKey;
-		public int spotId;
-
-		public Account(string api_key, int spot_id)
-		{
-			apiKey = api_key;
-			spotId = spot_id;
-		}
 	}
 }

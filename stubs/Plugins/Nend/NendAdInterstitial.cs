@@ -29,10 +29,7 @@ namespace NendUnityPlugin.AD
 		{
 			if (AdLoaded != null)
 			{
-				NendAdInterstitialLoadEventArgs args = new NendAdInterstitialLoadEventArgs();
-				args.SpotId = spot_id;
-				args.IsLoaded = false;
-				AdLoaded(this, args);
+				AdLoaded(this, new NendAdInterstitialLoadEventArgs());
 			}
 		}
 
@@ -40,10 +37,7 @@ namespace NendUnityPlugin.AD
 		{
 			if (AdShown != null)
 			{
-				NendAdInterstitialShowEventArgs args = new NendAdInterstitialShowEventArgs();
-				args.SpotId = spot_id;
-				args.IsShown = false;
-				AdShown(this, args);
+				AdShown(this, new NendAdInterstitialShowEventArgs());
 			}
 		}
 	}

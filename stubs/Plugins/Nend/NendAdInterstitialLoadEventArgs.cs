@@ -5,7 +5,5 @@ namespace NendUnityPlugin.AD
 {
 	public class NendAdInterstitialLoadEventArgs : EventArgs
 	{
-		public string SpotId;
-		public bool IsLoaded;
 	}
 }

@@ -5,7 +5,5 @@ namespace NendUnityPlugin.AD
 {
 	public class NendAdInterstitialShowEventArgs : EventArgs
 	{
-		public string SpotId;
-		public bool IsShown;
 	}
 }

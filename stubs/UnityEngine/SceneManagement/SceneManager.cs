@@ -12,10 +12,5 @@ namespace UnityEngine.SceneManagement
 		{
 			requestedScenes.Add(sceneName);
 		}
-
-		public static Scene GetActiveScene()
-		{
-			return new Scene(requestedScenes.Count == 0 ? string.Empty : requestedScenes[requestedScenes.Count - 1]);
-		}
 	}
 }

@@ -1,17 +1,9 @@
-// Stand-in for the MiniJSON copy that the SmartBeat crash-reporting plug-in carries
-// (namespace SmartBeat.MiniJSON): the same JSON conversion, handed on to MiniJSON.Json.
+// Stand-in for the MiniJSON copy that the SmartBeat crash-reporting plug-in carries: its namespace
+// SmartBeat.MiniJSON, which SmartBeatBehaviour.cs and SmartBeatIOSBinding.cs name in using directives
+// without using any of its types; this class keeps the namespace there.
 namespace SmartBeat.MiniJSON
 {
 	public static class Json
 	{
-		public static object Deserialize(string json)
-		{
-			return global::MiniJSON.Json.Deserialize(json);
-		}
-
-		public static string Serialize(object obj)
-		{
-			return global::MiniJSON.Json.Serialize(obj);
-		}
 	}
 }
