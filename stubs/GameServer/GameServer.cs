@@ -13,7 +13,7 @@ using System.Threading;
 
 namespace ServerStandIn
 {
-	public class GameServer : IDisposable
+	public partial class GameServer : IDisposable
 	{
 		public const string SUCCESS = "SUCCESS";
 		public const string FAILED = "FAILED";
@@ -32,6 +32,7 @@ namespace ServerStandIn
 		private Thread mThread;
 		private int mPort;
 		private int mUserCodeCount;
+		private int mPresentCount;
 
 		/// <summary>Called on the server's thread after each request: the path and the result answered.</summary>
 		public event Action<string, string> Called;
@@ -57,6 +58,13 @@ namespace ServerStandIn
 			mHandlers["save_data/load"] = loadData;
 			mHandlers["payment/buy_jewel_before"] = buyJewelBefore;
 			mHandlers["payment/buy_jewel"] = buyJewel;
+			registerTutorial();
+			registerCooking();
+			registerGachaShop();
+			registerLunchBox();
+			registerCollection();
+			registerMoving();
+			registerEvent();
 		}
 
 		public int Port { get { return mPort; } }
@@ -248,6 +256,12 @@ namespace ServerStandIn
 			return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 		}
 
+		/// <summary>The server's clock as the client's dates read it (yyyy-MM-dd HH:mm:ss, the same zone as server_time).</summary>
+		private static string dateString(long unix_time)
+		{
+			return DateTimeOffset.FromUnixTimeSeconds(unix_time).UtcDateTime.ToString("yyyy-MM-dd HH:mm:ss");
+		}
+
 		private UserState findUser(Dictionary<string, string> form)
 		{
 			string uid;
@@ -260,6 +274,152 @@ namespace ServerStandIn
 		{
 			string value;
 			return form.TryGetValue(key, out value) ? value : string.Empty;
+		}
+
+		private static int intField(Dictionary<string, string> form, string key)
+		{
+			int value;
+			return int.TryParse(field(form, key), out value) ? value : 0;
+		}
+
+		//=====================================================================
+		// 共通: マスターデータと保持したユーザー
+		//=====================================================================
+		/// <summary>The rows of a master table, e.g. master("list_data_item", "data_item").</summary>
+		private JsonArray master(string list, string rows)
+		{
+			return mGameData["master"][list][rows].AsArray();
+		}
+
+		/// <summary>The first row whose key holds the id, or null.</summary>
+		private static JsonObject findRow(JsonArray rows, string key, int id)
+		{
+			foreach (JsonNode row in rows)
+			{
+				if (row != null && row[key] != null && (int)row[key] == id) return row.AsObject();
+			}
+			return null;
+		}
+
+		private static int intOf(JsonNode node, string key)
+		{
+			return node == null || node[key] == null ? 0 : (int)node[key];
+		}
+
+		/// <summary>The user's kept list under its reply name (user_item, user_presents, ...), made when missing.</summary>
+		private static JsonArray userList(UserState user, string name)
+		{
+			if (user.mLists[name] == null) user.mLists[name] = new JsonArray();
+			return user.mLists[name].AsArray();
+		}
+
+		/// <summary>
+		/// The play log (json_gp_data) added to the kept user before anything else: GP, total GP and
+		/// the counters. The client clears its log when the reply is a success.
+		/// </summary>
+		private static void applyPlayLog(UserState user, Dictionary<string, string> form)
+		{
+			string json = field(form, "json_gp_data");
+			if (json.Length == 0) return;
+			JsonNode log = JsonNode.Parse(json);
+			int gp = intOf(log, "mTapGP") + intOf(log, "mVoiceGp") + intOf(log, "mSpVoiceGp") + intOf(log, "mSoySauceGP") + intOf(log, "mSmokeGP");
+			JsonObject data = user.mUserData;
+			data["mGp"] = intOf(data, "mGp") + gp;
+			data["mTotalGp"] = intOf(data, "mTotalGp") + gp;
+			data["mTapCnt"] = intOf(data, "mTapCnt") + intOf(log, "mTapCount");
+			data["mVoiceCnt"] = intOf(data, "mVoiceCnt") + intOf(log, "mVoiceCount");
+			data["mSpVoiceCnt"] = intOf(data, "mSpVoiceCnt") + intOf(log, "mSpVoiceCount");
+			data["mSaySauceCnt"] = intOf(data, "mSaySauceCnt") + intOf(log, "mSoySauceCount");
+			data["mSmokeCnt"] = intOf(data, "mSmokeCnt") + intOf(log, "mSmokeCount");
+		}
+
+		/// <summary>Takes price from a user_data count (mGp, mGoldEgg, mSilverEgg); false and nothing taken when short.</summary>
+		private static bool pay(UserState user, string count_field, int price)
+		{
+			int have = intOf(user.mUserData, count_field);
+			if (price < 0 || have < price) return false;
+			user.mUserData[count_field] = have - price;
+			return true;
+		}
+
+		/// <summary>The user's row of an item, made when missing.</summary>
+		private static JsonObject itemRow(UserState user, int item_id)
+		{
+			JsonArray items = userList(user, "user_item");
+			JsonObject row = findRow(items, "mItemId", item_id);
+			if (row == null)
+			{
+				row = new JsonObject { ["mItemId"] = item_id, ["mNum"] = 0 };
+				items.Add(row);
+			}
+			return row;
+		}
+
+		/// <summary>Adds (or, negative, takes) items; false and nothing taken when short.</summary>
+		private static bool addItem(UserState user, int item_id, int num)
+		{
+			JsonObject row = itemRow(user, item_id);
+			if (intOf(row, "mNum") + num < 0) return false;
+			row["mNum"] = intOf(row, "mNum") + num;
+			return true;
+		}
+
+		/// <summary>Gives a content (UserPresent.eCONTENT_TYPE) to the user data or the matching list.</summary>
+		private static void giveContent(UserState user, int type, int id, int num)
+		{
+			JsonObject data = user.mUserData;
+			switch (type)
+			{
+			case 1: data["mGp"] = intOf(data, "mGp") + num; break;
+			case 2: data["mGoldEgg"] = intOf(data, "mGoldEgg") + num; break;
+			case 3: data["mSilverEgg"] = intOf(data, "mSilverEgg") + num; break;
+			case 4: addItem(user, id, num); break;
+			case 5:
+				JsonObject egg = findRow(userList(user, "user_egg"), "mEggId", id);
+				if (egg == null)
+				{
+					egg = new JsonObject { ["mEggId"] = id, ["mMakeCount"] = 0, ["mTapCount"] = 0, ["mHideSeekDiscover"] = 0, ["mIsUniqueVoice"] = false, ["mIsRareUniqueVoice"] = false };
+					userList(user, "user_egg").Add(egg);
+				}
+				egg["mMakeCount"] = intOf(egg, "mMakeCount") + num;
+				break;
+			case 6:
+				if (findRow(userList(user, "user_cookware"), "mCookwareId", id) == null) userList(user, "user_cookware").Add(new JsonObject { ["mCookwareId"] = id, ["mGrade"] = 1 });
+				break;
+			case 7:
+				JsonObject recipe = findRow(userList(user, "user_recipe"), "mId", id);
+				if (recipe == null) userList(user, "user_recipe").Add(new JsonObject { ["mId"] = id, ["mIsBuy"] = true });
+				else recipe["mIsBuy"] = true;
+				break;
+			}
+		}
+
+		/// <summary>
+		/// Puts a present in the user's box (user_presents). The client reads id, title and date; the
+		/// content stays in the kept row for present/receive.
+		/// </summary>
+		private int addPresent(UserState user, string title, int type, int id, int num)
+		{
+			mPresentCount++;
+			userList(user, "user_presents").Add(new JsonObject
+			{
+				["mId"] = mPresentCount,
+				["mTitle"] = title,
+				["mDeleteDate"] = dateString(serverTime() + 30 * 24 * 60 * 60),
+				["mContentType"] = type,
+				["mContentId"] = id,
+				["mContentNum"] = num,
+			});
+			return mPresentCount;
+		}
+
+		/// <summary>SUCCESS with the whole kept user_data and the server time.</summary>
+		private static JsonObject userDataReply(UserState user)
+		{
+			JsonObject res = result(SUCCESS);
+			res["user_data"] = user.mUserData.DeepClone();
+			res["server_time"] = serverTime();
+			return res;
 		}
 
 		/// <summary>The user data reply of user/initialize and user/get_user_datas.</summary>

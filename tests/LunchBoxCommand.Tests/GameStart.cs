@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using ServerStandIn;
+using UnityEngine;
+
+/// <summary>
+/// The first scene run by frames, as the start runs it, against the game server's stand-in, for the
+/// tests that go on from the start through the client's own classes.
+/// </summary>
+public static class GameStart
+{
+	public static GameServer Server { get { return TestSettings.Server; } }
+
+	/// <summary>Loads the first scene anew and runs frames until the condition holds (or a frame cap).</summary>
+	public static GlobalObject RunFirstScene(Func<GlobalObject, bool> until)
+	{
+		Engine.Reset();
+		FirstScene.Create();
+		return RunFrames(GameObject.Find("Global").GetComponent<GlobalObject>(), until);
+	}
+
+	/// <summary>A started game on this device: the first scene run until the title is asked for.</summary>
+	public static GlobalObject Start()
+	{
+		return RunFirstScene(TitleAsked);
+	}
+
+	public static GlobalObject RunFrames(GlobalObject global, Func<GlobalObject, bool> until)
+	{
+		for (int frame = 0; frame < 3000 && !until(global); frame++)
+		{
+			Engine.RunFrame(1.0f / 30.0f);
+			Thread.Sleep(2);
+		}
+		return global;
+	}
+
+	/// <summary>Runs frames until the condition holds (or a frame cap); whether it holds.</summary>
+	public static bool RunUntil(Func<bool> until)
+	{
+		for (int frame = 0; frame < 3000 && !until(); frame++)
+		{
+			Engine.RunFrame(1.0f / 30.0f);
+			Thread.Sleep(2);
+		}
+		return until();
+	}
+
+	public static bool TitleAsked(GlobalObject global)
+	{
+		return UnityEngine.SceneManagement.SceneManager.requestedScenes.Contains("Title");
+	}
+
+	public static int CallCount(string path, int from)
+	{
+		return Server.Calls.Skip(from).Count(p => p == path);
+	}
+
+	/// <summary>A device that has never run the game: its data folder emptied.</summary>
+	public static void NewDevice()
+	{
+		if (Directory.Exists(Constants.BackUpDataPath)) Directory.Delete(Constants.BackUpDataPath, true);
+	}
+}
