@@ -6,14 +6,21 @@ using UnityEngine;
 public static class FirstScene
 {
 	/// <summary>
-	/// Creates the first scene's root objects: Global, SoundManager, GameManager (with the UIRoot
-	/// objects GlobalObject and the header look up) and StartScene. Components are added once the
-	/// objects stand, as a loaded scene wakes them.
+	/// Creates the first scene's root objects: Global (with its Atlases, UserAnnounce and UserGacha),
+	/// SoundManager, MobileInsight, BannerManager, GameManager (with the UIRoot objects GlobalObject
+	/// and the header look up) and StartScene. Components are added once the objects stand, as a
+	/// loaded scene wakes them.
 	/// </summary>
 	public static void Create()
 	{
 		GameObject global			= new GameObject("Global");
+		GameObject atlases			= child(global, "Atlases");
+		GameObject user_announce	= child(global, "UserAnnounce");
+		GameObject user_gacha		= child(global, "UserGacha");
 		GameObject sound_manager	= new GameObject("SoundManager");
+		GameObject mobile_insight	= new GameObject("MobileInsight");
+		GameObject banner_manager	= new GameObject("BannerManager");
+		GameObject pure_ad_banner	= child(banner_manager, "PureAdBannerAnchor/Banner");
 		GameObject game_manager		= new GameObject("GameManager");
 		game_manager.tag			= "SceneManager";
 		GameObject ui_root			= child(game_manager, "UIRoot");
@@ -25,6 +32,12 @@ public static class FirstScene
 		GameObject gp_label			= child(header_panel, "Header/HeaderUI/GP/LabelValue");
 		GameObject gold_label		= child(header_panel, "Header/HeaderUI/Gold/LabelValue");
 		GameObject lv_label			= child(header_panel, "Header/HeaderUI/Lv/LabelValue");
+		GameObject gp_added			= child(header_panel, "Header/HeaderUI/GPAddedNumber");
+		GameObject gold_added		= child(header_panel, "Header/HeaderUI/GoldAddedNumber");
+		GameObject lv_added			= child(header_panel, "Header/HeaderUI/LvAddedNumber");
+		// The prefab the added-number visualizers pool (an asset, outside the hierarchy's active objects).
+		GameObject added_number		= new GameObject("AddedNumber");
+		added_number.SetActive(false);
 		child(header_panel, "Footer/BackButton");
 		child(header_panel, "Footer/HomeButton");
 		child(header_panel, "Footer/ReloadHomeButton");
@@ -34,6 +47,7 @@ public static class FirstScene
 		child(blinder_panel, "InputStealer");
 		GameObject ab_panel			= child(ui_root, "Camera(90)Blinder/Panel(88)AssetBundle");
 		GameObject connection_panel	= child(ui_root, "Camera(90)Blinder/Panel(85)Connection");
+		child(connection_panel, "InputStealer");
 
 		GameObject start_scene		= new GameObject("StartScene");
 		start_scene.tag				= "SceneRoot";
@@ -43,6 +57,14 @@ public static class FirstScene
 		gold_label.AddComponent<UILabel>();
 		lv_label.AddComponent<UILabel>();
 		attention_label.AddComponent<UILabel>();
+		added_number.AddComponent<UILabel>();
+		added_number.AddComponent<AddedNumber>();
+		child(header_panel, "Header/HeaderUI/GP").AddComponent<Animator>();
+		child(header_panel, "Header/HeaderUI/Gold").AddComponent<Animator>();
+		child(header_panel, "Header/HeaderUI/Lv").AddComponent<Animator>();
+		serialized(gp_added.AddComponent<AddedNumberVisualizer>(), "addedNumberPrefab", added_number);
+		serialized(gold_added.AddComponent<AddedNumberVisualizer>(), "addedNumberPrefab", added_number);
+		serialized(lv_added.AddComponent<AddedNumberVisualizer>(), "addedNumberPrefab", added_number);
 		ui_root.AddComponent<UIRoot>();
 		header_panel.AddComponent<Header>();
 		item_used_root.AddComponent<ItemUsedRoot>();
@@ -53,10 +75,21 @@ public static class FirstScene
 		blinder_panel.AddComponent<BlinderPanel>();
 		// The scene hands the download panel its digit holder (a field set in the scene, as Unity loads it).
 		serialized(ab_panel.AddComponent<ABDownloadManager>(), "countSpriteParent", child(ab_panel, "Count"));
+		// The connection panel's controller stands in Idle, and returns there when the finish ends.
+		Animator connection_animator	= connection_panel.AddComponent<Animator>();
+		connection_animator.SetDefaultState("Idle");
+		connection_animator.SetNextState("FinishConnection", "Idle");
 		connection_panel.AddComponent<ConnectionPanel>();
 		game_manager.AddComponent<GameManager>();
 		game_manager.AddComponent<SceneManager>();
 		sound_manager.AddComponent<SoundManager>();
+		mobile_insight.AddComponent<MobileInsight>();
+		pure_ad_banner.AddComponent<UISprite>();
+		pure_ad_banner.AddComponent<PureAdBanner>();
+		banner_manager.AddComponent<BannerManager>();
+		atlases.AddComponent<Atlases>();
+		user_announce.AddComponent<UserAnnounce>();
+		user_gacha.AddComponent<UserGacha>();
 		global.AddComponent<LocalNotificationHelper>();
 		global.AddComponent<GlobalObject>();
 		start_scene.AddComponent<SceneRoot>();

@@ -62,10 +62,12 @@ public class SceneRoot : GMonoBehaviour
 	{
 		RemoveClosedPopup();
 
+		// 閉じ始めたポップアップの子にはしない(親と一緒に消えるので)
 		Transform parent = this.transform;
-		if (is_child && mPopupStack.Count > 0)
+		GameObject top = mPopupStack.FindLast(popup => !IsClosing(popup));
+		if (is_child && top != null)
 		{
-			parent = mPopupStack[mPopupStack.Count - 1].transform;
+			parent = top.transform;
 		}
 		PlacePopup(go, parent, POPUP_DEPTH + mDepthCount * POPUP_DEPTH_STEP);
 
@@ -94,14 +96,15 @@ public class SceneRoot : GMonoBehaviour
 	}
 
 	/// <summary>
-	/// 一番上のポップアップを外す(ポップアップの DestroySelf から)
+	/// 閉じているポップアップ(無ければ一番上)を外す(ポップアップの DestroySelf から)
 	/// </summary>
 	public void ClosePopup()
 	{
 		RemoveClosedPopup();
 		if (mPopupStack.Count == 0) return;
 
-		mPopupStack.RemoveAt(mPopupStack.Count - 1);
+		int index = mPopupStack.FindLastIndex(IsClosing);
+		mPopupStack.RemoveAt(index >= 0 ? index : mPopupStack.Count - 1);
 		if (mDepthCount > mPopupStack.Count) mDepthCount = mPopupStack.Count;
 	}
 
@@ -122,6 +125,13 @@ public class SceneRoot : GMonoBehaviour
 	{
 		RemoveClosedPopup();
 		return mPopupStack.Count > 0;
+	}
+
+	// 閉じるアニメーション中か(PopupController.Close が Close を再生する)
+	private static bool IsClosing(GameObject popup)
+	{
+		Animator animator = popup.GetComponent<Animator>();
+		return animator != null && animator.GetCurrentAnimatorStateInfo(0).IsName("Close");
 	}
 
 	// 親と一緒に消えたポップアップを外す

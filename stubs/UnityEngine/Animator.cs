@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: plays animation states. There are no clips, so a state that is played
 // reaches its end on the next frame; the animator holds the state, parameters and settings it was given.
 // The animation events at the ends of the clips are art too: the scene that holds the animator names
-// them (SetEndEvent), and the engine sends each when its state ends.
+// them (SetEndEvent), and the engine sends each when its state ends. So does the controller's default
+// state and the state a played one returns to at its end (SetDefaultState, SetNextState).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,6 +15,7 @@ namespace UnityEngine
 		private Dictionary<string, bool> mBools = new Dictionary<string, bool>();
 		private HashSet<string> mTriggers = new HashSet<string>();
 		private Dictionary<string, string> mEndEvents = new Dictionary<string, string>();
+		private Dictionary<string, string> mNextStates = new Dictionary<string, string>();
 		private bool mEndSent = true;
 
 		public float speed = 1f;
@@ -39,13 +41,27 @@ namespace UnityEngine
 			mEndEvents[stateName] = methodName;
 		}
 
-		/// Sends the end event of the state played, once, when the state has ended.
+		/// Not part of Unity's API: the controller's default state, which a loaded animator stands in.
+		public void SetDefaultState(string stateName)
+		{
+			mState = stateName;
+		}
+
+		/// Not part of Unity's API: the state the controller goes to when the state played ends.
+		public void SetNextState(string stateName, string nextStateName)
+		{
+			mNextStates[stateName] = nextStateName;
+		}
+
+		/// Sends the end event of the state played, once, when the state has ended, then goes on to its next state.
 		internal void SendEndEvent()
 		{
 			string method;
+			string next;
 			if (mEndSent || Time.frameCount <= mPlayFrame) return;
 			mEndSent = true;
 			if (mEndEvents.TryGetValue(mState, out method)) gameObject.SendMessage(method);
+			if (mNextStates.TryGetValue(mState, out next)) mState = next;
 		}
 
 		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime)

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the running application. persistentDataPath comes from the setting
 // LUNCHBOX_DATA, else a folder under the temp folder.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -34,9 +35,12 @@ namespace UnityEngine
 			}
 		}
 
-		// There is no browser here: nothing is opened.
+		/// There is no browser here: the URLs asked for are kept, in order.
+		public static List<string> openedURLs = new List<string>();
+
 		public static void OpenURL(string url)
 		{
+			openedURLs.Add(url);
 		}
 
 		public static void Quit()

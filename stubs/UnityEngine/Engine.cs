@@ -51,6 +51,18 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
+		/// The host sends the application going to the background (true) and back (false): OnApplicationPause
+		/// to every active behaviour.
+		public static void Pause(bool paused)
+		{
+			foreach (MonoBehaviour mb in Behaviours())
+			{
+				if (!mb || !mb.isActiveAndEnabled) continue;
+				MethodInfo m = FindMethod(mb.GetType(), "OnApplicationPause", paused, true);
+				if (m != null && m.GetParameters().Length == 1) Invoke(mb, m, paused);
+			}
+		}
+
 		/// Destroys every object and clears the engine's static state (Time, Input, scene requests, log
 		/// listeners, coroutines).
 		public static void Reset()
