@@ -59,6 +59,7 @@ public class CacheSave : GMonoBehaviour
 	// ファイル制御
 	// ===========================================================================
 	private const string SAVE_FILE = "cache_save.dat";
+	private const string SAVE_KEY = "YOUR_ENCRYPTION_KEY";
 	void	clearCacheSaveLocal() { mOldSaveJson = string.Empty; }
 
 	// ===========================================================================
@@ -489,7 +490,8 @@ public class CacheSave : GMonoBehaviour
 			string tmp = File.ReadAllText( mSavePath + SAVE_FILE );
 			if ( !this.isSaveString( tmp ) )
 			{
-				string	tmp_d = CEncrypt.DecryptString( tmp, "" );		// 以前は、暗号キーを入れてなかった
+				string	tmp_d = CEncrypt.DecryptString( tmp, SAVE_KEY );
+				if ( tmp_d == null ) { tmp_d = CEncrypt.DecryptString( tmp, "" ); }		// 以前は、暗号キーを入れてなかった
 				if ( this.isSaveString( tmp_d ) )
 				{	tmp = tmp_d;}
 				else
@@ -527,7 +529,7 @@ public class CacheSave : GMonoBehaviour
 			//	以前の保存と変わらない場合は保存しない
 			if ( mOldSaveJson != save_json ) {
 				mOldSaveJson = save_json;
-				File.WriteAllText( mSavePath + SAVE_FILE, CEncrypt.EncryptString( DotNetZipHelper.CompressString( save_json ), "YOUR_ENCRYPTION_KEY" ) );
+				File.WriteAllText( mSavePath + SAVE_FILE, CEncrypt.EncryptString( DotNetZipHelper.CompressString( save_json ), SAVE_KEY ) );
 			}
 
 			return	true;

@@ -6,11 +6,11 @@ using Newtonsoft.Json;
 public class MiniJsonWrapper
 {
 	/// <summary>
-	/// JSON文字列からT型のオブジェクトを作る。
+	/// JSON文字列からT型のオブジェクトを作る。コンストラクタが入れた値（リストなど）は書かれた値で置き換える。
 	/// </summary>
 	public static T ToObject<T>( string json_str )
 	{
-		return JsonConvert.DeserializeObject<T>( json_str );
+		return JsonConvert.DeserializeObject<T>( json_str, new JsonSerializerSettings { ObjectCreationHandling = ObjectCreationHandling.Replace } );
 	}
 
 	/// <summary>

@@ -9,6 +9,7 @@ using UnityEngine;
 public class UserPurchase
 {
 	private const string USER_PURCHASE_RECEIPT_NAME = "receipt.dat";
+	private const string USER_PURCHASE_RECEIPT_KEY = "ENCRYPTION_KEY_PLACEHOLDER";
 
 	public class PurchaseInfo
 	{
@@ -91,7 +92,7 @@ public class UserPurchase
 			//セーブデータ文字列の作成
 			string save_str = MiniJsonWrapper.ToJson(mPurchaseInfo);
 			//セーブデータを暗号化す
-			string save_enc_str = CEncrypt.EncryptString(save_str, "ENCRYPTION_KEY_PLACEHOLDER");
+			string save_enc_str = CEncrypt.EncryptString(save_str, USER_PURCHASE_RECEIPT_KEY);
 			//ファイル書き込み
 			File.WriteAllText ( GDUtillity.PathCombine(Constants.BackUpDataPath, USER_PURCHASE_RECEIPT_NAME), save_enc_str);
 
@@ -115,7 +116,8 @@ public class UserPurchase
 			string read_str = File.ReadAllText (GDUtillity.PathCombine(Constants.BackUpDataPath, USER_PURCHASE_RECEIPT_NAME));
 
 			//セーブデータの復号化
-			string dec_str = CEncrypt.DecryptString (read_str,"");
+			string dec_str = CEncrypt.DecryptString (read_str,USER_PURCHASE_RECEIPT_KEY);
+			if (dec_str == null) { dec_str = CEncrypt.DecryptString (read_str,""); }	// 暗号キーなしで書かれたファイル
 
 			mPurchaseInfo = null;
 			mPurchaseInfo = MiniJsonWrapper.ToObject<PurchaseInfo>(dec_str);
