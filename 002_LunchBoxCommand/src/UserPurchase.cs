@@ -117,7 +117,6 @@ public class UserPurchase
 
 			//セーブデータの復号化
 			string dec_str = CEncrypt.DecryptString (read_str,USER_PURCHASE_RECEIPT_KEY);
-			if (dec_str == null) { dec_str = CEncrypt.DecryptString (read_str,""); }	// 暗号キーなしで書かれたファイル
 
 			mPurchaseInfo = null;
 			mPurchaseInfo = MiniJsonWrapper.ToObject<PurchaseInfo>(dec_str);
