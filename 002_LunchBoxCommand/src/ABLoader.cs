@@ -280,7 +280,7 @@ public class ABLoader : MonoBehaviour
 	/// </summary>
 	/// <param name="ab_name">アセットバンドル名</param>
 	/// <param name="asset_name">アセット名</param>
-	/// <returns>アセット、無ければnull</returns>
+	/// <returns>アセット、無ければnull（GameObjectは呼び出し側がそのまま配置するので複製を返す）</returns>
 	public static T Load<T>(string ab_name, string asset_name) where T : Object
 	{
 		AssetBundle bundle = null;
@@ -293,7 +293,12 @@ public class ABLoader : MonoBehaviour
 
 			mOpenBundles.Add(ab_name, bundle);
 		}
-		return bundle.LoadAsset<T>(asset_name);
+		T asset = bundle.LoadAsset<T>(asset_name);
+		if (asset is GameObject)
+		{
+			return Object.Instantiate(asset);
+		}
+		return asset;
 	}
 
 	/// <summary>

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: a bundle of assets. The engine's own bundle format can't be read here; a
 // bundle file is JSON instead, one member an asset, holding the serialized fields of the asset (a
-// ScriptableObject table and the like). A bundle opens when its file exists; an asset it does not hold,
-// or a file that is not such JSON, loads as null.
+// ScriptableObject table and the like), or for a GameObject asset (loaded as the object or one of its
+// components) the blank placeholder prefab that Resources builds. A bundle opens when its file exists;
+// an asset it does not hold, or a file that is not such JSON, loads as null.
 using System;
 using System.IO;
 using System.Text.Json;
@@ -38,6 +39,11 @@ namespace UnityEngine
 		{
 			JsonElement fields;
 			if (mAssets.ValueKind != JsonValueKind.Object || !mAssets.TryGetProperty(name, out fields)) return null;
+			if (typeof(T) == typeof(GameObject) || typeof(Component).IsAssignableFrom(typeof(T)))
+			{
+				GameObject prefab = Resources.Build(fields);
+				return typeof(T) == typeof(GameObject) ? prefab as T : prefab.GetComponent(typeof(T)) as T;
+			}
 			T asset = (T)fields.Deserialize(typeof(T), sOptions);
 			asset.name = name;
 			return asset;

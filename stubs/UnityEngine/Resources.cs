@@ -2,7 +2,7 @@
 // A blank placeholder stands in for a prefab: where the game ships one as Resources/<path>.json (the
 // objects' names, components and children, nothing else), it is built from that; else a prefab whose
 // name is a component class of the game loads as an object holding that component and an Animator with
-// no clips (its art). Every other load finds nothing.
+// no clips (its art). Every other load finds nothing. A GameObject asset in a bundle is built the same way.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -63,14 +63,30 @@ namespace UnityEngine
 			return prefab.GetComponent(type);
 		}
 
-		// { "name": ..., "components": [ class names ], "children": [ the same ] }
-		private static GameObject Build(JsonElement e)
+		// { "name": ..., "tag": ..., "components": [ class names, or { "type": class name, field: value } for
+		// the few values the prefab sets ], "children": [ the same ] }
+		internal static GameObject Build(JsonElement e)
 		{
 			GameObject go = new GameObject(e.GetProperty("name").GetString(), false);
 			JsonElement list;
+			if (e.TryGetProperty("tag", out list)) go.tag = list.GetString();
 			if (e.TryGetProperty("components", out list))
 			{
-				foreach (JsonElement c in list.EnumerateArray()) Engine.NewComponent(go, ComponentType(c.GetString()));
+				foreach (JsonElement c in list.EnumerateArray())
+				{
+					if (c.ValueKind == JsonValueKind.String)
+					{
+						Engine.NewComponent(go, ComponentType(c.GetString()));
+						continue;
+					}
+					Component component = Engine.NewComponent(go, ComponentType(c.GetProperty("type").GetString()));
+					foreach (JsonProperty value in c.EnumerateObject())
+					{
+						if (value.Name == "type") continue;
+						System.Reflection.FieldInfo field = FindField(component.GetType(), value.Name);
+						field.SetValue(component, field.FieldType.IsEnum ? Enum.ToObject(field.FieldType, value.Value.GetInt32()) : value.Value.Deserialize(field.FieldType));
+					}
+				}
 			}
 			if (e.TryGetProperty("children", out list))
 			{
@@ -82,6 +98,16 @@ namespace UnityEngine
 				}
 			}
 			return go;
+		}
+
+		private static System.Reflection.FieldInfo FindField(Type type, string name)
+		{
+			for (; type != null; type = type.BaseType)
+			{
+				System.Reflection.FieldInfo field = type.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+				if (field != null) return field;
+			}
+			return null;
 		}
 
 		private static Type ComponentType(string name)
