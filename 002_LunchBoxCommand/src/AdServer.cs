@@ -142,10 +142,8 @@ public class AdServer :  BaseServer
                 {
                     PureAdReceiveData receive_data = MiniJsonWrapper.ToObject<PureAdReceiveData>(res_str);
 
-                    if (receive_data.pure_ad_data != null)
-                    {
-                        DataPureAd.SetPureAdInterStitialData(receive_data.pure_ad_data);
-                    }
+                    // A reply without an ad clears the last one.
+                    DataPureAd.SetPureAdInterStitialData(receive_data.pure_ad_data);
                 }
 
                 if (on_finished != null) { on_finished(res_str); }

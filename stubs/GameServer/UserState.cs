@@ -1,4 +1,5 @@
 // Stand-in for the game server's user store: what the server keeps for one user, in memory only.
+using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
 namespace ServerStandIn
@@ -24,5 +25,22 @@ namespace ServerStandIn
 
 		// 購入前リクエストを受けた商品ID
 		public string mPurchaseProductId = string.Empty;
+
+		// イベント: イベントIDごとのポイントと受け取った報酬ID
+		public Dictionary<int, long> mEventPoints = new Dictionary<int, long>();
+		public HashSet<int> mEventRewardsTaken = new HashSet<int>();
+
+		// パネルめくり: 残りの無料プレイ数 (初回の情報取得で設定)、金卵の価格、遊び途中の並び (なければnull)
+		public int mPanelFlipFreeCount = -1;
+		public int mPanelFlipGoldEggCount;
+		public JsonArray mPanelFlipSequence;
+
+		// かくれんぼ: 出現させた卵ID
+		public List<int> mHideSeekPlaced = new List<int>();
+
+		// テレビ動画: クールタイムの始まりとその間の再生回数、広告のログ
+		public long mTvWindowStart;
+		public int mTvPlayCount;
+		public List<Dictionary<string, string>> mAdLogs = new List<Dictionary<string, string>>();
 	}
 }

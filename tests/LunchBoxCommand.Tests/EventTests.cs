@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// Events, the panel flip mini game, hide and seek, the home reform and the TV ad, each after the
+/// start through the client's own classes against the game server's stand-in.
+/// </summary>
+public class EventTests
+{
+	/// <summary>Runs a request of the client and frames until it answers; the answer.</summary>
+	private static string request(Action<BaseServer.OnFinished> call)
+	{
+		string res = null;
+		call(r => res = r);
+		Assert.True(GameStart.RunUntil(() => res != null));
+		return res;
+	}
+
+	private static void newUser()
+	{
+		GameStart.NewDevice();
+		GameStart.Start();
+	}
+
+	[Fact]
+	public void PanelFlipFreePlayGivesRewardOfItsScoreRangeAndNoFreePlayIsLeft()
+	{
+		newUser();
+		Assert.True(BaseServer.IsSuccess(request(f => MiniGameServer.RequestGetInfoPanelFlip(f))));
+		MiniGameServer.PanalFlipInfo info = MiniGameServer.GetPanalFlipInfo();
+		Assert.Equal(1, info.mFreePlayCount);
+		Assert.False(info.mIsRestart);
+
+		Assert.True(BaseServer.IsSuccess(request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.FREE_PLAY, 0, f))));
+		MiniGameServer.PanalFlipData data = MiniGameServer.GetPanalFlipData();
+		Assert.Equal(MiniGameServer.ePlayCondition.NEW_GAME, data.mPlayCondition);
+		Assert.True(data.mSequenceDataLists.Count >= data.mFlipCount);
+
+		// The first flips, each at the multiplier 1.
+		List<int> flips = data.mSequenceDataLists.Select((panel_id, i) => i < data.mFlipCount ? 1 : 0).ToList();
+		int score = 0;
+		for (int i = 0; i < data.mFlipCount; i++) score += data.mPanelDataLists.Find(p => p.mPanelId == data.mSequenceDataLists[i]).mScore;
+		MiniGameServer.PanalFlipRewardData expected = data.mRewardDataLists.Find(r => r.mScoreRangeMin <= score && (r.mScoreRangeMax == 0 || score <= r.mScoreRangeMax));
+
+		Assert.Equal(PanelFlipController.SERVER_DATA_MISS_MATCH, BaseServer.GetResult(request(f => MiniGameServer.RequestFinishPanelFlip(score + 1, flips, f))));
+		int presents = UserPresent.GetUserPresentDatas().Count;
+		Assert.True(BaseServer.IsSuccess(request(f => MiniGameServer.RequestFinishPanelFlip(score, flips, f))));
+		Assert.Equal(expected.mId, MiniGameServer.GetPanalFlipPresentData().mId);
+		Assert.Equal(0, MiniGameServer.GetPanalFlipInfo().mFreePlayCount);
+
+		Assert.True(BaseServer.IsSuccess(request(f => GameDataServer.ReqGameData(g2User.mGuid, f))));
+		Assert.Equal(presents + 1, UserPresent.GetUserPresentDatas().Count);
+		Assert.Contains(UserPresent.GetUserPresentDatas(), p => p.mId == MiniGameServer.GetPanalFlipPresentData().mPresentId);
+
+		// No free play is left, and the gold eggs the info asks for are not there.
+		Assert.False(BaseServer.IsSuccess(request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.FREE_PLAY, 0, f))));
+		Assert.Equal(0, g2User.GetUserData().mGoldEgg);
+		Assert.False(BaseServer.IsSuccess(request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.GOLD_EGG_PLAY, MiniGameServer.GetPanalFlipInfo().mUseGoldEggCount, f))));
+	}
+
+	[Fact]
+	public void HideAndSeekPlacedEggIsFoundOnceWithItsPresentAndAnEggNeverPlacedIsRefused()
+	{
+		newUser();
+		DataHideSeek.DataEgg egg = DataHideSeek.LotteryEgg(DataHideSeek.GetCountPlace()[0]);
+		Assert.NotNull(egg);
+		Assert.False(BaseServer.IsSuccess(request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
+
+		Assert.True(BaseServer.IsSuccess(request(f => EggServer.RequestHideSeekAppearance(new List<int> { egg.mEggId }, f))));
+		int presents = UserPresent.GetUserPresentDatas().Count;
+		Assert.True(BaseServer.IsSuccess(request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
+		Assert.Equal(1, UserEgg.GetEggDataById(egg.mEggId).mHideSeekDiscover);
+		Assert.Equal(presents + 1, UserPresent.GetUserPresentDatas().Count);
+		Assert.NotNull(UserPresent.GetReceivePresentData());
+
+		Assert.False(BaseServer.IsSuccess(request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
+		Assert.Equal(1, UserEgg.GetEggDataById(egg.mEggId).mHideSeekDiscover);
+	}
+
+	[Fact]
+	public void HomeReformSetsAnOwnedItemAndRefusesOneNotOwned()
+	{
+		newUser();
+		List<UserItem.Data> reforms = UserItem.GetItemDatas(DataItem.eITEM_CATEGORY.REFORM);
+		Assert.NotEmpty(reforms);
+		int owned = reforms[0].mItemId;
+		DataAchieve.Data achieve = DataAchieve.GetAchieveDatas(DataAchieve.eACHIEVE_TYPE.PARTICULAR_REFORM).Find(a => a.mCondition == owned);
+
+		Assert.True(BaseServer.IsSuccess(request(f => ReformServer.RequestSetReform(owned, f))));
+		Assert.Equal(owned, g2User.GetUserData().mReformItemId);
+		Assert.True(UserAchieve.IsAchieveClear(achieve.mId));
+
+		DataItem.Data not_owned = DataItem.GetItemDatas(DataItem.eITEM_CATEGORY.REFORM).Find(d => UserItem.GetItemDataById(d.mId) == null);
+		Assert.False(BaseServer.IsSuccess(request(f => ReformServer.RequestSetReform(not_owned.mId, f))));
+		Assert.Equal(owned, g2User.GetUserData().mReformItemId);
+	}
+}
