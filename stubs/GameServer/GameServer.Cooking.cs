@@ -144,6 +144,7 @@ namespace ServerStandIn
 
 			int egg_id = intOf(made, "mEggId");
 			giveContent(user, 5, egg_id, 1);
+			addEventPoints(user, egg_id);
 			addGp(user, intOf(made, "mGetGp"));
 			cookware["mCookData"] = new JsonObject { ["mResult"] = roulette_type, ["mCreateEggId"] = egg_id, ["mContentType"] = 0, ["mContentId"] = 0, ["mContentNum"] = 0 };
 			cookware["mStatus"] = COOKING_FINISH;

@@ -18,8 +18,6 @@ namespace ServerStandIn
 		private const int ACHIEVE_TYPE_PARTICULAR_REFORM = 24;
 		private const int AD_TYPE_INTERSTITIAL = 2;
 
-		private readonly Random mRandom = new Random();
-
 		private void registerEvent()
 		{
 			mHandlers["event/get_cooking_party_datas"] = getCookingPartyDatas;
@@ -203,7 +201,7 @@ namespace ServerStandIn
 			int total = 0;
 			foreach (JsonNode row in rows) total += intOf(row, weight_key);
 			if (total <= 0) return null;
-			int rand = mRandom.Next(total);
+			int rand = Random.Shared.Next(total);
 			foreach (JsonNode row in rows)
 			{
 				rand -= intOf(row, weight_key);

@@ -26,6 +26,39 @@ public class EventTests
 	}
 
 	[Fact]
+	public void CookingPartyPointsOfATargetEggShowAndReachedRewardsGoToTheBoxOnce()
+	{
+		newUser();
+		DataEvent.Data party = DataEvent.GetEnableData(DataEvent.eEVENT_CATEGORY.COOKING_PARTY);
+		Assert.True(EventCookingPartyServer.IsTargetEgg(1));
+
+		// The TV's gold egg shortens the cooking of egg 1, a target egg of the party.
+		Assert.True(BaseServer.IsSuccess(request(f => AdServer.AdRewardRequest(1, true, f))));
+		Assert.True(BaseServer.IsSuccess(request(f => CookingServer.RequestCookingStart(1, 1, f))));
+		Assert.True(BaseServer.IsSuccess(request(f => CookingServer.RequestCookingShortening(1, 1, f))));
+		Assert.True(BaseServer.IsSuccess(request(f => CookingServer.RequestCookingFinish(1, 1, "[]", f))));
+
+		Assert.True(BaseServer.IsSuccess(request(f => EventCookingPartyServer.RequestGetData(party.mId, f))));
+		EventCookingPartyServer.Data data = EventCookingPartyServer.GetData();
+		int point = data.mEggDataList.Find(e => e.mEggId == 1).mPoint;
+		Assert.Equal(point, data.mMyPoint);
+		Assert.True(data.mTotalPoint >= point);
+		Assert.NotEmpty(EventCookingPartyServer.GetRewardDataByRewardType(data, EventCookingPartyServer.eREWARD_TYPE.OVERALL));
+		List<EventCookingPartyServer.RewardData> solo = EventCookingPartyServer.GetRewardDataByRewardType(data, EventCookingPartyServer.eREWARD_TYPE.SOLO);
+		Assert.Equal(solo.Count(r => r.mNeedPoint <= point), solo.Count(r => r.mIsCanRecieve));
+		int reached = data.mRewardDataList.Count(r => r.mIsCanRecieve);
+		Assert.True(reached > 0);
+
+		int presents = UserPresent.GetUserPresentDatas().Count;
+		Assert.True(BaseServer.IsSuccess(request(f => EventCookingPartyServer.RequestGetRewardPresent(party.mId, f))));
+		Assert.Equal(presents + reached, UserPresent.GetUserPresentDatas().Count);
+		Assert.True(BaseServer.IsSuccess(request(f => EventCookingPartyServer.RequestGetRewardPresent(party.mId, f))));
+		Assert.Equal(presents + reached, UserPresent.GetUserPresentDatas().Count);
+		Assert.True(BaseServer.IsSuccess(request(f => EventCookingPartyServer.RequestGetData(party.mId, f))));
+		Assert.DoesNotContain(EventCookingPartyServer.GetData().mRewardDataList, r => r.mIsCanRecieve);
+	}
+
+	[Fact]
 	public void PanelFlipFreePlayGivesRewardOfItsScoreRangeAndNoFreePlayIsLeft()
 	{
 		newUser();
