@@ -130,4 +130,47 @@ public class EventTests
 		Assert.False(BaseServer.IsSuccess(request(f => ReformServer.RequestSetReform(not_owned.mId, f))));
 		Assert.Equal(owned, g2User.GetUserData().mReformItemId);
 	}
+
+	/// <summary>
+	/// The popup of the type open in the scene, once it is open, with the end events of its prefab's
+	/// clips (a placeholder has no clips): Open ends in FinishOpen, Close in DestroySelf.
+	/// </summary>
+	private static T openedPopup<T>() where T : Component
+	{
+		Assert.True(GameStart.RunUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null));
+		T popup = UnityEngine.Object.FindObjectOfType<T>();
+		popup.GetComponent<Animator>().SetEndEvent("Open", "FinishOpen");
+		popup.GetComponent<Animator>().SetEndEvent("Close", "DestroySelf");
+		return popup;
+	}
+
+	[Fact]
+	public void TvAdWithNoAdToShowStillGivesTheRewardCountsThePlayAndEndsItsPopups()
+	{
+		newUser();
+		GlobalObject global = GameObject.Find("Global").GetComponent<GlobalObject>();
+		GameObject tv = new GameObject("TV");
+		FirstScene.child(tv, "TransformObject/Button/DisplayOn");
+		FirstScene.child(tv, "TransformObject/Button/DisplayOff");
+		tv.AddComponent<TelevisionController>();
+		Engine.RunFrame(1f / 30f);
+		int rest = global.cacheSave.PlayTVRestNum;
+		int gold_egg = g2User.GetUserData().mGoldEgg;
+		int from = GameStart.Server.Calls.Count;
+
+		// Yes to the TV's offer: no network has an ad, so the reward comes at once.
+		tv.SendMessage("onTapTV");
+		openedPopup<PopupAdMovie>().SendMessage("onTapPlay");
+		openedPopup<PopupPresent>();
+		Assert.Equal(rest - 1, global.cacheSave.PlayTVRestNum);
+		Assert.Equal(gold_egg + 1, g2User.GetUserData().mGoldEgg);
+		Assert.Equal(1, GameStart.CallCount("ad/ad_reward_receive", from));
+
+		// The present closed, the TV offers again; no ends the flow.
+		BackButtonDispatcher.PopAndExecute();
+		Assert.True(GameStart.RunUntil(() => UnityEngine.Object.FindObjectOfType<PopupPresent>() == null));
+		openedPopup<PopupAdMovie>().SendMessage("onTapCancel");
+		Assert.True(GameStart.RunUntil(() => !SceneManager.Search().sceneRoot.IsOpenPopup()));
+		Assert.True(GameStart.RunUntil(() => GameStart.CallCount("ad/movie_ad_log_datas", from) == 2));
+	}
 }
