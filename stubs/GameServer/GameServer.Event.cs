@@ -37,7 +37,7 @@ namespace ServerStandIn
 		//=====================================================================
 		// イベント (料理パーティー)
 		//=====================================================================
-		/// <summary>Whether a master date ("" for open) has come: from <= now, or now < to.</summary>
+		/// <summary>Whether now is within master dates ("" for open): from <= now < to.</summary>
 		private static bool isWithin(string from_date, string to_date)
 		{
 			string now = dateString(serverTime());
@@ -45,12 +45,19 @@ namespace ServerStandIn
 				&& (to_date.Length == 0 || string.CompareOrdinal(now, to_date) < 0);
 		}
 
-		/// <summary>The event row of the id when it is running, or null.</summary>
-		private JsonObject runningEvent(int event_id)
+		/// <summary>
+		/// The event row of the id within its holding period (from, to), or with is_holding false within
+		/// its page's period (notice, reward, each falling back to from and to as the client's), or null.
+		/// </summary>
+		private JsonObject eventRow(int event_id, bool is_holding)
 		{
 			foreach (JsonNode ev in mGameData["master"]["list_data_event"]["data_events"].AsArray())
 			{
-				if (ev["id"].ToString() == event_id.ToString() && isWithin(ev["from_date"].ToString(), ev["to_date"].ToString())) return ev.AsObject();
+				string from = ev["from_date"].ToString();
+				string to = ev["to_date"].ToString();
+				if (!is_holding && ev["notice_date"].ToString().Length > 0) from = ev["notice_date"].ToString();
+				if (!is_holding && ev["reward_date"].ToString().Length > 0) to = ev["reward_date"].ToString();
+				if (ev["id"].ToString() == event_id.ToString() && isWithin(from, to)) return ev.AsObject();
 			}
 			return null;
 		}
@@ -65,7 +72,7 @@ namespace ServerStandIn
 			{
 				int event_id = intOf(target, "event_id");
 				JsonObject egg = findRow(target["egg_datas"].AsArray(), "egg_id", egg_id);
-				if (egg == null || runningEvent(event_id) == null) continue;
+				if (egg == null || eventRow(event_id, true) == null) continue;
 				long points;
 				user.mEventPoints.TryGetValue(event_id, out points);
 				user.mEventPoints[event_id] = points + intOf(egg, "point");
@@ -105,7 +112,7 @@ namespace ServerStandIn
 		{
 			UserState user = findUser(form);
 			int event_id = intField(form, "event_id");
-			JsonObject ev = runningEvent(event_id);
+			JsonObject ev = eventRow(event_id, false);
 			if (user == null || ev == null || ev["category"].ToString() != EVENT_CATEGORY_COOKING_PARTY.ToString()) return result(FAILED);
 
 			JsonArray egg_datas = new JsonArray();
@@ -149,7 +156,7 @@ namespace ServerStandIn
 		{
 			UserState user = findUser(form);
 			int event_id = intField(form, "event_id");
-			if (user == null || runningEvent(event_id) == null) return result(FAILED);
+			if (user == null || eventRow(event_id, false) == null) return result(FAILED);
 			foreach (KeyValuePair<JsonObject, bool> reward in eventRewards(user, event_id))
 			{
 				JsonObject row = reward.Key;
@@ -316,7 +323,7 @@ namespace ServerStandIn
 		private JsonObject hideSeekAppearance(Dictionary<string, string> form)
 		{
 			UserState user = findUser(form);
-			JsonArray egg_ids = JsonNode.Parse(field(form, "egg_ids").Length == 0 ? "null" : field(form, "egg_ids")) as JsonArray;
+			JsonArray egg_ids = JsonNode.Parse(field(form, "egg_ids")) as JsonArray;
 			if (user == null || egg_ids == null) return result(FAILED);
 			List<int> placed = new List<int>();
 			foreach (JsonNode egg_id in egg_ids)
