@@ -1,4 +1,5 @@
 // Stand-in for the game server's user store: what the server keeps for one user, in memory only.
+using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
 namespace ServerStandIn
@@ -24,5 +25,9 @@ namespace ServerStandIn
 
 		// 購入前リクエストを受けた商品ID
 		public string mPurchaseProductId = string.Empty;
+
+		// 使ったシリアルコード、受け取ったお知らせのプレゼントID
+		public List<string> mUsedSerialCodes = new List<string>();
+		public List<int> mReceivedInfoPresents = new List<int>();
 	}
 }
