@@ -1,11 +1,19 @@
 using UnityEngine;
 
 /// <summary>
-/// アイテムボックスの一覧の1件。Renew で持っている数を表示し直し、無くなったら隠す
+/// アイテムボックスの一覧の1件。タップで使用確認ポップアップを開く。Renew で持っている数を表示し直し、無くなったら隠す
 /// </summary>
 public class ItemBoxContent : GMonoBehaviour
 {
+	private const string POPUP_USE_CONFIRM = "Panels/ItemBoxPopupUseConfirm";
+
 	public int mItemId;
+
+	public void OnClick()
+	{
+		GameObject popup = Resources.Load<PopupController>( POPUP_USE_CONFIRM ).OpenByChildAndGetInstance();
+		popup.GetComponent<ItemBoxPopupUseConfirm>().Init( GetComponentInParent<ItemBoxController>(), this, DataItem.GetItemDataById( mItemId ) );
+	}
 
 	public void Renew()
 	{

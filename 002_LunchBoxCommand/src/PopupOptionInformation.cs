@@ -39,7 +39,11 @@ public class PopupOptionInformation : PopupController
 		mHomeInformation	= home_information;
 		mState				= eState.IDLE;
 
-		CreateList();
+		// プレゼントはサーバーのボックスを取り直してから並べる(起動後に届いたものも出す)
+		PresentServer.RequestPresentList((string res_str) =>
+		{
+			if (this) CreateList();
+		});
 		SetUnreadNum();
 
 		BackButtonDispatcher.Add(Close, false);

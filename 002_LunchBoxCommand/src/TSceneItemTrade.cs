@@ -38,6 +38,12 @@ public class TSceneItemTrade : TSceneBase
 	public override void Update () 
 	{	
 		base.Update();
+		// 交換ポップアップが開いたら、交換ボタンと交換成功でチュートリアルを進める
+		if(mShopManager.mPopupItemTrade != null)
+		{
+			mShopManager.mPopupItemTrade.EntryOnBuyStart(OnTradeStart);
+			mShopManager.mPopupItemTrade.EntryOnBuySuccess(OnTradeSuccess);
+		}
 		switch(currScene)
 		{
 		case TSceneIds.eTutorialScene.ITEM_TRADE_2:
