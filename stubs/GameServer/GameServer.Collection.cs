@@ -23,16 +23,15 @@ namespace ServerStandIn
 
 		/// <summary>
 		/// What the operators' tool does: puts a present in a user's box (UserPresent.eCONTENT_TYPE
-		/// content). False when there is no such user.
+		/// content). Its user present id, or 0 when there is no such user.
 		/// </summary>
-		public bool GivePresent(string uid, string title, int content_type, int content_id, int content_num)
+		public int GivePresent(string uid, string title, int content_type, int content_id, int content_num)
 		{
 			lock (mLock)
 			{
 				UserState user;
-				if (uid == null || !mUsers.TryGetValue(uid, out user)) return false;
-				addPresent(user, title, content_type, content_id, content_num);
-				return true;
+				if (uid == null || !mUsers.TryGetValue(uid, out user)) return 0;
+				return addPresent(user, title, content_type, content_id, content_num);
 			}
 		}
 

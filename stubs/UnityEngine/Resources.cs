@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the assets built into the game. The prefabs and art are not written.
 // A blank placeholder stands in for a prefab: where the game ships one as Resources/<path>.json (the
-// objects' names, components and children, nothing else), it is built from that; else a prefab whose
+// objects' names, components and children, and the few field values the prefab sets that the code
+// reads), it is built from that; else a prefab whose
 // name is a component class of the game loads as an object holding that component and an Animator with
 // no clips (its art). Every other load finds nothing.
 using System;
@@ -63,7 +64,7 @@ namespace UnityEngine
 			return prefab.GetComponent(type);
 		}
 
-		// { "name": ..., "components": [ class names ], "children": [ the same ] }
+		// { "name": ..., "components": [ class names ], "values": { "Class.field": value }, "children": [ the same ] }
 		private static GameObject Build(JsonElement e)
 		{
 			GameObject go = new GameObject(e.GetProperty("name").GetString(), false);
@@ -71,6 +72,16 @@ namespace UnityEngine
 			if (e.TryGetProperty("components", out list))
 			{
 				foreach (JsonElement c in list.EnumerateArray()) Engine.NewComponent(go, ComponentType(c.GetString()));
+			}
+			if (e.TryGetProperty("values", out list))
+			{
+				foreach (JsonProperty v in list.EnumerateObject())
+				{
+					string[] member = v.Name.Split('.');
+					Component c = go.GetComponent(ComponentType(member[0]));
+					System.Reflection.FieldInfo f = c.GetType().GetField(member[1]);
+					f.SetValue(c, v.Value.Deserialize(f.FieldType));
+				}
 			}
 			if (e.TryGetProperty("children", out list))
 			{

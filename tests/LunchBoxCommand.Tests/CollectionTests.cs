@@ -1,0 +1,130 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The dictionary, achievements, presents, serial codes, items and trades, from the running start
+/// through the client's own classes against the game server's stand-in.
+/// </summary>
+public class CollectionTests
+{
+	/// <summary>Sends a request through a client's server class and runs frames until it answers.</summary>
+	private static string answer(Action<BaseServer.OnFinished> request)
+	{
+		string res = null;
+		request(r => res = r);
+		GameStart.RunUntil(() => res != null);
+		return res;
+	}
+
+	/// <summary>A present the server gives after the start (UserPresent.eCONTENT_TYPE), received by the client.</summary>
+	private static string receive(int content_type, int content_id, int content_num)
+	{
+		int id = GameStart.Server.GivePresent(g2User.mGuid, "届いたもの", content_type, content_id, content_num);
+		return answer(done => PresentServer.RequestRecievePresent(id, PresentServer.eREQUEST_TYPE.DEFAULT, done));
+	}
+
+	[Fact]
+	public void MadeEggGoesOnTheTableAndItsFirstRareSerifIsMarked()
+	{
+		GameStart.NewDevice();
+		GameStart.Start();
+		// Egg 1 (unique serif 4001, rare unique 4002) made: it comes as a present.
+		Assert.True(BaseServer.IsSuccess(receive(5, 1, 1)));
+
+		Assert.False(BaseServer.IsSuccess(answer(done => EggServer.RequestSetTableEgg(2, done))));
+		Assert.True(BaseServer.IsSuccess(answer(done => EggServer.RequestSetTableEgg(1, done))));
+		Assert.True(BaseServer.IsSuccess(answer(done => EggServer.RequestGetNewRareSerif(4002, done))));
+
+		Assert.Equal(1, g2User.GetUserData().mTableEggId);
+		Assert.True(UserEgg.GetEggDataById(1).mIsRareUniqueVoice);
+		Assert.False(UserEgg.GetEggDataById(1).mIsUniqueVoice);
+	}
+
+	[Fact]
+	public void PlayLogReachingAClientCountedAchievementClearsItOnceAndPutsItsPresentInTheBox()
+	{
+		GameStart.NewDevice();
+		GlobalObject global = GameStart.Start();
+		for (int i = 0; i < 10; i++) global.cacheSave.AddGpPlayLogTap(10);
+		Assert.True(UserAchieve.CheckClientClearAchieve(global.cacheSave));
+
+		Assert.True(BaseServer.IsSuccess(answer(done => AchieveServer.RequestClientAchieveClear(done))));
+
+		Assert.Equal(10, g2User.GetUserData().mTapCnt);
+		Assert.Equal(0, global.cacheSave.GetTapCountPlayLog());
+		Assert.True(UserAchieve.IsAchieveClear(4001));
+		// The daily one (100 GP) waits for the level that opens the daily achievements.
+		Assert.False(UserAchieve.IsAchieveClear(4003));
+		Assert.Equal("たまごを10回タップする", Assert.Single(UserPresent.GetUserPresentDatas()).mTitle);
+
+		global.cacheSave.AddGpPlayLogTap(10);
+		Assert.True(BaseServer.IsSuccess(answer(done => AchieveServer.RequestClientAchieveClear(done))));
+		Assert.Single(UserPresent.GetUserPresentDatas());
+	}
+
+	[Fact]
+	public void PresentGivenAfterTheStartShowsInTheListAndIsReceivedOnce()
+	{
+		GameStart.NewDevice();
+		GameStart.Start();
+		int gold = g2User.GetUserData().mGoldEgg;
+		int id = GameStart.Server.GivePresent(g2User.mGuid, "金のたまご5個", 2, 0, 5);
+
+		GameObject popup = Resources.Load<PopupController>("Panels/PopupOptionInformation").OpenByChildAndGetInstance();
+		popup.GetComponent<PopupOptionInformation>().Init(false, false);
+		OptionPresent row = null;
+		Assert.True(GameStart.RunUntil(() => (row = popup.GetComponentInChildren<OptionPresent>()) != null));
+		Assert.Equal("金のたまご5個", Common.ComponentFindChild<UILabel>(row.gameObject, "Title").text);
+
+		row.OnClickRecievePresent();
+		GameStart.RunUntil(() => g2User.GetUserData().mGoldEgg != gold);
+
+		Assert.Equal(gold + 5, g2User.GetUserData().mGoldEgg);
+		Assert.Empty(UserPresent.GetUserPresentDatas());
+		Assert.False(BaseServer.IsSuccess(answer(done => PresentServer.RequestRecievePresent(id, PresentServer.eREQUEST_TYPE.DEFAULT, done))));
+		Assert.Equal(gold + 5, g2User.GetUserData().mGoldEgg);
+	}
+
+	[Fact]
+	public void SerialCodeGivesItsPrizeOnceAndOtherCodesAreRefused()
+	{
+		GameStart.NewDevice();
+		GameStart.Start();
+		GameObject popup = Resources.Load<PopupController>("Panels/PopupInputPresentCode").OpenByChildAndGetInstance();
+		PopupInputPresentCode input = popup.GetComponent<PopupInputPresentCode>();
+		input.Init();
+		// As typed, spaces around it; the popup cuts the code to its input's character limit.
+		Common.ComponentFindChild<UILabel>(popup, "TransformObject/Form/Label").text = " LUNCHBOX4001 ";
+
+		input.OnSubmitInput();
+		GameStart.RunUntil(() => UserPresent.GetUserPresentDatas().Count > 0);
+
+		Assert.Equal("シリアルコードの賞品", Assert.Single(UserPresent.GetUserPresentDatas()).mTitle);
+		string again = answer(done => SerialCodeServer.RequestInputSerial("LUNCHBOX4001", done));
+		Assert.False(BaseServer.IsSuccess(again));
+		Assert.Equal("このコードは使えないか、使用済みです。", BaseServer.GetErrorText(again));
+		Assert.False(BaseServer.IsSuccess(answer(done => SerialCodeServer.RequestInputSerial("NOSUCHCODE", done))));
+		Assert.Single(UserPresent.GetUserPresentDatas());
+	}
+
+	[Fact]
+	public void BoosterUseSetsItsEndTimeAndTradeTakesThePaidItemsForItsContent()
+	{
+		GameStart.NewDevice();
+		GameStart.Start();
+		receive(4, 4001, 1);	// GPアップ (30分)
+		receive(4, 4010, 3);	// 交換券
+
+		Assert.True(BaseServer.IsSuccess(answer(done => ItemServer.RequestUseItem(4001, done))));
+		Assert.InRange(g2User.GetUserData().mGetTapItemUseTime, GameCtrl.GetNowDateTime().AddMinutes(29), GameCtrl.GetNowDateTime().AddMinutes(31));
+		Assert.Equal(0, UserItem.GetItemHaveCountById(4001));
+		Assert.False(BaseServer.IsSuccess(answer(done => ItemServer.RequestUseItem(4001, done))));
+
+		Assert.True(BaseServer.IsSuccess(answer(done => TradeServer.RequestExecutionTrade(4001, done))));
+		Assert.Equal(0, UserItem.GetItemHaveCountById(4010));
+		Assert.Equal(1, UserItem.GetItemHaveCountById(101));
+		Assert.False(BaseServer.IsSuccess(answer(done => TradeServer.RequestExecutionTrade(4001, done))));
+		Assert.Equal(1, UserItem.GetItemHaveCountById(101));
+	}
+}
