@@ -109,16 +109,25 @@ public class CollectionTests
 	}
 
 	[Fact]
-	public void BoosterUseSetsItsEndTimeAndTradeTakesThePaidItemsForItsContent()
+	public void BoosterUsedFromTheItemBoxSetsItsEndTimeAndTradeTakesThePaidItemsForItsContent()
 	{
 		GameStart.NewDevice();
 		GameStart.Start();
 		receive(4, 4001, 1);	// GPアップ (30分)
 		receive(4, 4010, 3);	// 交換券
 
-		Assert.True(BaseServer.IsSuccess(answer(done => ItemServer.RequestUseItem(4001, done))));
-		Assert.InRange(g2User.GetUserData().mGetTapItemUseTime, GameCtrl.GetNowDateTime().AddMinutes(29), GameCtrl.GetNowDateTime().AddMinutes(31));
+		// Tapping the box's entry opens its use confirmation: Use, then Yes.
+		GameObject box = Resources.Load<PopupController>("Panels/PopupUsefulItem").OpenAndGetInstance();
+		ItemBoxContent content = box.GetComponentInChildren<ItemBoxContent>();
+		content.gameObject.SendMessage("OnClick");
+		GameObject confirm = GameObject.FindObjectOfType<ItemBoxPopupUseConfirm>().gameObject;
+		EventDelegate.Execute(Common.ComponentFindChild<UIButton>(confirm, "TransformObject/ButtonUse").onClick);
+		GameObject yes_no = GameObject.FindObjectOfType<PopupCommon>().gameObject;
+		EventDelegate.Execute(Common.ComponentFindChild<UIButton>(yes_no, "TransformObject/ButtonRoot/YesNo/ButtonYes").onClick);
+		GameStart.RunUntil(() => !content.gameObject.activeSelf);
+
 		Assert.Equal(0, UserItem.GetItemHaveCountById(4001));
+		Assert.InRange(g2User.GetUserData().mGetTapItemUseTime, GameCtrl.GetNowDateTime().AddMinutes(29), GameCtrl.GetNowDateTime().AddMinutes(31));
 		Assert.False(BaseServer.IsSuccess(answer(done => ItemServer.RequestUseItem(4001, done))));
 
 		Assert.True(BaseServer.IsSuccess(answer(done => TradeServer.RequestExecutionTrade(4001, done))));
