@@ -112,7 +112,7 @@ namespace ServerStandIn
 			{
 				JsonObject row = findRow(rows, "mAchieveId", intOf(achieve, "mId"));
 				// デイリーはレベルが開放レベルに届くまで数えない
-				if ((bool)row["mIsClear"] || (intOf(achieve, "mCategory") == 2 && intOf(data, "mLevel") < intOf(mGameData["game_ctrl"], "mDailyAchieveOpenLevel"))) continue;
+				if ((bool?)row["mIsClear"] == true || (intOf(achieve, "mCategory") == 2 && intOf(data, "mLevel") < intOf(mGameData["game_ctrl"], "mDailyAchieveOpenLevel"))) continue;
 				int value = intOf(achieve, "mConditionValue");
 				bool is_table_egg = table_egg != null && intOf(achieve, "mCondition") == intOf(table_egg, "mEggId");
 				int count = intOf(row, "mCount");
