@@ -27,6 +27,22 @@ public class FirstSceneTests
 	}
 
 	[Fact]
+	public void ReplyThatRaisesGpRunsItsCallbackAndTheHeaderCountsUpToIt()
+	{
+		GameStart.NewDevice();
+		GameStart.Start();
+		int gp = g2User.GetUserData().mGp;
+		int id = GameStart.Server.GivePresent(g2User.mGuid, "GP", (int)UserPresent.eCONTENT_TYPE.GP, 0, 120);
+		string res = null;
+
+		PresentServer.RequestRecievePresent(id, PresentServer.eREQUEST_TYPE.DEFAULT, r => res = r);
+		UILabel label = GameObject.FindGameObjectWithTag("HeaderPanel").transform.Find("Header/HeaderUI/GP/LabelValue").GetComponent<UILabel>();
+
+		Assert.True(GameStart.RunUntil(() => res != null && label.text == (gp + 120).ToString()));
+		Assert.True(BaseServer.IsSuccess(res));
+	}
+
+	[Fact]
 	public void PausingSchedulesTheCookingNotificationsAndResumingClearsThem()
 	{
 		GameStart.NewDevice();
