@@ -26,6 +26,10 @@ namespace ServerStandIn
 		// 購入前リクエストを受けた商品ID
 		public string mPurchaseProductId = string.Empty;
 
+		// 使ったシリアルコード、受け取ったお知らせのプレゼントID
+		public List<string> mUsedSerialCodes = new List<string>();
+		public List<int> mReceivedInfoPresents = new List<int>();
+
 		// イベント: イベントIDごとのポイントと受け取った報酬ID
 		public Dictionary<int, long> mEventPoints = new Dictionary<int, long>();
 		public HashSet<int> mEventRewardsTaken = new HashSet<int>();
