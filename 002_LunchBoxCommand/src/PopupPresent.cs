@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// プレゼントを受け取ったことを知らせるポップアップ。閉じ終わったら渡された処理を呼ぶ
+/// プレゼントを受け取ったことを知らせるポップアップ。開くときに受け取ったプレゼントを取り出し、閉じ終わったら渡された処理を呼ぶ
 /// </summary>
 public class PopupPresent : PopupController
 {
@@ -12,6 +12,8 @@ public class PopupPresent : PopupController
 	public void Init(OnClosed on_closed)
 	{
 		mOnClosed	= on_closed;
+		// 知らせたプレゼントは取り出して空にする（残すと後のかくれんぼ発見で再び出る）
+		UserPresent.GetReceivePresentData();
 		BackButtonDispatcher.Add(Close, false);
 	}
 
