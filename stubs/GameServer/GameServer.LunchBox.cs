@@ -1,6 +1,7 @@
 // Stand-in for the game's server, part of GameServer: ランチボックス・シェア (lunchbox/*, present/sns_share_present).
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -116,7 +117,7 @@ namespace ServerStandIn
 			long now = serverTime();
 			JsonObject res = result(SUCCESS);
 			string last = user.mUserData[last_fields[place]]?.ToString();
-			if (!string.IsNullOrEmpty(last) && shareDay(DateTime.Parse(last)) == shareDay(DateTimeOffset.FromUnixTimeSeconds(now).UtcDateTime))
+			if (!string.IsNullOrEmpty(last) && shareDay(DateTime.Parse(last, CultureInfo.InvariantCulture)) == shareDay(DateTimeOffset.FromUnixTimeSeconds(now).UtcDateTime))
 			{
 				res["user_data"] = user.mUserData.DeepClone();
 				return res;
