@@ -10,8 +10,6 @@ namespace ServerStandIn
 {
 	public partial class GameServer
 	{
-		private readonly Random mLunchBoxRandom = new Random();
-
 		private void registerLunchBox()
 		{
 			mHandlers["lunchbox/lunchbox_make"] = lunchBoxMake;
@@ -43,7 +41,7 @@ namespace ServerStandIn
 
 			applyPlayLog(user, form);
 			user.mUserData["mLunchBoxMakeCnt"] = intOf(user.mUserData, "mLunchBoxMakeCnt") + 1;
-			JsonNode diagnostic = diagnostics[mLunchBoxRandom.Next(diagnostics.Count)];
+			JsonNode diagnostic = diagnostics[Random.Shared.Next(diagnostics.Count)];
 			countLunchBoxAchieves(user, intOf(diagnostic, "mDiagnosticationId"), calorie);
 
 			JsonObject res = userDataReply(user);
@@ -96,7 +94,7 @@ namespace ServerStandIn
 					row = new JsonObject { ["mAchieveId"] = intOf(achieve, "mId"), ["mCount"] = 0, ["mIsClear"] = false };
 					user_achieves.Add(row);
 				}
-				if ((bool)row["mIsClear"] || add == 0) continue;
+				if ((bool?)row["mIsClear"] == true || add == 0) continue;
 				row["mCount"] = Math.Min(intOf(row, "mCount") + add, need);
 				if (intOf(row, "mCount") < need) continue;
 				row["mIsClear"] = true;

@@ -165,6 +165,37 @@ public class LunchBoxTests
 		string text = StaticDataLoader.GetDiagnosticationTextById(diagnosis.mDiagnosticationId);
 		Assert.False(string.IsNullOrEmpty(text));
 		Assert.Equal(text, panel.transform.Find("LunchBoxDiagnosis/Label").GetComponent<UILabel>().text);
+		// The first box made clears its achievement, whose present goes to the box.
+		Assert.True(UserAchieve.IsAchieveClear(3001));
+		Assert.Contains(UserPresent.GetUserPresentDatas(), p => p.mTitle == DataAchieve.GetAchieveDataById(3001).mDesc.Replace("[3F1D0CFF]", "").Replace("[-]", ""));
+	}
+
+	[Fact]
+	public void MakeIsRefusedForAFoodNotInTheMasterDataNotYetOpenOrOverTheLimit()
+	{
+		GameStart.NewDevice();
+		GameStart.Start();
+		int made = g2User.GetUserData().mLunchBoxMakeCnt;
+		int[][] refused =
+		{
+			new[] { RICE, 9999 },										// not in the master data
+			new[] { RICE, 1001 },										// the boiled egg, opened by making it
+			Enumerable.Repeat(RICE, g2User.GetUserData().mLunchBoxLimit + 1).ToArray(),	// over the user's limit
+		};
+		foreach (int[] foods in refused)
+		{
+			CacheSave.Data.LunchBox lunchbox = new CacheSave.Data.LunchBox();
+			lunchbox.mBoxId = Constants.LUNCHBOX_BOX_INIT_ID;
+			lunchbox.mFoodLists.AddRange(foods.Select(id => new CacheSave.Data.LunchBox.Food { mId = id }));
+			string res = null;
+			LunchBoxServer.RequestLunchBoxMake(MiniJsonWrapper.ToJson(lunchbox), r => res = r);
+			Assert.True(GameStart.RunUntil(() => res != null));
+			Assert.False(BaseServer.IsSuccess(res));
+		}
+		string data = null;
+		UserServer.ReqGetUserData(r => data = r);
+		Assert.True(GameStart.RunUntil(() => data != null));
+		Assert.Equal(made, g2User.GetUserData().mLunchBoxMakeCnt);
 	}
 
 	[Fact]
