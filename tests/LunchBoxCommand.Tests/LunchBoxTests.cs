@@ -67,18 +67,36 @@ public class LunchBoxTests
 		SceneLunchBox scene = root.AddComponent<SceneLunchBox>();
 
 		Assert.True(GameStart.RunUntil(() => scene.IsLoaded));
-		// The first visit offers the help: declined (the popup's close clip ends in DestroySelf).
-		PopupCommon help = Object.FindObjectOfType<PopupCommon>();
-		help.GetComponent<Animator>().SetEndEvent("Close", "DestroySelf");
-		EventDelegate.Execute(help.transform.Find("TransformObject/ButtonRoot/YesNo/ButtonNo").GetComponent<UIButton>().onClick);
+		// The first visit offers the help: declined.
+		tap(opened<PopupCommon>(), "YesNo/ButtonNo");
 		Assert.True(GameStart.RunUntil(() => !root.GetComponent<SceneRoot>().IsOpenPopup()));
 		return LunchBoxManager.GetInstance();
 	}
 
-	/// <summary>The icon of a food or box, from the panel that lists it (opened as its button opens it).</summary>
-	private static T icon<T>(LunchBoxManager manager, int id) where T : MonoBehaviour
+	/// <summary>The icon of a food in the open food panel.</summary>
+	private static FoodIcon foodIcon(LunchBoxManager manager, int id)
 	{
-		return manager.GetComponentsInChildren<T>().First(i => (i is FoodIcon f ? f.foodId : ((BoxIcon)(object)i).foodId) == id);
+		return manager.GetComponentsInChildren<FoodIcon>().First(i => i.foodId == id);
+	}
+
+	/// <summary>
+	/// The popup of the type once it has opened; a placeholder has no clips, so its open and close
+	/// end as the prefab's clip events end them.
+	/// </summary>
+	private static T opened<T>() where T : Component
+	{
+		Assert.True(GameStart.RunUntil(() => Object.FindObjectOfType<T>() != null));
+		T popup = Object.FindObjectOfType<T>();
+		popup.GetComponent<Animator>().SetEndEvent("Open", "FinishOpen");
+		popup.GetComponent<Animator>().SetEndEvent("Close", "DestroySelf");
+		Assert.True(GameStart.RunUntil(popup.GetComponent<PopupController>().IsIdle));
+		return popup;
+	}
+
+	/// <summary>A button under the popup's button root tapped.</summary>
+	private static void tap(Component popup, string button)
+	{
+		EventDelegate.Execute(popup.transform.Find("TransformObject/ButtonRoot/" + button).GetComponent<UIButton>().onClick);
 	}
 
 	/// <summary>
@@ -88,8 +106,8 @@ public class LunchBoxTests
 	private static LunchBoxSharePanel makeLunchBox(LunchBoxManager manager)
 	{
 		manager.SetActiveFoodPanel();
-		manager.OnClickFoodIcon(icon<FoodIcon>(manager, RICE));
-		manager.OnClickFoodIcon(icon<FoodIcon>(manager, SAUSAGE));
+		manager.OnClickFoodIcon(foodIcon(manager, RICE));
+		manager.OnClickFoodIcon(foodIcon(manager, SAUSAGE));
 		manager.GetComponentInChildren<LunchBoxButtonUI>().OnLunchBoxFinish();
 		Assert.True(GameStart.RunUntil(() => Object.FindObjectOfType<LunchBoxSharePanel>() != null));
 		LunchBoxSharePanel panel = Object.FindObjectOfType<LunchBoxSharePanel>();
@@ -105,7 +123,7 @@ public class LunchBoxTests
 		Assert.Equal(Constants.LUNCHBOX_BOX_INIT_ID, manager.selectingBoxId);
 
 		manager.SetActiveFoodPanel();
-		FoodIcon rice_icon = icon<FoodIcon>(manager, RICE);
+		FoodIcon rice_icon = foodIcon(manager, RICE);
 		int stock = rice_icon.have;
 		FoodObject rice = manager.AddFoodObject(RICE, new Vector2(0f, 0.2f));
 		FoodObject sausage = manager.AddFoodObject(SAUSAGE, new Vector2(0.2f, 0f));
@@ -131,13 +149,17 @@ public class LunchBoxTests
 
 		// The box changed, then the change undone.
 		manager.SetActiveBoxPanel();
-		manager.OnClickBoxIcon(icon<BoxIcon>(manager, ROUND_BOX));
+		manager.OnClickBoxIcon(manager.GetComponentsInChildren<BoxIcon>().First(i => i.foodId == ROUND_BOX));
 		Assert.Equal(ROUND_BOX, manager.selectingBoxId);
 		undo.Undo();
 		Assert.Equal(Constants.LUNCHBOX_BOX_INIT_ID, manager.selectingBoxId);
 
-		// Saved to a slot, cleared, and loaded back.
-		manager.SlotSave(0);
+		// Saved to the first slot of the slot list, cleared, and loaded back from the slot.
+		manager.OnClickOpenSlotList();
+		opened<PopupLunchBoxSlotSaveList>().GetComponentInChildren<LunchBoxSlotSaveItem>().OnClickSave();
+		tap(opened<PopupCommon>(), "OK/ButtonOK");
+		opened<PopupLunchBoxSlotSaveList>().OnClickClose();
+		Assert.True(GameStart.RunUntil(() => !SceneManager.Search().sceneRoot.IsOpenPopup()));
 		manager.DeleteAllFoodObject();
 		Assert.Empty(manager.foodObjects);
 		manager.SlotLoad(0);
