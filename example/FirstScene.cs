@@ -45,6 +45,7 @@ public static class FirstScene
 		GameObject blinder_panel	= child(ui_root, "Camera(90)Blinder/Panel(90)Blinder");
 		blinder_panel.tag			= "BlinderPanel";
 		child(blinder_panel, "InputStealer");
+		child(blinder_panel, "TapEffectAttach");
 		GameObject ab_panel			= child(ui_root, "Camera(90)Blinder/Panel(88)AssetBundle");
 		GameObject connection_panel	= child(ui_root, "Camera(90)Blinder/Panel(85)Connection");
 		child(connection_panel, "InputStealer");

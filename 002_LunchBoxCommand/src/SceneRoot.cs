@@ -62,9 +62,9 @@ public class SceneRoot : GMonoBehaviour
 	{
 		RemoveClosedPopup();
 
-		// 閉じ始めたポップアップの子にはしない(親と一緒に消えるので)
+		// 閉じ始めたポップアップ、隠れているポップアップの子にはしない(親と一緒に消える、見えないので)
 		Transform parent = this.transform;
-		GameObject top = mPopupStack.FindLast(popup => !IsClosing(popup));
+		GameObject top = mPopupStack.FindLast(popup => popup.activeInHierarchy && !IsClosing(popup));
 		if (is_child && top != null)
 		{
 			parent = top.transform;

@@ -23,8 +23,6 @@ public class LunchBoxTests
 		GameStart.Start();
 		SceneManager.Search().ChangeScene("LunchBox");
 		Object.Destroy(GameObject.Find("StartScene"));
-		// The blinder's holder of tap effects, which the share panel clears (not made by the start).
-		child(GameObject.FindGameObjectWithTag("BlinderPanel"), "TapEffectAttach");
 
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
