@@ -45,6 +45,8 @@ public class TSceneGoldEgg : TSceneBase
 		if( mTutorial.union_int > 0 )
 		{
 			GoldEggObject.SetActive( true );
+			ConnectionPanel.PlayRequest();
+			TutorialServer.RequestPresentGoldEgg( FinishRequest );
 		}
 		else
 		{
