@@ -63,13 +63,16 @@ namespace UnityEngine
 			return prefab.GetComponent(type);
 		}
 
-		// { "name": ..., "tag": ..., "components": [ class names, or { "type": class name, field: value } for
-		// the few values the prefab sets ], "children": [ the same ] }
+		// { "name": ..., "tag": ..., "active": false, "components": [ class names, or { "type": class name,
+		// field: value } for the few values the prefab sets; an object field's value is the path of the
+		// object below this one ], "children": [ the same ] }
 		internal static GameObject Build(JsonElement e)
 		{
 			GameObject go = new GameObject(e.GetProperty("name").GetString(), false);
 			JsonElement list;
 			if (e.TryGetProperty("tag", out list)) go.tag = list.GetString();
+			if (e.TryGetProperty("active", out list)) go.SetActiveSilently(list.GetBoolean());
+			List<KeyValuePair<Component, JsonElement>> values = new List<KeyValuePair<Component, JsonElement>>();
 			if (e.TryGetProperty("components", out list))
 			{
 				foreach (JsonElement c in list.EnumerateArray())
@@ -79,13 +82,7 @@ namespace UnityEngine
 						Engine.NewComponent(go, ComponentType(c.GetString()));
 						continue;
 					}
-					Component component = Engine.NewComponent(go, ComponentType(c.GetProperty("type").GetString()));
-					foreach (JsonProperty value in c.EnumerateObject())
-					{
-						if (value.Name == "type") continue;
-						System.Reflection.FieldInfo field = FindField(component.GetType(), value.Name);
-						field.SetValue(component, field.FieldType.IsEnum ? Enum.ToObject(field.FieldType, value.Value.GetInt32()) : value.Value.Deserialize(field.FieldType));
-					}
+					values.Add(new KeyValuePair<Component, JsonElement>(Engine.NewComponent(go, ComponentType(c.GetProperty("type").GetString())), c));
 				}
 			}
 			if (e.TryGetProperty("children", out list))
@@ -95,6 +92,24 @@ namespace UnityEngine
 					GameObject child = Build(c);
 					child.transform.mParent = go.transform;
 					go.transform.mChildren.Add(child.transform);
+				}
+			}
+			foreach (KeyValuePair<Component, JsonElement> component in values)
+			{
+				foreach (JsonProperty value in component.Value.EnumerateObject())
+				{
+					if (value.Name == "type") continue;
+					System.Reflection.FieldInfo field = FindField(component.Key.GetType(), value.Name);
+					Type type = field.FieldType;
+					if (typeof(Object).IsAssignableFrom(type))
+					{
+						GameObject target = go.transform.Find(value.Value.GetString()).gameObject;
+						field.SetValue(component.Key, type == typeof(GameObject) ? target : (object)target.GetComponent(type));
+					}
+					else
+					{
+						field.SetValue(component.Key, type.IsEnum ? Enum.ToObject(type, value.Value.GetInt32()) : value.Value.Deserialize(type));
+					}
 				}
 			}
 			return go;

@@ -8,29 +8,111 @@ using static FirstScene;
 /// </summary>
 public class TutorialTests
 {
+	private const string KITCHEN = "Kitchen/Camera(00)Main/2DOpacity/Panel(10)Main/ScreenAnimation/RootObjectHome/TransformObject/RootObjectKitchen/TransformObjectKitchen";
+	private const string COOKING_UI = "Kitchen/Camera(00)Main/2DOpacity/Panel(15)CookingUI";
+	private const string TABLE = "Kitchen/Camera(00)Main/2DOpacity/Panel(10)Main/ScreenAnimation/RootObjectHome/TransformObject/RootObjectTable/TransformObjectTable";
+
 	/// <summary>
-	/// The home scene in place of the start's scene: its root (tagged SceneRoot) and the egg table
-	/// (tagged Gudetama) with the children the table finds.
+	/// The home scene in place of the start's scene, as Unity loads it: its root (tagged SceneRoot,
+	/// SceneHome), the home states with the fields the scene sets, the move controller, the egg
+	/// table (tagged Gudetama) and the objects the states find.
 	/// </summary>
 	private static GameObject home()
 	{
 		GameObject start = GameObject.Find("StartScene");
-		start.tag = "Untagged";
 		Object.Destroy(start);
+		Assert.True(GameStart.RunUntil(() => start == null));
 
 		GameObject root = new GameObject("Home");
 		root.tag = "SceneRoot";
-		GameObject table = child(root, "Kitchen/EggTable");
+		GameObject table = child(root, KITCHEN + "/EggTable");
 		table.tag = "Gudetama";
 		GameObject sprite = child(table, "GudeAdult/Pivot/Sprite1");
 		foreach (string name in new[] { "SerifSpawn", "Plate", "Fever", "StartFeverSign", "PororiParent/PrefabAttach", "PororiParent/HeavenAttach" }) child(table, name);
+		foreach (string name in new[] { "CookWare", "Gacha", "Clock", "ObjectDailyAchieve", "ObjectTrophy", "AddMovie", "HideAndSeekAttach" }) child(root, KITCHEN + "/" + name);
+		foreach (string name in new[] { "ObjectDictionary", "ObjectLunchBox" }) child(root, TABLE + "/" + name);
+		child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(15)CookingUI/CookingObjects/CookAttach");
+		GameObject cooking_ui = child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(15)CookingUI");
+		foreach (string name in new[] { "ObjectRecipeList", "ObjectEggList", "DuringCooking/TimeOverIcon", "Recipe/TransformObject/IconAttach", "RouletteParent", "DoubleupParent", "AttachResultGPEffect" }) child(cooking_ui, "CookingObjects/" + name);
+		GameObject food_stuffs = child(cooking_ui, "CookingObjects/FoodStuffSet");
+		food_stuffs.tag = "FoodStuffSet";
+		cooking_ui.AddComponent<UIPanel>();
+		child(cooking_ui, "CookingObjects/DuringCooking/UsefulItemObj").AddComponent<BoxCollider>();
+		child(cooking_ui, "CookingObjects/DuringCooking/CookingTimeObj/time").AddComponent<UILabel>();
+		child(cooking_ui, "CookingObjects/DuringCooking/CookStop");
+		child(cooking_ui, "CookingObjects/DuringCooking").SetActive(false);
+		child(cooking_ui, "CookingObjects/DuringCooking").AddComponent<DuringCooking>();
+		child(cooking_ui, "CookingObjects/Recipe/TransformObject/Page/Title/Value").AddComponent<UILabel>();
+		child(cooking_ui, "CookingObjects/ScrollUI/Grade/Value").AddComponent<UILabel>();
+		child(cooking_ui, "CookingObjects/ButtonGradeUp").AddComponent<ButtonGradeUp>();
+		child(cooking_ui, "Curtain").AddComponent<Animator>();
+		child(cooking_ui, "RouletteCutIn").AddComponent<RouletteCutIn>();
+		child(cooking_ui, "Cooking_MoveBlinder").AddComponent<Animator>().SetDefaultState("Cooking_MoveIdle");
+		child(cooking_ui, "Cooking_MoveBlinder").AddComponent<Cooking_MoveBlinder>();
+		food_stuffs.AddComponent<CookingFoodStuffs>();
+		child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(18)UI/Information/IconNew");
+		child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(18)UI/CanCook");
+		GameObject scroll_left = child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(18)UI/ScrollButtonLeft");
+		GameObject scroll_right = child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(18)UI/ScrollButtonRight");
+		child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(18)UI/ButtonScreenShot");
+
 		child(table, "GudeAdult").AddComponent<Animation>();
 		sprite.AddComponent<UISprite>();
 		sprite.AddComponent<BoxCollider>();
 		sprite.AddComponent<GudetamaSprite>();
-		table.AddComponent<GameEggTable>();
+		GameEggTable egg_table = table.AddComponent<GameEggTable>();
+		child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(18)UI/Information").AddComponent<HomeInformation>();
+		GameObject collider_override = child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(18)UI/HomeColliderOverride");
+		collider_override.AddComponent<BoxCollider>();
+		collider_override.AddComponent<HomeColliderOverride>();
+		scroll_left.AddComponent<BoxCollider>();
+		scroll_right.AddComponent<BoxCollider>();
+		HomeStateManagement management = child(root, "HomeStateManagement").AddComponent<HomeStateManagement>();
+		ScrollButton left = scroll_left.AddComponent<ScrollButton>();
+		ScrollButton right = scroll_right.AddComponent<ScrollButton>();
+		serialized(left, "buttonObject", scroll_left);
+		serialized(right, "buttonObject", scroll_right);
+		serialized(left, "stateManagement", management);
+		serialized(right, "stateManagement", management);
+
+		HomeStateInitialize initialize = child(root, "HomeStateManagement/Initialize").AddComponent<HomeStateInitialize>();
+		serialized(initialize, "HomeScrollButtonLeft", scroll_left);
+		serialized(initialize, "HomeScrollButtonRight", scroll_right);
+		serialized(initialize, "gameEggTable", egg_table);
+		serialized(initialize, "StartHomeScene", eHOME_STATE.IDLE_RIGHT);
+		HomeStateIdle idle = child(root, "HomeStateManagement/Idle").AddComponent<HomeStateIdle>();
+		idle.ScrollButtonLeft = left;
+		idle.ScrollButtonRight = right;
+		serialized(idle, "homeManagement", management);
+		serialized(idle, "gameEggTable", egg_table);
+		HomeStateCooking cooking = child(root, "HomeStateManagement/Cooking").AddComponent<HomeStateCooking>();
+		serialized(management, "m_homeStateObjects", new[] {
+			new HomeStateManagement.HomeStatePair { state = eHOME_STATE.INITIALIZE, stateObject = initialize },
+			new HomeStateManagement.HomeStatePair { state = eHOME_STATE.IDLE_LEFT, stateObject = idle },
+			new HomeStateManagement.HomeStatePair { state = eHOME_STATE.IDLE_RIGHT, stateObject = idle },
+			new HomeStateManagement.HomeStatePair { state = eHOME_STATE.COOKING_SCENE, stateObject = cooking } });
+
+		HomeMoveController move = child(root, "MoveController").AddComponent<HomeMoveController>();
+		serialized(move, "objectScrollButtonL", left);
+		serialized(move, "objectScrollButtonR", right);
+		serialized(move, "homeStateInitialize", initialize);
+		serialized(move, "homeStateCooking", cooking);
+		serialized(move, "homeStateManagement", management);
+		serialized(move, "objectMainUI", child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(10)Main"));
+		serialized(move, "objectCookingUI", cooking_ui);
+		serialized(move, "transformRootTable", child(root, TABLE).transform.parent);
+		serialized(move, "transformObjectKitchen", child(root, KITCHEN).transform);
+		serialized(move, "transformObjectHome", child(root, KITCHEN).transform.parent.parent);
+		serialized(idle, "moveController", move);
+		root.AddComponent<SceneHome>();
 		root.AddComponent<SceneRoot>();
 		return root;
+	}
+
+	/// <summary>Sets a field the scene holds for a component, as Unity does when it loads the scene.</summary>
+	private static void serialized(Component component, string field, object value)
+	{
+		component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(component, value);
 	}
 
 	/// <summary>Taps the tutorial's guide text once it has been drawn: the tap that ends it moves the step on.</summary>
@@ -41,6 +123,41 @@ public class TutorialTests
 			&& (text = GameObject.Find(tscene).GetComponentInChildren<GameText>()) != null
 			&& text.transform.Find("Message").GetComponent<UILabel>().text.Length > 0 && text.transform.Find("TapNext").gameObject.activeSelf));
 		text.SendMessage("OnClick");
+	}
+
+	[Fact]
+	public void TheTutorialRunsItsStepsToItsEnd()
+	{
+		GameStart.NewDevice();
+		GlobalObject global = GameStart.Start();
+		GameObject root = home();
+
+		// HomeStateInitialize opens the first tutorial.
+		GameObject egg = root.transform.Find(KITCHEN + "/EggTable/GudeAdult/Pivot/Sprite1").gameObject;
+		Assert.True(GameStart.RunUntil(() => egg.GetComponentInParent<GameEggTable>().IsInitialized));
+		egg.SendMessage("OnClick");
+		tapText("TSceneIntroduction");
+		tapText("TSceneIntroduction");
+		tapText("TSceneIntroduction");
+		Assert.True(GameStart.RunUntil(() => GameObject.Find("TSceneCooking") != null));
+		Assert.Equal(1, global.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(0)));
+		tapText("TSceneCooking");
+		tapText("TSceneCooking");
+		// The player taps the pot on the kitchen side.
+		HomeStateManagement management = HomeStateManagement.GetHomeStateManagement();
+		Assert.True(GameStart.RunUntil(() => management.GetCurrentState() == eHOME_STATE.IDLE_LEFT));
+		root.transform.Find(KITCHEN + "/CookWare/ItemPotG01(Clone)/TransformObject/Button").SendMessage("OnClick");
+		tapText("TSceneCookingSelectRecipe");
+		// The recipe, then the egg the tutorial offers.
+		HomeStateCooking cooking = root.GetComponentInChildren<HomeStateCooking>();
+		GameObject recipes = root.transform.Find(COOKING_UI + "/CookingObjects/ObjectRecipeList").gameObject;
+		Assert.True(GameStart.RunUntil(() => cooking.IsFinishEffectAnimation));
+		recipes.GetComponentInChildren<SelectRecipeObject>().OnClick();
+		tapText("TSceneCookingSelectGudetama");
+		GameObject eggs = root.transform.Find(COOKING_UI + "/CookingObjects/ObjectEggList").gameObject;
+		Assert.True(GameStart.RunUntil(() => cooking.IsFinishEffectAnimation));
+		eggs.GetComponentInChildren<SelectGudetamaObject>().OnClick();
+		Assert.True(GameStart.RunUntil(() => GameObject.Find("TSceneCookingCookStart") != null));
 	}
 
 	[Fact]
