@@ -165,11 +165,13 @@ public class TutorialTests
 	{
 		GameStart.NewDevice();
 		GlobalObject global = GameStart.Start();
-		home();
+		// The introduction, cooking, egg tap and shop tutorials are over.
+		foreach (int flag in new[] { 0, 1, 2, 3 }) global.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById(flag), 1);
 		int gold_egg = g2User.GetUserData().mGoldEgg;
 		int from = GameStart.Server.Calls.Count;
 
-		SceneManager.Search().OpenTScene("TSceneGoldEgg");
+		// HomeStateInitialize opens the gold egg tutorial.
+		home();
 		tapText("TSceneGoldEgg");
 		// The step that shows the gold egg waits for the gift's reply.
 		tapText("TSceneGoldEgg");
