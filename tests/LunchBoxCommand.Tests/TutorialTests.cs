@@ -157,7 +157,15 @@ public class TutorialTests
 		GameObject eggs = root.transform.Find(COOKING_UI + "/CookingObjects/ObjectEggList").gameObject;
 		Assert.True(GameStart.RunUntil(() => cooking.IsFinishEffectAnimation));
 		eggs.GetComponentInChildren<SelectGudetamaObject>().OnClick();
-		Assert.True(GameStart.RunUntil(() => GameObject.Find("TSceneCookingCookStart") != null));
+		tapText("TSceneCookingCookStart");
+		PopupCookingStart start = null;
+		Assert.True(GameStart.RunUntil(() => (start = root.GetComponentInChildren<PopupCookingStart>()) != null && start.isFinishLoad));
+		start.TapStartCooking();
+		// The tutorial's cooking ends at once on the server.
+		tapText("TSceneCookingWait");
+		tapText("TSceneCookingWait");
+		// The player taps the finished pot.
+		Assert.True(GameStart.RunUntil(() => cooking.GetCurrentState() == HomeStateCooking.eCOOKING_STATE.COOKING_END_GUDETAMA));
 	}
 
 	[Fact]
