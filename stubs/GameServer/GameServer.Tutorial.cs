@@ -20,7 +20,7 @@ namespace ServerStandIn
 			if (user == null) return result(FAILED);
 			JsonObject cookware = findRow(userList(user, "user_cookware"), "mCookwareId", intField(form, "cookware_id"));
 			if (cookware == null) return result(FAILED);
-			cookware["mFinishTime"] = serverTime();
+			cookware["mFinishTime"] = (int)serverTime();
 			JsonObject res = result(SUCCESS);
 			res["user_cookware"] = cookware.DeepClone();
 			return res;

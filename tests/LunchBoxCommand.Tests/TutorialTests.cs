@@ -25,6 +25,8 @@ public class TutorialTests
 
 		GameObject root = new GameObject("Home");
 		root.tag = "SceneRoot";
+		child(root, "Kitchen").tag = "ScreenPanel";
+		child(root, "Kitchen/Camera(00)Main").tag = "MainCamera";
 		GameObject table = child(root, KITCHEN + "/EggTable");
 		table.tag = "Gudetama";
 		GameObject sprite = child(table, "GudeAdult/Pivot/Sprite1");
@@ -33,7 +35,8 @@ public class TutorialTests
 		foreach (string name in new[] { "ObjectDictionary", "ObjectLunchBox" }) child(root, TABLE + "/" + name);
 		child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(15)CookingUI/CookingObjects/CookAttach");
 		GameObject cooking_ui = child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(15)CookingUI");
-		foreach (string name in new[] { "ObjectRecipeList", "ObjectEggList", "DuringCooking/TimeOverIcon", "Recipe/TransformObject/IconAttach", "RouletteParent", "DoubleupParent", "AttachResultGPEffect" }) child(cooking_ui, "CookingObjects/" + name);
+		foreach (string name in new[] { "ObjectRecipeList", "ObjectEggList", "DuringCooking/TimeOverIcon", "Recipe/TransformObject/IconAttach" }) child(cooking_ui, "CookingObjects/" + name);
+		foreach (string name in new[] { "RouletteParent", "DoubleupParent", "AttachResultEffect", "AttachResultGPEffect" }) child(cooking_ui, name);
 		GameObject food_stuffs = child(cooking_ui, "CookingObjects/FoodStuffSet");
 		food_stuffs.tag = "FoodStuffSet";
 		cooking_ui.AddComponent<UIPanel>();
@@ -46,6 +49,8 @@ public class TutorialTests
 		child(cooking_ui, "CookingObjects/ScrollUI/Grade/Value").AddComponent<UILabel>();
 		child(cooking_ui, "CookingObjects/ButtonGradeUp").AddComponent<ButtonGradeUp>();
 		child(cooking_ui, "Curtain").AddComponent<Animator>();
+		// The cut-in's clip ends on its own.
+		child(cooking_ui, "RouletteCutIn/Anim").AddComponent<Animator>().SetNextState("RouletteCutIn", "Idle");
 		child(cooking_ui, "RouletteCutIn").AddComponent<RouletteCutIn>();
 		child(cooking_ui, "Cooking_MoveBlinder").AddComponent<Animator>().SetDefaultState("Cooking_MoveIdle");
 		child(cooking_ui, "Cooking_MoveBlinder").AddComponent<Cooking_MoveBlinder>();
@@ -56,6 +61,8 @@ public class TutorialTests
 		GameObject scroll_right = child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(18)UI/ScrollButtonRight");
 		child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(18)UI/ButtonScreenShot");
 
+		child(root, "Kitchen").AddComponent<UIRoot>();
+		child(root, "Kitchen/Camera(00)Main").AddComponent<Camera>();
 		child(table, "GudeAdult").AddComponent<Animation>();
 		sprite.AddComponent<UISprite>();
 		sprite.AddComponent<BoxCollider>();
@@ -126,13 +133,12 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void TheTutorialRunsItsStepsToItsEnd()
+	public void TheTutorialRunsItsStepsToItsEndAndTheUserHasFinishedIt()
 	{
 		GameStart.NewDevice();
 		GlobalObject global = GameStart.Start();
+		// HomeStateInitialize opens the first tutorial: the player taps the egg, then reads on.
 		GameObject root = home();
-
-		// HomeStateInitialize opens the first tutorial.
 		GameObject egg = root.transform.Find(KITCHEN + "/EggTable/GudeAdult/Pivot/Sprite1").gameObject;
 		Assert.True(GameStart.RunUntil(() => egg.GetComponentInParent<GameEggTable>().IsInitialized));
 		egg.SendMessage("OnClick");
@@ -141,31 +147,56 @@ public class TutorialTests
 		tapText("TSceneIntroduction");
 		Assert.True(GameStart.RunUntil(() => GameObject.Find("TSceneCooking") != null));
 		Assert.Equal(1, global.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(0)));
+
+		// The cooking tutorial: the pot on the kitchen side, the recipe, the egg, the start.
 		tapText("TSceneCooking");
 		tapText("TSceneCooking");
-		// The player taps the pot on the kitchen side.
 		HomeStateManagement management = HomeStateManagement.GetHomeStateManagement();
 		Assert.True(GameStart.RunUntil(() => management.GetCurrentState() == eHOME_STATE.IDLE_LEFT));
 		root.transform.Find(KITCHEN + "/CookWare/ItemPotG01(Clone)/TransformObject/Button").SendMessage("OnClick");
 		tapText("TSceneCookingSelectRecipe");
-		// The recipe, then the egg the tutorial offers.
 		HomeStateCooking cooking = root.GetComponentInChildren<HomeStateCooking>();
-		GameObject recipes = root.transform.Find(COOKING_UI + "/CookingObjects/ObjectRecipeList").gameObject;
 		Assert.True(GameStart.RunUntil(() => cooking.IsFinishEffectAnimation));
-		recipes.GetComponentInChildren<SelectRecipeObject>().OnClick();
+		root.transform.Find(COOKING_UI + "/CookingObjects/ObjectRecipeList").GetComponentInChildren<SelectRecipeObject>().OnClick();
 		tapText("TSceneCookingSelectGudetama");
-		GameObject eggs = root.transform.Find(COOKING_UI + "/CookingObjects/ObjectEggList").gameObject;
 		Assert.True(GameStart.RunUntil(() => cooking.IsFinishEffectAnimation));
-		eggs.GetComponentInChildren<SelectGudetamaObject>().OnClick();
+		root.transform.Find(COOKING_UI + "/CookingObjects/ObjectEggList").GetComponentInChildren<SelectGudetamaObject>().OnClick();
 		tapText("TSceneCookingCookStart");
 		PopupCookingStart start = null;
 		Assert.True(GameStart.RunUntil(() => (start = root.GetComponentInChildren<PopupCookingStart>()) != null && start.isFinishLoad));
+		// The ends of the popup's open and close clips.
+		start.GetComponent<Animator>().SetEndEvent("Open", "FinishOpen");
+		start.GetComponent<Animator>().SetEndEvent("Close", "DestroySelf");
 		start.TapStartCooking();
-		// The tutorial's cooking ends at once on the server.
+
+		// The tutorial's cooking ends at once on the server; the player taps the finished pot.
 		tapText("TSceneCookingWait");
 		tapText("TSceneCookingWait");
-		// The player taps the finished pot.
 		Assert.True(GameStart.RunUntil(() => cooking.GetCurrentState() == HomeStateCooking.eCOOKING_STATE.COOKING_END_GUDETAMA));
+		Assert.Equal(6, cooking.currentCookWare.cookingEggId);
+		cooking.cookingDuringParent.OnClick();
+
+		// The roulette: the player taps the egg to spin it, it stops on success (its effect plays its
+		// clip), then the GP count is closed and the discovered egg shows.
+		Roulette roulette = null;
+		Assert.True(GameStart.RunUntil(() => (roulette = root.GetComponentInChildren<Roulette>()) != null && roulette.GetCurrentState() == Roulette.eState.IDLE));
+		roulette.OnClickRoulette();
+		ResultEffect effect = null;
+		Assert.True(GameStart.RunUntil(() => (effect = root.GetComponentInChildren<ResultEffect>()) != null));
+		effect.GetComponent<Animator>().Play("ResultBigSuccess");
+		ResultGPEffect gp = null;
+		Assert.True(GameStart.RunUntil(() => (gp = root.GetComponentInChildren<ResultGPEffect>()) != null));
+		gp.OnClickButtonOk();
+		tapText("TSceneCookingSuccess");
+		Assert.True(GameStart.RunUntil(() => !SceneManager.Search().IsTutorialMode()));
+		Assert.Equal(1, global.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(1)));
+
+		// The kept user has finished the tutorial.
+		g2User.GetUserData().mIsTutorialFinish = false;
+		bool done = false;
+		UserServer.ReqGetUserData((string res) => done = true);
+		Assert.True(GameStart.RunUntil(() => done));
+		Assert.True(g2User.GetUserData().mIsTutorialFinish);
 	}
 
 	[Fact]
