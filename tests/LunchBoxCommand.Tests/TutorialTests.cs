@@ -33,9 +33,8 @@ public class TutorialTests
 		foreach (string name in new[] { "SerifSpawn", "Plate", "Fever", "StartFeverSign", "PororiParent/PrefabAttach", "PororiParent/HeavenAttach" }) child(table, name);
 		foreach (string name in new[] { "CookWare", "Gacha", "Clock", "ObjectDailyAchieve", "ObjectTrophy", "AddMovie", "HideAndSeekAttach" }) child(root, KITCHEN + "/" + name);
 		foreach (string name in new[] { "ObjectDictionary", "ObjectLunchBox" }) child(root, TABLE + "/" + name);
-		child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(15)CookingUI/CookingObjects/CookAttach");
 		GameObject cooking_ui = child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(15)CookingUI");
-		foreach (string name in new[] { "ObjectRecipeList", "ObjectEggList", "DuringCooking/TimeOverIcon", "Recipe/TransformObject/IconAttach" }) child(cooking_ui, "CookingObjects/" + name);
+		foreach (string name in new[] { "ObjectRecipeList", "ObjectEggList", "DuringCooking/TimeOverIcon", "Recipe/TransformObject/IconAttach", "CookAttach" }) child(cooking_ui, "CookingObjects/" + name);
 		foreach (string name in new[] { "RouletteParent", "DoubleupParent", "AttachResultEffect", "AttachResultGPEffect" }) child(cooking_ui, name);
 		GameObject food_stuffs = child(cooking_ui, "CookingObjects/FoodStuffSet");
 		food_stuffs.tag = "FoodStuffSet";
