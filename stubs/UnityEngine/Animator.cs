@@ -14,8 +14,9 @@ namespace UnityEngine
 		private int mPlayFrame = -1;
 		private Dictionary<string, bool> mBools = new Dictionary<string, bool>();
 		private HashSet<string> mTriggers = new HashSet<string>();
-		private Dictionary<string, string> mEndEvents = new Dictionary<string, string>();
-		private Dictionary<string, string> mNextStates = new Dictionary<string, string>();
+		// The controller's: an instance made from a prefab shares them.
+		[SerializeField] private Dictionary<string, string> mEndEvents = new Dictionary<string, string>();
+		[SerializeField] private Dictionary<string, string> mNextStates = new Dictionary<string, string>();
 		private bool mEndSent = true;
 
 		public float speed = 1f;
