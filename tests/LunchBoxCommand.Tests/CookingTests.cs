@@ -19,6 +19,80 @@ public class CookingTests
 		return reply;
 	}
 
+	/// <summary>A started new user with the tutorial's gift of gold eggs.</summary>
+	private static GlobalObject startWithGoldEggs()
+	{
+		GameStart.NewDevice();
+		GlobalObject global = GameStart.Start();
+		Assert.True(BaseServer.IsSuccess(request(cb => TutorialServer.RequestPresentGoldEgg(cb))));
+		return global;
+	}
+
+	private static UserCookware.Data cookware()
+	{
+		return UserCookware.GetUserCookWareDataById(COOKWARE_ID);
+	}
+
+	[Fact]
+	public void CookingFromStartToTheEggOnTheTable()
+	{
+		startWithGoldEggs();
+		int gold_egg = g2User.GetUserData().mGoldEgg;
+
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingStart(1, 1, cb))));
+		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.COOKING, cookware().mStatus);
+		Assert.Equal(1, cookware().mEggId);
+		int finish_time = cookware().mFinishTime;
+
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingShortening(COOKWARE_ID, 1, cb))));
+		Assert.Equal(finish_time - GameCtrl.GetData().mCutTimeSec, cookware().mFinishTime);
+		Assert.Equal(gold_egg - 1, g2User.GetUserData().mGoldEgg);
+
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingFinish(COOKWARE_ID, (int)DataRecipeEgg.eROULLETE_TYPE.SUCCESS, "[]", cb))));
+		Assert.Equal(1, UserEgg.GetMadeCount(1));
+		Assert.Equal(DataRecipeEgg.GetRecipeEggDataById(1).mGetGp, g2User.GetUserData().mGp);
+		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.COOKING_FINISH, cookware().mStatus);
+		Assert.Equal(1, cookware().mCookData.mCreateEggId);
+
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingStateUpdate(COOKWARE_ID, 1, cb))));
+		Assert.Equal(1, g2User.GetUserData().mTableEggId);
+		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.COOK_WAIT, cookware().mStatus);
+	}
+
+	[Fact]
+	public void FailedRouletteRetriedForGoldEggsThenDoubleupTaken()
+	{
+		GlobalObject global = startWithGoldEggs();
+		global.cacheSave.AddGpPlayLogTap(200);
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestBuyRecipe(2, cb))));
+		Assert.True(UserRecipe.IsBuyRecipe(2));
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingStart(2, 2, cb))));
+		Assert.Equal(0, g2User.GetUserData().mGp);
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingShortening(COOKWARE_ID, 1, cb))));
+		int gold_egg = g2User.GetUserData().mGoldEgg;
+		DataRecipe.Data recipe = DataRecipe.GetRecipeDataById(2);
+
+		// The roulette failed with a retry left: the items go, then the retry is paid.
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingUseItem(COOKWARE_ID, "[]", false, cb))));
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestPayRouletteRetry(COOKWARE_ID, cb))));
+		Assert.Equal(gold_egg - recipe.mFailureRetryPrice, g2User.GetUserData().mGoldEgg);
+		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.COOKING, cookware().mStatus);
+
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingFinish(COOKWARE_ID, (int)DataRecipeEgg.eROULLETE_TYPE.SUCCESS, "[]", cb))));
+		int gp = DataRecipeEgg.GetRecipeEggDataById(2).mGetGp;
+		Assert.Equal(gp, g2User.GetUserData().mGp);
+
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestLotterDoubleUp(COOKWARE_ID, cb))));
+		Assert.Equal(gold_egg - recipe.mFailureRetryPrice - recipe.mDoubleupPrice, g2User.GetUserData().mGoldEgg);
+		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.ROULETTE_DOUBLE_UP, cookware().mStatus);
+		DataDoubleup.Data panel = DataDoubleup.GetDoubleupDatasByDoubleupId(cookware().mDoubleupId)[0];
+
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestDaubleUpResult(COOKWARE_ID, panel.mId, cb))));
+		Assert.Equal(panel.mId, cookware().mDoubleupPanelId);
+		Assert.Equal((int)Math.Ceiling(gp * panel.mGPRate / 100.0), g2User.GetUserData().mGp);
+		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.COOKING_RESULT, cookware().mStatus);
+	}
+
 	[Fact]
 	public void StartTheUserCannotPayChangesNothingAndShowsTheConnectionError()
 	{
