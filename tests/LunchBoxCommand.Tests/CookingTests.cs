@@ -94,6 +94,24 @@ public class CookingTests
 	}
 
 	[Fact]
+	public void AfterTheTutorialASuccessWithoutDoubleupPriceGivesTheDoubleupFree()
+	{
+		startWithGoldEggs();
+		Assert.True(BaseServer.IsSuccess(request(cb => TutorialServer.RequestTutorialFinish(cb))));
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingStart(1, 1, cb))));
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingShortening(COOKWARE_ID, 1, cb))));
+		int gold_egg = g2User.GetUserData().mGoldEgg;
+
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingFinish(COOKWARE_ID, (int)DataRecipeEgg.eROULLETE_TYPE.SUCCESS, "[]", cb))));
+		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.ROULETTE_DOUBLE_UP_FREE, cookware().mStatus);
+		DataDoubleup.Data panel = DataDoubleup.GetDoubleupDatasByDoubleupId(cookware().mDoubleupId)[0];
+
+		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestDaubleUpResult(COOKWARE_ID, panel.mId, cb))));
+		Assert.Equal((int)Math.Ceiling(DataRecipeEgg.GetRecipeEggDataById(1).mGetGp * panel.mGPRate / 100.0), g2User.GetUserData().mGp);
+		Assert.Equal(gold_egg, g2User.GetUserData().mGoldEgg);
+	}
+
+	[Fact]
 	public void StartTheUserCannotPayChangesNothingAndShowsTheConnectionError()
 	{
 		GameStart.NewDevice();
