@@ -1,4 +1,5 @@
 // Stand-in for the game server's user store: what the server keeps for one user, in memory only.
+using System.Collections.Generic;
 using System.Text.Json.Nodes;
 
 namespace ServerStandIn
@@ -24,5 +25,9 @@ namespace ServerStandIn
 
 		// 購入前リクエストを受けた商品ID
 		public string mPurchaseProductId = string.Empty;
+
+		// ガチャ: 回数に限りのある価格の使った回数 ("コースID/価格タイプ")、抽選番号ごとの結果
+		public Dictionary<string, int> mGachaUsed = new Dictionary<string, int>();
+		public Dictionary<string, JsonObject> mGachaResults = new Dictionary<string, JsonObject>();
 	}
 }

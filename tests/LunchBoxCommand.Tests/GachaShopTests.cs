@@ -1,0 +1,106 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Gacha draws, shop purchases, gold-egg purchases and the silver-egg exchange, from the start
+/// through the client's own classes against the game server's stand-in.
+/// </summary>
+public class GachaShopTests
+{
+	/// <summary>Sends a request with its reply callback, runs frames until the reply; whether it succeeded.</summary>
+	private static bool request(System.Action<BaseServer.OnFinished> send)
+	{
+		string reply = null;
+		send(res => reply = res);
+		Assert.True(GameStart.RunUntil(() => reply != null));
+		return BaseServer.IsSuccess(reply);
+	}
+
+	[Fact]
+	public void AGachaDrawPaidInGoldEggsGivesThePrizeOnce()
+	{
+		GameStart.NewDevice();
+		GameStart.Start();
+		GameStart.Server.GiveContent(g2User.mGuid, (int)UserPresent.eCONTENT_TYPE.GOLD_EGG, 0, 20);
+
+		Assert.True(request(done => GachaServer.Request(GachaServer.eRequestType.COURSE, GachaServer.CreateCourseRequestParam(g2User.mGuid), done)));
+		GachaTypes.GachaCourseInfo course = GachaServer.GetGachaCourseDatas().gachaCourseInfos.Find(c => c.price_gold_egg > 0);
+
+		string price_type = ((int)GachaTypes.eGachaPriceType.GOLD).ToString();
+		Assert.True(request(done => GachaServer.Request(GachaServer.eRequestType.EXECUTE,
+			GachaServer.CreateResultRequestParam(g2User.mGuid, course.course_id.ToString(), price_type, GachaServer.CreateTrackNumber()), done)));
+		GachaTypes.GachaResultData result = GachaServer.GetResultData();
+
+		GachaTypes.GachaResultData.Item prize = Assert.Single(result.items);
+		Assert.Equal(prize.value, UserItem.GetItemDataById(prize.item_id).mNum);
+		Assert.Equal(20 - course.price_gold_egg, g2User.GetUserData().mGoldEgg);
+		Assert.Null(GachaServer.GetResultData());
+	}
+
+	[Fact]
+	public void AShopPurchaseIsPaidWithThePlayLogAndOneThatCantBePaidChangesNothing()
+	{
+		GameStart.NewDevice();
+		GlobalObject global = GameStart.Start();
+		// The shop tutorial's item, its price tapped in as the tutorial does.
+		DataItem.Data item = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.TAP_GP_RATE_UP);
+		DataShop.Data line = DataShop.GetShopDataByItemId(item.mId);
+		global.cacheSave.AddGpPlayLogTap(line.mPrice);
+		int gp = global.cacheSave.GetNowTotalGP();
+
+		Assert.True(request(done => ShopServer.RequestBuyShopItem(line.mId, done)));
+		Assert.True(UserItem.IsHave(item.mId));
+		Assert.Equal(gp - line.mPrice, global.cacheSave.GetNowTotalGP());
+		Assert.Equal(1, g2User.GetUserData().mTapCnt);
+
+		// No gold eggs: nothing bought, the play log neither counted nor cleared.
+		DataShop.Data gold_line = DataShop.GetShopDatas().Find(d => d.mPayType == (int)DataShop.ePAY_TYPE.GOLD_EGG);
+		global.cacheSave.AddGpPlayLogTap(10);
+		Assert.False(request(done => ShopServer.RequestBuyShopItem(gold_line.mId, done)));
+		Assert.True(request(done => UserServer.ReqGetUserData(done)));
+		Assert.False(UserItem.IsHave(gold_line.mContentData[0].mContentId));
+		Assert.Equal(gp - line.mPrice, g2User.GetUserData().mGp);
+		Assert.Equal(1, g2User.GetUserData().mTapCnt);
+		Assert.Equal(10, global.cacheSave.GetPlayLog().mTapGP);
+	}
+
+	[Fact]
+	public void AGoldEggPurchaseTheStoreDoesNotPayAddsNothingAndCanBeTriedAgain()
+	{
+		GameStart.NewDevice();
+		GameStart.Start();
+		int from = GameStart.Server.Calls.Count;
+		PopupPurchase popup = Resources.Load<PopupController>("Panels/PopupPurchase").OpenByChildAndGetInstance().GetComponent<PopupPurchase>();
+		popup.Init(null);
+		Assert.True(GameStart.RunUntil(() => popup.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open")));
+		// The end of the popup's open animation.
+		popup.FinishOpen();
+		GameObject button = popup.GetComponentInChildren<ButtonPurchaseItem>().gameObject;
+
+		for (int tried = 1; tried <= 2; tried++)
+		{
+			button.SendMessage("OnClick");
+			// The store is asked once the server has taken the purchase in, and answers later.
+			Assert.True(GameStart.RunUntil(() => !IAPHelper.IsReady()));
+			Assert.True(GameStart.RunUntil(() => IAPHelper.IsReady()));
+			Assert.Equal(tried, GameStart.CallCount("payment/buy_jewel_before", from));
+		}
+		Assert.Equal(0, GameStart.CallCount("payment/buy_jewel", from));
+		Assert.Equal(0, g2User.GetUserData().mGoldEgg);
+		Assert.False(UserPurchase.IsReceiptFile());
+	}
+
+	[Fact]
+	public void TheSilverEggExchangeGivesTheGoldEggsTheRateSays()
+	{
+		GameStart.NewDevice();
+		GameStart.Start();
+		int rate = StaticDataLoader.GetConstantById((int)Constants.eConstants.EXCHANGE_SILVER_EGG_COUNT_MAX);
+		GameStart.Server.GiveContent(g2User.mGuid, (int)UserPresent.eCONTENT_TYPE.SILVER_EGG, 0, rate * 2 + 1);
+
+		Assert.True(request(done => JewelServer.RequestShilverEggExchange(done)));
+		Assert.Equal(2, JewelServer.GetExchangeGoldEggCount());
+		Assert.Equal(2, g2User.GetUserData().mGoldEgg);
+		Assert.Equal(1, g2User.GetUserData().mSilverEgg);
+	}
+}
