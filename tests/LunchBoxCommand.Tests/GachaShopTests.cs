@@ -80,9 +80,10 @@ public class GachaShopTests
 		for (int tried = 1; tried <= 2; tried++)
 		{
 			button.SendMessage("OnClick");
-			// The store is asked once the server has taken the purchase in, and answers later.
-			Assert.True(GameStart.RunUntil(() => !IAPHelper.IsReady()));
-			Assert.True(GameStart.RunUntil(() => IAPHelper.IsReady()));
+			// The connection shows until the store has answered.
+			Assert.True(ConnectionPanel.IsAnimPlaying());
+			Assert.True(GameStart.RunUntil(() => !ConnectionPanel.IsAnimPlaying()));
+			Assert.True(IAPHelper.IsReady());
 			Assert.Equal(tried, GameStart.CallCount("payment/buy_jewel_before", from));
 		}
 		Assert.Equal(0, GameStart.CallCount("payment/buy_jewel", from));
