@@ -101,6 +101,7 @@ namespace ServerStandIn
 			int value = intOf(price, "mValue");
 			bool is_limited = intOf(price, "mRest") > 0;
 			if (is_limited && priceRest(user, course_id, price) <= 0) return false;
+			if (type == PRICE_TICKET && priceRest(user, course_id, price) < value) return false;
 			bool is_paid;
 			switch (type)
 			{
@@ -252,7 +253,7 @@ namespace ServerStandIn
 			case 2: return intOf(findRow(userList(user, "user_item"), "mItemId", open_id), "mNum") > 0;
 			case 3:
 				JsonObject achieve = findRow(userList(user, "user_achieve"), "mAchieveId", open_id);
-				return achieve != null && (bool)achieve["mIsClear"];
+				return achieve != null && achieve["mIsClear"] != null && (bool)achieve["mIsClear"];
 			case 4: return intOf(user.mUserData, "mLevel") >= open_id;
 			case 5: return findRow(userList(user, "user_cookware"), "mCookwareId", open_id) != null;
 			}
