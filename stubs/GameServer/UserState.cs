@@ -26,6 +26,10 @@ namespace ServerStandIn
 		// 購入前リクエストを受けた商品ID
 		public string mPurchaseProductId = string.Empty;
 
+		// 使ったシリアルコード、受け取ったお知らせのプレゼントID
+		public List<string> mUsedSerialCodes = new List<string>();
+		public List<int> mReceivedInfoPresents = new List<int>();
+
 		// ガチャ: 回数に限りのある価格の使った回数 ("コースID/価格タイプ")、抽選番号ごとの結果
 		public Dictionary<string, int> mGachaUsed = new Dictionary<string, int>();
 		public Dictionary<string, JsonObject> mGachaResults = new Dictionary<string, JsonObject>();
