@@ -95,11 +95,17 @@ public class GachaShopTests
 	public void TheSilverEggExchangeGivesTheGoldEggsTheRateSays()
 	{
 		GameStart.NewDevice();
-		GameStart.Start();
+		GlobalObject global = GameStart.Start();
 		int rate = StaticDataLoader.GetConstantById((int)Constants.eConstants.EXCHANGE_SILVER_EGG_COUNT_MAX);
 		GameStart.Server.GiveContent(g2User.mGuid, (int)UserPresent.eCONTENT_TYPE.SILVER_EGG, 0, rate * 2 + 1);
+		Assert.True(request(done => UserServer.ReqGetUserData(done)));
 
-		Assert.True(request(done => JewelServer.RequestShilverEggExchange(done)));
+		// The home's check once the silver eggs reach the rate: the exchange's announcement opens and exchanges.
+		global.userAnnounce.ReserveAnnounce(CacheSave.eAnnounceType.SILVER_EGG_EXCHANGE, rate, g2User.GetUserData().mSilverEgg);
+		Assert.True(global.userAnnounce.CheckPopupAnnounce(UserAnnounce.eAnnouncePlace.HOME));
+		PopupAnnounceExSilverEgg popup = GameObject.Find("PopupAnnounceExSilverEgg").GetComponent<PopupAnnounceExSilverEgg>();
+		Assert.True(GameStart.RunUntil(() => popup.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open")));
+
 		Assert.Equal(2, JewelServer.GetExchangeGoldEggCount());
 		Assert.Equal(2, g2User.GetUserData().mGoldEgg);
 		Assert.Equal(1, g2User.GetUserData().mSilverEgg);
