@@ -48,8 +48,14 @@ public class GachaShopTests
 		global.cacheSave.AddGpPlayLogTap(line.mPrice);
 		int gp = global.cacheSave.GetNowTotalGP();
 
-		Assert.True(request(done => ShopServer.RequestBuyShopItem(line.mId, done)));
-		Assert.True(UserItem.IsHave(item.mId));
+		// Its line's buy popup, and its buy button.
+		PopupBuyItem popup = Resources.Load<PopupController>("Panels/BuyPopup_Item").OpenByChildAndGetInstance().GetComponent<PopupBuyItem>();
+		popup.Init(line);
+		Assert.True(GameStart.RunUntil(() => popup.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open")));
+		// The end of the popup's open animation.
+		popup.FinishOpen();
+		EventDelegate.Execute(Common.ComponentFindChild<UIButton>(popup.gameObject, "TransformObject/Purchaseable/ButtonPurchase").onClick);
+		Assert.True(GameStart.RunUntil(() => UserItem.IsHave(item.mId)));
 		Assert.Equal(gp - line.mPrice, global.cacheSave.GetNowTotalGP());
 		Assert.Equal(1, g2User.GetUserData().mTapCnt);
 
