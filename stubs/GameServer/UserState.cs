@@ -30,6 +30,23 @@ namespace ServerStandIn
 		public List<string> mUsedSerialCodes = new List<string>();
 		public List<int> mReceivedInfoPresents = new List<int>();
 
+		// イベント: イベントIDごとのポイントと受け取った報酬ID
+		public Dictionary<int, long> mEventPoints = new Dictionary<int, long>();
+		public HashSet<int> mEventRewardsTaken = new HashSet<int>();
+
+		// パネルめくり: 残りの無料プレイ数 (初回の情報取得で設定)、金卵の価格、遊び途中の並び (なければnull)
+		public int mPanelFlipFreeCount = -1;
+		public int mPanelFlipGoldEggCount;
+		public JsonArray mPanelFlipSequence;
+
+		// かくれんぼ: 出現させた卵ID
+		public List<int> mHideSeekPlaced = new List<int>();
+
+		// テレビ動画: クールタイムの始まりとその間の再生回数、広告のログ
+		public long mTvWindowStart;
+		public int mTvPlayCount;
+		public List<Dictionary<string, string>> mAdLogs = new List<Dictionary<string, string>>();
+
 		// ガチャ: 回数に限りのある価格の使った回数 ("コースID/価格タイプ")、抽選番号ごとの結果
 		public Dictionary<string, int> mGachaUsed = new Dictionary<string, int>();
 		public Dictionary<string, JsonObject> mGachaResults = new Dictionary<string, JsonObject>();

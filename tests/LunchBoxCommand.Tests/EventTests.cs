@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Events, the panel flip mini game, hide and seek, the home reform and the TV ad, each after the
+/// start through the client's own classes against the game server's stand-in.
+/// </summary>
+public class EventTests
+{
+	/// <summary>Runs a request of the client and frames until it answers; the answer.</summary>
+	private static string request(Action<BaseServer.OnFinished> call)
+	{
+		string res = null;
+		call(r => res = r);
+		Assert.True(GameStart.RunUntil(() => res != null));
+		return res;
+	}
+
+	private static void newUser()
+	{
+		GameStart.NewDevice();
+		GameStart.Start();
+	}
+
+	[Fact]
+	public void CookingPartyPointsOfATargetEggShowAndReachedRewardsGoToTheBoxOnce()
+	{
+		newUser();
+		DataEvent.Data party = DataEvent.GetEnableData(DataEvent.eEVENT_CATEGORY.COOKING_PARTY);
+		Assert.True(EventCookingPartyServer.IsTargetEgg(1));
+
+		// The TV's gold egg shortens the cooking of egg 1, a target egg of the party.
+		Assert.True(BaseServer.IsSuccess(request(f => AdServer.AdRewardRequest(1, true, f))));
+		Assert.True(BaseServer.IsSuccess(request(f => CookingServer.RequestCookingStart(1, 1, f))));
+		Assert.True(BaseServer.IsSuccess(request(f => CookingServer.RequestCookingShortening(1, 1, f))));
+		Assert.True(BaseServer.IsSuccess(request(f => CookingServer.RequestCookingFinish(1, 1, "[]", f))));
+
+		Assert.True(BaseServer.IsSuccess(request(f => EventCookingPartyServer.RequestGetData(party.mId, f))));
+		EventCookingPartyServer.Data data = EventCookingPartyServer.GetData();
+		int point = data.mEggDataList.Find(e => e.mEggId == 1).mPoint;
+		Assert.Equal(point, data.mMyPoint);
+		Assert.True(data.mTotalPoint >= point);
+		Assert.NotEmpty(EventCookingPartyServer.GetRewardDataByRewardType(data, EventCookingPartyServer.eREWARD_TYPE.OVERALL));
+		List<EventCookingPartyServer.RewardData> solo = EventCookingPartyServer.GetRewardDataByRewardType(data, EventCookingPartyServer.eREWARD_TYPE.SOLO);
+		Assert.Equal(solo.Count(r => r.mNeedPoint <= point), solo.Count(r => r.mIsCanRecieve));
+		int reached = data.mRewardDataList.Count(r => r.mIsCanRecieve);
+		Assert.True(reached > 0);
+
+		int presents = UserPresent.GetUserPresentDatas().Count;
+		Assert.True(BaseServer.IsSuccess(request(f => EventCookingPartyServer.RequestGetRewardPresent(party.mId, f))));
+		Assert.Equal(presents + reached, UserPresent.GetUserPresentDatas().Count);
+		Assert.True(BaseServer.IsSuccess(request(f => EventCookingPartyServer.RequestGetRewardPresent(party.mId, f))));
+		Assert.Equal(presents + reached, UserPresent.GetUserPresentDatas().Count);
+		Assert.True(BaseServer.IsSuccess(request(f => EventCookingPartyServer.RequestGetData(party.mId, f))));
+		Assert.DoesNotContain(EventCookingPartyServer.GetData().mRewardDataList, r => r.mIsCanRecieve);
+	}
+
+	[Fact]
+	public void PanelFlipFreePlayGivesRewardOfItsScoreRangeAndNoFreePlayIsLeft()
+	{
+		newUser();
+		Assert.True(BaseServer.IsSuccess(request(f => MiniGameServer.RequestGetInfoPanelFlip(f))));
+		MiniGameServer.PanalFlipInfo info = MiniGameServer.GetPanalFlipInfo();
+		Assert.Equal(1, info.mFreePlayCount);
+		Assert.False(info.mIsRestart);
+
+		Assert.True(BaseServer.IsSuccess(request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.FREE_PLAY, 0, f))));
+		MiniGameServer.PanalFlipData data = MiniGameServer.GetPanalFlipData();
+		Assert.Equal(MiniGameServer.ePlayCondition.NEW_GAME, data.mPlayCondition);
+		Assert.True(data.mSequenceDataLists.Count >= data.mFlipCount);
+
+		// The first flips, each at the multiplier 1.
+		List<int> flips = data.mSequenceDataLists.Select((panel_id, i) => i < data.mFlipCount ? 1 : 0).ToList();
+		int score = 0;
+		for (int i = 0; i < data.mFlipCount; i++) score += data.mPanelDataLists.Find(p => p.mPanelId == data.mSequenceDataLists[i]).mScore;
+		MiniGameServer.PanalFlipRewardData expected = data.mRewardDataLists.Find(r => r.mScoreRangeMin <= score && (r.mScoreRangeMax == 0 || score <= r.mScoreRangeMax));
+
+		Assert.Equal(PanelFlipController.SERVER_DATA_MISS_MATCH, BaseServer.GetResult(request(f => MiniGameServer.RequestFinishPanelFlip(score + 1, flips, f))));
+		int presents = UserPresent.GetUserPresentDatas().Count;
+		Assert.True(BaseServer.IsSuccess(request(f => MiniGameServer.RequestFinishPanelFlip(score, flips, f))));
+		Assert.Equal(expected.mId, MiniGameServer.GetPanalFlipPresentData().mId);
+		Assert.Equal(0, MiniGameServer.GetPanalFlipInfo().mFreePlayCount);
+
+		Assert.True(BaseServer.IsSuccess(request(f => GameDataServer.ReqGameData(g2User.mGuid, f))));
+		Assert.Equal(presents + 1, UserPresent.GetUserPresentDatas().Count);
+		Assert.Contains(UserPresent.GetUserPresentDatas(), p => p.mId == MiniGameServer.GetPanalFlipPresentData().mPresentId);
+
+		// No free play is left, and the gold eggs the info asks for are not there.
+		Assert.False(BaseServer.IsSuccess(request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.FREE_PLAY, 0, f))));
+		Assert.Equal(0, g2User.GetUserData().mGoldEgg);
+		Assert.False(BaseServer.IsSuccess(request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.GOLD_EGG_PLAY, MiniGameServer.GetPanalFlipInfo().mUseGoldEggCount, f))));
+	}
+
+	[Fact]
+	public void HideAndSeekPlacedEggIsFoundOnceWithItsPresentAndAnEggNeverPlacedIsRefused()
+	{
+		newUser();
+		DataHideSeek.DataEgg egg = DataHideSeek.LotteryEgg(DataHideSeek.GetCountPlace()[0]);
+		Assert.NotNull(egg);
+		Assert.False(BaseServer.IsSuccess(request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
+
+		Assert.True(BaseServer.IsSuccess(request(f => EggServer.RequestHideSeekAppearance(new List<int> { egg.mEggId }, f))));
+		int presents = UserPresent.GetUserPresentDatas().Count;
+		Assert.True(BaseServer.IsSuccess(request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
+		Assert.Equal(1, UserEgg.GetEggDataById(egg.mEggId).mHideSeekDiscover);
+		Assert.Equal(presents + 1, UserPresent.GetUserPresentDatas().Count);
+		Assert.NotNull(UserPresent.GetReceivePresentData());
+
+		Assert.False(BaseServer.IsSuccess(request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
+		Assert.Equal(1, UserEgg.GetEggDataById(egg.mEggId).mHideSeekDiscover);
+	}
+
+	[Fact]
+	public void HomeReformSetsAnOwnedItemAndRefusesOneNotOwned()
+	{
+		newUser();
+		List<UserItem.Data> reforms = UserItem.GetItemDatas(DataItem.eITEM_CATEGORY.REFORM);
+		Assert.NotEmpty(reforms);
+		int owned = reforms[0].mItemId;
+		DataAchieve.Data achieve = DataAchieve.GetAchieveDatas(DataAchieve.eACHIEVE_TYPE.PARTICULAR_REFORM).Find(a => a.mCondition == owned);
+
+		Assert.True(BaseServer.IsSuccess(request(f => ReformServer.RequestSetReform(owned, f))));
+		Assert.Equal(owned, g2User.GetUserData().mReformItemId);
+		Assert.True(UserAchieve.IsAchieveClear(achieve.mId));
+
+		DataItem.Data not_owned = DataItem.GetItemDatas(DataItem.eITEM_CATEGORY.REFORM).Find(d => UserItem.GetItemDataById(d.mId) == null);
+		Assert.False(BaseServer.IsSuccess(request(f => ReformServer.RequestSetReform(not_owned.mId, f))));
+		Assert.Equal(owned, g2User.GetUserData().mReformItemId);
+	}
+
+	/// <summary>
+	/// The popup of the type open in the scene, once it is open, with the end events of its prefab's
+	/// clips (a placeholder has no clips): Open ends in FinishOpen, Close in DestroySelf.
+	/// </summary>
+	private static T openedPopup<T>() where T : Component
+	{
+		Assert.True(GameStart.RunUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null));
+		T popup = UnityEngine.Object.FindObjectOfType<T>();
+		popup.GetComponent<Animator>().SetEndEvent("Open", "FinishOpen");
+		popup.GetComponent<Animator>().SetEndEvent("Close", "DestroySelf");
+		return popup;
+	}
+
+	[Fact]
+	public void TvAdWithNoAdToShowStillGivesTheRewardCountsThePlayAndEndsItsPopups()
+	{
+		newUser();
+		GlobalObject global = GameObject.Find("Global").GetComponent<GlobalObject>();
+		GameObject tv = new GameObject("TV");
+		FirstScene.child(tv, "TransformObject/Button/DisplayOn");
+		FirstScene.child(tv, "TransformObject/Button/DisplayOff");
+		tv.AddComponent<TelevisionController>();
+		Engine.RunFrame(1f / 30f);
+		int rest = global.cacheSave.PlayTVRestNum;
+		int gold_egg = g2User.GetUserData().mGoldEgg;
+		int from = GameStart.Server.Calls.Count;
+
+		// Yes to the TV's offer: no network has an ad, so the reward comes at once.
+		tv.SendMessage("onTapTV");
+		openedPopup<PopupAdMovie>().SendMessage("onTapPlay");
+		openedPopup<PopupPresent>();
+		Assert.Equal(rest - 1, global.cacheSave.PlayTVRestNum);
+		Assert.Equal(gold_egg + 1, g2User.GetUserData().mGoldEgg);
+		Assert.Equal(1, GameStart.CallCount("ad/ad_reward_receive", from));
+
+		// The present closed, the TV offers again; no ends the flow.
+		BackButtonDispatcher.PopAndExecute();
+		Assert.True(GameStart.RunUntil(() => UnityEngine.Object.FindObjectOfType<PopupPresent>() == null));
+		openedPopup<PopupAdMovie>().SendMessage("onTapCancel");
+		Assert.True(GameStart.RunUntil(() => !SceneManager.Search().sceneRoot.IsOpenPopup()));
+		Assert.True(GameStart.RunUntil(() => GameStart.CallCount("ad/movie_ad_log_datas", from) == 2));
+	}
+}
