@@ -51,9 +51,7 @@ public class GachaShopTests
 		// Its line's buy popup, and its buy button.
 		PopupBuyItem popup = Resources.Load<PopupController>("Panels/BuyPopup_Item").OpenByChildAndGetInstance().GetComponent<PopupBuyItem>();
 		popup.Init(line);
-		Assert.True(GameStart.RunUntil(() => popup.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open")));
-		// The end of the popup's open animation.
-		popup.FinishOpen();
+		Assert.True(GameStart.RunUntil(() => popup.IsIdle()));
 		EventDelegate.Execute(Common.ComponentFindChild<UIButton>(popup.gameObject, "TransformObject/Purchaseable/ButtonPurchase").onClick);
 		Assert.True(GameStart.RunUntil(() => UserItem.IsHave(item.mId)));
 		Assert.Equal(gp - line.mPrice, global.cacheSave.GetNowTotalGP());
@@ -78,9 +76,7 @@ public class GachaShopTests
 		int from = GameStart.Server.Calls.Count;
 		PopupPurchase popup = Resources.Load<PopupController>("Panels/PopupPurchase").OpenByChildAndGetInstance().GetComponent<PopupPurchase>();
 		popup.Init(null);
-		Assert.True(GameStart.RunUntil(() => popup.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open")));
-		// The end of the popup's open animation.
-		popup.FinishOpen();
+		Assert.True(GameStart.RunUntil(() => popup.IsIdle()));
 		GameObject button = popup.GetComponentInChildren<ButtonPurchaseItem>().gameObject;
 
 		for (int tried = 1; tried <= 2; tried++)
@@ -110,7 +106,7 @@ public class GachaShopTests
 		global.userAnnounce.ReserveAnnounce(CacheSave.eAnnounceType.SILVER_EGG_EXCHANGE, rate, g2User.GetUserData().mSilverEgg);
 		Assert.True(global.userAnnounce.CheckPopupAnnounce(UserAnnounce.eAnnouncePlace.HOME));
 		PopupAnnounceExSilverEgg popup = GameObject.Find("PopupAnnounceExSilverEgg").GetComponent<PopupAnnounceExSilverEgg>();
-		Assert.True(GameStart.RunUntil(() => popup.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Open")));
+		Assert.True(GameStart.RunUntil(() => popup.IsIdle()));
 
 		Assert.Equal(2, JewelServer.GetExchangeGoldEggCount());
 		Assert.Equal(2, g2User.GetUserData().mGoldEgg);
