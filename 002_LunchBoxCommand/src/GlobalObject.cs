@@ -715,9 +715,9 @@ public class GlobalObject : MonoBehaviour
 			else
 			{
 				g2User.Data user_data	= g2User.GetUserData();
-				// A nonzero export value puts the stored moving state and password into
-				// mMovingData for CACHE_SAVE_DATA.
-				if (null != user_data && 0 != user_data.mIsExport)
+				// The export value puts the stored moving state and password into mMovingData for
+				// CACHE_SAVE_DATA; 0 after a cancel or a finished move clears it.
+				if (null != user_data)
 				{
 					mMovingData	= new MovingData(user_data.mIsExport, user_data.mPassWord);
 				}

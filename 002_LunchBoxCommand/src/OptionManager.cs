@@ -1,6 +1,7 @@
+using System.Collections;
 using UnityEngine;
 
-public class OptionManager : MonoBehaviour {
+public class OptionManager : GMonoBehaviour {
 	public enum eState
 	{
 		IDLE,		//待機中
@@ -20,6 +21,20 @@ public class OptionManager : MonoBehaviour {
 	public void SetState( eState newState )
 	{
 		state = newState;
+	}
+
+	// ゲームの初期化を待ってボタンを有効にし、シーンの読み込み完了を知らせる
+	private IEnumerator Start()
+	{
+		while( !globalObject.IsInitialized() ) yield return null;
+		Init();
+		SendMessage( "AnnounceLoaded" );
+	}
+
+	// ブラインダーが開ききったら入力を戻す
+	private void OnSceneChanged()
+	{
+		globalObject.blinderPanel.inputStealer.SetActive( false );
 	}
 
 	public void Init()

@@ -9,4 +9,13 @@ public class PopupOptionAssetBundleDel : PopupOption
 	{
 		BackButtonDispatcher.Add( new BackButtonDispatcher.BackDelegate( this.Close ) );
 	}
+
+	/// <summary>
+	/// 「はい」: ダウンロードしたデータを消して閉じる
+	/// </summary>
+	public void OnClickYes()
+	{
+		DataCache.CleanCache();
+		BackButtonDispatcher.PopAndExecute();
+	}
 }
