@@ -360,7 +360,8 @@ namespace UnityEngine
 				return copy;
 			}
 			IList list = value as IList;
-			if (list != null && value.GetType().IsGenericType && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
+			// A serialized list is the copy's own, as Unity copies it (e.g. a button's onClick).
+			if (list != null && value.GetType().IsGenericType)
 			{
 				IList copy = (IList)Activator.CreateInstance(value.GetType());
 				foreach (object item in list) copy.Add(Repoint(item, map));
