@@ -121,7 +121,7 @@ public class PanelFlipPanel : GMonoBehaviour
 		{
 			GameObject anim_object = Common.GoFindChild(this.gameObject, GO_ANIM);
 			bool bEndAnim = CAnimator.GoIsPlayFinished(anim_object);
-			if (!bEndAnim)
+			if (bEndAnim)
 			{
 				FinishPlayFlipAnim();
 			}
