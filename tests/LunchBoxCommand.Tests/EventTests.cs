@@ -94,6 +94,53 @@ public class EventTests
 		Assert.False(BaseServer.IsSuccess(request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.GOLD_EGG_PLAY, MiniGameServer.GetPanalFlipInfo().mUseGoldEggCount, f))));
 	}
 
+	/// <summary>A button the screen has set up, tapped.</summary>
+	private static void tap(Transform parent, string button)
+	{
+		EventDelegate.Execute(parent.Find(button).GetComponent<UIButton>().onClick);
+	}
+
+	[Fact]
+	public void PanelFlipRoundPlayedOnTheScreenSendsItsScoreAndGivesTheRewardOfItsRange()
+	{
+		newUser();
+		SceneManager.Search().ChangeScene("PanelFlip");
+		UnityEngine.Object.Destroy(GameObject.Find("StartScene"));
+		GameObject root = new GameObject("PanelFlip");
+		root.tag = "SceneRoot";
+		Transform parent = FirstScene.child(root, "Camera(00)Main/2DOpacity/Panel(00)back/ObjectParent").transform;
+		root.AddComponent<SceneRoot>();
+		root.AddComponent<MiniGameManager>();
+		PanelFlipController controller = root.AddComponent<PanelFlipController>();
+		Assert.True(GameStart.RunUntil(() => parent.Find("GameTitle(Clone)/Buttons/ButtonPlayFree") != null));
+		int from = GameStart.Server.Calls.Count;
+
+		// A free play from the title; the panels tapped in order until no flip is left, each
+		// scoring at the multiplier the panel before it set (NEXT_PANEL_SCORE_MULTI, type 2).
+		tap(parent, "GameTitle(Clone)/Buttons/ButtonPlayFree");
+		Assert.True(GameStart.RunUntil(controller.IsCanFlip));
+		MiniGameServer.PanalFlipData data = MiniGameServer.GetPanalFlipData();
+		PanelFlipPanel[] panels = parent.GetComponentsInChildren<PanelFlipPanel>();
+		int score = 0, multi = 1;
+		for (int i = 0; controller.IsCanFlip(); i++)
+		{
+			tap(panels[i].transform, "TransformObject/Anim/Back/Sprite");
+			Assert.True(GameStart.RunUntil(() => !panels[i].IsFlipNow()));
+			MiniGameServer.PanalFlipPanelData panel = data.mPanelDataLists.Find(p => p.mPanelId == data.mSequenceDataLists[i]);
+			score += panel.mScore * multi;
+			multi = panel.mFuncType1 == 2 ? panel.mFuncData1 : 1;
+		}
+
+		// The finish accepted with that score; its range's reward is in the box.
+		Assert.True(GameStart.RunUntil(() => parent.Find("GameResult(Clone)") != null));
+		Assert.Equal(1, GameStart.CallCount("mini_game/panel_flip_finish", from));
+		Assert.Equal(score.ToString(), parent.Find("GameResult(Clone)/ResultPoint/LabelValue").GetComponent<UILabel>().text);
+		MiniGameServer.PanalFlipRewardData reward = MiniGameServer.GetPanalFlipPresentData();
+		Assert.Equal(data.mRewardDataLists.Find(r => r.mScoreRangeMin <= score && (r.mScoreRangeMax == 0 || score <= r.mScoreRangeMax)).mId, reward.mId);
+		Assert.True(BaseServer.IsSuccess(request(f => GameDataServer.ReqGameData(g2User.mGuid, f))));
+		Assert.Contains(UserPresent.GetUserPresentDatas(), p => p.mId == reward.mPresentId);
+	}
+
 	[Fact]
 	public void HideAndSeekPlacedEggIsFoundOnceWithItsPresentAndAnEggNeverPlacedIsRefused()
 	{
