@@ -33,12 +33,6 @@ namespace ServerStandIn
 			mHandlers["payment/exchange_silver_egg"] = exchangeSilverEgg;
 		}
 
-		/// <summary>Gives a user a content (UserPresent.eCONTENT_TYPE) as the game's operators do; for a test's own call.</summary>
-		public void GiveContent(string uid, int type, int id, int num)
-		{
-			lock (mLock) { giveContent(mUsers[uid], type, id, num); }
-		}
-
 		//=====================================================================
 		// ガチャ
 		//=====================================================================

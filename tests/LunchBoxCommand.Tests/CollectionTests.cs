@@ -8,33 +8,17 @@ using Xunit;
 /// </summary>
 public class CollectionTests
 {
-	/// <summary>Sends a request through a client's server class and runs frames until it answers.</summary>
-	private static string answer(Action<BaseServer.OnFinished> request)
-	{
-		string res = null;
-		request(r => res = r);
-		GameStart.RunUntil(() => res != null);
-		return res;
-	}
-
-	/// <summary>A present the server gives after the start (UserPresent.eCONTENT_TYPE), received by the client.</summary>
-	private static string receive(int content_type, int content_id, int content_num)
-	{
-		int id = GameStart.Server.GivePresent(g2User.mGuid, "届いたもの", content_type, content_id, content_num);
-		return answer(done => PresentServer.RequestRecievePresent(id, PresentServer.eREQUEST_TYPE.DEFAULT, done));
-	}
-
 	[Fact]
 	public void MadeEggGoesOnTheTableAndItsFirstRareSerifIsMarked()
 	{
 		GameStart.NewDevice();
 		GameStart.Start();
 		// Egg 1 (unique serif 4001, rare unique 4002) made: it comes as a present.
-		Assert.True(BaseServer.IsSuccess(receive(5, 1, 1)));
+		Assert.True(BaseServer.IsSuccess(GameStart.ReceivePresent(5, 1, 1)));
 
-		Assert.False(BaseServer.IsSuccess(answer(done => EggServer.RequestSetTableEgg(2, done))));
-		Assert.True(BaseServer.IsSuccess(answer(done => EggServer.RequestSetTableEgg(1, done))));
-		Assert.True(BaseServer.IsSuccess(answer(done => EggServer.RequestGetNewRareSerif(4002, done))));
+		Assert.False(BaseServer.IsSuccess(GameStart.Request(done => EggServer.RequestSetTableEgg(2, done))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => EggServer.RequestSetTableEgg(1, done))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => EggServer.RequestGetNewRareSerif(4002, done))));
 
 		Assert.Equal(1, g2User.GetUserData().mTableEggId);
 		Assert.True(UserEgg.GetEggDataById(1).mIsRareUniqueVoice);
@@ -49,7 +33,7 @@ public class CollectionTests
 		for (int i = 0; i < 10; i++) global.cacheSave.AddGpPlayLogTap(10);
 		Assert.True(UserAchieve.CheckClientClearAchieve(global.cacheSave));
 
-		Assert.True(BaseServer.IsSuccess(answer(done => AchieveServer.RequestClientAchieveClear(done))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => AchieveServer.RequestClientAchieveClear(done))));
 
 		Assert.Equal(10, g2User.GetUserData().mTapCnt);
 		Assert.Equal(0, global.cacheSave.GetTapCountPlayLog());
@@ -59,7 +43,7 @@ public class CollectionTests
 		Assert.Equal("たまごを10回タップする", Assert.Single(UserPresent.GetUserPresentDatas()).mTitle);
 
 		global.cacheSave.AddGpPlayLogTap(10);
-		Assert.True(BaseServer.IsSuccess(answer(done => AchieveServer.RequestClientAchieveClear(done))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => AchieveServer.RequestClientAchieveClear(done))));
 		Assert.Single(UserPresent.GetUserPresentDatas());
 	}
 
@@ -82,7 +66,7 @@ public class CollectionTests
 
 		Assert.Equal(gold + 5, g2User.GetUserData().mGoldEgg);
 		Assert.Empty(UserPresent.GetUserPresentDatas());
-		Assert.False(BaseServer.IsSuccess(answer(done => PresentServer.RequestRecievePresent(id, PresentServer.eREQUEST_TYPE.DEFAULT, done))));
+		Assert.False(BaseServer.IsSuccess(GameStart.Request(done => PresentServer.RequestRecievePresent(id, PresentServer.eREQUEST_TYPE.DEFAULT, done))));
 		Assert.Equal(gold + 5, g2User.GetUserData().mGoldEgg);
 	}
 
@@ -101,10 +85,10 @@ public class CollectionTests
 		GameStart.RunUntil(() => UserPresent.GetUserPresentDatas().Count > 0);
 
 		Assert.Equal("シリアルコードの賞品", Assert.Single(UserPresent.GetUserPresentDatas()).mTitle);
-		string again = answer(done => SerialCodeServer.RequestInputSerial("LUNCHBOX4001", done));
+		string again = GameStart.Request(done => SerialCodeServer.RequestInputSerial("LUNCHBOX4001", done));
 		Assert.False(BaseServer.IsSuccess(again));
 		Assert.Equal("このコードは使えないか、使用済みです。", BaseServer.GetErrorText(again));
-		Assert.False(BaseServer.IsSuccess(answer(done => SerialCodeServer.RequestInputSerial("NOSUCHCODE", done))));
+		Assert.False(BaseServer.IsSuccess(GameStart.Request(done => SerialCodeServer.RequestInputSerial("NOSUCHCODE", done))));
 		Assert.Single(UserPresent.GetUserPresentDatas());
 	}
 
@@ -113,8 +97,8 @@ public class CollectionTests
 	{
 		GameStart.NewDevice();
 		GameStart.Start();
-		receive(4, 4001, 1);	// GPアップ (30分)
-		receive(4, 4010, 3);	// 交換券
+		GameStart.ReceivePresent(4, 4001, 1);	// GPアップ (30分)
+		GameStart.ReceivePresent(4, 4010, 3);	// 交換券
 
 		// Tapping the box's entry opens its use confirmation: Use, then Yes.
 		GameObject box = Resources.Load<PopupController>("Panels/PopupUsefulItem").OpenAndGetInstance();
@@ -128,12 +112,12 @@ public class CollectionTests
 
 		Assert.Equal(0, UserItem.GetItemHaveCountById(4001));
 		Assert.InRange(g2User.GetUserData().mGetTapItemUseTime, GameCtrl.GetNowDateTime().AddMinutes(29), GameCtrl.GetNowDateTime().AddMinutes(31));
-		Assert.False(BaseServer.IsSuccess(answer(done => ItemServer.RequestUseItem(4001, done))));
+		Assert.False(BaseServer.IsSuccess(GameStart.Request(done => ItemServer.RequestUseItem(4001, done))));
 
-		Assert.True(BaseServer.IsSuccess(answer(done => TradeServer.RequestExecutionTrade(4001, done))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => TradeServer.RequestExecutionTrade(4001, done))));
 		Assert.Equal(0, UserItem.GetItemHaveCountById(4010));
 		Assert.Equal(1, UserItem.GetItemHaveCountById(101));
-		Assert.False(BaseServer.IsSuccess(answer(done => TradeServer.RequestExecutionTrade(4001, done))));
+		Assert.False(BaseServer.IsSuccess(GameStart.Request(done => TradeServer.RequestExecutionTrade(4001, done))));
 		Assert.Equal(1, UserItem.GetItemHaveCountById(101));
 	}
 }

@@ -10,15 +10,6 @@ using Xunit;
 /// </summary>
 public class EventTests
 {
-	/// <summary>Runs a request of the client and frames until it answers; the answer.</summary>
-	private static string request(Action<BaseServer.OnFinished> call)
-	{
-		string res = null;
-		call(r => res = r);
-		Assert.True(GameStart.RunUntil(() => res != null));
-		return res;
-	}
-
 	private static void newUser()
 	{
 		GameStart.NewDevice();
@@ -33,12 +24,12 @@ public class EventTests
 		Assert.True(EventCookingPartyServer.IsTargetEgg(1));
 
 		// The TV's gold egg shortens the cooking of egg 1, a target egg of the party.
-		Assert.True(BaseServer.IsSuccess(request(f => AdServer.AdRewardRequest(1, true, f))));
-		Assert.True(BaseServer.IsSuccess(request(f => CookingServer.RequestCookingStart(1, 1, f))));
-		Assert.True(BaseServer.IsSuccess(request(f => CookingServer.RequestCookingShortening(1, 1, f))));
-		Assert.True(BaseServer.IsSuccess(request(f => CookingServer.RequestCookingFinish(1, 1, "[]", f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => AdServer.AdRewardRequest(1, true, f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => CookingServer.RequestCookingStart(1, 1, f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => CookingServer.RequestCookingShortening(1, 1, f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => CookingServer.RequestCookingFinish(1, 1, "[]", f))));
 
-		Assert.True(BaseServer.IsSuccess(request(f => EventCookingPartyServer.RequestGetData(party.mId, f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => EventCookingPartyServer.RequestGetData(party.mId, f))));
 		EventCookingPartyServer.Data data = EventCookingPartyServer.GetData();
 		int point = data.mEggDataList.Find(e => e.mEggId == 1).mPoint;
 		Assert.Equal(point, data.mMyPoint);
@@ -50,11 +41,11 @@ public class EventTests
 		Assert.True(reached > 0);
 
 		int presents = UserPresent.GetUserPresentDatas().Count;
-		Assert.True(BaseServer.IsSuccess(request(f => EventCookingPartyServer.RequestGetRewardPresent(party.mId, f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => EventCookingPartyServer.RequestGetRewardPresent(party.mId, f))));
 		Assert.Equal(presents + reached, UserPresent.GetUserPresentDatas().Count);
-		Assert.True(BaseServer.IsSuccess(request(f => EventCookingPartyServer.RequestGetRewardPresent(party.mId, f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => EventCookingPartyServer.RequestGetRewardPresent(party.mId, f))));
 		Assert.Equal(presents + reached, UserPresent.GetUserPresentDatas().Count);
-		Assert.True(BaseServer.IsSuccess(request(f => EventCookingPartyServer.RequestGetData(party.mId, f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => EventCookingPartyServer.RequestGetData(party.mId, f))));
 		Assert.DoesNotContain(EventCookingPartyServer.GetData().mRewardDataList, r => r.mIsCanRecieve);
 	}
 
@@ -62,12 +53,12 @@ public class EventTests
 	public void PanelFlipFreePlayGivesRewardOfItsScoreRangeAndNoFreePlayIsLeft()
 	{
 		newUser();
-		Assert.True(BaseServer.IsSuccess(request(f => MiniGameServer.RequestGetInfoPanelFlip(f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => MiniGameServer.RequestGetInfoPanelFlip(f))));
 		MiniGameServer.PanalFlipInfo info = MiniGameServer.GetPanalFlipInfo();
 		Assert.Equal(1, info.mFreePlayCount);
 		Assert.False(info.mIsRestart);
 
-		Assert.True(BaseServer.IsSuccess(request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.FREE_PLAY, 0, f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.FREE_PLAY, 0, f))));
 		MiniGameServer.PanalFlipData data = MiniGameServer.GetPanalFlipData();
 		Assert.Equal(MiniGameServer.ePlayCondition.NEW_GAME, data.mPlayCondition);
 		Assert.True(data.mSequenceDataLists.Count >= data.mFlipCount);
@@ -78,20 +69,20 @@ public class EventTests
 		for (int i = 0; i < data.mFlipCount; i++) score += data.mPanelDataLists.Find(p => p.mPanelId == data.mSequenceDataLists[i]).mScore;
 		MiniGameServer.PanalFlipRewardData expected = data.mRewardDataLists.Find(r => r.mScoreRangeMin <= score && (r.mScoreRangeMax == 0 || score <= r.mScoreRangeMax));
 
-		Assert.Equal(PanelFlipController.SERVER_DATA_MISS_MATCH, BaseServer.GetResult(request(f => MiniGameServer.RequestFinishPanelFlip(score + 1, flips, f))));
+		Assert.Equal(PanelFlipController.SERVER_DATA_MISS_MATCH, BaseServer.GetResult(GameStart.Request(f => MiniGameServer.RequestFinishPanelFlip(score + 1, flips, f))));
 		int presents = UserPresent.GetUserPresentDatas().Count;
-		Assert.True(BaseServer.IsSuccess(request(f => MiniGameServer.RequestFinishPanelFlip(score, flips, f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => MiniGameServer.RequestFinishPanelFlip(score, flips, f))));
 		Assert.Equal(expected.mId, MiniGameServer.GetPanalFlipPresentData().mId);
 		Assert.Equal(0, MiniGameServer.GetPanalFlipInfo().mFreePlayCount);
 
-		Assert.True(BaseServer.IsSuccess(request(f => GameDataServer.ReqGameData(g2User.mGuid, f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => GameDataServer.ReqGameData(g2User.mGuid, f))));
 		Assert.Equal(presents + 1, UserPresent.GetUserPresentDatas().Count);
 		Assert.Contains(UserPresent.GetUserPresentDatas(), p => p.mId == MiniGameServer.GetPanalFlipPresentData().mPresentId);
 
 		// No free play is left, and the gold eggs the info asks for are not there.
-		Assert.False(BaseServer.IsSuccess(request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.FREE_PLAY, 0, f))));
+		Assert.False(BaseServer.IsSuccess(GameStart.Request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.FREE_PLAY, 0, f))));
 		Assert.Equal(0, g2User.GetUserData().mGoldEgg);
-		Assert.False(BaseServer.IsSuccess(request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.GOLD_EGG_PLAY, MiniGameServer.GetPanalFlipInfo().mUseGoldEggCount, f))));
+		Assert.False(BaseServer.IsSuccess(GameStart.Request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.GOLD_EGG_PLAY, MiniGameServer.GetPanalFlipInfo().mUseGoldEggCount, f))));
 	}
 
 	/// <summary>A button the screen has set up, tapped.</summary>
@@ -137,7 +128,7 @@ public class EventTests
 		Assert.Equal(score.ToString(), parent.Find("GameResult(Clone)/ResultPoint/LabelValue").GetComponent<UILabel>().text);
 		MiniGameServer.PanalFlipRewardData reward = MiniGameServer.GetPanalFlipPresentData();
 		Assert.Equal(data.mRewardDataLists.Find(r => r.mScoreRangeMin <= score && (r.mScoreRangeMax == 0 || score <= r.mScoreRangeMax)).mId, reward.mId);
-		Assert.True(BaseServer.IsSuccess(request(f => GameDataServer.ReqGameData(g2User.mGuid, f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => GameDataServer.ReqGameData(g2User.mGuid, f))));
 		Assert.Contains(UserPresent.GetUserPresentDatas(), p => p.mId == reward.mPresentId);
 	}
 
@@ -147,16 +138,16 @@ public class EventTests
 		newUser();
 		DataHideSeek.DataEgg egg = DataHideSeek.LotteryEgg(DataHideSeek.GetCountPlace()[0]);
 		Assert.NotNull(egg);
-		Assert.False(BaseServer.IsSuccess(request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
+		Assert.False(BaseServer.IsSuccess(GameStart.Request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
 
-		Assert.True(BaseServer.IsSuccess(request(f => EggServer.RequestHideSeekAppearance(new List<int> { egg.mEggId }, f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => EggServer.RequestHideSeekAppearance(new List<int> { egg.mEggId }, f))));
 		int presents = UserPresent.GetUserPresentDatas().Count;
-		Assert.True(BaseServer.IsSuccess(request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
 		Assert.Equal(1, UserEgg.GetEggDataById(egg.mEggId).mHideSeekDiscover);
 		Assert.Equal(presents + 1, UserPresent.GetUserPresentDatas().Count);
 		Assert.NotNull(UserPresent.GetReceivePresentData());
 
-		Assert.False(BaseServer.IsSuccess(request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
+		Assert.False(BaseServer.IsSuccess(GameStart.Request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
 		Assert.Equal(1, UserEgg.GetEggDataById(egg.mEggId).mHideSeekDiscover);
 	}
 
@@ -169,12 +160,12 @@ public class EventTests
 		int owned = reforms[0].mItemId;
 		DataAchieve.Data achieve = DataAchieve.GetAchieveDatas(DataAchieve.eACHIEVE_TYPE.PARTICULAR_REFORM).Find(a => a.mCondition == owned);
 
-		Assert.True(BaseServer.IsSuccess(request(f => ReformServer.RequestSetReform(owned, f))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => ReformServer.RequestSetReform(owned, f))));
 		Assert.Equal(owned, g2User.GetUserData().mReformItemId);
 		Assert.True(UserAchieve.IsAchieveClear(achieve.mId));
 
 		DataItem.Data not_owned = DataItem.GetItemDatas(DataItem.eITEM_CATEGORY.REFORM).Find(d => UserItem.GetItemDataById(d.mId) == null);
-		Assert.False(BaseServer.IsSuccess(request(f => ReformServer.RequestSetReform(not_owned.mId, f))));
+		Assert.False(BaseServer.IsSuccess(GameStart.Request(f => ReformServer.RequestSetReform(not_owned.mId, f))));
 		Assert.Equal(owned, g2User.GetUserData().mReformItemId);
 	}
 

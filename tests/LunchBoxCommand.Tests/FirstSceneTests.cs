@@ -32,14 +32,11 @@ public class FirstSceneTests
 		GameStart.NewDevice();
 		GameStart.Start();
 		int gp = g2User.GetUserData().mGp;
-		int id = GameStart.Server.GivePresent(g2User.mGuid, "GP", (int)UserPresent.eCONTENT_TYPE.GP, 0, 120);
-		string res = null;
-
-		PresentServer.RequestRecievePresent(id, PresentServer.eREQUEST_TYPE.DEFAULT, r => res = r);
 		UILabel label = GameObject.FindGameObjectWithTag("HeaderPanel").transform.Find("Header/HeaderUI/GP/LabelValue").GetComponent<UILabel>();
 
-		Assert.True(GameStart.RunUntil(() => res != null && label.text == (gp + 120).ToString()));
-		Assert.True(BaseServer.IsSuccess(res));
+		// The request's callback runs (the reply) only once the header has taken the new GP.
+		Assert.True(BaseServer.IsSuccess(GameStart.ReceivePresent((int)UserPresent.eCONTENT_TYPE.GP, 0, 120)));
+		Assert.True(GameStart.RunUntil(() => label.text == (gp + 120).ToString()));
 	}
 
 	[Fact]

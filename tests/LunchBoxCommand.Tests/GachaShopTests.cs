@@ -7,28 +7,19 @@ using Xunit;
 /// </summary>
 public class GachaShopTests
 {
-	/// <summary>Sends a request with its reply callback, runs frames until the reply; whether it succeeded.</summary>
-	private static bool request(System.Action<BaseServer.OnFinished> send)
-	{
-		string reply = null;
-		send(res => reply = res);
-		Assert.True(GameStart.RunUntil(() => reply != null));
-		return BaseServer.IsSuccess(reply);
-	}
-
 	[Fact]
 	public void AGachaDrawPaidInGoldEggsGivesThePrizeOnce()
 	{
 		GameStart.NewDevice();
 		GameStart.Start();
-		GameStart.Server.GiveContent(g2User.mGuid, (int)UserPresent.eCONTENT_TYPE.GOLD_EGG, 0, 20);
+		GameStart.ReceivePresent((int)UserPresent.eCONTENT_TYPE.GOLD_EGG, 0, 20);
 
-		Assert.True(request(done => GachaServer.Request(GachaServer.eRequestType.COURSE, GachaServer.CreateCourseRequestParam(g2User.mGuid), done)));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => GachaServer.Request(GachaServer.eRequestType.COURSE, GachaServer.CreateCourseRequestParam(g2User.mGuid), done))));
 		GachaTypes.GachaCourseInfo course = GachaServer.GetGachaCourseDatas().gachaCourseInfos.Find(c => c.price_gold_egg > 0);
 
 		string price_type = ((int)GachaTypes.eGachaPriceType.GOLD).ToString();
-		Assert.True(request(done => GachaServer.Request(GachaServer.eRequestType.EXECUTE,
-			GachaServer.CreateResultRequestParam(g2User.mGuid, course.course_id.ToString(), price_type, GachaServer.CreateTrackNumber()), done)));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => GachaServer.Request(GachaServer.eRequestType.EXECUTE,
+			GachaServer.CreateResultRequestParam(g2User.mGuid, course.course_id.ToString(), price_type, GachaServer.CreateTrackNumber()), done))));
 		GachaTypes.GachaResultData result = GachaServer.GetResultData();
 
 		GachaTypes.GachaResultData.Item prize = Assert.Single(result.items);
@@ -60,8 +51,8 @@ public class GachaShopTests
 		// No gold eggs: nothing bought, the play log neither counted nor cleared.
 		DataShop.Data gold_line = DataShop.GetShopDatas().Find(d => d.mPayType == (int)DataShop.ePAY_TYPE.GOLD_EGG);
 		global.cacheSave.AddGpPlayLogTap(10);
-		Assert.False(request(done => ShopServer.RequestBuyShopItem(gold_line.mId, done)));
-		Assert.True(request(done => UserServer.ReqGetUserData(done)));
+		Assert.False(BaseServer.IsSuccess(GameStart.Request(done => ShopServer.RequestBuyShopItem(gold_line.mId, done))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => UserServer.ReqGetUserData(done))));
 		Assert.False(UserItem.IsHave(gold_line.mContentData[0].mContentId));
 		Assert.Equal(gp - line.mPrice, g2User.GetUserData().mGp);
 		Assert.Equal(1, g2User.GetUserData().mTapCnt);
@@ -99,8 +90,8 @@ public class GachaShopTests
 		GameStart.NewDevice();
 		GlobalObject global = GameStart.Start();
 		int rate = StaticDataLoader.GetConstantById((int)Constants.eConstants.EXCHANGE_SILVER_EGG_COUNT_MAX);
-		GameStart.Server.GiveContent(g2User.mGuid, (int)UserPresent.eCONTENT_TYPE.SILVER_EGG, 0, rate * 2 + 1);
-		Assert.True(request(done => UserServer.ReqGetUserData(done)));
+		GameStart.ReceivePresent((int)UserPresent.eCONTENT_TYPE.SILVER_EGG, 0, rate * 2 + 1);
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => UserServer.ReqGetUserData(done))));
 
 		// The home's check once the silver eggs reach the rate: the exchange's announcement opens and exchanges.
 		global.userAnnounce.ReserveAnnounce(CacheSave.eAnnounceType.SILVER_EGG_EXCHANGE, rate, g2User.GetUserData().mSilverEgg);

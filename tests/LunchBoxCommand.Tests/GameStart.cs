@@ -48,6 +48,22 @@ public static class GameStart
 		return until();
 	}
 
+	/// <summary>Sends a request through a client's server class and runs frames until it answers; the reply.</summary>
+	public static string Request(Action<BaseServer.OnFinished> send)
+	{
+		string res = null;
+		send(r => res = r);
+		RunUntil(() => res != null);
+		return res;
+	}
+
+	/// <summary>A present the server gives after the start (UserPresent.eCONTENT_TYPE), received by the client; the reply.</summary>
+	public static string ReceivePresent(int content_type, int content_id, int content_num)
+	{
+		int id = Server.GivePresent(g2User.mGuid, "届いたもの", content_type, content_id, content_num);
+		return Request(done => PresentServer.RequestRecievePresent(id, PresentServer.eREQUEST_TYPE.DEFAULT, done));
+	}
+
 	public static bool TitleAsked(GlobalObject global)
 	{
 		return UnityEngine.SceneManagement.SceneManager.requestedScenes.Contains("Title");
