@@ -46,5 +46,9 @@ namespace ServerStandIn
 		public long mTvWindowStart;
 		public int mTvPlayCount;
 		public List<Dictionary<string, string>> mAdLogs = new List<Dictionary<string, string>>();
+
+		// ガチャ: 回数に限りのある価格の使った回数 ("コースID/価格タイプ")、抽選番号ごとの結果
+		public Dictionary<string, int> mGachaUsed = new Dictionary<string, int>();
+		public Dictionary<string, JsonObject> mGachaResults = new Dictionary<string, JsonObject>();
 	}
 }
