@@ -10,21 +10,12 @@ public class CookingTests
 {
 	private const int COOKWARE_ID = 1;
 
-	/// <summary>Sends a request through the client's own call and runs frames until it answers; the reply.</summary>
-	private static string request(Action<BaseServer.OnFinished> send)
-	{
-		string reply = null;
-		send(res => reply = res);
-		GameStart.RunUntil(() => reply != null);
-		return reply;
-	}
-
 	/// <summary>A started new user with the tutorial's gift of gold eggs.</summary>
 	private static GlobalObject startWithGoldEggs()
 	{
 		GameStart.NewDevice();
 		GlobalObject global = GameStart.Start();
-		Assert.True(BaseServer.IsSuccess(request(cb => TutorialServer.RequestPresentGoldEgg(cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => TutorialServer.RequestPresentGoldEgg(cb))));
 		return global;
 	}
 
@@ -39,22 +30,22 @@ public class CookingTests
 		startWithGoldEggs();
 		int gold_egg = g2User.GetUserData().mGoldEgg;
 
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingStart(1, 1, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingStart(1, 1, cb))));
 		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.COOKING, cookware().mStatus);
 		Assert.Equal(1, cookware().mEggId);
 		int finish_time = cookware().mFinishTime;
 
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingShortening(COOKWARE_ID, 1, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingShortening(COOKWARE_ID, 1, cb))));
 		Assert.Equal(finish_time - GameCtrl.GetData().mCutTimeSec, cookware().mFinishTime);
 		Assert.Equal(gold_egg - 1, g2User.GetUserData().mGoldEgg);
 
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingFinish(COOKWARE_ID, (int)DataRecipeEgg.eROULLETE_TYPE.SUCCESS, "[]", cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingFinish(COOKWARE_ID, (int)DataRecipeEgg.eROULLETE_TYPE.SUCCESS, "[]", cb))));
 		Assert.Equal(1, UserEgg.GetMadeCount(1));
 		Assert.Equal(DataRecipeEgg.GetRecipeEggDataById(1).mGetGp, g2User.GetUserData().mGp);
 		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.COOKING_FINISH, cookware().mStatus);
 		Assert.Equal(1, cookware().mCookData.mCreateEggId);
 
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingStateUpdate(COOKWARE_ID, 1, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingStateUpdate(COOKWARE_ID, 1, cb))));
 		Assert.Equal(1, g2User.GetUserData().mTableEggId);
 		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.COOK_WAIT, cookware().mStatus);
 	}
@@ -64,30 +55,30 @@ public class CookingTests
 	{
 		GlobalObject global = startWithGoldEggs();
 		global.cacheSave.AddGpPlayLogTap(200);
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestBuyRecipe(2, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestBuyRecipe(2, cb))));
 		Assert.True(UserRecipe.IsBuyRecipe(2));
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingStart(2, 2, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingStart(2, 2, cb))));
 		Assert.Equal(0, g2User.GetUserData().mGp);
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingShortening(COOKWARE_ID, 1, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingShortening(COOKWARE_ID, 1, cb))));
 		int gold_egg = g2User.GetUserData().mGoldEgg;
 		DataRecipe.Data recipe = DataRecipe.GetRecipeDataById(2);
 
 		// The roulette failed with a retry left: the items go, then the retry is paid.
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingUseItem(COOKWARE_ID, "[]", false, cb))));
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestPayRouletteRetry(COOKWARE_ID, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingUseItem(COOKWARE_ID, "[]", false, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestPayRouletteRetry(COOKWARE_ID, cb))));
 		Assert.Equal(gold_egg - recipe.mFailureRetryPrice, g2User.GetUserData().mGoldEgg);
 		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.COOKING, cookware().mStatus);
 
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingFinish(COOKWARE_ID, (int)DataRecipeEgg.eROULLETE_TYPE.SUCCESS, "[]", cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingFinish(COOKWARE_ID, (int)DataRecipeEgg.eROULLETE_TYPE.SUCCESS, "[]", cb))));
 		int gp = DataRecipeEgg.GetRecipeEggDataById(2).mGetGp;
 		Assert.Equal(gp, g2User.GetUserData().mGp);
 
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestLotterDoubleUp(COOKWARE_ID, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestLotterDoubleUp(COOKWARE_ID, cb))));
 		Assert.Equal(gold_egg - recipe.mFailureRetryPrice - recipe.mDoubleupPrice, g2User.GetUserData().mGoldEgg);
 		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.ROULETTE_DOUBLE_UP, cookware().mStatus);
 		DataDoubleup.Data panel = DataDoubleup.GetDoubleupDatasByDoubleupId(cookware().mDoubleupId)[0];
 
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestDaubleUpResult(COOKWARE_ID, panel.mId, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestDaubleUpResult(COOKWARE_ID, panel.mId, cb))));
 		Assert.Equal(panel.mId, cookware().mDoubleupPanelId);
 		Assert.Equal((int)Math.Ceiling(gp * panel.mGPRate / 100.0), g2User.GetUserData().mGp);
 		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.COOKING_RESULT, cookware().mStatus);
@@ -97,16 +88,16 @@ public class CookingTests
 	public void AfterTheTutorialASuccessWithoutDoubleupPriceGivesTheDoubleupFree()
 	{
 		startWithGoldEggs();
-		Assert.True(BaseServer.IsSuccess(request(cb => TutorialServer.RequestTutorialFinish(cb))));
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingStart(1, 1, cb))));
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingShortening(COOKWARE_ID, 1, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => TutorialServer.RequestTutorialFinish(cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingStart(1, 1, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingShortening(COOKWARE_ID, 1, cb))));
 		int gold_egg = g2User.GetUserData().mGoldEgg;
 
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingFinish(COOKWARE_ID, (int)DataRecipeEgg.eROULLETE_TYPE.SUCCESS, "[]", cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingFinish(COOKWARE_ID, (int)DataRecipeEgg.eROULLETE_TYPE.SUCCESS, "[]", cb))));
 		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.ROULETTE_DOUBLE_UP_FREE, cookware().mStatus);
 		DataDoubleup.Data panel = DataDoubleup.GetDoubleupDatasByDoubleupId(cookware().mDoubleupId)[0];
 
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestDaubleUpResult(COOKWARE_ID, panel.mId, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestDaubleUpResult(COOKWARE_ID, panel.mId, cb))));
 		Assert.Equal((int)Math.Ceiling(DataRecipeEgg.GetRecipeEggDataById(1).mGetGp * panel.mGPRate / 100.0), g2User.GetUserData().mGp);
 		Assert.Equal(gold_egg, g2User.GetUserData().mGoldEgg);
 	}
@@ -117,16 +108,16 @@ public class CookingTests
 		GameStart.NewDevice();
 		GlobalObject global = GameStart.Start();
 		global.cacheSave.AddGpPlayLogTap(DataRecipe.GetRecipeDataById(2).mCondition.mCookingConditionValue);
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestBuyRecipe(2, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestBuyRecipe(2, cb))));
 		global.cacheSave.AddGpPlayLogTap(50);
 		PopupCookingStart popup = Resources.Load<PopupCookingStart>("Panels/CookingPopup").OpenByChildAndGetInstance().GetComponent<PopupCookingStart>();
 
 		// Egg 2 costs more GP than the user and the play log hold.
-		request(cb => CookingServer.RequestCookingStart(2, 2, res => { popup.FinishReqServer(res); cb(res); }));
+		GameStart.Request(cb => CookingServer.RequestCookingStart(2, 2, res => { popup.FinishReqServer(res); cb(res); }));
 
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<PopupConnectionError>());
 		// The cookware stayed free and the play log was not counted: a start the user can pay goes on with it.
-		Assert.True(BaseServer.IsSuccess(request(cb => CookingServer.RequestCookingStart(1, 1, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingStart(1, 1, cb))));
 		Assert.Equal(50, g2User.GetUserData().mGp);
 	}
 }
