@@ -207,14 +207,9 @@ public class LunchBoxTests
 			CacheSave.Data.LunchBox lunchbox = new CacheSave.Data.LunchBox();
 			lunchbox.mBoxId = Constants.LUNCHBOX_BOX_INIT_ID;
 			lunchbox.mFoodLists.AddRange(foods.Select(id => new CacheSave.Data.LunchBox.Food { mId = id }));
-			string res = null;
-			LunchBoxServer.RequestLunchBoxMake(MiniJsonWrapper.ToJson(lunchbox), r => res = r);
-			Assert.True(GameStart.RunUntil(() => res != null));
-			Assert.False(BaseServer.IsSuccess(res));
+			Assert.False(BaseServer.IsSuccess(GameStart.Request(done => LunchBoxServer.RequestLunchBoxMake(MiniJsonWrapper.ToJson(lunchbox), done))));
 		}
-		string data = null;
-		UserServer.ReqGetUserData(r => data = r);
-		Assert.True(GameStart.RunUntil(() => data != null));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => UserServer.ReqGetUserData(done))));
 		Assert.Equal(made, g2User.GetUserData().mLunchBoxMakeCnt);
 	}
 
@@ -244,10 +239,7 @@ public class LunchBoxTests
 		// A second share the same day: posted, no bonus asked for; the server gives none either.
 		sns.ShareLINE();
 		Assert.Equal(SocialConnector.ServiceType.LINE, SocialConnector.posts.Last().type);
-		string res = null;
-		PresentServer.RequestSharePresent(UserPresent.eSHARE_PRESENT_PLACE.LUNCHBOX_SHARE, r => res = r);
-		Assert.True(GameStart.RunUntil(() => res != null));
-		Assert.True(BaseServer.IsSuccess(res));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => PresentServer.RequestSharePresent(UserPresent.eSHARE_PRESENT_PLACE.LUNCHBOX_SHARE, done))));
 		Assert.False(PresentServer.IsGetPresent());
 		Assert.Equal(2, GameStart.CallCount("present/sns_share_present", from));
 		Assert.Equal(gold + 1, g2User.GetUserData().mGoldEgg);
