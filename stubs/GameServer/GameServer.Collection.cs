@@ -72,12 +72,8 @@ namespace ServerStandIn
 		/// <summary>The user's row of each achievement of the master data, made when missing.</summary>
 		private JsonArray achieveList(UserState user)
 		{
-			JsonArray rows = userList(user, "user_achieve");
-			foreach (JsonNode achieve in master("list_data_achieve", "data_achieve"))
-			{
-				if (findRow(rows, "mAchieveId", intOf(achieve, "mId")) == null) rows.Add(new JsonObject { ["mAchieveId"] = intOf(achieve, "mId"), ["mCount"] = 0, ["mIsClear"] = false });
-			}
-			return rows;
+			foreach (JsonNode achieve in master("list_data_achieve", "data_achieve")) achieveRow(user, achieve);
+			return userList(user, "user_achieve");
 		}
 
 		// 実績の達成状況
@@ -138,11 +134,7 @@ namespace ServerStandIn
 					break;
 				default: continue;
 				}
-				row["mCount"] = count;
-				if (count < value) continue;
-				row["mIsClear"] = true;
-				JsonNode present = achieve["mPresent"];
-				addPresent(user, (string)achieve["mDesc"], intOf(present, "mContentType"), intOf(present, "mContentId"), intOf(present, "mContentNum"));
+				countAchieve(user, achieve, count, value);
 			}
 			JsonObject res = userDataReply(user);
 			res["user_achieve"] = rows.DeepClone();

@@ -361,22 +361,14 @@ namespace ServerStandIn
 
 		/// <summary>
 		/// Counts one toward the user's achievements of a type whose condition is none or the given
-		/// id; one clears when the count reaches its value (a reform achievement at once).
+		/// id; one clears when the count reaches its value (a reform achievement at once), its present in the box.
 		/// </summary>
 		private void countAchieve(UserState user, int type, int condition)
 		{
 			foreach (JsonNode achieve in master("list_data_achieve", "data_achieve"))
 			{
 				if (intOf(achieve, "mType") != type || (intOf(achieve, "mCondition") != 0 && intOf(achieve, "mCondition") != condition)) continue;
-				JsonObject row = findRow(userList(user, "user_achieve"), "mAchieveId", intOf(achieve, "mId"));
-				if (row == null)
-				{
-					row = new JsonObject { ["mAchieveId"] = intOf(achieve, "mId"), ["mCount"] = 0, ["mIsClear"] = false };
-					userList(user, "user_achieve").Add(row);
-				}
-				row["mCount"] = intOf(row, "mCount") + 1;
-				int need = type == ACHIEVE_TYPE_PARTICULAR_REFORM ? 1 : intOf(achieve, "mConditionValue");
-				if (intOf(row, "mCount") >= need) row["mIsClear"] = true;
+				countAchieve(user, achieve, intOf(achieveRow(user, achieve), "mCount") + 1, type == ACHIEVE_TYPE_PARTICULAR_REFORM ? 1 : intOf(achieve, "mConditionValue"));
 			}
 		}
 

@@ -87,19 +87,9 @@ namespace ServerStandIn
 				case 19: add = calorie >= need ? 1 : 0; need = 1; break;								// 指定以上のカロリー
 				default: continue;
 				}
-				JsonArray user_achieves = userList(user, "user_achieve");
-				JsonObject row = findRow(user_achieves, "mAchieveId", intOf(achieve, "mId"));
-				if (row == null)
-				{
-					row = new JsonObject { ["mAchieveId"] = intOf(achieve, "mId"), ["mCount"] = 0, ["mIsClear"] = false };
-					user_achieves.Add(row);
-				}
+				JsonObject row = achieveRow(user, achieve);
 				if ((bool?)row["mIsClear"] == true || add == 0) continue;
-				row["mCount"] = Math.Min(intOf(row, "mCount") + add, need);
-				if (intOf(row, "mCount") < need) continue;
-				row["mIsClear"] = true;
-				JsonNode present = achieve["mPresent"];
-				addPresent(user, achieve["mDesc"].ToString(), intOf(present, "mContentType"), intOf(present, "mContentId"), intOf(present, "mContentNum"));
+				countAchieve(user, achieve, Math.Min(intOf(row, "mCount") + add, need), need);
 			}
 		}
 

@@ -413,6 +413,30 @@ namespace ServerStandIn
 			return mPresentCount;
 		}
 
+		/// <summary>The user's row of an achievement of the master data, made when missing.</summary>
+		private static JsonObject achieveRow(UserState user, JsonNode achieve)
+		{
+			JsonArray rows = userList(user, "user_achieve");
+			JsonObject row = findRow(rows, "mAchieveId", intOf(achieve, "mId"));
+			if (row == null)
+			{
+				row = new JsonObject { ["mAchieveId"] = intOf(achieve, "mId"), ["mCount"] = 0, ["mIsClear"] = false };
+				rows.Add(row);
+			}
+			return row;
+		}
+
+		/// <summary>An achievement's count kept; once it reaches need, the achievement is cleared and its present put in the box.</summary>
+		private void countAchieve(UserState user, JsonNode achieve, int count, int need)
+		{
+			JsonObject row = achieveRow(user, achieve);
+			row["mCount"] = count;
+			if (count < need || (bool?)row["mIsClear"] == true) return;
+			row["mIsClear"] = true;
+			JsonNode present = achieve["mPresent"];
+			addPresent(user, (string)achieve["mDesc"], intOf(present, "mContentType"), intOf(present, "mContentId"), intOf(present, "mContentNum"));
+		}
+
 		/// <summary>SUCCESS with the whole kept user_data and the server time.</summary>
 		private static JsonObject userDataReply(UserState user)
 		{

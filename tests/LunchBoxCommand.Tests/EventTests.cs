@@ -144,7 +144,8 @@ public class EventTests
 		int presents = UserPresent.GetUserPresentDatas().Count;
 		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
 		Assert.Equal(1, UserEgg.GetEggDataById(egg.mEggId).mHideSeekDiscover);
-		Assert.Equal(presents + 1, UserPresent.GetUserPresentDatas().Count);
+		// The find's present, and the present of the hide-and-seek achievement it clears.
+		Assert.Equal(presents + 2, UserPresent.GetUserPresentDatas().Count);
 		Assert.NotNull(UserPresent.GetReceivePresentData());
 
 		Assert.False(BaseServer.IsSuccess(GameStart.Request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
