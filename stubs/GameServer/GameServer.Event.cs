@@ -202,21 +202,6 @@ namespace ServerStandIn
 			return res;
 		}
 
-		/// <summary>A row drawn by its weight, or null when no row weighs anything.</summary>
-		private JsonObject drawByWeight(JsonArray rows, string weight_key)
-		{
-			int total = 0;
-			foreach (JsonNode row in rows) total += intOf(row, weight_key);
-			if (total <= 0) return null;
-			int rand = Random.Shared.Next(total);
-			foreach (JsonNode row in rows)
-			{
-				rand -= intOf(row, weight_key);
-				if (rand < 0) return row.AsObject();
-			}
-			return null;
-		}
-
 		/// <summary>The flips a panel adds (its ADD_FLIP_COUNT effects).</summary>
 		private static int addedFlips(JsonNode panel)
 		{

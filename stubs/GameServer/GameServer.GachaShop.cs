@@ -118,20 +118,7 @@ namespace ServerStandIn
 		// 重みで景品を一つ引き、持ち物に足す
 		private static JsonObject drawPrize(UserState user, JsonObject course)
 		{
-			JsonArray prizes = course["mPrizes"].AsArray();
-			int total = 0;
-			foreach (JsonNode prize in prizes) total += intOf(prize, "mWeight");
-			int at = Random.Shared.Next(total);
-			JsonNode drawn = prizes[prizes.Count - 1];
-			foreach (JsonNode prize in prizes)
-			{
-				at -= intOf(prize, "mWeight");
-				if (at < 0)
-				{
-					drawn = prize;
-					break;
-				}
-			}
+			JsonObject drawn = drawByWeight(course["mPrizes"].AsArray(), "mWeight");
 			addItem(user, intOf(drawn, "mItemId"), intOf(drawn, "mNum"));
 			return new JsonObject
 			{

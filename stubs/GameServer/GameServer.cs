@@ -342,6 +342,21 @@ namespace ServerStandIn
 			return true;
 		}
 
+		/// <summary>A row drawn by its weight, or null when no row weighs anything.</summary>
+		private static JsonObject drawByWeight(JsonArray rows, string weight_key)
+		{
+			int total = 0;
+			foreach (JsonNode row in rows) total += intOf(row, weight_key);
+			if (total <= 0) return null;
+			int rand = Random.Shared.Next(total);
+			foreach (JsonNode row in rows)
+			{
+				rand -= intOf(row, weight_key);
+				if (rand < 0) return row.AsObject();
+			}
+			return null;
+		}
+
 		/// <summary>The user's row of an item, made when missing.</summary>
 		private static JsonObject itemRow(UserState user, int item_id)
 		{
