@@ -292,13 +292,6 @@ namespace ServerStandIn
 			return res;
 		}
 
-		/// <summary>FAILED, the user data put back as before the play log (the client keeps its log).</summary>
-		private static JsonObject refused(UserState user, JsonObject kept)
-		{
-			user.mUserData = kept;
-			return result(FAILED);
-		}
-
 		private JsonObject recipeEgg(int recipe_id, int egg_id)
 		{
 			foreach (JsonNode row in master("list_data_recipe_egg", "data_recipe_egg"))

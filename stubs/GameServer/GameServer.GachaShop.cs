@@ -160,11 +160,7 @@ namespace ServerStandIn
 
 			JsonObject before = user.mUserData.DeepClone().AsObject();
 			applyPlayLog(user, form);
-			if (!payGacha(user, course_id, price))
-			{
-				user.mUserData = before;
-				return result(FAILED);
-			}
+			if (!payGacha(user, course_id, price)) return refused(user, before);
 			int count = intOf(price, "mType") == PRICE_REPETITION ? intOf(price, "mOption") : 1;
 			JsonArray items = new JsonArray();
 			for (int i = 0; i < count; i++)
@@ -272,11 +268,7 @@ namespace ServerStandIn
 
 			JsonObject before = user.mUserData.DeepClone().AsObject();
 			applyPlayLog(user, form);
-			if (!pay(user, pay_type == 1 ? "mGp" : "mGoldEgg", intOf(line, "mPrice")))
-			{
-				user.mUserData = before;
-				return result(FAILED);
-			}
+			if (!pay(user, pay_type == 1 ? "mGp" : "mGoldEgg", intOf(line, "mPrice"))) return refused(user, before);
 			foreach (JsonNode content in line["mContentData"].AsArray())
 			{
 				giveContent(user, intOf(content, "mContentType"), intOf(content, "mContentId"), intOf(content, "mContentNum"));

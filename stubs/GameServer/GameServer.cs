@@ -333,6 +333,13 @@ namespace ServerStandIn
 			data["mSmokeCnt"] = intOf(data, "mSmokeCnt") + intOf(log, "mSmokeCount");
 		}
 
+		/// <summary>FAILED, the user data put back as before the play log (the client keeps its log).</summary>
+		private static JsonObject refused(UserState user, JsonObject kept)
+		{
+			user.mUserData = kept;
+			return result(FAILED);
+		}
+
 		/// <summary>Takes price from a user_data count (mGp, mGoldEgg, mSilverEgg); false and nothing taken when short.</summary>
 		private static bool pay(UserState user, string count_field, int price)
 		{
