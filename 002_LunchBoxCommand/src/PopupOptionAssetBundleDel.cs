@@ -16,6 +16,7 @@ public class PopupOptionAssetBundleDel : PopupOption
 	public void OnClickYes()
 	{
 		DataCache.CleanCache();
+		if (System.IO.Directory.Exists(Constants.AbDataPath)) System.IO.Directory.Delete(Constants.AbDataPath, true);
 		BackButtonDispatcher.PopAndExecute();
 	}
 }

@@ -65,7 +65,7 @@ public class TitleOptionTests
 	}
 
 	[Fact]
-	public void AssetBundleDeleteYesCleansTheDownloadedData()
+	public void AssetBundleDeleteYesCleansTheDownloadedDataAndTheNextStartDownloadsItAgain()
 	{
 		GameStart.NewDevice();
 		GameStart.Start();
@@ -73,10 +73,17 @@ public class TitleOptionTests
 		GameObject popup = Resources.Load<PopupController>("Panels/PopupOptionAssetBundleDel").OpenByChildAndGetInstance();
 		popup.GetComponent<PopupOptionAssetBundleDel>().Init();
 
+		Assert.NotEmpty(System.IO.Directory.GetFiles(Constants.AbDataPath, "*", System.IO.SearchOption.AllDirectories));
+
 		popup.GetComponent<PopupOptionAssetBundleDel>().OnClickYes();
 
 		Assert.Equal(0, DataCache.GetVersion("dc_egg"));
 		Assert.Null(DataCache.GetCache<GameDataServer.ListDataEgg>("dc_egg"));
+		Assert.False(System.IO.Directory.Exists(Constants.AbDataPath));
+		// The next start downloads the bundles again.
+		int from = sServer.Calls.Count;
+		GameStart.Start();
+		Assert.Equal(1, GameStart.CallCount(GameServer.AB_FOLDER + "/StaticData/ja/s_gamedatas", from));
 	}
 
 	[Fact]
