@@ -87,6 +87,28 @@ public class TitleOptionTests
 	}
 
 	[Fact]
+	public void AnAnnouncementOfTheMasterDataIsListedAndItsRowOpensItsDetailWithItsText()
+	{
+		GameStart.NewDevice();
+		GameStart.Start();
+		DataInformation.Data info = DataInformation.GetInformationDatas()[0];
+		GameObject popup = Resources.Load<PopupController>("Panels/PopupOptionInformation").OpenByChildAndGetInstance();
+		popup.GetComponent<PopupOptionInformation>().Init(false, false);
+		OptionInformation row = null;
+		Assert.True(GameStart.RunUntil(() => (row = popup.GetComponentInChildren<OptionInformation>()) != null));
+		Assert.Equal(info.mTitle, Common.ComponentFindChild<UILabel>(row.gameObject, "Title").text);
+
+		row.OnClickInformationDetail();
+		PopupInformationDetail detail = Object.FindObjectOfType<PopupInformationDetail>();
+
+		Assert.Equal(info.mTitle, detail.labelTitle.text);
+		Assert.Contains(info.mDescription, detail.labelText.text);
+		detail.OnClickClose();
+		Assert.True(GameStart.RunUntil(() => detail == null));
+		Assert.Equal(PopupOptionInformation.eState.IDLE, popup.GetComponent<PopupOptionInformation>().GetState());
+	}
+
+	[Fact]
 	public void SupportOpensAMailUrl()
 	{
 		GameStart.NewDevice();
