@@ -184,10 +184,27 @@ public class EventTests
 	}
 
 	[Fact]
-	public void TvAdWithNoAdToShowStillGivesTheRewardCountsThePlayAndEndsItsPopups()
+	public void TheHomeStartShowsThePureAdBannerAndTheInterstitialAndTheTvAdWithNoAdToShowStillGivesTheReward()
 	{
 		newUser();
 		GlobalObject global = GameObject.Find("Global").GetComponent<GlobalObject>();
+		// A player past the first tutorials who has read the announcements, on a fresh run of the app.
+		foreach (int flag in new[] { 0, 1, 2 }) global.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById(flag), 1);
+		foreach (DataInformation.Data info in DataInformation.GetInformationDatas()) global.cacheSave.SetNewInfoRead(info.mId);
+		DataPureAd.AddPureAdReqCount(-DataPureAd.GetPureAdReqCount());
+		int from = GameStart.Server.Calls.Count;
+
+		// The home start: the pure ad's banner at the foot, and the interstitial asked for, whose popup opens.
+		TutorialTests.home();
+		PopupPureAdvertisement ad = openedPopup<PopupPureAdvertisement>();
+		Assert.Equal(1, GameStart.CallCount("ad/get_pure_advertisement", from));
+		Assert.Equal(DataPureAd.GetInterStitialPureAdData().mTitle, ad.transform.Find("TransformObject/LabelTitle").GetComponent<UILabel>().text);
+		UISprite banner = GameObject.Find("BannerManager").transform.Find("PureAdBannerAnchor/Banner").GetComponent<UISprite>();
+		Assert.True(banner.gameObject.activeSelf);
+		Assert.Equal(DataPureAd.GetBannerPureAdDatas()[0].mAdId.ToString(), banner.spriteName);
+		ad.OnClickClose();
+		Assert.True(GameStart.RunUntil(() => ad == null));
+
 		GameObject tv = new GameObject("TV");
 		FirstScene.child(tv, "TransformObject/Button/DisplayOn");
 		FirstScene.child(tv, "TransformObject/Button/DisplayOff");
@@ -195,7 +212,7 @@ public class EventTests
 		Engine.RunFrame(1f / 30f);
 		int rest = global.cacheSave.PlayTVRestNum;
 		int gold_egg = g2User.GetUserData().mGoldEgg;
-		int from = GameStart.Server.Calls.Count;
+		from = GameStart.Server.Calls.Count;
 
 		// Yes to the TV's offer: no network has an ad, so the reward comes at once.
 		tv.SendMessage("onTapTV");

@@ -17,7 +17,7 @@ public class TutorialTests
 	/// SceneHome), the home states with the fields the scene sets, the move controller, the egg
 	/// table (tagged Gudetama) and the objects the states find.
 	/// </summary>
-	private static GameObject home()
+	internal static GameObject home()
 	{
 		GameObject start = GameObject.Find("StartScene");
 		Object.Destroy(start);
