@@ -1,6 +1,8 @@
 using UnityEngine;
 using Xunit;
 using static FirstScene;
+using System.Linq;
+using EngineScenes = UnityEngine.SceneManagement.SceneManager;
 
 /// <summary>
 /// The tutorial on the home scene, opened as HomeStateInitialize opens it: its steps from s_tutorial,
@@ -13,15 +15,15 @@ public class TutorialTests
 	private const string TABLE = "Kitchen/Camera(00)Main/2DOpacity/Panel(10)Main/ScreenAnimation/RootObjectHome/TransformObject/RootObjectTable/TransformObjectTable";
 
 	/// <summary>
-	/// The home scene in place of the start's scene, as Unity loads it: its root (tagged SceneRoot,
-	/// SceneHome), the home states with the fields the scene sets, the move controller, the egg
-	/// table (tagged Gudetama) and the objects the states find.
+	/// The home scene in place of the scene loaded before, as Unity loads it: its root (tagged
+	/// SceneRoot, SceneHome), the home states with the fields the scene sets, the move controller, the
+	/// egg table (tagged Gudetama) and the objects the states find.
 	/// </summary>
 	private static GameObject home()
 	{
-		GameObject start = GameObject.Find("StartScene");
-		Object.Destroy(start);
-		Assert.True(GameStart.RunUntil(() => start == null));
+		GameObject before = GameObject.FindGameObjectWithTag("SceneRoot");
+		Object.Destroy(before);
+		Assert.True(GameStart.RunUntil(() => before == null));
 
 		GameObject root = new GameObject("Home");
 		root.tag = "SceneRoot";
@@ -189,6 +191,26 @@ public class TutorialTests
 		tapText("TSceneCookingSuccess");
 		Assert.True(GameStart.RunUntil(() => !SceneManager.Search().IsTutorialMode()));
 		Assert.Equal(1, global.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(1)));
+
+		// The next home opens the egg tap tutorial: the player reads on, and at the step that asks
+		// for taps taps the egg, each tap adding the GP the user data gives a tap.
+		root = home();
+		egg = root.transform.Find(KITCHEN + "/EggTable/GudeAdult/Pivot/Sprite1").gameObject;
+		tapText("TSceneTapEgg");
+		tapText("TSceneTapEgg");
+		Transform arrow = GameObject.Find("TSceneTapEgg").transform.Find("Camera(70)Main/2DOpacity/Panel(71)pop/GuideArrowParent").GetChild(0);
+		Assert.True(GameStart.RunUntil(() => arrow.gameObject.activeSelf));
+		int tap_gp = global.cacheSave.GetPlayLog().mTapGP;
+		for (int tap = 0; tap < 3; tap++) egg.SendMessage("OnClick");
+		Assert.True(g2User.GetUserData().mGpData.mTapGP > 0);
+		Assert.Equal(tap_gp + 3 * g2User.GetUserData().mGpData.mTapGP, global.cacheSave.GetPlayLog().mTapGP);
+		for (int step = 0; step < 6; step++) tapText("TSceneTapEgg");
+		PopupAgreeNotification agree = null;
+		Assert.True(GameStart.RunUntil(() => (agree = Object.FindObjectOfType<PopupAgreeNotification>()) != null));
+		int homes = EngineScenes.requestedScenes.Count(s => s == "Home");
+		agree.NotificationON();
+		Assert.True(GameStart.RunUntil(() => EngineScenes.requestedScenes.Count(s => s == "Home") > homes));
+		Assert.Equal(1, global.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(2)));
 
 		// The kept user has finished the tutorial.
 		g2User.GetUserData().mIsTutorialFinish = false;
