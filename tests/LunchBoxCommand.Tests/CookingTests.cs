@@ -120,4 +120,32 @@ public class CookingTests
 		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingStart(1, 1, cb))));
 		Assert.Equal(50, g2User.GetUserData().mGp);
 	}
+
+	[Fact]
+	public void AGradeUpBoughtOnTheCookingScreenShowsTheNextGradesPotAndItsAnnounce()
+	{
+		GlobalObject global = startWithGoldEggs();
+		foreach (int flag in new[] { 0, 1, 2, 3, 7 }) global.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById(flag), 1);
+		int item_id = CookwareWrapper.GetItemIdByCookwareInfo(COOKWARE_ID, 2);
+		global.cacheSave.AddGpPlayLogTap((int)DataShop.GetShopDataByItemId(item_id).mPrice);
+		GameObject root = TutorialTests.home();
+		Transform cookwares = root.transform.Find(TutorialTests.KITCHEN + "/CookWare");
+		Assert.True(GameStart.RunUntil(() => cookwares.Find("ItemPotG01(Clone)") != null && HomeStateManagement.GetHomeStateManagement().GetCurrentState() == eHOME_STATE.IDLE_RIGHT));
+
+		// The kitchen side's pot opens the cooking screen, whose grade-up button offers the next grade.
+		root.GetComponentInChildren<HomeMoveController>().MoveLeft();
+		Assert.True(GameStart.RunUntil(() => HomeStateManagement.GetHomeStateManagement().GetCurrentState() == eHOME_STATE.IDLE_LEFT));
+		cookwares.Find("ItemPotG01(Clone)/TransformObject/Button").SendMessage("OnClick");
+		HomeStateCooking cooking = root.GetComponentInChildren<HomeStateCooking>();
+		Assert.True(GameStart.RunUntil(() => HomeStateManagement.GetHomeStateManagement().GetCurrentState() == eHOME_STATE.COOKING_SCENE && cooking.IsFinishEffectAnimation));
+		cooking.SendMessage("OnTapGradeUp");
+		PopupBuyItem buy = null;
+		Assert.True(GameStart.RunUntil(() => (buy = UnityEngine.Object.FindObjectOfType<PopupBuyItem>()) != null));
+		buy.OnClickBuyButton();
+
+		// Bought: the pot of grade 2 stands on the home, and the announce of what it opens shows.
+		Assert.True(GameStart.RunUntil(() => cookwares.Find("ItemPotG02(Clone)") != null));
+		Assert.Equal(2, cookware().mGrade);
+		Assert.True(GameStart.RunUntil(() => UnityEngine.Object.FindObjectOfType<PopupAnnounce>() != null));
+	}
 }

@@ -10,7 +10,7 @@ using EngineScenes = UnityEngine.SceneManagement.SceneManager;
 /// </summary>
 public class TutorialTests
 {
-	private const string KITCHEN = "Kitchen/Camera(00)Main/2DOpacity/Panel(10)Main/ScreenAnimation/RootObjectHome/TransformObject/RootObjectKitchen/TransformObjectKitchen";
+	internal const string KITCHEN = "Kitchen/Camera(00)Main/2DOpacity/Panel(10)Main/ScreenAnimation/RootObjectHome/TransformObject/RootObjectKitchen/TransformObjectKitchen";
 	private const string COOKING_UI = "Kitchen/Camera(00)Main/2DOpacity/Panel(15)CookingUI";
 	private const string TABLE = "Kitchen/Camera(00)Main/2DOpacity/Panel(10)Main/ScreenAnimation/RootObjectHome/TransformObject/RootObjectTable/TransformObjectTable";
 
@@ -19,7 +19,7 @@ public class TutorialTests
 	/// SceneRoot, SceneHome), the home states with the fields the scene sets, the move controller, the
 	/// egg table (tagged Gudetama) and the objects the states find.
 	/// </summary>
-	private static GameObject home()
+	internal static GameObject home()
 	{
 		GameObject before = GameObject.FindGameObjectWithTag("SceneRoot");
 		Object.Destroy(before);
