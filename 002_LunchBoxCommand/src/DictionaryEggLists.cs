@@ -66,7 +66,7 @@ public class DictionaryEggLists : MonoBehaviour
 	{
 		mCollectionItemGudetamas.Clear();
 
-		int num = 1;
+		int num = 0;
 		foreach (DataEgg.Data eggData in eggDatas)
 		{
 			GameObject gameObject = Common.GoLoadPrefab(grid.gameObject, "Scenes/Dictionary/CollectionItemGudetama", Common.eUserLayer.MAIN_2D);

@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
+using static FirstScene;
 
 /// <summary>
 /// The dictionary, achievements, presents, serial codes, items and trades, from the running start
@@ -8,6 +10,64 @@ using Xunit;
 /// </summary>
 public class CollectionTests
 {
+	/// <summary>
+	/// A scene loaded in place of the start's scene, as Unity loads it: its root (tagged SceneRoot,
+	/// named after the scene, with SceneRoot) holding its manager at path, for the caller to build.
+	/// </summary>
+	private static GameObject scene(string name, string path, out GameObject manager)
+	{
+		SceneManager.Search().ChangeScene(name);
+		UnityEngine.Object.Destroy(GameObject.Find("StartScene"));
+		GameObject root = new GameObject(name);
+		root.tag = "SceneRoot";
+		manager = child(root, path);
+		return root;
+	}
+
+	[Fact]
+	public void DictionarySceneListsEveryEggWithTheMadeOnesNamedAndCounted()
+	{
+		GameStart.NewDevice();
+		GameStart.Start();
+		Assert.True(BaseServer.IsSuccess(GameStart.ReceivePresent(5, 1, 1)));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => EggServer.RequestGetNewRareSerif(4002, done))));
+		GameObject manager;
+		GameObject root = scene("Dictionary", "Camera(00)Main/2DOpacity/Panel(00)back/DictionaryManager", out manager);
+		GameObject tab = child(manager, "Tab/TabGudetama");
+		child(tab, "Banner/Label").AddComponent<UILabel>();
+		child(tab, "DiscoverCount/CurrentValue").AddComponent<UILabel>();
+		child(tab, "DiscoverCount/MaxValue").AddComponent<UILabel>();
+		child(tab, "ScrollView").AddComponent<UIScrollView>();
+		child(tab, "ScrollView/Lists").AddComponent<UIGrid>();
+		child(tab, "ScrollView/Lists").AddComponent<DictionaryEggLists>();
+		child(tab, "ScrollView/Icons").AddComponent<UITable>();
+		child(tab, "ScrollView/Icons").AddComponent<DictionaryEggIcons>();
+		tab.AddComponent<DictionaryTabGudetama>();
+		GameObject serif_tab = child(manager, "Tab/TabSerif");
+		child(serif_tab, "DiscoverCount/CurrentValue").AddComponent<UILabel>();
+		child(serif_tab, "DiscoverCount/MaxValue").AddComponent<UILabel>();
+		child(serif_tab, "ScrollView").AddComponent<UIScrollView>();
+		child(serif_tab, "ScrollView/Grid").AddComponent<UIGrid>();
+		serif_tab.AddComponent<DictionaryTabSerif>();
+		child(manager, "Tab/Page/Buttons/PageLeft").AddComponent<UIButton>();
+		child(manager, "Tab/Page/Buttons/PageRight").AddComponent<UIButton>();
+		manager.AddComponent<DictionaryManager>();
+		root.AddComponent<SceneRoot>();
+		SceneDictionary dictionary = root.AddComponent<SceneDictionary>();
+		Assert.True(GameStart.RunUntil(() => dictionary.IsLoaded));
+
+		CollectionItemGudetama[] rows = tab.transform.Find("ScrollView/Lists").GetComponentsInChildren<CollectionItemGudetama>();
+		Assert.Equal(DataEgg.GetEggDatas(true).Count, rows.Length);
+		CollectionItemGudetama made = rows.Single(r => r.EggId == 1);
+		Assert.Equal(DataEgg.GetEggDataById(1).mName, Common.ComponentFindChild<UILabel>(made.gameObject, "Button/Name/Value").text);
+		Assert.Equal("1", Common.ComponentFindChild<UILabel>(made.gameObject, "Button/Serif/Value").text);
+		Assert.All(rows.Where(r => r != made), r => Assert.Equal("？？？", Common.ComponentFindChild<UILabel>(r.gameObject, "Button/Name/Value").text));
+		Assert.Equal("1", Common.ComponentFindChild<UILabel>(tab, "DiscoverCount/CurrentValue").text);
+
+		manager.GetComponent<DictionaryManager>().OnClickTabSerifList();
+		Assert.Equal("1", Common.ComponentFindChild<UILabel>(serif_tab, "DiscoverCount/CurrentValue").text);
+	}
+
 	[Fact]
 	public void MadeEggGoesOnTheTableAndItsFirstRareSerifIsMarked()
 	{
