@@ -105,6 +105,38 @@ public class CollectionTests
 		global.cacheSave.AddGpPlayLogTap(10);
 		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => AchieveServer.RequestClientAchieveClear(done))));
 		Assert.Single(UserPresent.GetUserPresentDatas());
+
+		// The achievement scene: a slot a shown achievement, the cleared one marked.
+		GameObject manager;
+		GameObject root = scene("Achievement", "Camera(00)Main/2DOpacity/Panel(00)back/AchievementManager", out manager);
+		foreach (string tab in new[] { "TabUsually", "TabDaily" })
+		{
+			GameObject go = child(manager, "Tab/" + tab);
+			foreach (string label in new[] { "Limit/Value", "DiscoverCount/MaxValue", "DiscoverCount/CurrentValue" }) child(go, label).AddComponent<UILabel>();
+			child(go, "ScrollView").AddComponent<UIScrollView>();
+			child(go, "ScrollView/Grid").AddComponent<UIGrid>();
+			child(go, "ScrollView/Grid/End_Empty");
+			child(go, "ScrollBar").AddComponent<UIScrollBar>();
+			child(go, "ButtonChangeDaily/NewIcon");
+			go.AddComponent<AchievementTab>();
+		}
+		foreach (string page in new[] { "Challenge", "Daily" })
+		{
+			child(manager, "Tab/Page/Buttons/PageRight/" + page);
+			child(manager, "Tab/Page/Buttons/PageLeft/" + page);
+			child(manager, "Tab/Page/PageCount/" + page + "/CurrentValue").AddComponent<UILabel>();
+			child(manager, "Tab/Page/PageCount/" + page + "/MaxValue").AddComponent<UILabel>();
+		}
+		manager.AddComponent<AchievementManager>();
+		root.AddComponent<SceneRoot>();
+		SceneAchievement achievement = root.AddComponent<SceneAchievement>();
+		Assert.True(GameStart.RunUntil(() => achievement.IsLoaded));
+
+		AchievementSlot[] slots = manager.transform.Find("Tab/TabUsually/ScrollView/Grid").GetComponentsInChildren<AchievementSlot>();
+		Assert.Equal(DataAchieve.GetAchieveDatas(DataAchieve.eACHIEVE_TYPE.UNKNOWN).Count(a => a.mCategory == 1), slots.Length);
+		AchievementSlot cleared = Assert.Single(slots, s => s.IsClear());
+		Assert.Equal(DataAchieve.GetAchieveDataById(4001).mDispId.ToString("D4"), Common.ComponentFindChild<UILabel>(cleared.gameObject, "Button/Number/Value").text);
+		Assert.True(cleared.transform.Find("Button/Slider/Clear").gameObject.activeSelf);
 	}
 
 	[Fact]
