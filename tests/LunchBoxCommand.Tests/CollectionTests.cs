@@ -10,20 +10,6 @@ using static FirstScene;
 /// </summary>
 public class CollectionTests
 {
-	/// <summary>
-	/// A scene loaded in place of the start's scene, as Unity loads it: its root (tagged SceneRoot,
-	/// named after the scene, with SceneRoot) holding its manager at path, for the caller to build.
-	/// </summary>
-	private static GameObject scene(string name, string path, out GameObject manager)
-	{
-		SceneManager.Search().ChangeScene(name);
-		UnityEngine.Object.Destroy(GameObject.Find("StartScene"));
-		GameObject root = new GameObject(name);
-		root.tag = "SceneRoot";
-		manager = child(root, path);
-		return root;
-	}
-
 	[Fact]
 	public void DictionarySceneListsEveryEggWithTheMadeOnesNamedAndCounted()
 	{
@@ -32,7 +18,7 @@ public class CollectionTests
 		Assert.True(BaseServer.IsSuccess(GameStart.ReceivePresent(5, 1, 1)));
 		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => EggServer.RequestGetNewRareSerif(4002, done))));
 		GameObject manager;
-		GameObject root = scene("Dictionary", "Camera(00)Main/2DOpacity/Panel(00)back/DictionaryManager", out manager);
+		GameObject root = GameStart.Scene("Dictionary", "Camera(00)Main/2DOpacity/Panel(00)back/DictionaryManager", out manager);
 		GameObject tab = child(manager, "Tab/TabGudetama");
 		child(tab, "Banner/Label").AddComponent<UILabel>();
 		child(tab, "DiscoverCount/CurrentValue").AddComponent<UILabel>();
@@ -108,7 +94,7 @@ public class CollectionTests
 
 		// The achievement scene: a slot a shown achievement, the cleared one marked.
 		GameObject manager;
-		GameObject root = scene("Achievement", "Camera(00)Main/2DOpacity/Panel(00)back/AchievementManager", out manager);
+		GameObject root = GameStart.Scene("Achievement", "Camera(00)Main/2DOpacity/Panel(00)back/AchievementManager", out manager);
 		foreach (string tab in new[] { "TabUsually", "TabDaily" })
 		{
 			GameObject go = child(manager, "Tab/" + tab);

@@ -1,5 +1,7 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
+using static FirstScene;
 
 /// <summary>
 /// Gacha draws, shop purchases, gold-egg purchases and the silver-egg exchange, from the start
@@ -7,6 +9,25 @@ using Xunit;
 /// </summary>
 public class GachaShopTests
 {
+	/// <summary>The shop scene, with the objects ShopManager finds, run until it has loaded.</summary>
+	private static ShopManager openShop()
+	{
+		GameObject manager;
+		GameObject root = GameStart.Scene("Shop", "Camera(00)Main/2DOpacity/Panel(00)back/ShopManager", out manager);
+		child(manager, "ShopList/Panel(03)List").AddComponent<UIScrollView>();
+		child(manager, "ShopList/Panel(03)List/Grid").AddComponent<UIGrid>();
+		foreach (string tab in new[] { "Purchase", "CookItem", "UsefulItem", "Reform", "CookGradeUp", "Okazu", "ItemChange" })
+		{
+			child(manager, "ShopIndex/ShopIndexList/" + tab).AddComponent<ButtonShopTab>();
+		}
+		child(manager, "ShopIndex/ShopIndexList/ItemChangeNotOpen");
+		manager.AddComponent<ShopManager>();
+		root.AddComponent<SceneRoot>();
+		SceneShop scene = root.AddComponent<SceneShop>();
+		Assert.True(GameStart.RunUntil(() => scene.IsLoaded));
+		return manager.GetComponent<ShopManager>();
+	}
+
 	[Fact]
 	public void AGachaDrawPaidInGoldEggsGivesThePrizeOnce()
 	{
@@ -39,10 +60,17 @@ public class GachaShopTests
 		global.cacheSave.AddGpPlayLogTap(line.mPrice);
 		int gp = global.cacheSave.GetNowTotalGP();
 
-		// Its line's buy popup, and its buy button.
-		PopupBuyItem popup = Resources.Load<PopupController>("Panels/BuyPopup_Item").OpenByChildAndGetInstance().GetComponent<PopupBuyItem>();
-		popup.Init(line);
+		// Past the shop tutorial (its dictionary key held), the shop scene: its line's row in its
+		// category's list opens the line's buy popup, and its buy button.
+		GameStart.ReceivePresent((int)UserPresent.eCONTENT_TYPE.ITEM, DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.DICTIONARY_OPEN).mId, 1);
+		ShopManager shop = openShop();
+		shop.ChangeTab((DataShop.eCATEGORY)line.mCategory);
+		ButtonShopItem row = shop.GetComponentsInChildren<ButtonShopItem>().Single(b => b.name.EndsWith("_" + line.mId.ToString("D3")));
+		Assert.Equal(DataShop.GetShopDatas((DataShop.eCATEGORY)line.mCategory).Count, row.transform.parent.childCount);
+		row.OnClick();
+		PopupBuyItem popup = UnityEngine.Object.FindObjectOfType<PopupBuyItem>();
 		Assert.True(GameStart.RunUntil(() => popup.IsIdle()));
+		Assert.Equal(line.mTitle, Common.ComponentFindChild<UILabel>(popup.gameObject, "TransformObject/LabelName").text);
 		EventDelegate.Execute(Common.ComponentFindChild<UIButton>(popup.gameObject, "TransformObject/Purchaseable/ButtonPurchase").onClick);
 		Assert.True(GameStart.RunUntil(() => UserItem.IsHave(item.mId)));
 		Assert.Equal(gp - line.mPrice, global.cacheSave.GetNowTotalGP());

@@ -64,6 +64,20 @@ public static class GameStart
 		return Request(done => PresentServer.RequestRecievePresent(id, PresentServer.eREQUEST_TYPE.DEFAULT, done));
 	}
 
+	/// <summary>
+	/// A scene loaded in place of the start's scene, as Unity loads it: its root (tagged SceneRoot,
+	/// named after the scene) holding its manager at manager_path, for the caller to build on.
+	/// </summary>
+	public static GameObject Scene(string name, string manager_path, out GameObject manager)
+	{
+		SceneManager.Search().ChangeScene(name);
+		UnityEngine.Object.Destroy(GameObject.Find("StartScene"));
+		GameObject root = new GameObject(name);
+		root.tag = "SceneRoot";
+		manager = FirstScene.child(root, manager_path);
+		return root;
+	}
+
 	public static bool TitleAsked(GlobalObject global)
 	{
 		return UnityEngine.SceneManagement.SceneManager.requestedScenes.Contains("Title");
