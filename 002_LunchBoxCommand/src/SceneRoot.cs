@@ -104,7 +104,14 @@ public class SceneRoot : GMonoBehaviour
 		if (mPopupStack.Count == 0) return;
 
 		int index = mPopupStack.FindLastIndex(IsClosing);
-		mPopupStack.RemoveAt(index >= 0 ? index : mPopupStack.Count - 1);
+		if (index < 0) index = mPopupStack.Count - 1;
+		Transform closed = mPopupStack[index].transform;
+		mPopupStack.RemoveAt(index);
+		// 子として開いたポップアップは、自分が閉じるまで残す
+		foreach (GameObject go in mPopupStack)
+		{
+			if (go.transform.parent == closed) go.transform.parent = closed.parent;
+		}
 		if (mDepthCount > mPopupStack.Count) mDepthCount = mPopupStack.Count;
 	}
 

@@ -152,15 +152,18 @@ public class LunchBoxTests
 		undo.Undo();
 		Assert.Equal(Constants.LUNCHBOX_BOX_INIT_ID, manager.selectingBoxId);
 
-		// Saved to the first slot of the slot list, cleared, and loaded back from the slot.
+		// Saved to the first slot of the slot list, cleared, and loaded back through the slot's
+		// confirmation: the load-done popup it opens outlives the confirmation, and its OK closes the list.
 		manager.OnClickOpenSlotList();
 		opened<PopupLunchBoxSlotSaveList>().GetComponentInChildren<LunchBoxSlotSaveItem>().OnClickSave();
 		tap(opened<PopupCommon>(), "OK/ButtonOK");
-		opened<PopupLunchBoxSlotSaveList>().OnClickClose();
-		Assert.True(GameStart.RunUntil(() => !SceneManager.Search().sceneRoot.IsOpenPopup()));
 		manager.DeleteAllFoodObject();
 		Assert.Empty(manager.foodObjects);
-		manager.SlotLoad(0);
+		opened<PopupLunchBoxSlotSaveList>().GetComponentInChildren<LunchBoxSlotSaveItem>().OnClickLoad();
+		tap(opened<PopupLunchboxSaveLoadCheck>(), "YesNo/ButtonYes");
+		Assert.True(GameStart.RunUntil(() => Object.FindObjectOfType<PopupLunchboxSaveLoadCheck>() == null));
+		tap(opened<PopupCommon>(), "OK/ButtonOK");
+		Assert.True(GameStart.RunUntil(() => !SceneManager.Search().sceneRoot.IsOpenPopup()));
 		FoodObject loaded = Assert.Single(manager.foodObjects);
 		Assert.Equal(RICE, loaded.mFoodData.id);
 		Assert.Equal(new Vector2(-0.1f, 0.3f), loaded.mPosition);
