@@ -40,10 +40,19 @@ public class EventTests
 		int reached = data.mRewardDataList.Count(r => r.mIsCanRecieve);
 		Assert.True(reached > 0);
 
+		// The event page: its synopsis and stage popups closed, the reached rewards are offered on its button.
 		int presents = UserPresent.GetUserPresentDatas().Count;
-		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => EventCookingPartyServer.RequestGetRewardPresent(party.mId, f))));
+		GameObject root = scene("Event");
+		root.AddComponent<EventManager>();
+		Transform get = null;
+		Assert.True(closingPopups(root, () => (get = root.transform.Find("Camera(00)Main/2DOpacity/Event_EventPage(Clone)/RewardGet")) != null && get.gameObject.activeSelf));
+		int from = GameStart.Server.Calls.Count;
+		tap(get, "TransformObject/ButtonRewardGet");
+		Assert.True(GameStart.RunUntil(() => !get.gameObject.activeSelf));
 		Assert.Equal(presents + reached, UserPresent.GetUserPresentDatas().Count);
-		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => EventCookingPartyServer.RequestGetRewardPresent(party.mId, f))));
+		tap(get, "TransformObject/ButtonRewardGet");
+		Engine.RunFrame(1f / 30f);
+		Assert.Equal(1, GameStart.CallCount("event/req_event_reward_present_all", from));
 		Assert.Equal(presents + reached, UserPresent.GetUserPresentDatas().Count);
 		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => EventCookingPartyServer.RequestGetData(party.mId, f))));
 		Assert.DoesNotContain(EventCookingPartyServer.GetData().mRewardDataList, r => r.mIsCanRecieve);
@@ -85,6 +94,34 @@ public class EventTests
 		Assert.False(BaseServer.IsSuccess(GameStart.Request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.GOLD_EGG_PLAY, MiniGameServer.GetPanalFlipInfo().mUseGoldEggCount, f))));
 	}
 
+	/// <summary>The scene asked for in place of the start's, as Unity loads it: its root, tagged SceneRoot, with SceneRoot.</summary>
+	private static GameObject scene(string name)
+	{
+		SceneManager.Search().ChangeScene(name);
+		UnityEngine.Object.Destroy(GameObject.Find("StartScene"));
+		GameObject root = new GameObject(name);
+		root.tag = "SceneRoot";
+		FirstScene.child(root, "Camera(00)Main/2DOpacity");
+		root.AddComponent<SceneRoot>();
+		return root;
+	}
+
+	/// <summary>Runs frames until the condition holds, the player closing each popup the screen opens on the way (the back key).</summary>
+	private static bool closingPopups(GameObject root, Func<bool> until)
+	{
+		PopupController closed = null;
+		return GameStart.RunUntil(() =>
+		{
+			PopupController popup = root.GetComponentInChildren<PopupController>();
+			if (popup != null && popup != closed)
+			{
+				closed = popup;
+				BackButtonDispatcher.PopAndExecute();
+			}
+			return until();
+		});
+	}
+
 	/// <summary>A button the screen has set up, tapped.</summary>
 	private static void tap(Transform parent, string button)
 	{
@@ -95,12 +132,8 @@ public class EventTests
 	public void PanelFlipRoundPlayedOnTheScreenSendsItsScoreAndGivesTheRewardOfItsRange()
 	{
 		newUser();
-		SceneManager.Search().ChangeScene("PanelFlip");
-		UnityEngine.Object.Destroy(GameObject.Find("StartScene"));
-		GameObject root = new GameObject("PanelFlip");
-		root.tag = "SceneRoot";
+		GameObject root = scene("PanelFlip");
 		Transform parent = FirstScene.child(root, "Camera(00)Main/2DOpacity/Panel(00)back/ObjectParent").transform;
-		root.AddComponent<SceneRoot>();
 		root.AddComponent<MiniGameManager>();
 		PanelFlipController controller = root.AddComponent<PanelFlipController>();
 		Assert.True(GameStart.RunUntil(() => parent.Find("GameTitle(Clone)/Buttons/ButtonPlayFree") != null));
