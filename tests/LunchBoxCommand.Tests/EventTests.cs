@@ -194,8 +194,30 @@ public class EventTests
 		int owned = reforms[0].mItemId;
 		DataAchieve.Data achieve = DataAchieve.GetAchieveDatas(DataAchieve.eACHIEVE_TYPE.PARTICULAR_REFORM).Find(a => a.mCondition == owned);
 
-		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => ReformServer.RequestSetReform(owned, f))));
-		Assert.Equal(owned, g2User.GetUserData().mReformItemId);
+		// The reform scene, as Unity loads it: its page, and the row prefab the controller holds.
+		GameObject root = scene("Reform");
+		GameObject page = FirstScene.child(root, "Camera(00)Main/2DTranspearency/Panel(01)");
+		FirstScene.child(page, "Current/NameValue").AddComponent<UILabel>();
+		FirstScene.child(page, "Current/Icons/Icon").AddComponent<UISprite>();
+		Transform grid = FirstScene.child(page, "ContentsList/Panel(10)List/Grid").transform;
+		grid.gameObject.AddComponent<UIGrid>();
+		root.AddComponent<ReformManager>();
+		ReformController controller = root.AddComponent<ReformController>();
+		typeof(ReformController).GetField("ReformContent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(controller, Resources.Load<GameObject>("Scenes/Reform/ReformContent"));
+		Assert.True(GameStart.RunUntil(() => controller.IsInitialized));
+		Assert.Equal(DataItem.GetItemDatas(DataItem.eITEM_CATEGORY.REFORM).Count(d => d.mDispFlag), grid.childCount);
+
+		// A locked item's row opens its menu with the select disabled.
+		tap(grid.GetChild(1), "TransformObject/Button");
+		Assert.False(openedPopup<ReformPopupChangeConfirm>().transform.Find("TransformObject/ButtonSelect").GetComponent<UIButton>().isEnabled);
+		BackButtonDispatcher.PopAndExecute();
+		Assert.True(GameStart.RunUntil(() => UnityEngine.Object.FindObjectOfType<ReformPopupChangeConfirm>() == null));
+		// The owned item's row opens its menu; its select sets the item, and the row shows it selected.
+		tap(grid.GetChild(0), "TransformObject/Button");
+		tap(openedPopup<ReformPopupChangeConfirm>().transform, "TransformObject/ButtonSelect");
+		Assert.True(GameStart.RunUntil(() => g2User.GetUserData().mReformItemId == owned));
+		openedPopup<PopupCommon>();
+		Assert.True(grid.Cast<Transform>().Single(row => row.gameObject.activeSelf && row.Find("TransformObject/Button/Selected").gameObject.activeSelf).Find("TransformObject/Button/Get").gameObject.activeSelf);
 		Assert.True(UserAchieve.IsAchieveClear(achieve.mId));
 
 		DataItem.Data not_owned = DataItem.GetItemDatas(DataItem.eITEM_CATEGORY.REFORM).Find(d => UserItem.GetItemDataById(d.mId) == null);
