@@ -41,6 +41,7 @@ public static class FirstScene
 		child(header_panel, "Footer/BackButton");
 		child(header_panel, "Footer/HomeButton");
 		child(header_panel, "Footer/ReloadHomeButton");
+		child(header_panel, "Header/BGBottom/Line/PR");
 
 		GameObject blinder_panel	= child(ui_root, "Camera(90)Blinder/Panel(90)Blinder");
 		blinder_panel.tag			= "BlinderPanel";

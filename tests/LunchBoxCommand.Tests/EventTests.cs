@@ -163,6 +163,16 @@ public class EventTests
 		Assert.Equal(data.mRewardDataLists.Find(r => r.mScoreRangeMin <= score && (r.mScoreRangeMax == 0 || score <= r.mScoreRangeMax)).mId, reward.mId);
 		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => GameDataServer.ReqGameData(g2User.mGuid, f))));
 		Assert.Contains(UserPresent.GetUserPresentDatas(), p => p.mId == reward.mPresentId);
+
+		// The result's share: the screen is captured (the header's PR hidden meanwhile), then the share popup opens.
+		tap(parent, "GameResult(Clone)/Buttons/ButtonShare/Sprite");
+		Assert.False(HeaderAccessor.bottom_PR.activeSelf);
+		PopupDiscoverShare share = openedPopup<PopupDiscoverShare>();
+		Assert.True(HeaderAccessor.bottom_PR.activeSelf);
+		// Closed, it gives the result's buttons back.
+		BackButtonDispatcher.PopAndExecute();
+		Assert.True(GameStart.RunUntil(() => share == null));
+		Assert.True(parent.Find("GameResult(Clone)/Buttons").gameObject.activeSelf);
 	}
 
 	[Fact]
