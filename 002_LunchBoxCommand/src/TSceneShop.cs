@@ -13,7 +13,7 @@ public class TSceneShop : TSceneBase
 	public override void Start () 
 	{
 		base.Start();
-		mShopManager = SceneManager.Search().gameObject.GetComponentInChildren<ShopManager>();
+		mShopManager = SceneManager.Search().sceneRoot.GetComponentInChildren<ShopManager>();
 		mCollider = Common.GoFindChild(this.gameObject, "Camera(70)Main/2DOpacity/Panel(71)pop/Scene2Collider");
 
 		HeaderAccessor.footerObject.SetActive(false);

@@ -10,7 +10,7 @@ using static FirstScene;
 public class GachaShopTests
 {
 	/// <summary>The shop scene, with the objects ShopManager finds, run until it has loaded.</summary>
-	private static ShopManager openShop()
+	internal static ShopManager openShop()
 	{
 		GameObject manager;
 		GameObject root = GameStart.Scene("Shop", "Camera(00)Main/2DOpacity/Panel(00)back/ShopManager", out manager);
@@ -19,6 +19,7 @@ public class GachaShopTests
 		foreach (string tab in new[] { "Purchase", "CookItem", "UsefulItem", "Reform", "CookGradeUp", "Okazu", "ItemChange" })
 		{
 			child(manager, "ShopIndex/ShopIndexList/" + tab).AddComponent<ButtonShopTab>();
+			child(manager, "ShopIndex/ShopIndexList/" + tab + "/Button").AddComponent<BoxCollider>();
 		}
 		child(manager, "ShopIndex/ShopIndexList/ItemChangeNotOpen");
 		manager.AddComponent<ShopManager>();

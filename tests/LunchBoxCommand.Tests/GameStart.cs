@@ -65,13 +65,15 @@ public static class GameStart
 	}
 
 	/// <summary>
-	/// A scene loaded in place of the start's scene, as Unity loads it: its root (tagged SceneRoot,
+	/// A scene loaded in place of the scene before, as Unity loads it: its root (tagged SceneRoot,
 	/// named after the scene) holding its manager at manager_path, for the caller to build on.
 	/// </summary>
 	public static GameObject Scene(string name, string manager_path, out GameObject manager)
 	{
 		SceneManager.Search().ChangeScene(name);
-		UnityEngine.Object.Destroy(GameObject.Find("StartScene"));
+		GameObject before = GameObject.FindGameObjectWithTag("SceneRoot");
+		UnityEngine.Object.Destroy(before);
+		RunUntil(() => before == null);
 		GameObject root = new GameObject(name);
 		root.tag = "SceneRoot";
 		manager = FirstScene.child(root, manager_path);

@@ -212,33 +212,40 @@ public class TutorialTests
 		Assert.True(GameStart.RunUntil(() => EngineScenes.requestedScenes.Count(s => s == "Home") > homes));
 		Assert.Equal(1, global.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(2)));
 
+		// The player goes to the shop: its tutorial points at the cooking items, waits for the
+		// player to open one and buy it, then gives back the price of the GP-up item.
+		ShopManager shop = GachaShopTests.openShop();
+		tapText("TSceneShop");
+		shop.ChangeTab(DataShop.eCATEGORY.COOK_ITEM);
+		Assert.True(GameStart.RunUntil(() => GameObject.Find("TSceneShop").GetComponentInChildren<GameText>().transform.Find("Message").GetComponent<UILabel>().text == StaticDataLoader.GetTutorialById((int)TSceneIds.eTutorialScene.SHOP_3).text));
+		tapText("TSceneShop");
+		ButtonShopItem row = shop.GetComponentInChildren<ButtonShopItem>();
+		row.OnClick();
+		PopupBuyItem popup = Object.FindObjectOfType<PopupBuyItem>();
+		Assert.True(GameStart.RunUntil(() => popup.IsIdle()));
+		EventDelegate.Execute(Common.ComponentFindChild<UIButton>(popup.gameObject, "TransformObject/Purchaseable/ButtonPurchase").onClick);
+		DataShop.Data line = DataShop.GetShopDatas(DataShop.eCATEGORY.COOK_ITEM).Find(d => row.name.EndsWith("_" + d.mId.ToString("D3")));
+		Assert.True(GameStart.RunUntil(() => UserItem.IsHave(line.mContentData[0].mContentId)));
+		tapText("TSceneShop");
+		Assert.True(GameStart.RunUntil(() => !SceneManager.Search().IsTutorialMode()));
+		Assert.Equal(1, global.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(3)));
+
+		// Back on the home, the gold egg step: the gift is asked for once, and its gold eggs come.
+		int gold_egg = g2User.GetUserData().mGoldEgg;
+		int from = GameStart.Server.Calls.Count;
+		home();
+		tapText("TSceneGoldEgg");
+		tapText("TSceneGoldEgg");
+		Assert.True(GameStart.RunUntil(() => !SceneManager.Search().IsTutorialMode()));
+		Assert.Equal(1, GameStart.CallCount("user/tutorial_present", from));
+		Assert.Equal(gold_egg + 10, g2User.GetUserData().mGoldEgg);
+		Assert.Equal(1, global.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(7)));
+
 		// The kept user has finished the tutorial.
 		g2User.GetUserData().mIsTutorialFinish = false;
 		bool done = false;
 		UserServer.ReqGetUserData((string res) => done = true);
 		Assert.True(GameStart.RunUntil(() => done));
 		Assert.True(g2User.GetUserData().mIsTutorialFinish);
-	}
-
-	[Fact]
-	public void TheGoldEggStepSendsTheGiftOnceAndTheGoldEggsRiseByIt()
-	{
-		GameStart.NewDevice();
-		GlobalObject global = GameStart.Start();
-		// The introduction, cooking, egg tap and shop tutorials are over.
-		foreach (int flag in new[] { 0, 1, 2, 3 }) global.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById(flag), 1);
-		int gold_egg = g2User.GetUserData().mGoldEgg;
-		int from = GameStart.Server.Calls.Count;
-
-		// HomeStateInitialize opens the gold egg tutorial.
-		home();
-		tapText("TSceneGoldEgg");
-		// The step that shows the gold egg waits for the gift's reply.
-		tapText("TSceneGoldEgg");
-		Assert.True(GameStart.RunUntil(() => !SceneManager.Search().IsTutorialMode()));
-
-		Assert.Equal(1, GameStart.CallCount("user/tutorial_present", from));
-		Assert.Equal(gold_egg + 10, g2User.GetUserData().mGoldEgg);
-		Assert.Equal(1, global.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(7)));
 	}
 }
