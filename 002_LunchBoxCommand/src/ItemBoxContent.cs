@@ -15,6 +15,12 @@ public class ItemBoxContent : GMonoBehaviour
 		popup.GetComponent<ItemBoxPopupUseConfirm>().Init( GetComponentInParent<ItemBoxController>(), this, DataItem.GetItemDataById( mItemId ) );
 	}
 
+	// 開いた時に所持数を表示し、持っていないものは隠す
+	private void Start()
+	{
+		Renew();
+	}
+
 	public void Renew()
 	{
 		int num = UserItem.GetItemHaveCountById( mItemId );

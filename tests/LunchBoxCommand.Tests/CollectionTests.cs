@@ -179,8 +179,12 @@ public class CollectionTests
 		GameStart.ReceivePresent(4, 4010, 3);	// 交換券
 
 		// Tapping the box's entry opens its use confirmation: Use, then Yes.
+		// The box shows the owned count of each entry it holds, and hides the others.
 		GameObject box = Resources.Load<PopupController>("Panels/PopupUsefulItem").OpenAndGetInstance();
-		ItemBoxContent content = box.GetComponentInChildren<ItemBoxContent>();
+		Engine.RunFrame(1f / 30f);
+		ItemBoxContent content = Assert.Single(box.GetComponentsInChildren<ItemBoxContent>());
+		Assert.Equal(4001, content.mItemId);
+		Assert.Equal("1", Common.ComponentFindChild<UILabel>(content.gameObject, "Number/NumValue").text);
 		content.gameObject.SendMessage("OnClick");
 		GameObject confirm = GameObject.FindObjectOfType<ItemBoxPopupUseConfirm>().gameObject;
 		EventDelegate.Execute(Common.ComponentFindChild<UIButton>(confirm, "TransformObject/ButtonUse").onClick);
