@@ -28,25 +28,80 @@ public class GachaShopTests
 		return manager.GetComponent<ShopManager>();
 	}
 
+	/// <summary>The gacha scene, with the objects GachaManager finds, run until its courses have come.</summary>
+	private static GachaManager openGacha()
+	{
+		GameObject manager;
+		GameObject root = GameStart.Scene("Gacha", "Camera(00)Main/2DOpacity/Panel(00)back/GachaManager", out manager);
+		child(manager, "Buttons/Grid").AddComponent<UIGrid>();
+		foreach (string button in new[] { "01_ButtonTicket", "02_ButtonGold", "03_ButtonFree", "04_ButtonGP", "05_ButtonGoldrRpetition" })
+		{
+			child(manager, "Buttons/Grid/" + button).AddComponent<UISprite>();
+			child(manager, "Buttons/Grid/" + button).AddComponent<BoxCollider>();
+			child(manager, "Buttons/Grid/" + button).AddComponent<UIButton>();
+		}
+		foreach (string label in new[] { "02_ButtonGold/Label", "03_ButtonFree/Label", "04_ButtonGP/Label", "04_ButtonGP/GpRest", "01_ButtonTicket/TicketRest/Value", "05_ButtonGoldrRpetition/PonValue", "05_ButtonGoldrRpetition/Label" })
+		{
+			child(manager, "Buttons/Grid/" + label).AddComponent<UILabel>();
+		}
+		child(manager, "Buttons/Grid/01_ButtonTicket/ParentTicket/Ticket").AddComponent<UISprite>();
+		child(manager, "Buttons/Grid/01_ButtonTicket/Mask");
+		child(manager, "Information/LabelInformation").AddComponent<UILabel>();
+		child(manager, "Information/LabelGachaName").AddComponent<UILabel>();
+		foreach (string name in new[] { "Buttons/ButtonDetail", "Buttons/ButtonArowLeft", "Buttons/ButtonArowRight", "GachaBlinder", "GachaCourseSelect/CourseSprites", "GachaCourseSelect/CourseRotateObjects" }) child(manager, name);
+		child(manager, "GachaCourseSelect").AddComponent<GachaCourseSelect>();
+		child(manager, "SkipParent/SkipButton").AddComponent<GachaButtonSkip>();
+		child(manager, "Buttons/ButtonTapjoyOfferWall").AddComponent<ButtonTapjoyOfferWall>();
+		child(manager, "GachaAction").AddComponent<GachaAction>();
+		child(manager, "GachaAnim").AddComponent<GachaAnim>();
+		GachaManager gacha = manager.AddComponent<GachaManager>();
+		root.AddComponent<SceneRoot>();
+		root.AddComponent<SceneGacha>();
+		Assert.True(GameStart.RunUntil(() => gacha.GetCurrentCourse() != null));
+		return gacha;
+	}
+
+	/// <summary>The draw's performance: its handle pressed and let go, run until its result popup is idle.</summary>
+	private static PopupGachaResult drawn(GachaManager gacha)
+	{
+		Assert.True(GameStart.RunUntil(() => gacha.GetComponentInChildren<GachaActionCollider>() != null));
+		GachaAction action = gacha.GetComponentInChildren<GachaAction>();
+		action.OnPress(true);
+		action.OnPress(false);
+		PopupGachaResult popup = null;
+		Assert.True(GameStart.RunUntil(() => (popup = Object.FindObjectOfType<PopupGachaResult>()) != null && popup.IsIdle()));
+		return popup;
+	}
+
 	[Fact]
-	public void AGachaDrawPaidInGoldEggsGivesThePrizeOnce()
+	public void AGachaDrawPaidInGoldEggsGivesThePrizeOnceAndGoesOnThroughTheContinuePopup()
 	{
 		GameStart.NewDevice();
-		GameStart.Start();
+		GlobalObject global = GameStart.Start();
 		GameStart.ReceivePresent((int)UserPresent.eCONTENT_TYPE.GOLD_EGG, 0, 20);
+		GachaManager gacha = openGacha();
+		GachaTypes.GachaCourseInfo course = gacha.GetCurrentCourse();
 
-		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => GachaServer.Request(GachaServer.eRequestType.COURSE, GachaServer.CreateCourseRequestParam(g2User.mGuid), done))));
-		GachaTypes.GachaCourseInfo course = GachaServer.GetGachaCourseDatas().gachaCourseInfos.Find(c => c.price_gold_egg > 0);
-
-		string price_type = ((int)GachaTypes.eGachaPriceType.GOLD).ToString();
-		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => GachaServer.Request(GachaServer.eRequestType.EXECUTE,
-			GachaServer.CreateResultRequestParam(g2User.mGuid, course.course_id.ToString(), price_type, GachaServer.CreateTrackNumber()), done))));
-		GachaTypes.GachaResultData result = GachaServer.GetResultData();
-
-		GachaTypes.GachaResultData.Item prize = Assert.Single(result.items);
+		// The gold button's confirmation draws; the prize is given once.
+		string track_number = GachaServer.CreateTrackNumber();
+		gacha.GachaExecute(GachaTypes.eGachaPriceType.GOLD);
+		PopupGachaResult result = drawn(gacha);
+		GachaTypes.GachaResultData.Item prize = Assert.Single(Assert.Single(global.userGacha.gachaResults).items);
 		Assert.Equal(prize.value, UserItem.GetItemDataById(prize.item_id).mNum);
 		Assert.Equal(20 - course.price_gold_egg, g2User.GetUserData().mGoldEgg);
 		Assert.Null(GachaServer.GetResultData());
+
+		// Payable again: OK offers to go on, and going on draws again at the same price.
+		result.OnClickOK();
+		PopupGachaContinue go_on = null;
+		Assert.True(GameStart.RunUntil(() => (go_on = Object.FindObjectOfType<PopupGachaContinue>()) != null && go_on.IsIdle()));
+		Assert.True(go_on.transform.Find("TransformObject/Base/ButtonGold").gameObject.activeSelf);
+		// A draw's track number is its second: the next one is drawn in another (the performance lasts longer).
+		Assert.True(GameStart.RunUntil(() => GachaServer.CreateTrackNumber() != track_number));
+		go_on.OnClickContinue();
+		Assert.True(GameStart.RunUntil(() => global.userGacha.gachaResults.Count == 2));
+		Assert.Equal(20 - 2 * course.price_gold_egg, g2User.GetUserData().mGoldEgg);
+		Assert.NotSame(result, drawn(gacha));
 	}
 
 	[Fact]
