@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
+using static FirstScene;
 
 /// <summary>
 /// The dictionary, achievements, presents, serial codes, items and trades, from the running start
@@ -8,6 +10,50 @@ using Xunit;
 /// </summary>
 public class CollectionTests
 {
+	[Fact]
+	public void DictionarySceneListsEveryEggWithTheMadeOnesNamedAndCounted()
+	{
+		GameStart.NewDevice();
+		GameStart.Start();
+		Assert.True(BaseServer.IsSuccess(GameStart.ReceivePresent(5, 1, 1)));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => EggServer.RequestGetNewRareSerif(4002, done))));
+		GameObject manager;
+		GameObject root = GameStart.Scene("Dictionary", "Camera(00)Main/2DOpacity/Panel(00)back/DictionaryManager", out manager);
+		GameObject tab = child(manager, "Tab/TabGudetama");
+		child(tab, "Banner/Label").AddComponent<UILabel>();
+		child(tab, "DiscoverCount/CurrentValue").AddComponent<UILabel>();
+		child(tab, "DiscoverCount/MaxValue").AddComponent<UILabel>();
+		child(tab, "ScrollView").AddComponent<UIScrollView>();
+		child(tab, "ScrollView/Lists").AddComponent<UIGrid>();
+		child(tab, "ScrollView/Lists").AddComponent<DictionaryEggLists>();
+		child(tab, "ScrollView/Icons").AddComponent<UITable>();
+		child(tab, "ScrollView/Icons").AddComponent<DictionaryEggIcons>();
+		tab.AddComponent<DictionaryTabGudetama>();
+		GameObject serif_tab = child(manager, "Tab/TabSerif");
+		child(serif_tab, "DiscoverCount/CurrentValue").AddComponent<UILabel>();
+		child(serif_tab, "DiscoverCount/MaxValue").AddComponent<UILabel>();
+		child(serif_tab, "ScrollView").AddComponent<UIScrollView>();
+		child(serif_tab, "ScrollView/Grid").AddComponent<UIGrid>();
+		serif_tab.AddComponent<DictionaryTabSerif>();
+		child(manager, "Tab/Page/Buttons/PageLeft").AddComponent<UIButton>();
+		child(manager, "Tab/Page/Buttons/PageRight").AddComponent<UIButton>();
+		manager.AddComponent<DictionaryManager>();
+		root.AddComponent<SceneRoot>();
+		SceneDictionary dictionary = root.AddComponent<SceneDictionary>();
+		Assert.True(GameStart.RunUntil(() => dictionary.IsLoaded));
+
+		CollectionItemGudetama[] rows = tab.transform.Find("ScrollView/Lists").GetComponentsInChildren<CollectionItemGudetama>();
+		Assert.Equal(DataEgg.GetEggDatas(true).Count, rows.Length);
+		CollectionItemGudetama made = rows.Single(r => r.EggId == 1);
+		Assert.Equal(DataEgg.GetEggDataById(1).mName, Common.ComponentFindChild<UILabel>(made.gameObject, "Button/Name/Value").text);
+		Assert.Equal("1", Common.ComponentFindChild<UILabel>(made.gameObject, "Button/Serif/Value").text);
+		Assert.All(rows.Where(r => r != made), r => Assert.Equal("？？？", Common.ComponentFindChild<UILabel>(r.gameObject, "Button/Name/Value").text));
+		Assert.Equal("1", Common.ComponentFindChild<UILabel>(tab, "DiscoverCount/CurrentValue").text);
+
+		manager.GetComponent<DictionaryManager>().OnClickTabSerifList();
+		Assert.Equal("1", Common.ComponentFindChild<UILabel>(serif_tab, "DiscoverCount/CurrentValue").text);
+	}
+
 	[Fact]
 	public void MadeEggGoesOnTheTableAndItsFirstRareSerifIsMarked()
 	{
@@ -45,6 +91,38 @@ public class CollectionTests
 		global.cacheSave.AddGpPlayLogTap(10);
 		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => AchieveServer.RequestClientAchieveClear(done))));
 		Assert.Single(UserPresent.GetUserPresentDatas());
+
+		// The achievement scene: a slot a shown achievement, the cleared one marked.
+		GameObject manager;
+		GameObject root = GameStart.Scene("Achievement", "Camera(00)Main/2DOpacity/Panel(00)back/AchievementManager", out manager);
+		foreach (string tab in new[] { "TabUsually", "TabDaily" })
+		{
+			GameObject go = child(manager, "Tab/" + tab);
+			foreach (string label in new[] { "Limit/Value", "DiscoverCount/MaxValue", "DiscoverCount/CurrentValue" }) child(go, label).AddComponent<UILabel>();
+			child(go, "ScrollView").AddComponent<UIScrollView>();
+			child(go, "ScrollView/Grid").AddComponent<UIGrid>();
+			child(go, "ScrollView/Grid/End_Empty");
+			child(go, "ScrollBar").AddComponent<UIScrollBar>();
+			child(go, "ButtonChangeDaily/NewIcon");
+			go.AddComponent<AchievementTab>();
+		}
+		foreach (string page in new[] { "Challenge", "Daily" })
+		{
+			child(manager, "Tab/Page/Buttons/PageRight/" + page);
+			child(manager, "Tab/Page/Buttons/PageLeft/" + page);
+			child(manager, "Tab/Page/PageCount/" + page + "/CurrentValue").AddComponent<UILabel>();
+			child(manager, "Tab/Page/PageCount/" + page + "/MaxValue").AddComponent<UILabel>();
+		}
+		manager.AddComponent<AchievementManager>();
+		root.AddComponent<SceneRoot>();
+		SceneAchievement achievement = root.AddComponent<SceneAchievement>();
+		Assert.True(GameStart.RunUntil(() => achievement.IsLoaded));
+
+		AchievementSlot[] slots = manager.transform.Find("Tab/TabUsually/ScrollView/Grid").GetComponentsInChildren<AchievementSlot>();
+		Assert.Equal(DataAchieve.GetAchieveDatas(DataAchieve.eACHIEVE_TYPE.UNKNOWN).Count(a => a.mCategory == 1), slots.Length);
+		AchievementSlot cleared = Assert.Single(slots, s => s.IsClear());
+		Assert.Equal(DataAchieve.GetAchieveDataById(4001).mDispId.ToString("D4"), Common.ComponentFindChild<UILabel>(cleared.gameObject, "Button/Number/Value").text);
+		Assert.True(cleared.transform.Find("Button/Slider/Clear").gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -101,8 +179,12 @@ public class CollectionTests
 		GameStart.ReceivePresent(4, 4010, 3);	// 交換券
 
 		// Tapping the box's entry opens its use confirmation: Use, then Yes.
+		// The box shows the owned count of each entry it holds, and hides the others.
 		GameObject box = Resources.Load<PopupController>("Panels/PopupUsefulItem").OpenAndGetInstance();
-		ItemBoxContent content = box.GetComponentInChildren<ItemBoxContent>();
+		Engine.RunFrame(1f / 30f);
+		ItemBoxContent content = Assert.Single(box.GetComponentsInChildren<ItemBoxContent>());
+		Assert.Equal(4001, content.mItemId);
+		Assert.Equal("1", Common.ComponentFindChild<UILabel>(content.gameObject, "Number/NumValue").text);
 		content.gameObject.SendMessage("OnClick");
 		GameObject confirm = GameObject.FindObjectOfType<ItemBoxPopupUseConfirm>().gameObject;
 		EventDelegate.Execute(Common.ComponentFindChild<UIButton>(confirm, "TransformObject/ButtonUse").onClick);
