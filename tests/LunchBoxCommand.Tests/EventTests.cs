@@ -235,6 +235,47 @@ public class EventTests
 		Assert.Equal(owned, g2User.GetUserData().mReformItemId);
 	}
 
+	[Fact]
+	public void SoySauceHeavenBeginsFromItsDropAndAddsItsGpToThePlayLog()
+	{
+		newUser();
+		GlobalObject global = GameObject.Find("Global").GetComponent<GlobalObject>();
+		// The tutorials that the home opens are over.
+		for (int flag = 0; flag <= 7; flag++) global.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById(flag), 1);
+		GameObject root = TutorialTests.home();
+		// The collider the scene lays over a drop.
+		GameObject collider_override = FirstScene.child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(18)UI/SoySauceColliderOverride");
+		collider_override.AddComponent<BoxCollider>();
+		collider_override.AddComponent<SoySauceColliderOverride>();
+		GameEggTable table = root.GetComponentInChildren<GameEggTable>();
+		Assert.True(GameStart.RunUntil(() => table.IsInitialized));
+
+		// Drops drawn by the served weights until the heaven's comes; an ordinary drop on the way is taken.
+		bool taken = false, begun = false;
+		Assert.True(GameStart.RunUntil(() =>
+		{
+			SoySauce drop = root.GetComponentInChildren<SoySauce>();
+			if (drop == null) taken = false;
+			else if (!taken) { taken = true; drop.OnClickSoySauce(); }
+			return begun || (begun = !table.IsSoySoucePororing() && table.SoySoucePororing(0));
+		}));
+		SoySauceHeaven heaven = root.GetComponentInChildren<SoySauceHeaven>();
+		Assert.True(heaven.IsHeaven);
+
+		// The fallen items come down; one taken adds its GP to the play log, counted once.
+		CacheSave.Data.PlayLog log = global.cacheSave.GetPlayLog();
+		int gp = log.mSoySauceGP, count = log.mSoySauceCount;
+		SoySauceHeavenAnim item = null;
+		Assert.True(GameStart.RunUntil(() => (item = heaven.GetComponentInChildren<SoySauceHeavenAnim>()) != null));
+		Assert.True(GameStart.RunUntil(() =>
+		{
+			item.SendMessage("get");
+			return log.mSoySauceCount != count;
+		}));
+		Assert.Equal(gp + (int)(g2User.GetUserData().mGpData.mSoySauceGP * heaven.EventRate), log.mSoySauceGP);
+		Assert.Equal(count + 1, log.mSoySauceCount);
+	}
+
 	/// <summary>
 	/// The popup of the type open in the scene, once it is open, with the end events of its prefab's
 	/// clips (a placeholder has no clips): Open ends in FinishOpen, Close in DestroySelf.
