@@ -59,6 +59,27 @@ public class EventTests
 	}
 
 	[Fact]
+	public void ExternalCollaboSceneOpensItsEventAndGoesBackHome()
+	{
+		newUser();
+		// The event's table decoration holds the button that asks for its scene.
+		ABLoader.Load<GameObject>("Event/Event6003", "TableDeco").transform.Find("Button").SendMessage("OnClick");
+		Assert.True(GameStart.RunUntil(() => UnityEngine.SceneManagement.SceneManager.requestedScenes.Contains("ExternalCollaboEvent")));
+
+		// The scene shows the event's item from its bundle in place of the header, with its way back.
+		GameObject root = scene("ExternalCollaboEvent");
+		Transform attach = FirstScene.child(root, "Camera(00)Main/2DOpacity/Panel(00)back/Attach").transform;
+		root.AddComponent<SceneExternalCollaboEvent>();
+		Transform back = null;
+		Assert.True(GameStart.RunUntil(() => (back = attach.Find("EventItem(Clone)/ButtonBack")) != null && back.gameObject.activeInHierarchy));
+		Assert.False(HeaderAccessor.headerObject.activeSelf);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<PopupCommon>());
+		tap(back, "Sprite");
+		Assert.True(HeaderAccessor.headerObject.activeSelf);
+		Assert.True(GameStart.RunUntil(() => UnityEngine.SceneManagement.SceneManager.requestedScenes.Last() == "Home"));
+	}
+
+	[Fact]
 	public void PanelFlipFreePlayGivesRewardOfItsScoreRangeAndNoFreePlayIsLeft()
 	{
 		newUser();
