@@ -2,7 +2,8 @@
 // reaches its end on the next frame; the animator holds the state, parameters and settings it was given.
 // The animation events at the ends of the clips are art too: the scene that holds the animator names
 // them (SetEndEvent), and the engine sends each when its state ends. So does the controller's default
-// state and the state a played one returns to at its end (SetDefaultState, SetNextState).
+// state and the state a played one returns to at its end (SetDefaultState, SetNextState), and a child
+// that a clip switches on at its end (mEndActivates, named by the prefab's placeholder).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,6 +18,7 @@ namespace UnityEngine
 		// The controller's: an instance made from a prefab shares them.
 		[SerializeField] private Dictionary<string, string> mEndEvents = new Dictionary<string, string>();
 		[SerializeField] private Dictionary<string, string> mNextStates = new Dictionary<string, string>();
+		[SerializeField] private Dictionary<string, string> mEndActivates = new Dictionary<string, string>();
 		private bool mEndSent = true;
 
 		public float speed = 1f;
@@ -61,6 +63,7 @@ namespace UnityEngine
 			string next;
 			if (mEndSent || Time.frameCount <= mPlayFrame) return;
 			mEndSent = true;
+			if (mEndActivates.TryGetValue(mState, out method)) transform.Find(method).gameObject.SetActive(true);
 			if (mEndEvents.TryGetValue(mState, out method)) gameObject.SendMessage(method);
 			if (mNextStates.TryGetValue(mState, out next)) mState = next;
 		}

@@ -264,10 +264,6 @@ public class EventTests
 		// The tutorials that the home opens are over.
 		for (int flag = 0; flag <= 7; flag++) global.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById(flag), 1);
 		GameObject root = TutorialTests.home();
-		// The collider the scene lays over a drop.
-		GameObject collider_override = FirstScene.child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(18)UI/SoySauceColliderOverride");
-		collider_override.AddComponent<BoxCollider>();
-		collider_override.AddComponent<SoySauceColliderOverride>();
 		GameEggTable table = root.GetComponentInChildren<GameEggTable>();
 		Assert.True(GameStart.RunUntil(() => table.IsInitialized));
 

@@ -73,6 +73,9 @@ public class TutorialTests
 		GameObject collider_override = child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(18)UI/HomeColliderOverride");
 		collider_override.AddComponent<BoxCollider>();
 		collider_override.AddComponent<HomeColliderOverride>();
+		GameObject soy_sauce_override = child(root, "Kitchen/Camera(00)Main/2DOpacity/Panel(18)UI/SoySauceColliderOverride");
+		soy_sauce_override.AddComponent<BoxCollider>();
+		soy_sauce_override.AddComponent<SoySauceColliderOverride>();
 		scroll_left.AddComponent<BoxCollider>();
 		scroll_right.AddComponent<BoxCollider>();
 		HomeStateManagement management = child(root, "HomeStateManagement").AddComponent<HomeStateManagement>();
@@ -123,13 +126,17 @@ public class TutorialTests
 		component.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(component, value);
 	}
 
-	/// <summary>Taps the tutorial's guide text once it has been drawn: the tap that ends it moves the step on.</summary>
-	private static void tapText(string tscene)
+	/// <summary>
+	/// Taps the tutorial's guide text once it has been drawn (that of the step given, if one is): the
+	/// tap that ends it moves the step on.
+	/// </summary>
+	private static void tapText(string tscene, TSceneIds.eTutorialScene step = TSceneIds.eTutorialScene.INVALID)
 	{
 		GameText text = null;
 		Assert.True(GameStart.RunUntil(() => GameObject.Find(tscene) != null
 			&& (text = GameObject.Find(tscene).GetComponentInChildren<GameText>()) != null
-			&& text.transform.Find("Message").GetComponent<UILabel>().text.Length > 0 && text.transform.Find("TapNext").gameObject.activeSelf));
+			&& text.transform.Find("Message").GetComponent<UILabel>().text.Length > 0 && text.transform.Find("TapNext").gameObject.activeSelf
+			&& (step == TSceneIds.eTutorialScene.INVALID || text.transform.Find("Message").GetComponent<UILabel>().text == StaticDataLoader.GetTutorialById((int)step).text)));
 		text.SendMessage("OnClick");
 	}
 
@@ -204,7 +211,21 @@ public class TutorialTests
 		for (int tap = 0; tap < 3; tap++) egg.SendMessage("OnClick");
 		Assert.True(g2User.GetUserData().mGpData.mTapGP > 0);
 		Assert.Equal(tap_gp + 3 * g2User.GetUserData().mGpData.mTapGP, global.cacheSave.GetPlayLog().mTapGP);
-		for (int step = 0; step < 6; step++) tapText("TSceneTapEgg");
+		for (int step = 0; step < 5; step++) tapText("TSceneTapEgg");
+		// The soy-sauce heaven has come down: the player takes every fallen item, each adding the
+		// soy-sauce GP to the play log, and the step moves on once none is left.
+		SoySauceHeaven heaven = root.GetComponentInChildren<SoySauceHeaven>();
+		int soy_sauce_gp = global.cacheSave.GetPlayLog().mSoySauceGP;
+		Assert.True(GameStart.RunUntil(() => heaven.IsHeaven && heaven.transform.childCount > 0));
+		int items = heaven.transform.childCount;
+		Assert.True(GameStart.RunUntil(() =>
+		{
+			foreach (SoySauceHeavenAnim item in heaven.GetComponentsInChildren<SoySauceHeavenAnim>()) item.SendMessage("get");
+			return global.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_HEAVEN_GET)) == 1;
+		}));
+		Assert.Equal(0, heaven.transform.childCount);
+		Assert.Equal(soy_sauce_gp + items * g2User.GetUserData().mGpData.mSoySauceGP * heaven.EventRate, global.cacheSave.GetPlayLog().mSoySauceGP);
+		tapText("TSceneTapEgg", TSceneIds.eTutorialScene.EGG_TAP_11);
 		PopupAgreeNotification agree = null;
 		Assert.True(GameStart.RunUntil(() => (agree = Object.FindObjectOfType<PopupAgreeNotification>()) != null));
 		int homes = EngineScenes.requestedScenes.Count(s => s == "Home");
@@ -217,8 +238,7 @@ public class TutorialTests
 		ShopManager shop = GachaShopTests.openShop();
 		tapText("TSceneShop");
 		shop.ChangeTab(DataShop.eCATEGORY.COOK_ITEM);
-		Assert.True(GameStart.RunUntil(() => GameObject.Find("TSceneShop").GetComponentInChildren<GameText>().transform.Find("Message").GetComponent<UILabel>().text == StaticDataLoader.GetTutorialById((int)TSceneIds.eTutorialScene.SHOP_3).text));
-		tapText("TSceneShop");
+		tapText("TSceneShop", TSceneIds.eTutorialScene.SHOP_3);
 		ButtonShopItem row = shop.GetComponentInChildren<ButtonShopItem>();
 		row.OnClick();
 		PopupBuyItem popup = Object.FindObjectOfType<PopupBuyItem>();
@@ -226,7 +246,7 @@ public class TutorialTests
 		EventDelegate.Execute(Common.ComponentFindChild<UIButton>(popup.gameObject, "TransformObject/Purchaseable/ButtonPurchase").onClick);
 		DataShop.Data line = DataShop.GetShopDatas(DataShop.eCATEGORY.COOK_ITEM).Find(d => row.name.EndsWith("_" + d.mId.ToString("D3")));
 		Assert.True(GameStart.RunUntil(() => UserItem.IsHave(line.mContentData[0].mContentId)));
-		tapText("TSceneShop");
+		tapText("TSceneShop", TSceneIds.eTutorialScene.SHOP_6);
 		Assert.True(GameStart.RunUntil(() => !SceneManager.Search().IsTutorialMode()));
 		Assert.Equal(1, global.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(3)));
 
