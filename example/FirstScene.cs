@@ -30,6 +30,7 @@ public static class FirstScene
 		GameObject item_used_root	= child(header_panel, "Header/HeaderUI/ItemUsedRoot");
 		child(item_used_root, "ItemUsed");
 		GameObject gp_label			= child(header_panel, "Header/HeaderUI/GP/LabelValue");
+		child(header_panel, "Header/HeaderUI/GP/SoySauceTargetPos");
 		GameObject gold_label		= child(header_panel, "Header/HeaderUI/Gold/LabelValue");
 		GameObject lv_label			= child(header_panel, "Header/HeaderUI/Lv/LabelValue");
 		GameObject gp_added			= child(header_panel, "Header/HeaderUI/GPAddedNumber");

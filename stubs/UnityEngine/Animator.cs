@@ -30,6 +30,8 @@ namespace UnityEngine
 
 		public void Play(string stateName, int layer, float normalizedTime)
 		{
+			// As Unity: with no time given, the state that is playing goes on from where it is.
+			if (float.IsNegativeInfinity(normalizedTime) && stateName == mState && !mEndSent) return;
 			mState = stateName;
 			mStartTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
 			mPlayFrame = Time.frameCount;
