@@ -40,13 +40,43 @@ public class EventTests
 		int reached = data.mRewardDataList.Count(r => r.mIsCanRecieve);
 		Assert.True(reached > 0);
 
+		// The event page: its synopsis and stage popups closed, the reached rewards are offered on its button.
 		int presents = UserPresent.GetUserPresentDatas().Count;
-		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => EventCookingPartyServer.RequestGetRewardPresent(party.mId, f))));
+		GameObject root = scene("Event");
+		root.AddComponent<EventManager>();
+		Transform get = null;
+		Assert.True(closingPopups(root, () => (get = root.transform.Find("Camera(00)Main/2DOpacity/Event_EventPage(Clone)/RewardGet")) != null && get.gameObject.activeSelf));
+		int from = GameStart.Server.Calls.Count;
+		tap(get, "TransformObject/ButtonRewardGet");
+		Assert.True(GameStart.RunUntil(() => !get.gameObject.activeSelf));
 		Assert.Equal(presents + reached, UserPresent.GetUserPresentDatas().Count);
-		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => EventCookingPartyServer.RequestGetRewardPresent(party.mId, f))));
+		tap(get, "TransformObject/ButtonRewardGet");
+		Engine.RunFrame(1f / 30f);
+		Assert.Equal(1, GameStart.CallCount("event/req_event_reward_present_all", from));
 		Assert.Equal(presents + reached, UserPresent.GetUserPresentDatas().Count);
 		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => EventCookingPartyServer.RequestGetData(party.mId, f))));
 		Assert.DoesNotContain(EventCookingPartyServer.GetData().mRewardDataList, r => r.mIsCanRecieve);
+	}
+
+	[Fact]
+	public void ExternalCollaboSceneOpensItsEventAndGoesBackHome()
+	{
+		newUser();
+		// The event's table decoration holds the button that asks for its scene.
+		ABLoader.Load<GameObject>("Event/Event6003", "TableDeco").transform.Find("Button").SendMessage("OnClick");
+		Assert.True(GameStart.RunUntil(() => UnityEngine.SceneManagement.SceneManager.requestedScenes.Contains("ExternalCollaboEvent")));
+
+		// The scene shows the event's item from its bundle in place of the header, with its way back.
+		GameObject root = scene("ExternalCollaboEvent");
+		Transform attach = FirstScene.child(root, "Camera(00)Main/2DOpacity/Panel(00)back/Attach").transform;
+		root.AddComponent<SceneExternalCollaboEvent>();
+		Transform back = null;
+		Assert.True(GameStart.RunUntil(() => (back = attach.Find("EventItem(Clone)/ButtonBack")) != null && back.gameObject.activeInHierarchy));
+		Assert.False(HeaderAccessor.headerObject.activeSelf);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<PopupCommon>());
+		tap(back, "Sprite");
+		Assert.True(HeaderAccessor.headerObject.activeSelf);
+		Assert.True(GameStart.RunUntil(() => UnityEngine.SceneManagement.SceneManager.requestedScenes.Last() == "Home"));
 	}
 
 	[Fact]
@@ -85,6 +115,34 @@ public class EventTests
 		Assert.False(BaseServer.IsSuccess(GameStart.Request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.GOLD_EGG_PLAY, MiniGameServer.GetPanalFlipInfo().mUseGoldEggCount, f))));
 	}
 
+	/// <summary>The scene asked for in place of the start's, as Unity loads it: its root, tagged SceneRoot, with SceneRoot.</summary>
+	private static GameObject scene(string name)
+	{
+		SceneManager.Search().ChangeScene(name);
+		UnityEngine.Object.Destroy(GameObject.Find("StartScene"));
+		GameObject root = new GameObject(name);
+		root.tag = "SceneRoot";
+		FirstScene.child(root, "Camera(00)Main/2DOpacity");
+		root.AddComponent<SceneRoot>();
+		return root;
+	}
+
+	/// <summary>Runs frames until the condition holds, the player closing each popup the screen opens on the way (the back key).</summary>
+	private static bool closingPopups(GameObject root, Func<bool> until)
+	{
+		PopupController closed = null;
+		return GameStart.RunUntil(() =>
+		{
+			PopupController popup = root.GetComponentInChildren<PopupController>();
+			if (popup != null && popup != closed)
+			{
+				closed = popup;
+				BackButtonDispatcher.PopAndExecute();
+			}
+			return until();
+		});
+	}
+
 	/// <summary>A button the screen has set up, tapped.</summary>
 	private static void tap(Transform parent, string button)
 	{
@@ -95,12 +153,8 @@ public class EventTests
 	public void PanelFlipRoundPlayedOnTheScreenSendsItsScoreAndGivesTheRewardOfItsRange()
 	{
 		newUser();
-		SceneManager.Search().ChangeScene("PanelFlip");
-		UnityEngine.Object.Destroy(GameObject.Find("StartScene"));
-		GameObject root = new GameObject("PanelFlip");
-		root.tag = "SceneRoot";
+		GameObject root = scene("PanelFlip");
 		Transform parent = FirstScene.child(root, "Camera(00)Main/2DOpacity/Panel(00)back/ObjectParent").transform;
-		root.AddComponent<SceneRoot>();
 		root.AddComponent<MiniGameManager>();
 		PanelFlipController controller = root.AddComponent<PanelFlipController>();
 		Assert.True(GameStart.RunUntil(() => parent.Find("GameTitle(Clone)/Buttons/ButtonPlayFree") != null));
@@ -130,6 +184,16 @@ public class EventTests
 		Assert.Equal(data.mRewardDataLists.Find(r => r.mScoreRangeMin <= score && (r.mScoreRangeMax == 0 || score <= r.mScoreRangeMax)).mId, reward.mId);
 		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => GameDataServer.ReqGameData(g2User.mGuid, f))));
 		Assert.Contains(UserPresent.GetUserPresentDatas(), p => p.mId == reward.mPresentId);
+
+		// The result's share: the screen is captured (the header's PR hidden meanwhile), then the share popup opens.
+		tap(parent, "GameResult(Clone)/Buttons/ButtonShare/Sprite");
+		Assert.False(HeaderAccessor.bottom_PR.activeSelf);
+		PopupDiscoverShare share = openedPopup<PopupDiscoverShare>();
+		Assert.True(HeaderAccessor.bottom_PR.activeSelf);
+		// Closed, it gives the result's buttons back.
+		BackButtonDispatcher.PopAndExecute();
+		Assert.True(GameStart.RunUntil(() => share == null));
+		Assert.True(parent.Find("GameResult(Clone)/Buttons").gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -161,13 +225,72 @@ public class EventTests
 		int owned = reforms[0].mItemId;
 		DataAchieve.Data achieve = DataAchieve.GetAchieveDatas(DataAchieve.eACHIEVE_TYPE.PARTICULAR_REFORM).Find(a => a.mCondition == owned);
 
-		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => ReformServer.RequestSetReform(owned, f))));
-		Assert.Equal(owned, g2User.GetUserData().mReformItemId);
+		// The reform scene, as Unity loads it: its page, and the row prefab the controller holds.
+		GameObject root = scene("Reform");
+		GameObject page = FirstScene.child(root, "Camera(00)Main/2DTranspearency/Panel(01)");
+		FirstScene.child(page, "Current/NameValue").AddComponent<UILabel>();
+		FirstScene.child(page, "Current/Icons/Icon").AddComponent<UISprite>();
+		Transform grid = FirstScene.child(page, "ContentsList/Panel(10)List/Grid").transform;
+		grid.gameObject.AddComponent<UIGrid>();
+		root.AddComponent<ReformManager>();
+		ReformController controller = root.AddComponent<ReformController>();
+		typeof(ReformController).GetField("ReformContent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(controller, Resources.Load<GameObject>("Scenes/Reform/ReformContent"));
+		Assert.True(GameStart.RunUntil(() => controller.IsInitialized));
+		Assert.Equal(DataItem.GetItemDatas(DataItem.eITEM_CATEGORY.REFORM).Count(d => d.mDispFlag), grid.childCount);
+
+		// A locked item's row opens its menu with the select disabled.
+		tap(grid.GetChild(1), "TransformObject/Button");
+		Assert.False(openedPopup<ReformPopupChangeConfirm>().transform.Find("TransformObject/ButtonSelect").GetComponent<UIButton>().isEnabled);
+		BackButtonDispatcher.PopAndExecute();
+		Assert.True(GameStart.RunUntil(() => UnityEngine.Object.FindObjectOfType<ReformPopupChangeConfirm>() == null));
+		// The owned item's row opens its menu; its select sets the item, and the row shows it selected.
+		tap(grid.GetChild(0), "TransformObject/Button");
+		tap(openedPopup<ReformPopupChangeConfirm>().transform, "TransformObject/ButtonSelect");
+		Assert.True(GameStart.RunUntil(() => g2User.GetUserData().mReformItemId == owned));
+		openedPopup<PopupCommon>();
+		Assert.True(grid.Cast<Transform>().Single(row => row.gameObject.activeSelf && row.Find("TransformObject/Button/Selected").gameObject.activeSelf).Find("TransformObject/Button/Get").gameObject.activeSelf);
 		Assert.True(UserAchieve.IsAchieveClear(achieve.mId));
 
 		DataItem.Data not_owned = DataItem.GetItemDatas(DataItem.eITEM_CATEGORY.REFORM).Find(d => UserItem.GetItemDataById(d.mId) == null);
 		Assert.False(BaseServer.IsSuccess(GameStart.Request(f => ReformServer.RequestSetReform(not_owned.mId, f))));
 		Assert.Equal(owned, g2User.GetUserData().mReformItemId);
+	}
+
+	[Fact]
+	public void SoySauceHeavenBeginsFromItsDropAndAddsItsGpToThePlayLog()
+	{
+		newUser();
+		GlobalObject global = GameObject.Find("Global").GetComponent<GlobalObject>();
+		// The tutorials that the home opens are over.
+		for (int flag = 0; flag <= 7; flag++) global.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById(flag), 1);
+		GameObject root = TutorialTests.home();
+		GameEggTable table = root.GetComponentInChildren<GameEggTable>();
+		Assert.True(GameStart.RunUntil(() => table.IsInitialized));
+
+		// Drops drawn by the served weights until the heaven's comes; an ordinary drop on the way is taken.
+		bool taken = false, begun = false;
+		Assert.True(GameStart.RunUntil(() =>
+		{
+			SoySauce drop = root.GetComponentInChildren<SoySauce>();
+			if (drop == null) taken = false;
+			else if (!taken) { taken = true; drop.OnClickSoySauce(); }
+			return begun || (begun = !table.IsSoySoucePororing() && table.SoySoucePororing(0));
+		}));
+		SoySauceHeaven heaven = root.GetComponentInChildren<SoySauceHeaven>();
+		Assert.True(heaven.IsHeaven);
+
+		// The fallen items come down; one taken adds its GP to the play log, counted once.
+		CacheSave.Data.PlayLog log = global.cacheSave.GetPlayLog();
+		int gp = log.mSoySauceGP, count = log.mSoySauceCount;
+		SoySauceHeavenAnim item = null;
+		Assert.True(GameStart.RunUntil(() => (item = heaven.GetComponentInChildren<SoySauceHeavenAnim>()) != null));
+		Assert.True(GameStart.RunUntil(() =>
+		{
+			item.SendMessage("get");
+			return log.mSoySauceCount != count;
+		}));
+		Assert.Equal(gp + (int)(g2User.GetUserData().mGpData.mSoySauceGP * heaven.EventRate), log.mSoySauceGP);
+		Assert.Equal(count + 1, log.mSoySauceCount);
 	}
 
 	/// <summary>
