@@ -311,10 +311,9 @@ public class EventTests
 	{
 		newUser();
 		GlobalObject global = GameObject.Find("Global").GetComponent<GlobalObject>();
-		// A player past the first tutorials who has read the announcements, on a fresh run of the app.
+		// A player past the first tutorials who has read the announcements.
 		foreach (int flag in new[] { 0, 1, 2 }) global.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById(flag), 1);
 		foreach (DataInformation.Data info in DataInformation.GetInformationDatas()) global.cacheSave.SetNewInfoRead(info.mId);
-		DataPureAd.AddPureAdReqCount(-DataPureAd.GetPureAdReqCount());
 		int from = GameStart.Server.Calls.Count;
 
 		// The home start: the pure ad's banner at the foot, and the interstitial asked for, whose popup opens.

@@ -17,6 +17,8 @@ public static class GameStart
 	public static GlobalObject RunFirstScene(Func<GlobalObject, bool> until)
 	{
 		Engine.Reset();
+		// A new run of the app: none of its pure-ad interstitials asked for yet.
+		DataPureAd.AddPureAdReqCount(-DataPureAd.GetPureAdReqCount());
 		FirstScene.Create();
 		return RunFrames(GameObject.Find("Global").GetComponent<GlobalObject>(), until);
 	}
