@@ -63,9 +63,10 @@ namespace UnityEngine
 		{
 			string method;
 			string next;
+			string child;
 			if (mEndSent || Time.frameCount <= mPlayFrame) return;
 			mEndSent = true;
-			if (mEndActivates.TryGetValue(mState, out method)) transform.Find(method).gameObject.SetActive(true);
+			if (mEndActivates.TryGetValue(mState, out child)) transform.Find(child).gameObject.SetActive(true);
 			if (mEndEvents.TryGetValue(mState, out method)) gameObject.SendMessage(method);
 			if (mNextStates.TryGetValue(mState, out next)) mState = next;
 		}

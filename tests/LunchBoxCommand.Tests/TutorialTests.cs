@@ -247,6 +247,8 @@ public class TutorialTests
 		DataShop.Data line = DataShop.GetShopDatas(DataShop.eCATEGORY.COOK_ITEM).Find(d => row.name.EndsWith("_" + d.mId.ToString("D3")));
 		Assert.True(GameStart.RunUntil(() => UserItem.IsHave(line.mContentData[0].mContentId)));
 		tapText("TSceneShop", TSceneIds.eTutorialScene.SHOP_6);
+		DataShop.Data gp_up = DataShop.GetShopDataByItemId(DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.TAP_GP_RATE_UP).mId);
+		Assert.Equal(gp_up.mPrice, global.cacheSave.GetPlayLog().mTapGP);
 		Assert.True(GameStart.RunUntil(() => !SceneManager.Search().IsTutorialMode()));
 		Assert.Equal(1, global.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(3)));
 
