@@ -115,14 +115,11 @@ public class EventTests
 		Assert.False(BaseServer.IsSuccess(GameStart.Request(f => MiniGameServer.RequestStartPanelFlip(MiniGameServer.eCostType.GOLD_EGG_PLAY, MiniGameServer.GetPanalFlipInfo().mUseGoldEggCount, f))));
 	}
 
-	/// <summary>The scene asked for in place of the start's, as Unity loads it: its root, tagged SceneRoot, with SceneRoot.</summary>
+	/// <summary>The scene asked for in place of the one standing, as Unity loads it: its root, tagged SceneRoot, with SceneRoot.</summary>
 	private static GameObject scene(string name)
 	{
-		SceneManager.Search().ChangeScene(name);
-		UnityEngine.Object.Destroy(GameObject.Find("StartScene"));
-		GameObject root = new GameObject(name);
-		root.tag = "SceneRoot";
-		FirstScene.child(root, "Camera(00)Main/2DOpacity");
+		GameObject opacity;
+		GameObject root = GameStart.Scene(name, "Camera(00)Main/2DOpacity", out opacity);
 		root.AddComponent<SceneRoot>();
 		return root;
 	}

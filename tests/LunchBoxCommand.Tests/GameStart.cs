@@ -67,17 +67,27 @@ public static class GameStart
 	}
 
 	/// <summary>
-	/// A scene loaded in place of the scene before, as Unity loads it: its root (tagged SceneRoot,
-	/// named after the scene) holding its manager at manager_path, for the caller to build on.
+	/// The root of a scene loaded in place of the one standing, as Unity loads it: the scene before
+	/// gone, the new root tagged SceneRoot and named after the scene, for the caller to build on.
 	/// </summary>
-	public static GameObject Scene(string name, string manager_path, out GameObject manager)
+	public static GameObject LoadScene(string name)
 	{
-		SceneManager.Search().ChangeScene(name);
 		GameObject before = GameObject.FindGameObjectWithTag("SceneRoot");
 		UnityEngine.Object.Destroy(before);
 		RunUntil(() => before == null);
 		GameObject root = new GameObject(name);
 		root.tag = "SceneRoot";
+		return root;
+	}
+
+	/// <summary>
+	/// A scene changed to and loaded (LoadScene), its root holding its manager at manager_path, for
+	/// the caller to build on.
+	/// </summary>
+	public static GameObject Scene(string name, string manager_path, out GameObject manager)
+	{
+		SceneManager.Search().ChangeScene(name);
+		GameObject root = LoadScene(name);
 		manager = FirstScene.child(root, manager_path);
 		return root;
 	}

@@ -21,15 +21,12 @@ public class LunchBoxTests
 	{
 		GameStart.NewDevice();
 		GameStart.Start();
-		SceneManager.Search().ChangeScene("LunchBox");
-		Object.Destroy(GameObject.Find("StartScene"));
+		GameObject manager;
+		GameObject root = GameStart.Scene("LunchBox", "LunchBoxManager", out manager);
 
 		GameObject camera = new GameObject("Main Camera");
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
-		GameObject root = new GameObject("LunchBox");
-		root.tag = "SceneRoot";
-		GameObject manager = child(root, "LunchBoxManager");
 		manager.transform.localScale = new Vector3(1f / 640f, 1f / 640f, 1f);
 		GameObject box = child(manager, "LunchBox");
 		box.AddComponent<UISprite>();

@@ -195,10 +195,7 @@ public class TitleOptionTests
 	/// <summary>The scene asked for in place of the one standing: its root, tagged and named as the scene, with a SceneRoot.</summary>
 	private static GameObject loadScene(string scene_name)
 	{
-		Object.Destroy(GameObject.FindGameObjectWithTag("SceneRoot"));
-		Engine.RunFrame(1.0f / 30.0f);
-		GameObject root = new GameObject(scene_name);
-		root.tag = "SceneRoot";
+		GameObject root = GameStart.LoadScene(scene_name);
 		root.AddComponent<SceneRoot>();
 		return root;
 	}

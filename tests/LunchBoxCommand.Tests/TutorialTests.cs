@@ -21,12 +21,7 @@ public class TutorialTests
 	/// </summary>
 	internal static GameObject home()
 	{
-		GameObject before = GameObject.FindGameObjectWithTag("SceneRoot");
-		Object.Destroy(before);
-		Assert.True(GameStart.RunUntil(() => before == null));
-
-		GameObject root = new GameObject("Home");
-		root.tag = "SceneRoot";
+		GameObject root = GameStart.LoadScene("Home");
 		child(root, "Kitchen").tag = "ScreenPanel";
 		child(root, "Kitchen/Camera(00)Main").tag = "MainCamera";
 		GameObject table = child(root, KITCHEN + "/EggTable");
