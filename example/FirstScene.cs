@@ -43,6 +43,7 @@ public static class FirstScene
 		child(header_panel, "Footer/HomeButton");
 		child(header_panel, "Footer/ReloadHomeButton");
 		child(header_panel, "Header/BGBottom/Line/PR");
+		child(header_panel, "CaptureDecoObjParent");
 
 		GameObject blinder_panel	= child(ui_root, "Camera(90)Blinder/Panel(90)Blinder");
 		blinder_panel.tag			= "BlinderPanel";
@@ -50,7 +51,8 @@ public static class FirstScene
 		child(blinder_panel, "TapEffectAttach");
 		GameObject ab_panel			= child(ui_root, "Camera(90)Blinder/Panel(88)AssetBundle");
 		GameObject connection_panel	= child(ui_root, "Camera(90)Blinder/Panel(85)Connection");
-		child(connection_panel, "InputStealer");
+		// The connection panel's input stealer stands off while no request runs.
+		child(connection_panel, "InputStealer").SetActive(false);
 
 		GameObject start_scene		= new GameObject("StartScene");
 		start_scene.tag				= "SceneRoot";

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: plays animation states. There are no clips, so a state that is played
 // reaches its end on the next frame; the animator holds the state, parameters and settings it was given.
+// As Unity, an animator plays its controller's default state once it is active and enabled: it too
+// reaches its end on the next frame, with no end event.
 // The animation events at the ends of the clips are art too: the scene that holds the animator names
 // them (SetEndEvent), and the engine sends each when its state ends. So does the controller's default
 // state and the state a played one returns to at its end (SetDefaultState, SetNextState), and a child
@@ -59,11 +61,13 @@ namespace UnityEngine
 		}
 
 		/// Sends the end event of the state played, once, when the state has ended, then goes on to its next state.
+		/// An animator active and enabled for the first time begins its default state.
 		internal void SendEndEvent()
 		{
 			string method;
 			string next;
 			string child;
+			if (mPlayFrame < 0 && isActiveAndEnabled) mPlayFrame = Time.frameCount;
 			if (mEndSent || Time.frameCount <= mPlayFrame) return;
 			mEndSent = true;
 			if (mEndActivates.TryGetValue(mState, out child)) transform.Find(child).gameObject.SetActive(true);

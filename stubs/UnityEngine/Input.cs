@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: the input of the device. There is no device, so nothing is pressed or
-// touched; Down/Up report a change since the previous frame.
+// touched but the keys the host (a test) presses with SetKey; Down/Up report a change since the previous frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -49,6 +49,13 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key)
 		{
 			return !sKeys.Contains(key) && sKeysPrev.Contains(key);
+		}
+
+		/// Not part of Unity's API: the host presses (true) or releases (false) a key of the device.
+		public static void SetKey(KeyCode key, bool down)
+		{
+			if (down) sKeys.Add(key);
+			else sKeys.Remove(key);
 		}
 
 		internal static void EndFrame()

@@ -182,9 +182,11 @@ public class EventTests
 		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => GameDataServer.ReqGameData(g2User.mGuid, f))));
 		Assert.Contains(UserPresent.GetUserPresentDatas(), p => p.mId == reward.mPresentId);
 
-		// The result's share: the screen is captured (the header's PR hidden meanwhile), then the share popup opens.
+		// The result's share: the screen is captured (the header's PR hidden meanwhile, its capture
+		// decoration beside the header), then the share popup opens.
 		tap(parent, "GameResult(Clone)/Buttons/ButtonShare/Sprite");
 		Assert.False(HeaderAccessor.bottom_PR.activeSelf);
+		Assert.NotNull(HeaderAccessor.panelObject.transform.Find("CaptureDecoObjParent/CaptureDeco(Clone)"));
 		PopupDiscoverShare share = openedPopup<PopupDiscoverShare>();
 		Assert.True(HeaderAccessor.bottom_PR.activeSelf);
 		// Closed, it gives the result's buttons back.
@@ -290,17 +292,11 @@ public class EventTests
 		Assert.Equal(count + 1, log.mSoySauceCount);
 	}
 
-	/// <summary>
-	/// The popup of the type open in the scene, once it is open, with the end events of its prefab's
-	/// clips (a placeholder has no clips): Open ends in FinishOpen, Close in DestroySelf.
-	/// </summary>
+	/// <summary>The popup of the type open in the scene, once it is there.</summary>
 	private static T openedPopup<T>() where T : Component
 	{
 		Assert.True(GameStart.RunUntil(() => UnityEngine.Object.FindObjectOfType<T>() != null));
-		T popup = UnityEngine.Object.FindObjectOfType<T>();
-		popup.GetComponent<Animator>().SetEndEvent("Open", "FinishOpen");
-		popup.GetComponent<Animator>().SetEndEvent("Close", "DestroySelf");
-		return popup;
+		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
 	[Fact]

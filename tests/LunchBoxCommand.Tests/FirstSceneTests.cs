@@ -70,21 +70,19 @@ public class FirstSceneTests
 	{
 		GameStart.NewDevice();
 		GameStart.Start();
-		PopupController prefab = Resources.Load<PopupController>("Panels/PopupController");
+		PopupController prefab = Resources.Load<PopupController>("Panels/PopupCommon");
 		PopupController parent = prefab.OpenAndGetInstance().GetComponent<PopupController>();
 		SceneRoot scene_root = parent.scene;
 
 		parent.Close();
 		GameObject child = prefab.OpenByChildAndGetInstance();
-		// The end of the parent's close clip.
-		parent.DestroySelf();
-		GameStart.RunUntil(() => parent == null);
+		Assert.True(GameStart.RunUntil(() => parent == null));
 
 		Assert.True(child != null);
 		Assert.True(scene_root.IsOpenPopup());
 
 		child.GetComponent<PopupController>().Close();
-		child.GetComponent<PopupController>().DestroySelf();
+		Assert.True(GameStart.RunUntil(() => child == null));
 		Assert.False(scene_root.IsOpenPopup());
 	}
 }

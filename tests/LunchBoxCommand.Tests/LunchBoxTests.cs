@@ -15,9 +15,10 @@ public class LunchBoxTests
 
 	/// <summary>
 	/// A new user's game started, then the lunch-box scene loaded: its root with the objects
-	/// LunchBoxManager and the share panel find by name, run until the scene has initialised.
+	/// LunchBoxManager and the share panel find by name, run until the scene has initialised and the
+	/// help offered at the first visit has been declined, or taken and played to its end.
 	/// </summary>
-	private static LunchBoxManager openLunchBox()
+	private static LunchBoxManager openLunchBox(bool help = false)
 	{
 		GameStart.NewDevice();
 		GameStart.Start();
@@ -62,8 +63,15 @@ public class LunchBoxTests
 		SceneLunchBox scene = root.AddComponent<SceneLunchBox>();
 
 		Assert.True(GameStart.RunUntil(() => scene.IsLoaded));
-		// The first visit offers the help: declined.
-		tap(opened<PopupCommon>(), "YesNo/ButtonNo");
+		tap(opened<PopupCommon>(), help ? "YesNo/ButtonYes" : "YesNo/ButtonNo");
+		if (help)
+		{
+			// The help's steps play out by themselves; its end saves the help's flag and leaves the tutorial.
+			UILabel text = Object.FindObjectOfType<TSceneLunchboxHelp>().transform.Find("Camera(70)Main/2DOpacity/Panel(71)pop/Anim/Explain/LabelExplain").GetComponent<UILabel>();
+			Assert.True(GameStart.RunUntil(() => !SceneManager.Search().IsTutorialMode()));
+			Assert.Equal(StaticDataLoader.GetTutorialById((int)TSceneIds.eTutorialScene.LUNCHBOX_HELP_2).text, text.text);
+			Assert.Equal(1, CacheSave.Instance.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_LUNCHBOX_HELP_END)));
+		}
 		Assert.True(GameStart.RunUntil(() => !root.GetComponent<SceneRoot>().IsOpenPopup()));
 		return LunchBoxManager.GetInstance();
 	}
@@ -74,16 +82,11 @@ public class LunchBoxTests
 		return manager.GetComponentsInChildren<FoodIcon>().First(i => i.foodId == id);
 	}
 
-	/// <summary>
-	/// The popup of the type once it has opened; a placeholder has no clips, so its open and close
-	/// end as the prefab's clip events end them.
-	/// </summary>
+	/// <summary>The popup of the type once it has opened.</summary>
 	private static T opened<T>() where T : Component
 	{
 		Assert.True(GameStart.RunUntil(() => Object.FindObjectOfType<T>() != null));
 		T popup = Object.FindObjectOfType<T>();
-		popup.GetComponent<Animator>().SetEndEvent("Open", "FinishOpen");
-		popup.GetComponent<Animator>().SetEndEvent("Close", "DestroySelf");
 		Assert.True(GameStart.RunUntil(popup.GetComponent<PopupController>().IsIdle));
 		return popup;
 	}
@@ -113,7 +116,7 @@ public class LunchBoxTests
 	[Fact]
 	public void EditorPlacesMovesScalesDeletesChangesTheBoxUndoesAndSavesToASlot()
 	{
-		LunchBoxManager manager = openLunchBox();
+		LunchBoxManager manager = openLunchBox(true);
 		LunchBoxUndo undo = LunchBoxUndo.GetInstance();
 		Assert.Equal(Constants.LUNCHBOX_BOX_INIT_ID, manager.selectingBoxId);
 

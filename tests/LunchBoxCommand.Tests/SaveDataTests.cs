@@ -51,11 +51,11 @@ public class SaveDataTests
 		try
 		{
 			StandInStore.paysPurchases = true;
-			// The gold-egg button as PopupPurchase lists it, tapped once the popup is open.
-			PopupPurchase popup = new GameObject("PopupPurchase").AddComponent<PopupPurchase>();
-			popup.FinishOpen();
-			ButtonPurchaseItem button = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Scenes/Shop/ButtonPurchaseItem"))).GetComponent<ButtonPurchaseItem>();
-			button.Init(popup, product);
+			// The first gold-egg button PopupPurchase lists, tapped once the popup is open.
+			PopupPurchase popup = Resources.Load<PopupController>("Panels/PopupPurchase").OpenByChildAndGetInstance().GetComponent<PopupPurchase>();
+			popup.Init(null);
+			Assert.True(GameStart.RunUntil(popup.IsIdle));
+			ButtonPurchaseItem button = popup.GetComponentInChildren<ButtonPurchaseItem>();
 			int bought = sServer.Calls.Count;
 			button.SendMessage("OnClick");
 			Assert.True(GameStart.RunUntil(() => GameStart.CallCount("payment/buy_jewel", bought) == 1));

@@ -71,23 +71,19 @@ public class SceneTests
 	}
 
 	[Fact]
-	public void APopupOpenedThroughTheSceneRootIsOpenUntilItCloses()
+	public void ACommonPopupOpenedThroughTheSceneRootIsOpenUntilItsOkClosesIt()
 	{
 		SceneRoot root = createScene("Home");
-		PopupPresent prefab = new GameObject("PopupPresent").AddComponent<PopupPresent>();
 		bool closed = false;
 
-		GameObject go = prefab.OpenByChildAndGetInstance();
-		PopupPresent popup = go.GetComponent<PopupPresent>();
-		popup.Init(() => closed = true);
+		PopupCommon popup = PopupCommon.Open(PopupCommon.eType.OK, "title", "message", () => closed = true);
 		Assert.True(root.IsOpenPopup());
+		Assert.True(GameStart.RunUntil(popup.GetComponent<PopupController>().IsIdle));
 
-		popup.Close();
-		// The end of the popup's close animation.
-		popup.DestroySelf();
-
-		Assert.False(root.IsOpenPopup());
+		EventDelegate.Execute(popup.transform.Find("TransformObject/ButtonRoot/OK/ButtonOK").GetComponent<UIButton>().onClick);
 		Assert.True(closed);
+		Assert.True(GameStart.RunUntil(() => popup == null));
+		Assert.False(root.IsOpenPopup());
 	}
 
 	[Fact]
@@ -99,7 +95,8 @@ public class SceneTests
 		GameObject child_popup = root.OpenPopup("PopupPresent", true);
 		Assert.Same(parent.transform, child_popup.transform.parent);
 
-		child_popup.GetComponent<PopupController>().DestroySelf();
+		child_popup.GetComponent<PopupController>().Close();
+		Assert.True(GameStart.RunUntil(() => child_popup == null));
 		Assert.True(root.IsOpenPopup());
 
 		root.ClosePopupAll();

@@ -14,19 +14,28 @@ public class TitleOptionTests
 	private static readonly GameServer sServer = TestSettings.Server;
 
 	[Fact]
-	public void TitleTapWithTheAgreementAcceptedAsksForHomeAndTheAcceptanceIsBackAfterARestart()
+	public void TitleBackKeyAsksToQuitAndATapWithTheAgreementAcceptedAsksForHomeAndTheAcceptanceIsBackAfterARestart()
 	{
 		GameStart.NewDevice();
 		GlobalObject global = GameStart.Start();
-		GameObject gudetama = FirstScene.child(loadScene("Title"), "Gudetama");
+		GameObject title = loadScene("Title");
+		title.AddComponent<TitleManager>();
+		GameObject gudetama = FirstScene.child(title, "Gudetama");
 		gudetama.AddComponent<Animator>();
 		gudetama.AddComponent<BoxCollider>();
 
+		// The back key, once the title stands with no input blocked, opens the quit popup; No closes it.
+		Assert.True(GameStart.RunUntil(() => !global.blinderPanel.inputStealer.activeSelf && !global.connectionPanel.inputStealer.activeSelf));
+		Input.SetKey(KeyCode.Escape, true);
+		Engine.RunFrame(1.0f / 30.0f);
+		Input.SetKey(KeyCode.Escape, false);
+		PopupQuitNonAd quit = null;
+		Assert.True(GameStart.RunUntil(() => (quit = Object.FindObjectOfType<PopupQuitNonAd>()) != null && quit.IsIdle()));
+		quit.OnClickNo();
+		Assert.True(GameStart.RunUntil(() => quit == null));
+
 		gudetama.AddComponent<TapStart>().BootNextScene();
-		PopupAgreement popup = Object.FindObjectOfType<PopupAgreement>();
-		popup.OnAgree();
-		// The end of the popup's close animation.
-		popup.DestroySelf();
+		Object.FindObjectOfType<PopupAgreement>().OnAgree();
 
 		Assert.True(GameStart.RunUntil(() => EngineScenes.requestedScenes.Contains("Home")));
 		global = GameStart.Start();
@@ -53,12 +62,10 @@ public class TitleOptionTests
 
 		setting.SendMessage("OnClick");
 		PopupOptionSetting popup = Object.FindObjectOfType<PopupOptionSetting>();
-		// The end of the popup's open animation.
-		popup.FinishOpen();
 		popup.transform.Find("TransformObject/BGM/Slider").GetComponent<UISlider>().value = 0.25f;
 		Assert.True(GameStart.RunUntil(() => global.cacheSave.GetConfig().mSoundVolumeBgm == 0.25f));
 		popup.Close();
-		Engine.RunFrame(1.0f / 30.0f);
+		Assert.True(GameStart.RunUntil(() => popup == null));
 
 		global = GameStart.Start();
 		Assert.Equal(0.25f, global.cacheSave.GetConfig().mSoundVolumeBgm);

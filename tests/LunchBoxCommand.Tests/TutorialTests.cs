@@ -167,9 +167,6 @@ public class TutorialTests
 		tapText("TSceneCookingCookStart");
 		PopupCookingStart start = null;
 		Assert.True(GameStart.RunUntil(() => (start = root.GetComponentInChildren<PopupCookingStart>()) != null && start.isFinishLoad));
-		// The ends of the popup's open and close clips.
-		start.GetComponent<Animator>().SetEndEvent("Open", "FinishOpen");
-		start.GetComponent<Animator>().SetEndEvent("Close", "DestroySelf");
 		start.TapStartCooking();
 
 		// The tutorial's cooking ends at once on the server; the player taps the finished pot.
