@@ -87,28 +87,22 @@ namespace ServerStandIn
 		}
 
 		/// <summary>
-		/// The achievements the client counts (UserAchieve.CheckClientClearAchieve): the play log added
-		/// to their counts, each one reached cleared and its present put in the box.
+		/// The achievements the client counts (UserAchieve.CheckClientClearAchieve): the play log
+		/// counted (applyPlayLog), each one reached cleared and its present put in the box.
 		/// </summary>
 		private JsonObject clearClientAchieve(Dictionary<string, string> form)
 		{
 			UserState user = findUser(form);
 			if (user == null) return result(FAILED);
-			JsonObject data = user.mUserData;
-			int total_gp = intOf(data, "mTotalGp"), taps = intOf(data, "mTapCnt"), soy_sauce = intOf(data, "mSaySauceCnt");
 			applyPlayLog(user, form);
-			total_gp = intOf(data, "mTotalGp") - total_gp;
-			taps = intOf(data, "mTapCnt") - taps;
-			soy_sauce = intOf(data, "mSaySauceCnt") - soy_sauce;
+			JsonObject data = user.mUserData;
 			JsonObject table_egg = findRow(userList(user, "user_egg"), "mEggId", intOf(data, "mTableEggId"));
-			if (table_egg != null) table_egg["mTapCount"] = intOf(table_egg, "mTapCount") + taps;
 
 			JsonArray rows = achieveList(user);
 			foreach (JsonNode achieve in master("list_data_achieve", "data_achieve"))
 			{
 				JsonObject row = findRow(rows, "mAchieveId", intOf(achieve, "mId"));
-				// デイリーはレベルが開放レベルに届くまで数えない
-				if ((bool?)row["mIsClear"] == true || (intOf(achieve, "mCategory") == 2 && intOf(data, "mLevel") < intOf(mGameData["game_ctrl"], "mDailyAchieveOpenLevel"))) continue;
+				if (!isAchieveCounted(user, achieve)) continue;
 				int value = intOf(achieve, "mConditionValue");
 				bool is_table_egg = table_egg != null && intOf(achieve, "mCondition") == intOf(table_egg, "mEggId");
 				int count = intOf(row, "mCount");
@@ -118,13 +112,10 @@ namespace ServerStandIn
 					string gp = intOf(data, "mGp").ToString();
 					count = (value.ToString().Length == 1 && gp.Length >= 6 && gp == new string(value.ToString()[0], gp.Length)) ? value : 0;
 					break;
-				case 13: case 110: count += soy_sauce; break;
-				case 111: count += total_gp; break;
+				case 13: case 110: case 111: case 112: case 113: break;	// 遊びのログで数えた (applyPlayLog)
 				case 14: count = intOf(data, "mTotalGp"); break;
 				case 15: count = intOf(data, "mTapCnt"); break;
-				case 112: count += taps; break;
 				case 16: count = is_table_egg ? intOf(table_egg, "mTapCount") : count; break;
-				case 113: count += is_table_egg ? taps : 0; break;
 				case 25:	// 改造アイテムの数
 					count = 0;
 					foreach (JsonNode item in userList(user, "user_item"))

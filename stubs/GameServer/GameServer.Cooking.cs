@@ -42,8 +42,7 @@ namespace ServerStandIn
 		{
 			UserState user = findUser(form);
 			if (user == null) return result(FAILED);
-			JsonObject kept = user.mUserData.DeepClone().AsObject();
-			applyPlayLog(user, form);
+			JsonObject kept = applyPlayLog(user, form);
 
 			JsonObject recipe = findRow(master("list_data_recipe", "data_recipe"), "mId", intField(form, "recipe_id"));
 			JsonObject recipe_egg = recipeEgg(intOf(recipe, "mId"), intField(form, "recipe_egg_id"));
@@ -76,8 +75,7 @@ namespace ServerStandIn
 		{
 			UserState user = findUser(form);
 			if (user == null) return result(FAILED);
-			JsonObject kept = user.mUserData.DeepClone().AsObject();
-			applyPlayLog(user, form);
+			JsonObject kept = applyPlayLog(user, form);
 
 			JsonObject cookware = userCookware(user, form);
 			if (cookware == null || intOf(cookware, "mStatus") != COOKING) return refused(user, kept);
@@ -120,14 +118,14 @@ namespace ServerStandIn
 
 		/// <summary>
 		/// Cooking finish: the egg made is the cooked one for a success, else one of the recipe's eggs of
-		/// that roulette type; its make count and GP are given. Past the leave limit only a failure is taken.
+		/// that roulette type; its make count and GP are given, and the level raised by one when it is the
+		/// first of that egg. Past the leave limit only a failure is taken.
 		/// </summary>
 		private JsonObject cookingFinish(Dictionary<string, string> form)
 		{
 			UserState user = findUser(form);
 			if (user == null) return result(FAILED);
-			JsonObject kept = user.mUserData.DeepClone().AsObject();
-			applyPlayLog(user, form);
+			JsonObject kept = applyPlayLog(user, form);
 
 			JsonObject cookware = userCookware(user, form);
 			int status = intOf(cookware, "mStatus");
@@ -143,6 +141,8 @@ namespace ServerStandIn
 			}
 
 			int egg_id = intOf(made, "mEggId");
+			// 初めて作ったたまごでレベルアップ
+			if (intOf(findRow(userList(user, "user_egg"), "mEggId", egg_id), "mMakeCount") == 0) user.mUserData["mLevel"] = intOf(user.mUserData, "mLevel") + 1;
 			giveContent(user, 5, egg_id, 1);
 			addEventPoints(user, egg_id);
 			addGp(user, intOf(made, "mGetGp"));
@@ -205,8 +205,7 @@ namespace ServerStandIn
 		{
 			UserState user = findUser(form);
 			if (user == null) return result(FAILED);
-			JsonObject kept = user.mUserData.DeepClone().AsObject();
-			applyPlayLog(user, form);
+			JsonObject kept = applyPlayLog(user, form);
 
 			JsonObject cookware = userCookware(user, form);
 			int status = intOf(cookware, "mStatus");
@@ -227,8 +226,7 @@ namespace ServerStandIn
 		{
 			UserState user = findUser(form);
 			if (user == null) return result(FAILED);
-			JsonObject kept = user.mUserData.DeepClone().AsObject();
-			applyPlayLog(user, form);
+			JsonObject kept = applyPlayLog(user, form);
 
 			JsonObject cookware = userCookware(user, form);
 			int status = intOf(cookware, "mStatus");
@@ -247,8 +245,7 @@ namespace ServerStandIn
 		{
 			UserState user = findUser(form);
 			if (user == null) return result(FAILED);
-			JsonObject kept = user.mUserData.DeepClone().AsObject();
-			applyPlayLog(user, form);
+			JsonObject kept = applyPlayLog(user, form);
 
 			JsonObject recipe = findRow(master("list_data_recipe", "data_recipe"), "mId", intField(form, "resipe_id"));
 			int condition = intOf(recipe?["mCondition"], "mCookingCondition");

@@ -314,29 +314,55 @@ namespace ServerStandIn
 		}
 
 		/// <summary>
-		/// The play log (json_gp_data) added to the kept user before anything else: GP, total GP and
-		/// the counters. The client clears its log when the reply is a success.
+		/// The play log (json_gp_data) added to the kept user before anything else: GP, total GP,
+		/// the counters, the table egg's taps and the achievements that count them. The client clears
+		/// its log when the reply is a success. What the user was before, for refused.
 		/// </summary>
-		private static void applyPlayLog(UserState user, Dictionary<string, string> form)
+		private JsonObject applyPlayLog(UserState user, Dictionary<string, string> form)
 		{
+			JsonObject kept = new JsonObject { ["user_data"] = user.mUserData.DeepClone(), ["lists"] = user.mLists.DeepClone() };
 			string json = field(form, "json_gp_data");
-			if (json.Length == 0) return;
+			if (json.Length == 0) return kept;
 			JsonNode log = JsonNode.Parse(json);
 			int gp = intOf(log, "mTapGP") + intOf(log, "mVoiceGp") + intOf(log, "mSpVoiceGp") + intOf(log, "mSoySauceGP") + intOf(log, "mSmokeGP");
+			int taps = intOf(log, "mTapCount"), soy_sauce = intOf(log, "mSoySauceCount");
 			JsonObject data = user.mUserData;
 			data["mGp"] = intOf(data, "mGp") + gp;
 			data["mTotalGp"] = intOf(data, "mTotalGp") + gp;
-			data["mTapCnt"] = intOf(data, "mTapCnt") + intOf(log, "mTapCount");
+			data["mTapCnt"] = intOf(data, "mTapCnt") + taps;
 			data["mVoiceCnt"] = intOf(data, "mVoiceCnt") + intOf(log, "mVoiceCount");
 			data["mSpVoiceCnt"] = intOf(data, "mSpVoiceCnt") + intOf(log, "mSpVoiceCount");
-			data["mSaySauceCnt"] = intOf(data, "mSaySauceCnt") + intOf(log, "mSoySauceCount");
+			data["mSaySauceCnt"] = intOf(data, "mSaySauceCnt") + soy_sauce;
 			data["mSmokeCnt"] = intOf(data, "mSmokeCnt") + intOf(log, "mSmokeCount");
+			JsonObject table_egg = findRow(userList(user, "user_egg"), "mEggId", intOf(data, "mTableEggId"));
+			if (table_egg != null) table_egg["mTapCount"] = intOf(table_egg, "mTapCount") + taps;
+
+			// 遊びのログで数える実績 (クリアは achievement/clear_client_achieve で)
+			foreach (JsonNode achieve in master("list_data_achieve", "data_achieve"))
+			{
+				int type = intOf(achieve, "mType");
+				bool is_table_egg = table_egg != null && intOf(achieve, "mCondition") == intOf(table_egg, "mEggId");
+				int add = (type == 13 || type == 110) ? soy_sauce : type == 111 ? gp : (type == 112 || (type == 113 && is_table_egg)) ? taps : 0;
+				if (add == 0 || !isAchieveCounted(user, achieve)) continue;
+				JsonObject row = achieveRow(user, achieve);
+				row["mCount"] = intOf(row, "mCount") + add;
+			}
+			return kept;
 		}
 
-		/// <summary>FAILED, the user data put back as before the play log (the client keeps its log).</summary>
+		/// <summary>Whether an achievement still counts: not cleared, and a daily one only from the level that opens them.</summary>
+		private bool isAchieveCounted(UserState user, JsonNode achieve)
+		{
+			JsonObject row = findRow(userList(user, "user_achieve"), "mAchieveId", intOf(achieve, "mId"));
+			if (row != null && (bool?)row["mIsClear"] == true) return false;
+			return intOf(achieve, "mCategory") != 2 || intOf(user.mUserData, "mLevel") >= intOf(mGameData["game_ctrl"], "mDailyAchieveOpenLevel");
+		}
+
+		/// <summary>FAILED, the user put back as before the play log (the client keeps its log).</summary>
 		private static JsonObject refused(UserState user, JsonObject kept)
 		{
-			user.mUserData = kept;
+			user.mUserData = kept["user_data"].DeepClone().AsObject();
+			user.mLists = kept["lists"].DeepClone().AsObject();
 			return result(FAILED);
 		}
 
@@ -536,6 +562,11 @@ namespace ServerStandIn
 			foreach (KeyValuePair<string, JsonNode> list in user.mLists)
 			{
 				res[list.Key] = list.Value.DeepClone();
+			}
+			// お知らせのプレゼントはこのユーザーが受け取ったかどうか
+			foreach (JsonNode info in res["data_information"].AsArray())
+			{
+				info["mIsReceived"] = user.mReceivedInfoPresents.Contains(intOf(info, "mPresentId"));
 			}
 			return res;
 		}

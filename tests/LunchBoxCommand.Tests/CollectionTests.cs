@@ -123,6 +123,19 @@ public class CollectionTests
 		AchievementSlot cleared = Assert.Single(slots, s => s.IsClear());
 		Assert.Equal(DataAchieve.GetAchieveDataById(4001).mDispId.ToString("D4"), Common.ComponentFindChild<UILabel>(cleared.gameObject, "Button/Number/Value").text);
 		Assert.True(cleared.transform.Find("Button/Slider/Clear").gameObject.activeSelf);
+
+		// Soy sauce counts toward 4002 (3 soy sauces) once, wherever its play log goes: 2 with the
+		// clear, 1 with another request; the rows fetched again, the client asks for its clear.
+		for (int i = 0; i < 2; i++) global.cacheSave.AddGpPlayLogSoySauce(10);
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => AchieveServer.RequestClientAchieveClear(done))));
+		Assert.False(UserAchieve.IsAchieveClear(4002));
+		global.cacheSave.AddGpPlayLogSoySauce(10);
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => EggServer.RequestSetTableEgg(0, done))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => AchieveServer.RequestUserAchieveDatas(done))));
+		Assert.True(UserAchieve.CheckClientClearAchieve(global.cacheSave));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => AchieveServer.RequestClientAchieveClear(done))));
+		Assert.True(UserAchieve.IsAchieveClear(4002));
+		Assert.Equal(2, UserPresent.GetUserPresentDatas().Count);
 	}
 
 	[Fact]

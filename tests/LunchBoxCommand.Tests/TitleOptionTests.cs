@@ -91,21 +91,37 @@ public class TitleOptionTests
 	{
 		GameStart.NewDevice();
 		GameStart.Start();
+		int gold_egg = g2User.GetUserData().mGoldEgg;
+		// The first announcement carries a present (3 gold eggs).
 		DataInformation.Data info = DataInformation.GetInformationDatas()[0];
-		GameObject popup = Resources.Load<PopupController>("Panels/PopupOptionInformation").OpenByChildAndGetInstance();
-		popup.GetComponent<PopupOptionInformation>().Init(false, false);
-		OptionInformation row = null;
-		Assert.True(GameStart.RunUntil(() => (row = popup.GetComponentInChildren<OptionInformation>()) != null));
+		GameObject popup;
+		OptionInformation row = informationRow(out popup);
 		Assert.Equal(info.mTitle, Common.ComponentFindChild<UILabel>(row.gameObject, "Title").text);
+		Assert.False(row.transform.Find("RecievedIcon").gameObject.activeSelf);
 
 		row.OnClickInformationDetail();
 		PopupInformationDetail detail = Object.FindObjectOfType<PopupInformationDetail>();
 
 		Assert.Equal(info.mTitle, detail.labelTitle.text);
 		Assert.Contains(info.mDescription, detail.labelText.text);
+
+		// Its present received from the detail, once: the row shows it received, the server refuses it again.
+		detail.OnClickPresent();
+		Assert.True(GameStart.RunUntil(() => Object.FindObjectOfType<PopupPresent>() != null));
+		Assert.Equal(gold_egg + 3, g2User.GetUserData().mGoldEgg);
+		Assert.True(row.transform.Find("RecievedIcon").gameObject.activeSelf);
+		Assert.False(BaseServer.IsSuccess(GameStart.Request(done => PresentServer.RequestRecievePresent(info.mPresentId, PresentServer.eREQUEST_TYPE.INFORMATION, done))));
+		Assert.Equal(gold_egg + 3, g2User.GetUserData().mGoldEgg);
+
+		BackButtonDispatcher.PopAndExecute();
+		Assert.True(GameStart.RunUntil(() => Object.FindObjectOfType<PopupPresent>() == null));
 		detail.OnClickClose();
 		Assert.True(GameStart.RunUntil(() => detail == null));
 		Assert.Equal(PopupOptionInformation.eState.IDLE, popup.GetComponent<PopupOptionInformation>().GetState());
+
+		// After a restart its row shows it received.
+		GameStart.Start();
+		Assert.True(informationRow(out popup).transform.Find("RecievedIcon").gameObject.activeSelf);
 	}
 
 	[Fact]
@@ -198,6 +214,17 @@ public class TitleOptionTests
 		GameObject root = GameStart.LoadScene(scene_name);
 		root.AddComponent<SceneRoot>();
 		return root;
+	}
+
+	/// <summary>The announcement list opened: its first row.</summary>
+	private static OptionInformation informationRow(out GameObject popup)
+	{
+		popup = Resources.Load<PopupController>("Panels/PopupOptionInformation").OpenByChildAndGetInstance();
+		popup.GetComponent<PopupOptionInformation>().Init(false, false);
+		OptionInformation row = null;
+		GameObject list = popup;
+		Assert.True(GameStart.RunUntil(() => (row = list.GetComponentInChildren<OptionInformation>()) != null));
+		return row;
 	}
 
 	/// <summary>Taps a button of a popup once its Start has set the button.</summary>
