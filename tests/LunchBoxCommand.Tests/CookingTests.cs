@@ -24,11 +24,21 @@ public class CookingTests
 		return UserCookware.GetUserCookWareDataById(COOKWARE_ID);
 	}
 
+	/// <summary>A cooking from its start to the cookware free again, its time cut with a gold egg.</summary>
+	private static void cook(int recipe_id, int egg_id, DataRecipeEgg.eROULLETE_TYPE roulette_type)
+	{
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingStart(recipe_id, egg_id, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingShortening(COOKWARE_ID, 1, cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingFinish(COOKWARE_ID, (int)roulette_type, "[]", cb))));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingStateUpdate(COOKWARE_ID, 0, cb))));
+	}
+
 	[Fact]
 	public void CookingFromStartToTheEggOnTheTable()
 	{
-		startWithGoldEggs();
+		GlobalObject global = startWithGoldEggs();
 		int gold_egg = g2User.GetUserData().mGoldEgg;
+		int level = g2User.GetUserData().mLevel;
 
 		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingStart(1, 1, cb))));
 		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.COOKING, cookware().mStatus);
@@ -44,10 +54,28 @@ public class CookingTests
 		Assert.Equal(DataRecipeEgg.GetRecipeEggDataById(1).mGetGp, g2User.GetUserData().mGp);
 		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.COOKING_FINISH, cookware().mStatus);
 		Assert.Equal(1, cookware().mCookData.mCreateEggId);
+		// The first of an egg raises the level by one.
+		Assert.Equal(level + 1, g2User.GetUserData().mLevel);
 
 		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingStateUpdate(COOKWARE_ID, 1, cb))));
 		Assert.Equal(1, g2User.GetUserData().mTableEggId);
 		Assert.Equal((int)UserCookware.eCOOKWARE_STATE.COOK_WAIT, cookware().mStatus);
+
+		// The same egg again does not; three eggs more made for the first time bring the level that
+		// opens the daily challenges: the play log's GP then clears the daily one.
+		cook(1, 1, DataRecipeEgg.eROULLETE_TYPE.SUCCESS);
+		Assert.Equal(2, UserEgg.GetMadeCount(1));
+		Assert.Equal(level + 1, g2User.GetUserData().mLevel);
+		global.cacheSave.AddGpPlayLogTap(DataRecipe.GetRecipeDataById(2).mCondition.mCookingConditionValue + DataRecipeEgg.GetRecipeEggDataById(2).mNeedGp);
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestBuyRecipe(2, cb))));
+		cook(1, 6, DataRecipeEgg.eROULLETE_TYPE.SUCCESS);
+		cook(1, 1, DataRecipeEgg.eROULLETE_TYPE.FAILURE);
+		cook(2, 2, DataRecipeEgg.eROULLETE_TYPE.SUCCESS);
+		Assert.Equal(GameCtrl.GetData().mDailyAchieveOpenLevel, g2User.GetUserData().mLevel);
+		global.cacheSave.AddGpPlayLogTap(DataAchieve.GetAchieveDataById(4003).mConditionValue);
+		Assert.True(UserAchieve.CheckClientClearAchieve(global.cacheSave));
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => AchieveServer.RequestClientAchieveClear(cb))));
+		Assert.True(UserAchieve.IsAchieveClear(4003));
 	}
 
 	[Fact]
