@@ -92,6 +92,26 @@ public class CollectionTests
 		Assert.True(BaseServer.IsSuccess(GameStart.Request(done => AchieveServer.RequestClientAchieveClear(done))));
 		Assert.Single(UserPresent.GetUserPresentDatas());
 
+		// The first clear's announce, over the discover popup (the cooking's end reserves it and
+		// opens the popup), unlocks the challenges: its close opens the challenge induction, and the
+		// next home shows the trophy.
+		string unlock = StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.CHALLENGE_FIRST_CLEAR);
+		Assert.Equal(0, global.cacheSave.GetFlagValue(unlock));
+		global.userAnnounce.ReserveAnnounce(CacheSave.eAnnounceType.ACHIEVEMENT_CLEAR, 4001);
+		PopupDiscover discover = Resources.Load<PopupDiscover>("Panels/PopupDiscover").OpenByChildAndGetInstance().GetComponent<PopupDiscover>();
+		PopupAnnounceAchievement announce = null;
+		Assert.True(GameStart.RunUntil(() =>
+		{
+			discover.ClickCloseButton();
+			return (announce = UnityEngine.Object.FindObjectOfType<PopupAnnounceAchievement>()) != null;
+		}));
+		Assert.True(GameStart.RunUntil(() => global.cacheSave.GetFlagValue(unlock) == 1));
+		announce.Close();
+		Assert.True(GameStart.RunUntil(() => GameObject.Find("TSceneChallengeInductionStart") != null));
+		GameObject trophy = TutorialTests.home().transform.Find(TutorialTests.KITCHEN + "/ObjectTrophy").gameObject;
+		trophy.SetActive(false);	// as the scene holds it, until the home shows it
+		Assert.True(GameStart.RunUntil(() => trophy.activeSelf));
+
 		// The achievement scene: a slot a shown achievement, the cleared one marked.
 		GameObject manager;
 		GameObject root = GameStart.Scene("Achievement", "Camera(00)Main/2DOpacity/Panel(00)back/AchievementManager", out manager);
