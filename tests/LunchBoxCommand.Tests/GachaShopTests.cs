@@ -103,6 +103,21 @@ public class GachaShopTests
 		Assert.True(GameStart.RunUntil(() => global.userGacha.gachaResults.Count == 2));
 		Assert.Equal(20 - 2 * course.price_gold_egg, g2User.GetUserData().mGoldEgg);
 		Assert.NotSame(result, drawn(gacha));
+
+		// A 10-draw: each egg shows its prize as its clip ends; the first's result skipped, the
+		// others show by themselves and the result ends, every prize listed.
+		GameStart.ReceivePresent((int)UserPresent.eCONTENT_TYPE.GOLD_EGG, 0, course.price_repetition);
+		gacha = openGacha();
+		track_number = GachaServer.CreateTrackNumber();
+		Assert.True(GameStart.RunUntil(() => GachaServer.CreateTrackNumber() != track_number));
+		gacha.GachaExecute(GachaTypes.eGachaPriceType.REPETITION);
+		drawn(gacha).OnClickSkip();
+		PopupGachaResultRepetition ten = Object.FindObjectOfType<PopupGachaResultRepetition>();
+		Assert.True(GameStart.RunUntil(() => ten.transform.Find("TransformObject/Buttons/ButtonNext").gameObject.activeSelf));
+		Assert.Equal(20 - 2 * course.price_gold_egg, g2User.GetUserData().mGoldEgg);
+		GachaTypes.GachaResultData.Item[] prizes = global.userGacha.gachaResults.Last().items.ToArray();
+		Assert.Equal(course.repetition_num, prizes.Length);
+		Assert.Equal(prizes, ten.GetComponentsInChildren<ResultRepetitionEgg>().Select(e => e.data));
 	}
 
 	[Fact]
