@@ -314,13 +314,18 @@ public class EventTests
 		int from = GameStart.Server.Calls.Count;
 
 		// The home start: the pure ad's banner at the foot, and the interstitial asked for, whose popup opens.
-		TutorialTests.home();
+		GameObject home = TutorialTests.home();
 		PopupPureAdvertisement ad = openedPopup<PopupPureAdvertisement>();
 		Assert.Equal(1, GameStart.CallCount("ad/get_pure_advertisement", from));
 		Assert.Equal(DataPureAd.GetInterStitialPureAdData().mTitle, ad.transform.Find("TransformObject/LabelTitle").GetComponent<UILabel>().text);
 		UISprite banner = GameObject.Find("BannerManager").transform.Find("PureAdBannerAnchor/Banner").GetComponent<UISprite>();
 		Assert.True(banner.gameObject.activeSelf);
 		Assert.Equal(DataPureAd.GetBannerPureAdDatas()[0].mAdId.ToString(), banner.spriteName);
+		// The banner tapped opens its link, with its analytics event.
+		AndroidJavaObject.Clear();
+		banner.SendMessage("OnClick");
+		Assert.Contains(DataPureAd.GetBannerPureAdDatas()[0].mUrl, Application.openedURLs);
+		Assert.Contains(AndroidJavaObject.created, o => o.calls.Any(c => c.methodName == "setKey1" && (string)c.args[0] == "フッターバナークリック"));
 		ad.OnClickClose();
 		Assert.True(GameStart.RunUntil(() => ad == null));
 
@@ -347,5 +352,10 @@ public class EventTests
 		openedPopup<PopupAdMovie>().SendMessage("onTapCancel");
 		Assert.True(GameStart.RunUntil(() => !SceneManager.Search().sceneRoot.IsOpenPopup()));
 		Assert.True(GameStart.RunUntil(() => GameStart.CallCount("ad/movie_ad_log_datas", from) == 2));
+
+		// To the kitchen side: the home's popup banner opens (its network has no ad to show).
+		home.GetComponentInChildren<HomeMoveController>().MoveLeft();
+		PopupAdBanner popup_banner = null;
+		Assert.True(GameStart.RunUntil(() => (popup_banner = UnityEngine.Object.FindObjectOfType<PopupAdBanner>()) != null && popup_banner.IsIdle()));
 	}
 }
