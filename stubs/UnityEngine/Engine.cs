@@ -367,7 +367,23 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(Repoint(item, map));
 				return copy;
 			}
+			// So is a serializable class of the game's (e.g. an EventDelegate, its target the copy's).
+			if (value != null && IsSerializedByValue(value.GetType()))
+			{
+				object copy = Activator.CreateInstance(value.GetType(), true);
+				foreach (FieldInfo f in value.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					f.SetValue(copy, Repoint(f.GetValue(value), map));
+				}
+				return copy;
+			}
 			return value;
+		}
+
+		/// A class that Unity serializes by value: [Serializable], not a delegate, nor the framework's own.
+		internal static bool IsSerializedByValue(Type type)
+		{
+			return type.IsClass && type.Assembly != typeof(object).Assembly && !typeof(Delegate).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false);
 		}
 
 		//---------------------------------------------------------------------

@@ -65,7 +65,8 @@ namespace UnityEngine
 
 		// { "name": ..., "tag": ..., "active": false, "components": [ class names, or { "type": class name,
 		// field: value } for the few values the prefab sets; an object field's value is the path of the
-		// object below this one ], "children": [ the same ] }
+		// object below this one ("path:class" where the field's type leaves the component open), a
+		// serializable class's (or a list of them) its fields as a component's ], "children": [ the same ] }
 		internal static GameObject Build(JsonElement e)
 		{
 			GameObject go = new GameObject(e.GetProperty("name").GetString(), false);
@@ -96,23 +97,43 @@ namespace UnityEngine
 			}
 			foreach (KeyValuePair<Component, JsonElement> component in values)
 			{
-				foreach (JsonProperty value in component.Value.EnumerateObject())
-				{
-					if (value.Name == "type") continue;
-					System.Reflection.FieldInfo field = FindField(component.Key.GetType(), value.Name);
-					Type type = field.FieldType;
-					if (typeof(Object).IsAssignableFrom(type))
-					{
-						GameObject target = go.transform.Find(value.Value.GetString()).gameObject;
-						field.SetValue(component.Key, type == typeof(GameObject) ? target : (object)target.GetComponent(type));
-					}
-					else
-					{
-						field.SetValue(component.Key, type.IsEnum ? Enum.ToObject(type, value.Value.GetInt32()) : value.Value.Deserialize(type));
-					}
-				}
+				SetFields(component.Key, component.Value, go);
 			}
 			return go;
+		}
+
+		private static void SetFields(object target, JsonElement e, GameObject go)
+		{
+			foreach (JsonProperty value in e.EnumerateObject())
+			{
+				if (value.Name == "type") continue;
+				System.Reflection.FieldInfo field = FindField(target.GetType(), value.Name);
+				field.SetValue(target, Value(field.FieldType, value.Value, go));
+			}
+		}
+
+		private static object Value(Type type, JsonElement value, GameObject go)
+		{
+			if (typeof(Object).IsAssignableFrom(type))
+			{
+				string[] path = value.GetString().Split(':');
+				GameObject target = go.transform.Find(path[0]).gameObject;
+				return type == typeof(GameObject) ? target : (object)target.GetComponent(path.Length > 1 ? ComponentType(path[1]) : type);
+			}
+			if (type.IsEnum) return Enum.ToObject(type, value.GetInt32());
+			if (Engine.IsSerializedByValue(type))
+			{
+				object o = Activator.CreateInstance(type, true);
+				SetFields(o, value, go);
+				return o;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && Engine.IsSerializedByValue(type.GetGenericArguments()[0]))
+			{
+				System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(type);
+				foreach (JsonElement item in value.EnumerateArray()) list.Add(Value(type.GetGenericArguments()[0], item, go));
+				return list;
+			}
+			return value.Deserialize(type);
 		}
 
 		private static System.Reflection.FieldInfo FindField(Type type, string name)

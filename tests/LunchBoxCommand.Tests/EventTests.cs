@@ -74,6 +74,12 @@ public class EventTests
 		Assert.True(GameStart.RunUntil(() => (back = attach.Find("EventItem(Clone)/ButtonBack")) != null && back.gameObject.activeInHierarchy));
 		Assert.False(HeaderAccessor.headerObject.activeSelf);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<PopupCommon>());
+		// Its share button captures the screen, then opens the share popup, which closes again.
+		tap(attach, "EventItem(Clone)/ButtonShare");
+		PopupDiscoverShare share = openedPopup<PopupDiscoverShare>();
+		Assert.True(GameStart.RunUntil(share.IsIdle));
+		BackButtonDispatcher.PopAndExecute();
+		Assert.True(GameStart.RunUntil(() => share == null));
 		tap(back, "Sprite");
 		Assert.True(HeaderAccessor.headerObject.activeSelf);
 		Assert.True(GameStart.RunUntil(() => UnityEngine.SceneManagement.SceneManager.requestedScenes.Last() == "Home"));
