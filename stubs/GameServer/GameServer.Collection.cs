@@ -102,7 +102,7 @@ namespace ServerStandIn
 			foreach (JsonNode achieve in master("list_data_achieve", "data_achieve"))
 			{
 				JsonObject row = findRow(rows, "mAchieveId", intOf(achieve, "mId"));
-				if (!isAchieveCounted(user, achieve)) continue;
+				if (!isAchieveCounted(user, row, achieve)) continue;
 				int value = intOf(achieve, "mConditionValue");
 				bool is_table_egg = table_egg != null && intOf(achieve, "mCondition") == intOf(table_egg, "mEggId");
 				int count = intOf(row, "mCount");

@@ -42,7 +42,8 @@ namespace ServerStandIn
 		{
 			UserState user = findUser(form);
 			if (user == null) return result(FAILED);
-			JsonObject kept = applyPlayLog(user, form);
+			JsonObject kept = keep(user);
+			applyPlayLog(user, form);
 
 			JsonObject recipe = findRow(master("list_data_recipe", "data_recipe"), "mId", intField(form, "recipe_id"));
 			JsonObject recipe_egg = recipeEgg(intOf(recipe, "mId"), intField(form, "recipe_egg_id"));
@@ -75,7 +76,8 @@ namespace ServerStandIn
 		{
 			UserState user = findUser(form);
 			if (user == null) return result(FAILED);
-			JsonObject kept = applyPlayLog(user, form);
+			JsonObject kept = keep(user);
+			applyPlayLog(user, form);
 
 			JsonObject cookware = userCookware(user, form);
 			if (cookware == null || intOf(cookware, "mStatus") != COOKING) return refused(user, kept);
@@ -125,7 +127,8 @@ namespace ServerStandIn
 		{
 			UserState user = findUser(form);
 			if (user == null) return result(FAILED);
-			JsonObject kept = applyPlayLog(user, form);
+			JsonObject kept = keep(user);
+			applyPlayLog(user, form);
 
 			JsonObject cookware = userCookware(user, form);
 			int status = intOf(cookware, "mStatus");
@@ -205,7 +208,8 @@ namespace ServerStandIn
 		{
 			UserState user = findUser(form);
 			if (user == null) return result(FAILED);
-			JsonObject kept = applyPlayLog(user, form);
+			JsonObject kept = keep(user);
+			applyPlayLog(user, form);
 
 			JsonObject cookware = userCookware(user, form);
 			int status = intOf(cookware, "mStatus");
@@ -226,7 +230,8 @@ namespace ServerStandIn
 		{
 			UserState user = findUser(form);
 			if (user == null) return result(FAILED);
-			JsonObject kept = applyPlayLog(user, form);
+			JsonObject kept = keep(user);
+			applyPlayLog(user, form);
 
 			JsonObject cookware = userCookware(user, form);
 			int status = intOf(cookware, "mStatus");
@@ -245,7 +250,8 @@ namespace ServerStandIn
 		{
 			UserState user = findUser(form);
 			if (user == null) return result(FAILED);
-			JsonObject kept = applyPlayLog(user, form);
+			JsonObject kept = keep(user);
+			applyPlayLog(user, form);
 
 			JsonObject recipe = findRow(master("list_data_recipe", "data_recipe"), "mId", intField(form, "resipe_id"));
 			int condition = intOf(recipe?["mCondition"], "mCookingCondition");

@@ -158,7 +158,8 @@ namespace ServerStandIn
 			}
 			if (price == null || track_number.Length == 0) return result(FAILED);
 
-			JsonObject before = applyPlayLog(user, form);
+			JsonObject before = keep(user);
+			applyPlayLog(user, form);
 			if (!payGacha(user, course_id, price)) return refused(user, before);
 			int count = intOf(price, "mType") == PRICE_REPETITION ? intOf(price, "mOption") : 1;
 			JsonArray items = new JsonArray();
@@ -265,7 +266,8 @@ namespace ServerStandIn
 			int pay_type = intOf(line, "mPayType");
 			if (line == null || !isShopOpen(user, line) || (pay_type != 1 && pay_type != 2)) return result(FAILED);
 
-			JsonObject before = applyPlayLog(user, form);
+			JsonObject before = keep(user);
+			applyPlayLog(user, form);
 			if (!pay(user, pay_type == 1 ? "mGp" : "mGoldEgg", intOf(line, "mPrice"))) return refused(user, before);
 			foreach (JsonNode content in line["mContentData"].AsArray())
 			{

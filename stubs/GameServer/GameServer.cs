@@ -316,13 +316,12 @@ namespace ServerStandIn
 		/// <summary>
 		/// The play log (json_gp_data) added to the kept user before anything else: GP, total GP,
 		/// the counters, the table egg's taps and the achievements that count them. The client clears
-		/// its log when the reply is a success. What the user was before, for refused.
+		/// its log when the reply is a success.
 		/// </summary>
-		private JsonObject applyPlayLog(UserState user, Dictionary<string, string> form)
+		private void applyPlayLog(UserState user, Dictionary<string, string> form)
 		{
-			JsonObject kept = new JsonObject { ["user_data"] = user.mUserData.DeepClone(), ["lists"] = user.mLists.DeepClone() };
 			string json = field(form, "json_gp_data");
-			if (json.Length == 0) return kept;
+			if (json.Length == 0) return;
 			JsonNode log = JsonNode.Parse(json);
 			int gp = intOf(log, "mTapGP") + intOf(log, "mVoiceGp") + intOf(log, "mSpVoiceGp") + intOf(log, "mSoySauceGP") + intOf(log, "mSmokeGP");
 			int taps = intOf(log, "mTapCount"), soy_sauce = intOf(log, "mSoySauceCount");
@@ -343,26 +342,32 @@ namespace ServerStandIn
 				int type = intOf(achieve, "mType");
 				bool is_table_egg = table_egg != null && intOf(achieve, "mCondition") == intOf(table_egg, "mEggId");
 				int add = (type == 13 || type == 110) ? soy_sauce : type == 111 ? gp : (type == 112 || (type == 113 && is_table_egg)) ? taps : 0;
-				if (add == 0 || !isAchieveCounted(user, achieve)) continue;
+				if (add == 0) continue;
 				JsonObject row = achieveRow(user, achieve);
-				row["mCount"] = intOf(row, "mCount") + add;
+				if (isAchieveCounted(user, row, achieve)) row["mCount"] = intOf(row, "mCount") + add;
 			}
-			return kept;
 		}
 
-		/// <summary>Whether an achievement still counts: not cleared, and a daily one only from the level that opens them.</summary>
-		private bool isAchieveCounted(UserState user, JsonNode achieve)
+		/// <summary>Whether an achievement (its user row) still counts: not cleared, and a daily one only from the level that opens them.</summary>
+		private bool isAchieveCounted(UserState user, JsonObject row, JsonNode achieve)
 		{
-			JsonObject row = findRow(userList(user, "user_achieve"), "mAchieveId", intOf(achieve, "mId"));
-			if (row != null && (bool?)row["mIsClear"] == true) return false;
+			if ((bool?)row["mIsClear"] == true) return false;
 			return intOf(achieve, "mCategory") != 2 || intOf(user.mUserData, "mLevel") >= intOf(mGameData["game_ctrl"], "mDailyAchieveOpenLevel");
 		}
 
-		/// <summary>FAILED, the user put back as before the play log (the client keeps its log).</summary>
+		/// <summary>The user as it is, for refused to put back: its user data and its lists.</summary>
+		private static JsonObject keep(UserState user)
+		{
+			return new JsonObject { ["user_data"] = user.mUserData.DeepClone(), ["lists"] = user.mLists.DeepClone() };
+		}
+
+		/// <summary>FAILED, the user put back as kept before the play log (the client keeps its log).</summary>
 		private static JsonObject refused(UserState user, JsonObject kept)
 		{
-			user.mUserData = kept["user_data"].DeepClone().AsObject();
-			user.mLists = kept["lists"].DeepClone().AsObject();
+			JsonObject data = kept["user_data"].AsObject(), lists = kept["lists"].AsObject();
+			kept.Clear();
+			user.mUserData = data;
+			user.mLists = lists;
 			return result(FAILED);
 		}
 
