@@ -136,8 +136,12 @@ public class ABDownloadManager : MonoBehaviour
 		}
 		ABLoader.SetAbDownLoadUrl (dl_url);
 
-		// Always passes the Android hash, whatever the platform.
-		return ABLoader.ReqDownload (targetAB.mAbName, targetAB.mVersion, targetAB.mHashCodeAndroid, on_complete_download);
+		// Passes the hash that matches the build platform.
+		string hash_code = targetAB.mHashCodeAndroid;
+#if UNITY_IOS || UNITY_IPHONE
+		hash_code = targetAB.mHashCodeiOS;
+#endif
+		return ABLoader.ReqDownload (targetAB.mAbName, targetAB.mVersion, hash_code, on_complete_download);
 	}
 
     private void hideScene()
