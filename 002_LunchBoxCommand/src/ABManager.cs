@@ -75,7 +75,9 @@ public class ABManager : MonoBehaviour
 
         private void ReDownload()
         {
-            bundleWWW.assetBundle.Unload (true);
+            if (bundleWWW.assetBundle != null) {
+                bundleWWW.assetBundle.Unload (true);
+            }
             bundleWWW.Dispose ();
             bundleWWW = null;
 
@@ -107,7 +109,7 @@ public class ABManager : MonoBehaviour
                 }
                 
                 // ダウンロードは続いてるけど時間切れ
-                if (startLoadTime + TIME_OUT_SECOND <= Time.time) {
+                if (bundleWWW != null && startLoadTime + TIME_OUT_SECOND <= Time.time) {
                     if (tryCount < MAX_TRY_COUNT) {
                         ReDownload ();
                     }
