@@ -12,8 +12,8 @@ public class AchieveServer : BaseServer {
     }
 
     /// <summary>
-    /// A single request id is shared by both calls. A second request started while one is in flight
-    /// overwrites the id that the first callback kills.
+    /// Holds the id of the most recently started request. Each callback releases its own request
+    /// and clears this id only when it still refers to that request.
     /// </summary>
     private static uint mWwwGid = 0;
     /// <summary>
@@ -27,7 +27,8 @@ public class AchieveServer : BaseServer {
             new CWww.Param("json_gp_data", CacheSave.GetPlayLogInJson()),
         };
 
-        mWwwGid = CWww.Request(Constants.SERVER_NAME+"achievement/clear_client_achieve", prms,
+        uint wwwGid = 0;
+        wwwGid = mWwwGid = CWww.Request(Constants.SERVER_NAME+"achievement/clear_client_achieve", prms,
             (string res_str)=>{
                 if (IsSuccess(res_str)) {
                     ReceiveData receive_data = MiniJsonWrapper.ToObject<ReceiveData>(res_str);
@@ -54,8 +55,8 @@ public class AchieveServer : BaseServer {
                 // the request is released.
                 if (on_finished != null) { on_finished(res_str); }
 
-                CWww.Kill(mWwwGid);
-                mWwwGid = 0;
+                CWww.Kill(wwwGid);
+                if (mWwwGid == wwwGid) { mWwwGid = 0; }
             }
         );
     }
@@ -70,7 +71,8 @@ public class AchieveServer : BaseServer {
             new CWww.Param("uid", g2User.mGuid),
         };
 
-        mWwwGid = CWww.Request(Constants.SERVER_NAME + "achievement/get_user_achievement_datas", prms,
+        uint wwwGid = 0;
+        wwwGid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "achievement/get_user_achievement_datas", prms,
             (string res_str) =>
             {
                 if (IsSuccess(res_str))
@@ -85,8 +87,8 @@ public class AchieveServer : BaseServer {
 
                 if (on_finished != null) { on_finished(res_str); }
 
-                CWww.Kill(mWwwGid);
-                mWwwGid = 0;
+                CWww.Kill(wwwGid);
+                if (mWwwGid == wwwGid) { mWwwGid = 0; }
             }
         );
     }
