@@ -87,7 +87,9 @@ public class AdColonyHelper {
 
 		if ( adPauseCallback != null ) {
 			adPauseCallback( pauseStatus );
-			adPauseCallback = null;
+			if ( !pauseStatus ) {
+				adPauseCallback = null;
+			}
 		}
 	}
 
