@@ -161,7 +161,7 @@ public class CTouch : MonoBehaviour
 	//------------------------------------------------------------------------------------------------------
 	private void OnDestroy()
 	{
-		dispose();
+		if( mInstance == this ) dispose();
 	}
 
 
