@@ -245,8 +245,9 @@ public class CWww : GMonoBehaviour
 	private bool isFinished(uint gid)
 	{
 		Connect con = searchCon(gid);
-		// An unknown or killed gid counts as finished, so a polling loop on a stale id ends. This
-		// includes a gid still staged in mAddConnects until the next Update.
+		if (con == null) con = mAddConnects.Find(c => c.mGid == gid);
+		// An unknown or killed gid counts as finished, so a polling loop on a stale id ends. A gid
+		// still staged in mAddConnects counts as not finished.
 		if (con == null || con.mWww == null) return true;
 
 		return con.mIsFinished;
@@ -405,7 +406,7 @@ public class CWww : GMonoBehaviour
 
 	void OnDestroy()
 	{
-		dispose();
+		if (mInstance == this) dispose();
 	}
 
 	//=====================================================================
@@ -417,8 +418,8 @@ public class CWww : GMonoBehaviour
 		if (mInstance != null)
 		{
 			// Clears the connection list before the component is destroyed. The component Destroy
-			// is deferred by Unity, so OnDestroy will call dispose again later, when mInstance is
-			// already null.
+			// is deferred by Unity, so its OnDestroy runs later, when mInstance no longer refers
+			// to it.
 			mInstance.removeCon();
 		}
 					
@@ -447,10 +448,13 @@ public class CWww : GMonoBehaviour
 		if (!script_go) return;
 
 		//破棄を実行.
+		CWww prev = mInstance;
 		dispose();
 
 		//まずは指定のゲームオブジェクトに既にアタッチされているスクリプトを取得.
 		mInstance = script_go.GetComponent<CWww>();
+		// 破棄待ちの旧インスタンスは使わない(残すと新しいスクリプトのAwakeが自分を破棄する).
+		if (mInstance == prev) mInstance = null;
 		if (!mInstance)
 		{
 			//アタッチされていなかったらアタッチを試みる.
