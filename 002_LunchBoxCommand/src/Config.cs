@@ -21,5 +21,6 @@ public class Config : MonoBehaviour
 	{
 		websocket_port = WebsocketPort;
 		host = ServerHost;
+		serverUrl = "http://" + host + "/";
 	}
 }
