@@ -55,7 +55,8 @@ public class CookingServer : BaseServer {
 
 		// Every callback here runs the caller's on_finished before killing the request handle, so
 		// the caller always receives the raw reply, including on failure.
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/cooking_start", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/cooking_start", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 				ReceiveData response = MiniJsonWrapper.ToObject<ReceiveData> (res_str);
 
@@ -82,8 +83,10 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 		});
 	}
 
