@@ -39,9 +39,8 @@ public class EggSerif : GMonoBehaviour {
 	{
 		get
 		{
-			// This checks mGameEggAdult, not mDictionaryEggAdult, so the dictionary lookup runs
-			// only while the game egg is still uncached.
-			if( mGameEggAdult == null )
+			// The dictionary lookup runs only while the dictionary egg is still uncached.
+			if( mDictionaryEggAdult == null )
 			{
 				GameObject obj = GameObject.Find("DictionaryImage");
                 if (obj != null)
