@@ -43,7 +43,8 @@ public class EggServer : BaseServer {
 			new CWww.Param( "json_gp_data", CacheSave.GetPlayLogInJson() ),
 		};
 
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "egg/set_table_egg", param, (res_str) => {
+		uint gid = 0;
+		mWwwGid = gid = CWww.Request(Constants.SERVER_NAME + "egg/set_table_egg", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 				ReceiveData response = MiniJsonWrapper.ToObject<ReceiveData> (res_str);
 
@@ -60,8 +61,10 @@ public class EggServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 		});
 	}
 
