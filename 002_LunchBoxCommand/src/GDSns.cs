@@ -84,8 +84,8 @@ public class GDSns : GMonoBehaviour
     /// </summary>
     void Start()
 	{
-		// Only the last started instance is kept here; the bonus callback resets the state through
-		// it, not through this.
+		// Only the last started instance is kept here; the bonus callback resets the state of the
+		// instance that sent the request.
 		mInstance = this;
 	}
 
@@ -260,7 +260,7 @@ public class GDSns : GMonoBehaviour
 		    bonusSharePresentPlace != UserPresent.eSHARE_PRESENT_PLACE.ROOM_SHARE
 		)
 		{
-			mInstance.m_eState = GDSns.eState.IDLE;
+			this.m_eState = GDSns.eState.IDLE;
 			return;
 		}
 
@@ -295,7 +295,7 @@ public class GDSns : GMonoBehaviour
 			  // Clearing the place means a later Share without a new Init takes the default branch
 			  // and gives no bonus.
 			  bonusSharePresentPlace = UserPresent.eSHARE_PRESENT_PLACE.UNKNOWN;
-			  mInstance.m_eState = GDSns.eState.IDLE;
+			  this.m_eState = GDSns.eState.IDLE;
 		  });
 	}
 }
