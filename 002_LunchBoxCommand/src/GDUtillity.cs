@@ -340,8 +340,8 @@ public class GDUtillity
     {
         TimeSpan now_diff = DateTime.Now - check_time;
 
-        // Seconds is only the seconds part, 0 to 59, not the total; 90 seconds elapsed returns 30.
-        return  now_diff.Seconds;
+        // Total whole seconds elapsed; 90 seconds elapsed returns 90.
+        return  (int)now_diff.TotalSeconds;
     }
 
     // ぷれぜんとbox系のコンテンツNm取得.
