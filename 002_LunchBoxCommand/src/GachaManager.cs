@@ -622,7 +622,10 @@ public class GachaManager : GMonoBehaviour
 		{
 		case GachaServer.eRequestType.COURSE:
 			GetGachaCourseInfos();
-			SetGachaCourseInfos();
+			if (mGachaInfo != null)
+			{
+				SetGachaCourseInfos();
+			}
 			break;
 		case GachaServer.eRequestType.EXECUTE:
 			GetExecuteData();
