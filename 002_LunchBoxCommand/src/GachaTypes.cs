@@ -111,8 +111,8 @@ public class GachaTypes
 				}
 				// ParseExact throws FormatException if a date does not match "yyyy-MM-dd
 				// HH:mm:ss", which aborts building the whole list.
-				course.start_date = System.DateTime.ParseExact(courese.start_date, GACHA_DATE_FORMAT, null);
-				course.end_date = System.DateTime.ParseExact(courese.end_date, GACHA_DATE_FORMAT, null);
+				course.start_date = System.DateTime.ParseExact(courese.start_date, GACHA_DATE_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
+				course.end_date = System.DateTime.ParseExact(courese.end_date, GACHA_DATE_FORMAT, System.Globalization.CultureInfo.InvariantCulture);
 				gachaCourseInfos.Add(course);
 			}
 		}
