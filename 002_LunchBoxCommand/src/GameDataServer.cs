@@ -7,9 +7,8 @@ using UnityEngine;
 public class GameDataServer : BaseServer
 {
     /// <summary>
-    /// Handle of the in-flight request; the response callback kills it and resets it to 0, so a
-    /// second request started before the first finishes overwrites it and only the newer handle
-    /// gets killed.
+    /// Handle of the latest request; each response callback kills its own request and resets this
+    /// to 0 only while it still holds that request's handle.
     /// </summary>
     private static uint mWwwGid;
 
@@ -507,7 +506,8 @@ public class GameDataServer : BaseServer
 
         // The callback runs for failed responses as well; on failure nothing is applied, but
         // on_finished is still called and the handle is still released.
-        mWwwGid = CWww.Request(Constants.SERVER_NAME + "user/get_game_data", param_list.ToArray(), delegate (string res_str)
+        uint www_gid = 0;
+        mWwwGid = www_gid = CWww.Request(Constants.SERVER_NAME + "user/get_game_data", param_list.ToArray(), delegate (string res_str)
         {
             if (BaseServer.IsSuccess(res_str))
             {
@@ -609,9 +609,11 @@ public class GameDataServer : BaseServer
             }
 
             // The handle is killed after on_finished, so the callback can still use the request; a
-            // request the callback starts itself will have its new handle cleared here.
-            CWww.Kill(mWwwGid);
-            mWwwGid = 0;
+            // request the callback starts itself keeps its own handle.
+            CWww.Kill(www_gid);
+            if (mWwwGid == www_gid) {
+                mWwwGid = 0;
+            }
         } );
     }
 
