@@ -159,15 +159,15 @@ public class GameText : GMonoBehaviour
                     else if (naviText.Substring(i + 1, 1) == "-" &&
                         naviText.Substring(i + 2, 1) == "]")
                     {
-                        addText = naviText.Substring(i, 4);
-                        i += 3;
+                        addText = naviText.Substring(i, 3);
+                        i += 2;
                     }
                 }
                 else if (addText == "\\" &&
                     naviText.Substring(i + 1, 1) == "n")
                 {
-                    addText = naviText.Substring(i, 4).TrimEnd().Replace("\\n", "\n");
-                    i += 2;
+                    addText = naviText.Substring(i, 2).Replace("\\n", "\n");
+                    i += 1;
                 }
 
                 textLabel.text += addText;
@@ -195,7 +195,8 @@ public class GameText : GMonoBehaviour
             return;
 
         gameObject.SetActive(true);
-        page = 0;
+        page = textIndex;
+        textFrame = 0;
         isFinishDraw = false;
         textLabel.text = string.Empty;
 
@@ -207,9 +208,11 @@ public class GameText : GMonoBehaviour
     {
         gameObject.SetActive(true);
         page = 0;
+        textFrame = 0;
         isFinishDraw = false;
         textLabel.text = string.Empty;
 
+        allTextDatas = _textDatas;
         naviText = allTextDatas[0];
         tapNext.SetActive(false);
 
