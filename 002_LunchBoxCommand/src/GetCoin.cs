@@ -24,10 +24,10 @@ public class GetCoin : GMonoBehaviour
 		transform.localScale = Vector3.one;
 		
 		// インスペクタで入力していない場合は取得する
-		if( SpritePuniMuni == null )
+		if( SpritePuniMuni == null || SpritePuniMuni.Length == 0 )
 		{
-			// Runs only when the array is unassigned. An assigned but empty array stays empty and
-			// reaches the error branch.
+			// Runs when the array is unassigned or empty, which is how the inspector stores an
+			// unassigned array.
 			SpritePuniMuni = GetComponentsInChildren<UISprite>();
 		}
 		// 配列数が一以上なら	
