@@ -216,6 +216,7 @@ public class GlobalObject : MonoBehaviour
 	//==========================
 
 	private int				wait_frame_count;		// 待機フレーム数
+	private PopupPermission	mPopupPermission;		// 権限設定画面から戻るのを待っている権限ポップアップ
 	/// <summary>
 	/// Static, so the guard is shared across instances and survives a Reload.
 	/// </summary>
@@ -326,7 +327,8 @@ public class GlobalObject : MonoBehaviour
 			case eState.ANDROID_PERMISSION:
 
 				// All three permissions must be granted; otherwise the flow parks in STANDBY, and
-				// the popup either opens the permission screen or quits, with no state change.
+				// the popup either opens the permission screen, after which the return to the app
+				// closes it and checks again, or quits.
 				bool isPermit = AndroidPermission.IsPermit(
 				new string[]{	AndroidPermission.AP_READ_PHONE_STATE,
 								AndroidPermission.AP_WRITE_EXTERNAL_STORAGE,
@@ -335,6 +337,7 @@ public class GlobalObject : MonoBehaviour
 					m_eState = eState.STANDBY;
 					PopupPermission.Open(
 						delegate(PopupPermission popup_permission) {
+							mPopupPermission = popup_permission;
 							AndroidPermission.OpenManageActivity();
 						},
 						delegate() {
@@ -756,6 +759,14 @@ public class GlobalObject : MonoBehaviour
 			// 通知してあるローカルプッシュ通知を全て破棄する
 			// 次のPauseが来るまではローカルプッシュ通知は、来ない
 			localNotification.AllNotificationClear();
+
+			// 権限設定画面から戻ったら、ポップアップを閉じて権限を確認し直す
+			if (mPopupPermission != null && m_eState == eState.STANDBY)
+			{
+				mPopupPermission.ClosePopup();
+				mPopupPermission	= null;
+				m_eState			= eState.ANDROID_PERMISSION;
+			}
 		}
 
 		// GUID作成前なら何もしない
