@@ -336,8 +336,8 @@ public class Header : GMonoBehaviour
 
 	public void SetUIActive (bool isActive)
 	{
-		transform.FindChild ("Header/BGBottom").gameObject.SetActive (true);
-		transform.FindChild ("Header/GPPlusPoint").gameObject.SetActive (true);
-		transform.FindChild ("Header/HeaderUI").gameObject.SetActive (true);
+		transform.FindChild ("Header/BGBottom").gameObject.SetActive (isActive);
+		transform.FindChild ("Header/GPPlusPoint").gameObject.SetActive (isActive);
+		transform.FindChild ("Header/HeaderUI").gameObject.SetActive (isActive);
 	}
 }
