@@ -269,6 +269,14 @@ public class LunchBoxSharePanel : GMonoBehaviour
         {
             BannerManager.Instance.SetFooterBannerActive(true);
         }
+        if (HeaderAccessor.footerObject)
+        {
+            HeaderAccessor.footerObject.SetActive(true);
+        }
+        if (HeaderAccessor.headerObject)
+        {
+            HeaderAccessor.headerObject.SetActive(true);
+        }
         if (lunchBoxManager)
         {
             lunchBoxManager.SetScale_LunchBoxObject(1.0f);
