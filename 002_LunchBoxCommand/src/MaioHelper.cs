@@ -59,6 +59,7 @@ public class MaioHelper {
 
 		//Javaとやりとりするゲームオブジェクトを生成
 		var go = new UnityEngine.GameObject( MAIO_COMPONENT_NAME );
+		UnityEngine.Object.DontDestroyOnLoad( go );
 		go.AddComponent< MaioHelperComponent >();
 
 		//MAIOのInitを呼び出す
