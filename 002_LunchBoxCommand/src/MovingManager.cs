@@ -91,6 +91,10 @@ public class MovingManager : GMonoBehaviour
 		}
 	}
 
+	private void OnDestroy() {
+		Destroy();
+	}
+
 	private void Destroy() {
 		BackButtonDispatcher.bTempoTemporarilyEffective	= mIsBackKeyEnable;
 	}
