@@ -152,8 +152,8 @@ public class NendAdHelper : MonoBehaviour {
 		s_ad_nend_data.Record dataIos = StaticDataLoader.GetAdNendDataById((int)iosId);
 		s_ad_nend_data.Record dataAndroid = StaticDataLoader.GetAdNendDataById((int)androidId);
 		
-		nendAdBanner.SetAccount(dataAndroid.api_key, dataAndroid.spot_id,
-		                        dataIos.api_key, dataIos.spot_id);
+		nendAdBanner.SetAccount(dataIos.api_key, dataIos.spot_id,
+		                        dataAndroid.api_key, dataAndroid.spot_id);
 		
 		GameObject obj =(GameObject)Instantiate(origObj);
 		
