@@ -491,9 +491,9 @@ public class PanelFlipController : MiniGameController
 	private void execGame()
 	{
 		reflectMainDisp();
-		// Reaching the limit ends the round on the next Update; a flip that added more flips keeps
-		// the round going.
-		if( mFlipCountNow >= mFlipCountMax ) mState = eState.GAME_FINISH;
+		// Reaching the limit, or flipping every panel, ends the round on the next Update; otherwise
+		// a flip that added more flips keeps the round going.
+		if( mFlipCountNow >= mFlipCountMax || mFlipCountNow >= mGoPanelLists.Count ) mState = eState.GAME_FINISH;
 	}
 
 	// [ゲーム]カードプレゼント詳細可視待ち.
