@@ -383,7 +383,7 @@ public class PopupDiscover : PopupController
 				break;
 			case eState.GP_OPEN:
 				HeaderAccessor.header.ReflectGP(0.0f, 0.5f, false);
-				this.state = eState.IDLE;
+				this.state = eState.GP_DRUMROLL;
 				break;
 			case eState.GP_DRUMROLL:
 				// Each frame moves mCurrentGP one step toward mTargetGP. FINISH_DRUMROLL runs once
