@@ -19,7 +19,7 @@ public class PopupGachaContinue : PopupController
 		label_title.text = StaticDataLoader.GetCommonTextByKey("gacha_continue_title");
 
 		// Falling through every price check means the last draw was free; that branch fills in the
-		// remaining free count but never activates its button.
+		// remaining free count and activates its button.
 		if (manager.GetLastPriceType() == GachaTypes.eGachaPriceType.GOLD)
 		{
 			Transform buttonGold = transform.FindChild("TransformObject/Base/ButtonGold");
@@ -62,6 +62,7 @@ public class PopupGachaContinue : PopupController
 			Transform buttonFree = transform.FindChild("TransformObject/Base/ButtonFree");
 			buttonFree.FindChild("Sprite/Label").GetComponent<UILabel>().text 
 					= string.Format(StaticDataLoader.GetCommonTextByKey("gacha_free_rest"), manager.GetCurrentCourse().free_num); 
+			buttonFree.gameObject.SetActive(true);
 
 		}
 
