@@ -32,7 +32,7 @@ public class PopupHideAndSeek : PopupController
 		HeaderAccessor.footerObject.SetActive(true);
 		HeaderAccessor.footerObject_HomeButton.SetActive(false);
 		HeaderAccessor.footerObject_ReloadHomeButton.SetActive(false);
-		BackButtonDispatcher.Add(new BackButtonDispatcher.BackDelegate(base.Close), false);
+		BackButtonDispatcher.Add(new BackButtonDispatcher.BackDelegate(this.Close), false);
 		// The appear rate is reset and the appear time stored locally before the server request,
 		// so these are recorded even if the request keeps failing.
 		this.globalObject.cacheSave.SetHideSeekAppearRate(0);
