@@ -453,7 +453,11 @@ public class PopupItemTrade : PopupController {
                 // OnClose only closes from IDLE.
                 mShopManager.RefreshList();
                 m_eState = eState.IDLE;
-                OnClose();                // 閉じる
+                if( !SceneManager.Search().IsTutorialMode() ) {
+                  BackButtonDispatcher.PopAndExecute();   // 閉じる
+                } else {
+                  OnClose();                // 閉じる
+                }
               }
             , true );
           }
