@@ -70,9 +70,9 @@ public class PopupSummary : GMonoBehaviour {
 		// 料理パーティ
 		bool is_cook_event_show = false;
 		DataItem.Data gacha_item_data = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.GACHA);
-		// Unlike the boxes above, this lookup has no null check before reading mId; the cooking
+		// Like the boxes above, this lookup is null-checked before reading mId; the cooking
 		// party entry also needs the gacha unlock item.
-		if (UserItem.IsHave(gacha_item_data.mId) == true) {
+		if (gacha_item_data != null && UserItem.IsHave(gacha_item_data.mId) == true) {
 			event_list = DataEvent.GetEnableDatas(DataEvent.eEVENT_CATEGORY.COOKING_PARTY);
 			is_cook_event_show = event_list.Count != 0;
 		}
