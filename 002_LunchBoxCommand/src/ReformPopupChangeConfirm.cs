@@ -90,9 +90,8 @@ public class ReformPopupChangeConfirm:GMonoBehaviour
                 List<DataAchieve.Data> achieve_list = DataAchieve.GetAchieveDatas(DataAchieve.eACHIEVE_TYPE.PARTICULAR_REFORM);
                 if(achieve_list == null)
                 {
-                    // A null achievement list returns early, skipping Renew, the return-home
-                    // request and closing this popup.
-                    return;
+                    // A null achievement list is treated as empty.
+                    achieve_list = new List<DataAchieve.Data>();
                 }
                 foreach(DataAchieve.Data achieve_data in achieve_list)
                 {
