@@ -520,7 +520,10 @@ public class Roulette : GMonoBehaviour
 			globalObject.blinderPanel.inputStealer.SetActive(true);
 			StartCoroutine("RotAvoidancePopDelay");
 		}
-		SetState(eState.IDLE);
+		if(m_eState != eState.RETRY_GOLD_EGG_INIT_WAIT && m_eState != eState.MOVIE_INIT_WAIT)
+		{
+			SetState(eState.IDLE);
+		}
 	}
 
 	private IEnumerator RotAvoidancePopDelay()
