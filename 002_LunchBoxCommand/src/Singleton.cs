@@ -36,7 +36,7 @@ public class Singleton<T> : GMonoBehaviour where T : Singleton<T>
 
         if (m_instance == null) {
             m_instance = this as T;
-        } else {
+        } else if (m_instance != this) {
             Destroy (gameObject);
         }
     }
