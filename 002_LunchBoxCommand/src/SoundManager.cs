@@ -263,6 +263,9 @@ public class SoundManager : GMonoBehaviour
             ABLoader.Close("BGM/" + PlayingBGM.name);
         }
 
+        PlayingBGM.audioSource = null;
+        PlayingBGM.name = null;
+
         // フェードBGMを持っていたらフェードも解除
         if (FadingBGM.Count > 0)
         {
@@ -320,7 +323,7 @@ public class SoundManager : GMonoBehaviour
             if (PlayingBGM.audioSource == null)
             {
                 // On a first play the new track starts at volume 0 and is raised by the crossfade
-                // in Update. That only happens while FadingBGM has entries.
+                // in Update while FadingBGM has entries, otherwise by the voice fade in Update.
                 _init_bgm_flag = true;
             }
             else
@@ -342,6 +345,11 @@ public class SoundManager : GMonoBehaviour
             if (_init_bgm_flag)
             {
                 PlayingBGM.audioSource.volume = 0.0f;
+                if (FadingBGM.Count == 0)
+                {
+                    VoiceHightlightFadeStartVolume = 0.0f;
+                    VoiceHightlightFadingTime = 0.0f;
+                }
             }
             else
             {
@@ -573,7 +581,10 @@ public class SoundManager : GMonoBehaviour
     public void SetBGMVolume(float newVolume)
     {
         // The live source gets the unrounded value, while the config stores the rounded one.
-        PlayingBGM.audioSource.volume = newVolume;
+        if (PlayingBGM.audioSource != null)
+        {
+            PlayingBGM.audioSource.volume = newVolume;
+        }
         // 設定ファイルにも上書き
         globalObject.cacheSave.GetConfig().mSoundVolumeBgm = roundingDecimalPlaces2(newVolume);
     }
@@ -690,7 +701,7 @@ public class SoundManager : GMonoBehaviour
 
         // Voices preloaded by SetEggSerifVoice are matched first, by the decimal string of their
         // serif id.
-        foreach (var targetAudio in mTargetAudioData)
+        foreach (var targetAudio in mTargetAudioData ?? new List<TargetAudioData>())
         {
             if (name != targetAudio.mSerifId.ToString())
             {
