@@ -208,7 +208,7 @@ public class UserAchieve {
                 continue;
             }
 
-            Data user_achieve_data =
+            Data user_achieve_data = ( mUserAchieve == null ) ? null :
                 mUserAchieve.Find( ( Data data ) => {
                     return data.mAchieveId == achieve_data.mId;
                 } );
