@@ -128,7 +128,10 @@ public class VungleHelper
         if (adPauseCallback != null)
         {
             adPauseCallback(pauseStatus);
-            adPauseCallback = null;
+            if (!pauseStatus)
+            {
+                adPauseCallback = null;
+            }
         }
     }
 
