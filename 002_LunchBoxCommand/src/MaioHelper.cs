@@ -103,7 +103,9 @@ public class MaioHelper {
 
 		if ( adPauseCallback != null ) {
 			adPauseCallback( pauseStatus );
-			adPauseCallback = null;
+			if ( !pauseStatus ) {
+				adPauseCallback = null;
+			}
 		}
 	}
 

@@ -306,8 +306,8 @@ public class TapJoyHelper
     }
 
     /// <summary>
-    /// The pause callback fires once and is then cleared, so it reports only the first pause or
-    /// resume after a Play.
+    /// The pause callback reports each pause after a Play, and is cleared once it has reported
+    /// the resume.
     /// </summary>
     public static void OnApplicationPause(bool pauseStatus)
     {
@@ -316,7 +316,10 @@ public class TapJoyHelper
         if (adPauseCallback != null)
         {
             adPauseCallback(pauseStatus);
-            adPauseCallback = null;
+            if (!pauseStatus)
+            {
+                adPauseCallback = null;
+            }
         }
     }
 
