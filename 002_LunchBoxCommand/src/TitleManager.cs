@@ -101,8 +101,13 @@ public class TitleManager : GMonoBehaviour {
 		}
 	}
 
+    private void OnDestroy()
+    {
+        Destroy();
+    }
+
     /// <summary>
-    /// The method is named Destroy, not OnDestroy, so Unity does not call it on its own.
+    /// Puts back the back-key flag that Start saved; OnDestroy calls it when the title goes away.
     /// </summary>
     private void Destroy()
     {
