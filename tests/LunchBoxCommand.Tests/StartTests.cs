@@ -69,4 +69,31 @@ public class StartTests
 			sServer.SetFailed("user/get_game_data", false);
 		}
 	}
+
+	[Fact]
+	public void PermissionGrantedOnTheSettingsScreenLetsTheStartGoOnWhenTheAppComesBack()
+	{
+		GameStart.NewDevice();
+		AndroidPermission.granted = false;
+		try
+		{
+			GlobalObject global = GameStart.RunFirstScene(g => UnityEngine.Object.FindObjectOfType<PopupPermission>() != null);
+			PopupPermission popup = UnityEngine.Object.FindObjectOfType<PopupPermission>();
+			Assert.NotNull(popup);
+
+			// The settings screen opened, the permissions granted there, and the app back.
+			popup.SendMessage("onTapSetting");
+			AndroidPermission.granted = true;
+			Engine.Pause(true);
+			Engine.Pause(false);
+			GameStart.RunFrames(global, GameStart.TitleAsked);
+
+			Assert.True(global.IsInitialized());
+			Assert.True(GameStart.RunUntil(() => popup == null));
+		}
+		finally
+		{
+			AndroidPermission.granted = true;
+		}
+	}
 }
