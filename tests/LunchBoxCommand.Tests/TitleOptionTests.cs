@@ -18,6 +18,8 @@ public class TitleOptionTests
 	{
 		GameStart.NewDevice();
 		GlobalObject global = GameStart.Start();
+		// As the app starts, the back key does nothing while input is blocked.
+		BackButtonDispatcher.bTempoTemporarilyEffective = false;
 		GameObject title = loadScene("Title");
 		title.AddComponent<TitleManager>();
 		GameObject gudetama = FirstScene.child(title, "Gudetama");
@@ -38,6 +40,9 @@ public class TitleOptionTests
 		Object.FindObjectOfType<PopupAgreement>().OnAgree();
 
 		Assert.True(GameStart.RunUntil(() => EngineScenes.requestedScenes.Contains("Home")));
+		// The title gone, the back key is blocked again while input is.
+		loadScene("Home");
+		Assert.False(BackButtonDispatcher.bTempoTemporarilyEffective);
 		global = GameStart.Start();
 		Assert.True(global.cacheSave.IsAcceptAgreement);
 	}
