@@ -80,8 +80,10 @@ public class CollaboServer : BaseServer
         };
 
         // This id is not checked before requesting, so overlapping calls are possible. Each
-        // callback kills whatever id is stored at the time.
-        mWwwGid = CWww.Request(Constants.SERVER_NAME + "event/get_collabo_datas", prms,
+        // callback kills its own request and clears the stored id only while it still holds that
+        // request's id.
+        uint gid = 0;
+        gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "event/get_collabo_datas", prms,
             (string res_str) =>
             {
                 if (BaseServer.IsSuccess(res_str))
@@ -102,8 +104,8 @@ public class CollaboServer : BaseServer
 
                 if (on_finished != null) { on_finished(res_str); }
 
-                CWww.Kill(mWwwGid);
-                mWwwGid = 0;
+                CWww.Kill(gid);
+                if (mWwwGid == gid) { mWwwGid = 0; }
             }
         );
     }
