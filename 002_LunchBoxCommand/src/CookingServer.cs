@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// Each request overwrites the single static handle in mWwwGid, so overlapping calls share it and
-/// whichever callback runs first kills and zeroes the handle stored by the most recent request.
+/// Each request overwrites the single static handle in mWwwGid, but each callback kills its own
+/// request and clears mWwwGid only while it still holds that request's handle.
 /// </summary>
 public class CookingServer : BaseServer {
 
@@ -108,7 +108,8 @@ public class CookingServer : BaseServer {
 			new CWww.Param( "json_user_eggs", UserEgg.GetEggIdsInJson()),
 		};
 
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/cooking_finish", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/cooking_finish", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 				CookFinishReceiveData response = MiniJsonWrapper.ToObject<CookFinishReceiveData> (res_str);
 
@@ -153,8 +154,10 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 		});
 	}
 
@@ -176,7 +179,8 @@ public class CookingServer : BaseServer {
 			new CWww.Param( "is_need_version", is_need_version ?  "1" : "0" ),
 		};
 
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/cooking_state_update", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/cooking_state_update", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 				ReceiveData response = MiniJsonWrapper.ToObject<ReceiveData> (res_str);
 
@@ -201,8 +205,10 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 		});
 	}
 
@@ -218,7 +224,8 @@ public class CookingServer : BaseServer {
 			new CWww.Param( "json_gp_data", CacheSave.GetPlayLogInJson() ),
 		};
 
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/cooking_cancel", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/cooking_cancel", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 				ReceiveData response = MiniJsonWrapper.ToObject<ReceiveData> (res_str);
 
@@ -241,8 +248,10 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 
 		});
 	}
@@ -260,7 +269,8 @@ public class CookingServer : BaseServer {
 			new CWww.Param( "json_gp_data", CacheSave.GetPlayLogInJson() ),
 		};
 
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/doubleup_result", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/doubleup_result", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 				ReceiveData response = MiniJsonWrapper.ToObject<ReceiveData> (res_str);
 
@@ -281,8 +291,10 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 		});
 	}
 
@@ -297,7 +309,8 @@ public class CookingServer : BaseServer {
 			new CWww.Param( "cookware_id", cookware_id.ToString() )
 		};
 
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/lotter_doubleup", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/lotter_doubleup", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 				ReceiveData response = MiniJsonWrapper.ToObject<ReceiveData> (res_str);
 
@@ -313,8 +326,10 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 		});
 	}
 
@@ -333,7 +348,8 @@ public class CookingServer : BaseServer {
 		};
 
 		// Only the item list from the reply is applied; user data in the reply is ignored.
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/cooking_use_item", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/cooking_use_item", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 				CookFinishReceiveData response = MiniJsonWrapper.ToObject<CookFinishReceiveData> (res_str);
 
@@ -347,8 +363,10 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 		});
 	}
 
@@ -363,7 +381,8 @@ public class CookingServer : BaseServer {
 		};
 
 		// This retry sends no play log and updates user data with the flag true, then cookware.
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/roulette_retry_pay_goldegg", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/roulette_retry_pay_goldegg", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 				ReceiveData response = MiniJsonWrapper.ToObject<ReceiveData> (res_str);
 
@@ -379,8 +398,10 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 		});
 	}
 
@@ -404,7 +425,8 @@ public class CookingServer : BaseServer {
 		};
 
 		// The gold egg count is sent as given; no range check is made on the client.
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/cooking_time_shortening", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/cooking_time_shortening", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 				ReceiveData response = MiniJsonWrapper.ToObject<ReceiveData> (res_str);
 
@@ -424,8 +446,10 @@ public class CookingServer : BaseServer {
 			if (on_finished != null) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 		});
 	}
 
@@ -442,7 +466,8 @@ public class CookingServer : BaseServer {
 		};
 
 		// Here on_finished is a required parameter, but it is still null-checked before use.
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/rot_avoidance", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/rot_avoidance", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 				ReceiveData response = MiniJsonWrapper.ToObject<ReceiveData> (res_str);
 
@@ -462,8 +487,10 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 		});
 
 	}
@@ -478,7 +505,8 @@ public class CookingServer : BaseServer {
 			new CWww.Param( "resipe_id", recipe_id.ToString()),
 			new CWww.Param( "json_gp_data", CacheSave.GetPlayLogInJson()),
 		};
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/buy_recipe", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "cooking/buy_recipe", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 				ReceiveData response = MiniJsonWrapper.ToObject<ReceiveData> (res_str);
 
@@ -497,8 +525,10 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 		});
 	}
 }
