@@ -79,7 +79,8 @@ public class EggServer : BaseServer {
 			new CWww.Param( "json_gp_data", CacheSave.GetPlayLogInJson() ),
 		};
 
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "egg/get_new_rare_serif", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "egg/get_new_rare_serif", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 				ReceiveData response = MiniJsonWrapper.ToObject<ReceiveData> (res_str);
 
@@ -100,8 +101,10 @@ public class EggServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 		});
 	}
 
@@ -124,7 +127,8 @@ public class EggServer : BaseServer {
 				new CWww.Param( "egg_ids", MiniJSON.Json.Serialize(egg_id_lists) )
 		};
 
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "egg/hide_seek_appearance", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "egg/hide_seek_appearance", param, (res_str) => {
 			// A successful reply changes no local state; the caller only receives the raw reply.
 			if(IsSuccess(res_str)) {
 
@@ -133,8 +137,10 @@ public class EggServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 		});
 	}
 
@@ -162,7 +168,8 @@ public class EggServer : BaseServer {
 			new CWww.Param( "json_gp_data", CacheSave.GetPlayLogInJson())
 		};
 
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "egg/hide_seek_discover", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "egg/hide_seek_discover", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 				ReceiveDiscoverData response = MiniJsonWrapper.ToObject<ReceiveDiscoverData> (res_str);
 
@@ -198,8 +205,10 @@ public class EggServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if( mWwwGid == gid ) {
+				mWwwGid = 0;
+			}
 		});
 	}
 }
