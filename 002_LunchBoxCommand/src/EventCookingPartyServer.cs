@@ -148,7 +148,8 @@ public class EventCookingPartyServer : BaseServer {
 			new CWww.Param( "event_id", event_id.ToString())
 		};
 
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "event/get_cooking_party_datas", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "event/get_cooking_party_datas", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 
 				receiveData response = MiniJsonWrapper.ToObject<receiveData>(res_str);
@@ -198,8 +199,10 @@ public class EventCookingPartyServer : BaseServer {
 			if (on_finished != null) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if (mWwwGid == gid) {
+				mWwwGid = 0;
+			}
 		});
 	}
 
@@ -220,7 +223,8 @@ public class EventCookingPartyServer : BaseServer {
 			new CWww.Param( "event_id", event_id.ToString() )
 		};
 
-		mWwwGid = CWww.Request(Constants.SERVER_NAME + "event/req_event_reward_present_all", param, (res_str) => {
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "event/req_event_reward_present_all", param, (res_str) => {
 			if(IsSuccess(res_str)) {
 
 				receiveGetPresentData response = MiniJsonWrapper.ToObject<receiveGetPresentData>(res_str);
@@ -240,8 +244,10 @@ public class EventCookingPartyServer : BaseServer {
 			if (on_finished != null) {
 				on_finished(res_str);
 			}
-			CWww.Kill(mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill(gid);
+			if (mWwwGid == gid) {
+				mWwwGid = 0;
+			}
 		});
 	}
 
