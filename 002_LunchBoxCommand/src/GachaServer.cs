@@ -236,9 +236,10 @@ public class GachaServer : BaseServer {
 
 		// The reply callback reads the shared mRequestType, not the requestType of this call, so a
 		// second Request sent before the first reply arrives makes the first reply be stored as
-		// the second kind. mWwwGid is likewise overwritten, so the callback kills whichever handle
-		// is current.
-		mWwwGid = CWww.Request (Constants.SERVER_NAME + server_add, prms, (string res_str) => {
+		// the second kind. mWwwGid is overwritten too, but each callback kills its own request and
+		// clears mWwwGid only while it still holds that request's handle.
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request (Constants.SERVER_NAME + server_add, prms, (string res_str) => {
 			if (IsSuccess(res_str)) {
 				switch (mRequestType) {
 				case eRequestType.COURSE:	{
@@ -273,8 +274,10 @@ public class GachaServer : BaseServer {
 			// on_finished runs whether or not IsSuccess passed, receiving the raw reply string;
 			// callers must check the result themselves.
 			if (on_finished != null) on_finished (res_str);
-			CWww.Kill (mWwwGid);
-			mWwwGid = 0;
+			CWww.Kill (gid);
+			if (mWwwGid == gid) {
+				mWwwGid = 0;
+			}
         });
 
         return true;
