@@ -18,7 +18,8 @@ public class InformationServer : BaseServer
         // Uses the current user's guid, so the user must be set before this is called.
         CWww.Param[] param_list = new CWww.Param[] { new CWww.Param("uid", g2User.mGuid) };
 
-        mWwwGid = CWww.Request(Constants.SERVER_NAME + "information/get_lists", param_list, delegate(string res_str)
+        uint gid = 0;
+        gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "information/get_lists", param_list, delegate(string res_str)
         {
             if ( BaseServer.IsSuccess(res_str) )
             {
@@ -41,8 +42,11 @@ public class InformationServer : BaseServer
                 on_finished(res_str);
             }
 
-            CWww.Kill(mWwwGid);
-            mWwwGid = 0;
+            CWww.Kill(gid);
+            if (mWwwGid == gid)
+            {
+                mWwwGid = 0;
+            }
         } );
     }
 
