@@ -21,7 +21,8 @@ public class ItemServer : BaseServer
             new CWww.Param("item_id", item_id.ToString())
         };
 
-        mWwwGid = CWww.Request(Constants.SERVER_NAME + "item/use_item", param_list, delegate (string res_str)
+        uint gid = 0;
+        gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "item/use_item", param_list, delegate (string res_str)
         {
             if (BaseServer.IsSuccess(res_str))
             {
@@ -46,8 +47,11 @@ public class ItemServer : BaseServer
                 on_finished(res_str);
             }
 
-            CWww.Kill(mWwwGid);
-            mWwwGid = 0;
+            CWww.Kill(gid);
+            if (mWwwGid == gid)
+            {
+                mWwwGid = 0;
+            }
         } );
     }
     
