@@ -21,7 +21,8 @@ public class JewelServer : BaseServer
     {
         CWww.Param[] param_list = new CWww.Param[] { new CWww.Param("uid", g2User.mGuid) };
 
-        mWwwGid = CWww.Request(Constants.SERVER_NAME + "payment/get_user_jewel", param_list, delegate(string res_str)
+        uint gid = 0;
+        gid = mWwwGid = CWww.Request(Constants.SERVER_NAME + "payment/get_user_jewel", param_list, delegate(string res_str)
         {
             if ( BaseServer.IsSuccess(res_str) )
             {
@@ -35,8 +36,11 @@ public class JewelServer : BaseServer
             {
                 on_finished(res_str);
             }
-            CWww.Kill(mWwwGid);
-            mWwwGid = 0;
+            CWww.Kill(gid);
+            if (mWwwGid == gid)
+            {
+                mWwwGid = 0;
+            }
         } );
     }
 
@@ -62,7 +66,8 @@ public class JewelServer : BaseServer
         mExchangeGoldEggCount = 0;
         CWww.Param[] param_list = new CWww.Param[] { new CWww.Param("uid", g2User.mGuid) };
 
-        mWwwGid = CWww.Request (Constants.SERVER_NAME + "payment/exchange_silver_egg", param_list, delegate (string res_str)
+        uint gid = 0;
+        gid = mWwwGid = CWww.Request (Constants.SERVER_NAME + "payment/exchange_silver_egg", param_list, delegate (string res_str)
         {   
             if (BaseServer.IsSuccess (res_str))
             {   
@@ -83,8 +88,11 @@ public class JewelServer : BaseServer
                 on_finished (res_str);
             }   
 
-            CWww.Kill (mWwwGid);
-            mWwwGid = 0;
+            CWww.Kill (gid);
+            if (mWwwGid == gid)
+            {
+                mWwwGid = 0;
+            }
         } );  
     }  
 
