@@ -31,7 +31,8 @@ public class LunchBoxServer : BaseServer
 			new CWww.Param("json_gp_data", CacheSave.GetPlayLogInJson())
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "lunchbox/lunchbox_make",
 			param_list,
@@ -72,9 +73,13 @@ public class LunchBoxServer : BaseServer
 					on_finished(res_str);
 				}
 				// The handle is killed after the callback runs, so the callback still sees the
-				// live request; a second request started before this reply overwrites mWwwGid.
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				// live request; each reply kills its own request and clears mWwwGid only while it
+				// still holds that request's handle.
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
