@@ -141,7 +141,8 @@ public class MiniGameServer : BaseServer
 			new CWww.Param("uid", g2User.mGuid)
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "mini_game/get_panel_flip_info",
 			param_list,
@@ -167,8 +168,11 @@ public class MiniGameServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
@@ -186,7 +190,8 @@ public class MiniGameServer : BaseServer
 			new CWww.Param("cost_num", cost_num.ToString())
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "mini_game/panel_flip_start",
 			param_list,
@@ -227,8 +232,11 @@ public class MiniGameServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
@@ -266,7 +274,8 @@ public class MiniGameServer : BaseServer
 			new CWww.Param("play_sequence", IntListToJson(mPanalFlipData.mSequenceDataLists))
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "mini_game/panel_flip_finish",
 			param_list,
@@ -291,8 +300,11 @@ public class MiniGameServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
