@@ -54,7 +54,8 @@ public class PresentServer : BaseServer
 			new CWww.Param("uid", g2User.mGuid)
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "present/get_user_presents",
 			param_list,
@@ -76,8 +77,11 @@ public class PresentServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
@@ -113,7 +117,8 @@ public class PresentServer : BaseServer
 			break;
 		}
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			server_name,
 			param_list,
@@ -170,8 +175,11 @@ public class PresentServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
@@ -204,7 +212,8 @@ public class PresentServer : BaseServer
 			new CWww.Param("share_place", ((int)place).ToString())
 		};
 		
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 			(
 				Constants.SERVER_NAME + "present/sns_share_present",
 				param_list,
@@ -237,8 +246,11 @@ public class PresentServer : BaseServer
 					{
 						on_finished(res_str);
 					}
-					CWww.Kill(mWwwGid);
-					mWwwGid = 0;
+					CWww.Kill(gid);
+					if (mWwwGid == gid)
+					{
+						mWwwGid = 0;
+					}
 				}
 			);
 	}
