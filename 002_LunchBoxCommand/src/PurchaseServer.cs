@@ -28,7 +28,8 @@ public class PurchaseServer : BaseServer
 			new CWww.Param("product_id", product_id),
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "payment/buy_jewel_before",
 			param_list,
@@ -43,8 +44,11 @@ public class PurchaseServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
@@ -66,7 +70,8 @@ public class PurchaseServer : BaseServer
 			new CWww.Param("is_register", is_register.ToString()),
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "payment/buy_jewel",
 			param_list,
@@ -95,8 +100,11 @@ public class PurchaseServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
