@@ -32,7 +32,8 @@ public class ReformServer : BaseServer
 			new CWww.Param("reform_item_id", reform_item_id.ToString())
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "user/set_user_reform",
 			param_list,
@@ -61,8 +62,11 @@ public class ReformServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
