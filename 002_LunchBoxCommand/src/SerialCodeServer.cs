@@ -27,7 +27,8 @@ public class SerialCodeServer : BaseServer
 			new CWww.Param("serial_code", input_code)
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "serial_code/receive_serial_code_prize",
 			param_list,
@@ -48,8 +49,11 @@ public class SerialCodeServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
