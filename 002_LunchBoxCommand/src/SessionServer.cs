@@ -25,7 +25,8 @@ public class SessionServer : BaseServer
 			new CWww.Param("end_date", end_date)
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "session/set_session_date",
 			param_list,
@@ -35,8 +36,11 @@ public class SessionServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 		
