@@ -29,7 +29,8 @@ public class ShopServer : BaseServer
 			new CWww.Param("json_gp_data", CacheSave.GetPlayLogInJson())
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "shop/buy",
 			param_list,
@@ -65,8 +66,11 @@ public class ShopServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
