@@ -26,7 +26,8 @@ public class TradeServer : BaseServer
 			new CWww.Param("trade_id", trade_id.ToString())
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "trade/execution_trade",
 			param_list,
@@ -49,8 +50,11 @@ public class TradeServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
