@@ -36,7 +36,8 @@ public class TutorialServer : BaseServer
 			new CWww.Param("cookware_id", cookware_id.ToString())
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "cooking/cooking_tutorial_finish",
 			param_list,
@@ -57,8 +58,11 @@ public class TutorialServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
@@ -80,7 +84,8 @@ public class TutorialServer : BaseServer
 			new CWww.Param("uid", g2User.mGuid),
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "user/tutorial_present",
 			param_list,
@@ -103,8 +108,11 @@ public class TutorialServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
@@ -126,7 +134,8 @@ public class TutorialServer : BaseServer
 			new CWww.Param("uid", g2User.mGuid),
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "user/tutorial_finish",
 			param_list,
@@ -147,8 +156,11 @@ public class TutorialServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
