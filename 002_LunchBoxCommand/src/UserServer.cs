@@ -47,7 +47,8 @@ public class UserServer : BaseServer
 			new CWww.Param("user_agent", ((int)Constants.GetUserAgent()).ToString()),
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "user/initialize",
 			param_list,
@@ -97,8 +98,11 @@ public class UserServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
@@ -114,7 +118,8 @@ public class UserServer : BaseServer
 			new CWww.Param("uid", g2User.mGuid),
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "user/get_user_datas",
 			param_list,
@@ -145,8 +150,11 @@ public class UserServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
@@ -162,7 +170,8 @@ public class UserServer : BaseServer
 			new CWww.Param("uid", g2User.mGuid),
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "user/get_server_time",
 			param_list,
@@ -187,8 +196,11 @@ public class UserServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
@@ -204,7 +216,8 @@ public class UserServer : BaseServer
 			new CWww.Param("uid", g2User.mGuid),
 		};
 
-		mWwwGid = CWww.Request
+		uint gid = 0;
+		gid = mWwwGid = CWww.Request
 		(
 			Constants.SERVER_NAME + "user/get_versions",
 			param_list,
@@ -229,8 +242,11 @@ public class UserServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(mWwwGid);
-				mWwwGid = 0;
+				CWww.Kill(gid);
+				if (mWwwGid == gid)
+				{
+					mWwwGid = 0;
+				}
 			}
 		);
 	}
