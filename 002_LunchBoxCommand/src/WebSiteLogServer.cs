@@ -3,8 +3,8 @@ using UnityEngine;
 public class WebSiteLogServer : BaseServer
 {
   /// <summary>
-  /// Only one request id is kept, so a newer request replaces it; it is reset to 0 once the
-  /// callback has run.
+  /// Only one request id is kept, so a newer request replaces it; each callback kills its own
+  /// request and resets it to 0 only while it still holds that request's id.
   /// </summary>
   static uint mWwwGid;
 
@@ -17,7 +17,8 @@ public class WebSiteLogServer : BaseServer
       new CWww.Param("site_id", site_id.ToString()),
     };
 
-    mWwwGid = CWww.Request(
+    uint gid = 0;
+    gid = mWwwGid = CWww.Request(
       Constants.SERVER_NAME + "web_site_log/web_site_access",
       wwwParams,
       delegate(string res_str){
@@ -27,7 +28,7 @@ public class WebSiteLogServer : BaseServer
           on_finished(res_str);
         }
         
-        CWww.Kill(mWwwGid); mWwwGid = 0;
+        CWww.Kill(gid); if (mWwwGid == gid) { mWwwGid = 0; }
       });
   }
 }
