@@ -156,6 +156,18 @@ public class GachaShopTests
 		Assert.Equal(gp - line.mPrice, g2User.GetUserData().mGp);
 		Assert.Equal(1, g2User.GetUserData().mTapCnt);
 		Assert.Equal(10, global.cacheSave.GetPlayLog().mTapGP);
+
+		// A trade the user can't pay: its error confirmed, the trade popup closes with its back key.
+		int back_entries = BackButtonDispatcher.Count();
+		PopupItemTrade trade = Resources.Load<PopupController>("Panels/PopupItemTrade").OpenByChildAndGetInstance().GetComponent<PopupItemTrade>();
+		trade.Init(shop, DataTrade.GetTradeDataById(4001));
+		Assert.True(GameStart.RunUntil(() => trade.IsIdle()));
+		trade.OnClickBuyButton();
+		PopupConnectionError error = null;
+		Assert.True(GameStart.RunUntil(() => (error = UnityEngine.Object.FindObjectOfType<PopupConnectionError>()) != null));
+		error.SendMessage("onTapOk");
+		Assert.True(GameStart.RunUntil(() => trade == null));
+		Assert.Equal(back_entries, BackButtonDispatcher.Count());
 	}
 
 	[Fact]
