@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using MiniJSON2;
+using MiniJSON;
 using System.IO;
 using UnityEngine;
 

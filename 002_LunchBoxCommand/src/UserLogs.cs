@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using MiniJSON2; //Json文字列をdictionary等の業界標準の形に整形する
+using MiniJSON; //Json文字列をdictionary等の業界標準の形に整形する
 
 /// <summary>
 /// ユーザーのログを担当するクラス

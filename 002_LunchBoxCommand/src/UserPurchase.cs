@@ -1,5 +1,5 @@
 using System;
-using MiniJSON2;
+using MiniJSON;
 using System.IO;
 using UnityEngine;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using MiniJSON2; //Json文字列をdictionary等の業界標準の形に整形する
+using MiniJSON; //Json文字列をdictionary等の業界標準の形に整形する
 
 public class s_ab_cookwares : ScriptableObject
 {
