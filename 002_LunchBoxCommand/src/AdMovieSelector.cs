@@ -19,20 +19,20 @@ public class AdMovieSelector {
 
 	//全ての動画SDKのInitを行う
 	public static void InitAll() {
-		GameCtrl.Data foo = GameCtrl.GetData();
+		GameCtrl.Data gameCtrlData = GameCtrl.GetData();
 
 		//Vungle
-		if( foo.mEnableVungle != 0 ) {
+		if( gameCtrlData.mEnableVungle != 0 ) {
 			VungleHelper.Init();
 		}
 
 		//Maio
-		if( foo.mEnableMaio != 0 ) {
+		if( gameCtrlData.mEnableMaio != 0 ) {
 			MaioHelper.Init();
 		}
 
 		//AdColony
-		if( foo.mEnableAdColony != 0 ) {
+		if( gameCtrlData.mEnableAdColony != 0 ) {
 			AdColonyHelper.Init();
 		}
 	}
@@ -47,26 +47,26 @@ public class AdMovieSelector {
 
 	//動画広告が有効かどうかの判定
 	public static bool IsAdEnable() {
-		GameCtrl.Data foo = GameCtrl.GetData();
+		GameCtrl.Data gameCtrlData = GameCtrl.GetData();
 
 		//Vungle
-		if( foo.mEnableVungle != 0 ) {
+		if( gameCtrlData.mEnableVungle != 0 ) {
 			return true;
 		}
 
 		//Maio
-		if( foo.mEnableMaio != 0 ) {
+		if( gameCtrlData.mEnableMaio != 0 ) {
 			return true;
 		}
 
 		//AdColony
-		if( foo.mEnableAdColony != 0 ) {
+		if( gameCtrlData.mEnableAdColony != 0 ) {
 			return true;
 		}
 
 
 		//Tapjoy
-		if( foo.mEnableTapjoy != 0 ) {
+		if( gameCtrlData.mEnableTapjoy != 0 ) {
 			return true;
 		}
 
@@ -76,25 +76,25 @@ public class AdMovieSelector {
 
 	//動画広告が再生可能かどうかの判定
 	public static bool IsAdPlayable( eZone zone ) {
-		GameCtrl.Data foo = GameCtrl.GetData();
+		GameCtrl.Data gameCtrlData = GameCtrl.GetData();
 
 		//Vungle
-		if( foo.mEnableVungle != 0  &&  VungleHelper.IsAdPlayable( (int)zone ) ) {
+		if( gameCtrlData.mEnableVungle != 0  &&  VungleHelper.IsAdPlayable( (int)zone ) ) {
 			return true;
 		}
 
 		//Maio
-		if( foo.mEnableMaio != 0  &&  MaioHelper.IsAdPlayable( (int)zone ) ) {
+		if( gameCtrlData.mEnableMaio != 0  &&  MaioHelper.IsAdPlayable( (int)zone ) ) {
 			return true;
 		}
 
 		//AdColony
-		if( foo.mEnableAdColony != 0  &&  AdColonyHelper.IsAdPlayable( (int)zone ) ) {
+		if( gameCtrlData.mEnableAdColony != 0  &&  AdColonyHelper.IsAdPlayable( (int)zone ) ) {
 			return true;
 		}
 
 		//Tapjoy
-		if( foo.mEnableTapjoy != 0  &&  TapJoyHelper.IsAdPlayable( (int)zone ) ) {
+		if( gameCtrlData.mEnableTapjoy != 0  &&  TapJoyHelper.IsAdPlayable( (int)zone ) ) {
 			return true;
 		}
 
@@ -109,26 +109,26 @@ public class AdMovieSelector {
 		AdMovieSelector_Callbacks callbacks = new AdMovieSelector_Callbacks( finishFunc, pauseFunc );
 
 		//重みを持ったリストを作成する
-		GameCtrl.Data foo = GameCtrl.GetData();
+		GameCtrl.Data gameCtrlData = GameCtrl.GetData();
 		List< KeyValuePair<string, int> > weight = new List< KeyValuePair<string, int> >();
 
 		//Vungle
-		if( foo.mEnableVungle != 0 ) {
-			weight.Add( new KeyValuePair<string, int>( AD_NAME_VUNGLE, foo.mEnableVungle ) );
+		if( gameCtrlData.mEnableVungle != 0 ) {
+			weight.Add( new KeyValuePair<string, int>( AD_NAME_VUNGLE, gameCtrlData.mEnableVungle ) );
 		}
 
 		//Maio
-		if( foo.mEnableMaio != 0 ) {
-			weight.Add( new KeyValuePair<string, int>( AD_NAME_MAIO, foo.mEnableMaio ) );
+		if( gameCtrlData.mEnableMaio != 0 ) {
+			weight.Add( new KeyValuePair<string, int>( AD_NAME_MAIO, gameCtrlData.mEnableMaio ) );
 		}
 
 		//AdColony
-		if( foo.mEnableAdColony != 0 ) {
-			weight.Add( new KeyValuePair<string, int>( AD_NAME_ADCOLONY, foo.mEnableAdColony ) );
+		if( gameCtrlData.mEnableAdColony != 0 ) {
+			weight.Add( new KeyValuePair<string, int>( AD_NAME_ADCOLONY, gameCtrlData.mEnableAdColony ) );
 		}
 
-		if( foo.mEnableTapjoy != 0 ) {
-			weight.Add( new KeyValuePair<string, int>( AD_NAME_TAPJOY, foo.mEnableTapjoy ) );
+		if( gameCtrlData.mEnableTapjoy != 0 ) {
+			weight.Add( new KeyValuePair<string, int>( AD_NAME_TAPJOY, gameCtrlData.mEnableTapjoy ) );
 		}
 
 

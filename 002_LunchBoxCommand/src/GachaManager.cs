@@ -688,39 +688,39 @@ public class GachaManager : GMonoBehaviour
 		{
 			gachaCouseSelect.GetCurrentCourse().ticket_rest--;
 		}
-		bool flag = true;
+		bool isAllAdded = true;
 		foreach (GachaTypes.GachaResultData.Item item in resultData.items)
 		{
-			int num = DataRecipe.CheckNewOpenRecipe(item.item_id, UserPresent.eCONTENT_TYPE.ITEM);
-			if (num > 0)
+			int newRecipeId = DataRecipe.CheckNewOpenRecipe(item.item_id, UserPresent.eCONTENT_TYPE.ITEM);
+			if (newRecipeId > 0)
 			{
-				globalObject.cacheSave.AddAnnounce(CacheSave.eAnnounceType.GET_RECIPE, num);
+				globalObject.cacheSave.AddAnnounce(CacheSave.eAnnounceType.GET_RECIPE, newRecipeId);
 			}
-			DataItem.Data itemDataById = DataItem.GetItemDataById(item.item_id);
-			if (itemDataById == null)
+			DataItem.Data itemData = DataItem.GetItemDataById(item.item_id);
+			if (itemData == null)
 			{
 				continue;
 			}
 			// Items in category 5 whose id is a course's ticket_id add to that course's ticket
 			// count. Every course with that ticket is updated, not only the current one.
-			if (itemDataById.mCategory != 5)
+			if (itemData.mCategory != 5)
 			{
 				continue;
 			}
 			foreach (GachaTypes.GachaCourseInfo gachaCourseInfo in mGachaInfo.gachaCourseInfos)
 			{
-				if (gachaCourseInfo.ticket_id == itemDataById.mId && item.value > 0)
+				if (gachaCourseInfo.ticket_id == itemData.mId && item.value > 0)
 				{
 					gachaCourseInfo.ticket_rest += item.value;
 				}
 			}
 		}
-		if (flag)
+		if (isAllAdded)
 		{
 			globalObject.userGacha.gachaResults.Add(resultData);
 		}
 		mRequestLog = null;
-		if (flag)
+		if (isAllAdded)
 		{
 			mGachaState = eGachaState.PERFORMANCE;
 			ExecutePerformance(resultData);
@@ -737,14 +737,14 @@ public class GachaManager : GMonoBehaviour
 	private void ExecutePerformance(GachaTypes.GachaResultData resultData)
 	{
 		HeaderAccessor.footerObject.SetActive(false);
-		GachaAction componentFindChild = Common.ComponentFindChild<GachaAction>(base.gameObject, "GachaAction");
-		componentFindChild.Init(resultData, this);
+		GachaAction gachaAction = Common.ComponentFindChild<GachaAction>(base.gameObject, "GachaAction");
+		gachaAction.Init(resultData, this);
 	}
 
 	public void PlayGachaAnim(GachaTypes.GachaResultData resultData)
 	{
-		GachaAnim componentFindChild = Common.ComponentFindChild<GachaAnim>(base.gameObject, "GachaAnim");
-		componentFindChild.Init(resultData, gachaButtonSkip, this);
+		GachaAnim gachaAnim = Common.ComponentFindChild<GachaAnim>(base.gameObject, "GachaAnim");
+		gachaAnim.Init(resultData, gachaButtonSkip, this);
 	}
 
 	/// <summary>
@@ -770,10 +770,10 @@ public class GachaManager : GMonoBehaviour
 	/// </summary>
 	public void CloseGachaABDatas()
 	{
-		GachaAnim componentFindChild = Common.ComponentFindChild<GachaAnim>(base.gameObject, "GachaAnim");
-		componentFindChild.DestroyAnimItem();
-		GachaAction componentFindChild2 = Common.ComponentFindChild<GachaAction>(base.gameObject, "GachaAction");
-		componentFindChild2.DestroyActionItem();
+		GachaAnim gachaAnim = Common.ComponentFindChild<GachaAnim>(base.gameObject, "GachaAnim");
+		gachaAnim.DestroyAnimItem();
+		GachaAction gachaAction = Common.ComponentFindChild<GachaAction>(base.gameObject, "GachaAction");
+		gachaAction.DestroyActionItem();
 		ABLoader.Close("Gacha/GachaAction/GachaAction_" + GetCurrentCourse().entry);
 		ABLoader.Close("Gacha/GachaAnim/GachaAnim_" + GetCurrentCourse().entry);
 	}
@@ -816,20 +816,20 @@ public class GachaManager : GMonoBehaviour
 			mGachaState = eGachaState.INIT;
 			return;
 		}
-		bool flag = true;
+		bool isAllAdded = true;
 		foreach (GachaTypes.GachaResultData.Item item in resultData.items)
 		{
 			if (!AddUserItem(item.item_id, item.value))
 			{
-				flag = false;
+				isAllAdded = false;
 			}
 		}
-		if (flag)
+		if (isAllAdded)
 		{
 			globalObject.userGacha.gachaResults.Add(resultData);
 		}
 		mRequestLog = null;
-		if (flag)
+		if (isAllAdded)
 		{
 			mGachaState = eGachaState.RETRY;
 			ResultPopupOpen(resultData, false);

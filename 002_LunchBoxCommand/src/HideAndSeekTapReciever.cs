@@ -156,9 +156,9 @@ public class HideAndSeekTapReciever : GMonoBehaviour
 			base.transform.position = this.TapPosition;
 		}
 		CAnimator.GoPlay(this.objectAnim, "Gudetama_PushPause", float.NegativeInfinity);
-		GameObject gameObject2 = Resources.Load<PopupController>("Panels/PopupHideAndSeek").OpenByChildAndGetInstance();
-		PopupHideAndSeek component = gameObject2.GetComponent<PopupHideAndSeek>();
-		component.Init(this, this.mEgg);
+		GameObject popupObject = Resources.Load<PopupController>("Panels/PopupHideAndSeek").OpenByChildAndGetInstance();
+		PopupHideAndSeek popupHideAndSeek = popupObject.GetComponent<PopupHideAndSeek>();
+		popupHideAndSeek.Init(this, this.mEgg);
 	}
 
 	/// <summary>
@@ -223,11 +223,11 @@ public class HideAndSeekTapReciever : GMonoBehaviour
 		}
 		EventDelegate callBack_close = new EventDelegate(this, "CloseShareScreen");
 		this.objectPopupDiscoverShare = Resources.Load<PopupDiscoverShare>("Panels/PopupDiscoverShare").OpenByChildAndGetInstance();
-		PopupDiscoverShare component = this.objectPopupDiscoverShare.GetComponent<PopupDiscoverShare>();
+		PopupDiscoverShare popupDiscoverShare = this.objectPopupDiscoverShare.GetComponent<PopupDiscoverShare>();
 		string secondInitStr = string.Empty;
 		GDSns.ePlace place = GDSns.ePlace.HOME;
 		bool isEnableReceiveItemButton = true;
-		component.Init(secondInitStr, Constants.hideSeekCapturePath, callBack_close, place, isEnableReceiveItemButton);
+		popupDiscoverShare.Init(secondInitStr, Constants.hideSeekCapturePath, callBack_close, place, isEnableReceiveItemButton);
 		this.globalObject.blinderPanel.inputStealer.SetActive(false);
 	}
 

@@ -149,8 +149,8 @@ public class PopupAnnounce : PopupController
 	/// </summary>
 	private void InitSilverEggExchange(CacheSave.eAnnounceType type, int id, int num)
 	{
-		DataItem.Data itemDataById = DataItem.GetItemDataById(DataItem.ITEM_ID_SILVER_EGG);
-		DataItem.Data itemDataById2 = DataItem.GetItemDataById(DataItem.ITEM_ID_GOLD_EGG);
+		DataItem.Data silverEggData = DataItem.GetItemDataById(DataItem.ITEM_ID_SILVER_EGG);
+		DataItem.Data goldEggData = DataItem.GetItemDataById(DataItem.ITEM_ID_GOLD_EGG);
 		s_announce_text.Record record = null;
 		int announceTextIdByCategoryId = StaticDataLoader.GetAnnounceTextIdByCategoryId((int)type);
 		record = StaticDataLoader.GetAnnounceText(announceTextIdByCategoryId);
@@ -159,14 +159,14 @@ public class PopupAnnounce : PopupController
 			this.title.text = record.title;
 			if (record.sub_title != "NULL")
 			{
-				this.subTitle.text = string.Format(record.sub_title, itemDataById.mName + "→" + itemDataById2.mName);
+				this.subTitle.text = string.Format(record.sub_title, silverEggData.mName + "→" + goldEggData.mName);
 				this.subTitle.gameObject.SetActive(true);
 			}
 			this.explain.text = string.Format(record.text, new object[]
 			{
-				itemDataById.mName,
+				silverEggData.mName,
 				num,
-				itemDataById2.mName,
+				goldEggData.mName,
 				num / id
 			});
 		}

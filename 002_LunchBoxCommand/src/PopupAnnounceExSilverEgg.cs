@@ -96,7 +96,7 @@ public class PopupAnnounceExSilverEgg : PopupController
 		// is SERVER_WAIT, so loading and the back button are held.
 		ConnectionPanel.PlayRequest();
 		JewelServer.RequestShilverEggExchange( ReqExchangeShilverEggFinish );
-		mEnum = eState.SERVER_WAIT;
+		mState = eState.SERVER_WAIT;
 	}
 
 	void ReqExchangeShilverEggFinish( string res_str )
@@ -104,7 +104,7 @@ public class PopupAnnounceExSilverEgg : PopupController
 		ConnectionPanel.PlayFinish();
 		if( BaseServer.IsSuccess( res_str ) )
 		{
-			mEnum = eState.IDLE;
+			mState = eState.IDLE;
 		}
 		else
 		{
@@ -123,7 +123,7 @@ public class PopupAnnounceExSilverEgg : PopupController
 	/// </summary>
 	protected override bool IsFinishLoad()
 	{
-		return mEnum == eState.IDLE;
+		return mState == eState.IDLE;
 	}
 
 	public override void DestroySelf ()
@@ -140,11 +140,11 @@ public class PopupAnnounceExSilverEgg : PopupController
 	{
         // Ignores the back button while waiting for the server or already closing, so it can't be
         // popped twice.
-        if(mEnum != eState.IDLE )
+        if(mState != eState.IDLE )
         {
             return;
         }
-		mEnum = eState.CLOSE;
+		mState = eState.CLOSE;
 		BackButtonDispatcher.PopAndExecute ();
 
 	}
@@ -157,7 +157,7 @@ public class PopupAnnounceExSilverEgg : PopupController
 		HeaderAccessor.header.UpdateHeader();
 	}
 
-	eState mEnum = eState.INIT;
+	eState mState = eState.INIT;
 	enum eState
 	{
 		INIT = 0,

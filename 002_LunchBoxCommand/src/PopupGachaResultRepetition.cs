@@ -35,85 +35,85 @@ public class PopupGachaResultRepetition : PopupController
         this.mManager = manager;
         this.mIsSkipMode = false;
         this.mIsFinishedPerformanceAll = false;
-        UIGrid uIGrid = Common.ComponentFindChild<UIGrid>(base.gameObject, "TransformObject/Grid_V");
-        UIGrid uIGrid2 = Common.ComponentFindChild<UIGrid>(base.gameObject, "TransformObject/Grid_V/Grid_H");
+        UIGrid gridV = Common.ComponentFindChild<UIGrid>(base.gameObject, "TransformObject/Grid_V");
+        UIGrid rowTemplate = Common.ComponentFindChild<UIGrid>(base.gameObject, "TransformObject/Grid_V/Grid_H");
         Common.GoFindChild(base.gameObject, "TransformObject/Buttons/ButtonNext").SetActive(false);
-        uIGrid2.gameObject.SetActive(false);
-        int num = 0;
-        List<UIGrid> list = new List<UIGrid>();
-        int num2 = 0;
-        UIGrid uIGrid3 = null;
+        rowTemplate.gameObject.SetActive(false);
+        int rowIndex = 0;
+        List<UIGrid> rowGrids = new List<UIGrid>();
+        int columnIndex = 0;
+        UIGrid rowGrid = null;
         this.mEggItems = new List<ResultRepetitionEgg>();
         string path = "Gacha/GachaAction/GachaAction_" + this.mManager.GetCurrentCourse().entry;
         // A new horizontal row is cloned from the hidden template whenever a row fills. For
         // example, 10 items give rows of 4, 4 and 2.
         foreach (GachaTypes.GachaResultData.Item item in resultData.items)
         {
-            if (num2 == 0)
+            if (columnIndex == 0)
             {
-                uIGrid3 = (UnityEngine.Object.Instantiate(uIGrid2) as UIGrid);
-                Common.GoSetParent(uIGrid3.gameObject, uIGrid.gameObject);
-                list.Add(uIGrid3);
-                uIGrid3.name = "Grid_H" + num.ToString("D2");
+                rowGrid = (UnityEngine.Object.Instantiate(rowTemplate) as UIGrid);
+                Common.GoSetParent(rowGrid.gameObject, gridV.gameObject);
+                rowGrids.Add(rowGrid);
+                rowGrid.name = "Grid_H" + rowIndex.ToString("D2");
             }
-            string text = "ResultItem" + item.egg_color.ToString("D2");
-            GameObject gameObject = ABLoader.Load<GameObject>(path, text);
-            DataItem.Data itemDataById = DataItem.GetItemDataById(item.item_id);
+            string prefabName = "ResultItem" + item.egg_color.ToString("D2");
+            GameObject eggObject = ABLoader.Load<GameObject>(path, prefabName);
+            DataItem.Data itemData = DataItem.GetItemDataById(item.item_id);
             // An unknown item stops the layout part way through. The rows built so far are neither
             // shown nor repositioned.
-            if (itemDataById == null)
+            if (itemData == null)
             {
                 this.Close();
                 manager.OccurredErrorFinish();
                 return;
             }
             Color color = Color.clear;
-            int num3 = item.value;
-            UISprite uISprite;
-            UISprite uISprite3;
-            if (itemDataById.mCategory == 1 || itemDataById.mCategory == 5)
+            int itemCount = item.value;
+            UISprite itemIcon;
+            UISprite iconBack;
+            if (itemData.mCategory == 1 || itemData.mCategory == 5)
             {
-                uISprite = Common.ComponentFindChild<UISprite>(gameObject, "Icons/Item/Icon");
-                Common.GoSetActive(Common.GoFindChild(gameObject, "Icons/Lunch"), false);
-                Common.GoSetActive(Common.GoFindChild(gameObject, "Icons/Item"), true);
-                Common.GoSetActive(Common.GoFindChild(gameObject, "Icons/Gudetama"), false);
-                uISprite3 = Common.ComponentFindChild<UISprite>(gameObject, "Icons/Item/Back");
-                globalObject.atlases.SetItemIconSprite(uISprite, item.item_id);
-                uISprite3.color = Constants.COLOR_BG_USEFUL_ITEM;
+                itemIcon = Common.ComponentFindChild<UISprite>(eggObject, "Icons/Item/Icon");
+                Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Lunch"), false);
+                Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Item"), true);
+                Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Gudetama"), false);
+                iconBack = Common.ComponentFindChild<UISprite>(eggObject, "Icons/Item/Back");
+                globalObject.atlases.SetItemIconSprite(itemIcon, item.item_id);
+                iconBack.color = Constants.COLOR_BG_USEFUL_ITEM;
             }
             else
             {
-                if (itemDataById.mCategory == 10)
+                if (itemData.mCategory == 10)
                 {
-                    uISprite = Common.ComponentFindChild<UISprite>(gameObject, "Icons/Gudetama/Icon");
-                    Common.GoSetActive(Common.GoFindChild(gameObject, "Icons/Lunch"), false);
-                    Common.GoSetActive(Common.GoFindChild(gameObject, "Icons/Item"), false);
-                    Common.GoSetActive(Common.GoFindChild(gameObject, "Icons/Gudetama"), true);
-                    uISprite3 = Common.ComponentFindChild<UISprite>(gameObject, "Icons/Gudetama/Back");
+                    itemIcon = Common.ComponentFindChild<UISprite>(eggObject, "Icons/Gudetama/Icon");
+                    Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Lunch"), false);
+                    Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Item"), false);
+                    Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Gudetama"), true);
+                    iconBack = Common.ComponentFindChild<UISprite>(eggObject, "Icons/Gudetama/Back");
                     // Category 10 prizes hide their count.
-                    num3 = 0;
-                    DataRecipeEgg.Data recipeEggDataByItemId = DataRecipeEgg.GetRecipeEggDataByItemId(itemDataById.mId);
+                    itemCount = 0;
+                    DataRecipeEgg.Data recipeEggDataByItemId = DataRecipeEgg.GetRecipeEggDataByItemId(itemData.mId);
                     if (recipeEggDataByItemId != null)
                     {
-                        globalObject.atlases.SetSpriteByEggId(uISprite, recipeEggDataByItemId.mEggId, Atlases.eCharaSpriteType.ICON);
+                        globalObject.atlases.SetSpriteByEggId(itemIcon, recipeEggDataByItemId.mEggId, Atlases.eCharaSpriteType.ICON);
                     }
-                    globalObject.atlases.SetLunchboxSprite(uISprite3, Atlases.eLunchBoxAtlasType.ICON, "CharaIcon_BentoBack");
+                    globalObject.atlases.SetLunchboxSprite(iconBack, Atlases.eLunchBoxAtlasType.ICON, "CharaIcon_BentoBack");
                 }
                 else
                 {
-                    uISprite = Common.ComponentFindChild<UISprite>(gameObject, "Icons/Lunch/Icon");
-                    Common.GoSetActive(Common.GoFindChild(gameObject, "Icons/Lunch"), true);
-                    Common.GoSetActive(Common.GoFindChild(gameObject, "Icons/Item"), false);
-                    Common.GoSetActive(Common.GoFindChild(gameObject, "Icons/Gudetama"), false);
-                    uISprite3 = Common.ComponentFindChild<UISprite>(gameObject, "Icons/Lunch/Back");
-                    DataLunchBox.Data lunchBoxObjectByOpenId = DataLunchBox.GetLunchBoxObjectByOpenId(itemDataById.mId, 3);
+                    itemIcon = Common.ComponentFindChild<UISprite>(eggObject, "Icons/Lunch/Icon");
+                    Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Lunch"), true);
+                    Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Item"), false);
+                    Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Gudetama"), false);
+                    iconBack = Common.ComponentFindChild<UISprite>(eggObject, "Icons/Lunch/Back");
+                    DataLunchBox.Data lunchBoxObjectByOpenId = DataLunchBox.GetLunchBoxObjectByOpenId(itemData.mId, 3);
                     if (lunchBoxObjectByOpenId != null)
                     {
-                        globalObject.atlases.SetLunchboxSprite(uISprite, Atlases.eLunchBoxAtlasType.ICON, lunchBoxObjectByOpenId.mSpData.mIconName);
+                        globalObject.atlases.SetLunchboxSprite(itemIcon, Atlases.eLunchBoxAtlasType.ICON, lunchBoxObjectByOpenId.mSpData.mIconName);
                     }
-                    globalObject.atlases.SetLunchboxSprite(uISprite3, Atlases.eLunchBoxAtlasType.ICON, "BentoIcon_BentoBack");
+                    globalObject.atlases.SetLunchboxSprite(iconBack, Atlases.eLunchBoxAtlasType.ICON, "BentoIcon_BentoBack");
                 }
-                switch ((DataItem.eITEM_CATEGORY)itemDataById.mCategory)
+                switch ((DataItem.eITEM_CATEGORY)itemData.mCategory)
                 {
                 case DataItem.eITEM_CATEGORY.COOK_ITEM:
                     color = Constants.COLOR_BG_KITCHEN_WARE;
@@ -141,51 +141,51 @@ public class PopupGachaResultRepetition : PopupController
             // sub item amount replaces the count.
             if (item.sub_item_value > 0)
             {
-                uISprite.color = new Color(1f, 1f, 1f, 0.5f);
-                Common.GoSetActive(Common.GoFindChild(gameObject, "Icons/Kirakira"), true);
+                itemIcon.color = new Color(1f, 1f, 1f, 0.5f);
+                Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Kirakira"), true);
                 DataItem.Data dataItem = DataItem.GetItemDataById(DataItem.ITEM_ID_GOLD_KIRAKIRA);
-                UISprite uISprite4 = Common.ComponentFindChild<UISprite>(gameObject, "Icons/Kirakira/Icon");
-                globalObject.atlases.SetItemIconSprite(uISprite4, dataItem.mId);
-                num3 = item.sub_item_value;
+                UISprite kirakiraIcon = Common.ComponentFindChild<UISprite>(eggObject, "Icons/Kirakira/Icon");
+                globalObject.atlases.SetItemIconSprite(kirakiraIcon, dataItem.mId);
+                itemCount = item.sub_item_value;
             }
             else
             {
-                Common.GoSetActive(Common.GoFindChild(gameObject, "Icons/Kirakira"), false);
+                Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Kirakira"), false);
             }
-            if (num3 > 0)
+            if (itemCount > 0)
             {
-                Common.GoFindChild(gameObject, "Icons/Num").SetActive(true);
-                Common.ComponentFindChild<UILabel>(gameObject, "Icons/Num/Value").text = num3.ToString() + "個";
+                Common.GoFindChild(eggObject, "Icons/Num").SetActive(true);
+                Common.ComponentFindChild<UILabel>(eggObject, "Icons/Num/Value").text = itemCount.ToString() + "個";
             }
             else
             {
-                Common.GoFindChild(gameObject, "Icons/Num").SetActive(false);
+                Common.GoFindChild(eggObject, "Icons/Num").SetActive(false);
             }
             // Color.clear stands for "no override". Categories 1 and 5 set the backing colour
             // directly and keep clear here.
             if (color != Color.clear)
             {
-                uISprite3.color = color;
+                iconBack.color = color;
             }
-            Common.GoSetParent(gameObject, uIGrid3.gameObject);
-            ResultRepetitionEgg resultRepetitionEgg = gameObject.AddComponent<ResultRepetitionEgg>();
+            Common.GoSetParent(eggObject, rowGrid.gameObject);
+            ResultRepetitionEgg resultRepetitionEgg = eggObject.AddComponent<ResultRepetitionEgg>();
             resultRepetitionEgg.data = item;
             this.mEggItems.Add(resultRepetitionEgg);
-            num2++;
-            if (num2 >= 4)
+            columnIndex++;
+            if (columnIndex >= 4)
             {
-                num2 = 0;
-                num++;
+                columnIndex = 0;
+                rowIndex++;
             }
         }
         // Rows are only activated after all items are added, so each grid repositions with its
         // final children.
-        foreach (UIGrid current in list)
+        foreach (UIGrid current in rowGrids)
         {
             current.gameObject.SetActive(true);
             current.Reposition();
         }
-        uIGrid.Reposition();
+        gridV.Reposition();
         // Continuing is allowed when the player's gold eggs cover one more batch at the course's
         // repetition price.
         if (g2User.GetUserData().mGoldEgg >= manager.GetCurrentCourse().price_repetition)

@@ -28,7 +28,7 @@ public class SaveDeleteButton : GMonoBehaviour
 		}
 
 		GameObject go = Resources.Load<PopupConfirmDataDelete>("Panels/PopupConfirmDataDelete").OpenAndGetInstance();
-		PopupConfirmDataDelete apcdd = go.GetComponent<PopupConfirmDataDelete>();
-		apcdd.Init();
+		PopupConfirmDataDelete popup = go.GetComponent<PopupConfirmDataDelete>();
+		popup.Init();
 	}
 }

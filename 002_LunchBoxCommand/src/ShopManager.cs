@@ -322,8 +322,8 @@ public class ShopManager : GMonoBehaviour
 			StartCoroutine(ResetPostion());
 			break;
 		case DataShop.eCATEGORY.PURCHASE:
-			GameObject pi = Resources.Load<PopupController>(PREFAB_NAME_POPUP_PURCHASE).OpenByChildAndGetInstance();
-			pi.GetComponent<PopupPurchase>().Init(this, null);
+			GameObject popupObject = Resources.Load<PopupController>(PREFAB_NAME_POPUP_PURCHASE).OpenByChildAndGetInstance();
+			popupObject.GetComponent<PopupPurchase>().Init(this, null);
 			// Blocks further tab changes until the popup calls SetState.
 			m_eState = eState.OPEN_POP;
 			break;
@@ -425,23 +425,23 @@ public class ShopManager : GMonoBehaviour
 			for (int i = 2; i <= 6; i++) { //ShopIndexの数だけ
 				List<DataShop.Data> data = DataShop.GetShopDatas( (DataShop.eCATEGORY)i );
 				// True when the category has data, so the tab is shown.
-				bool isNoneData = !(data.Count == 0);
+				bool isHaveData = !(data.Count == 0);
 				switch( (DataShop.eCATEGORY)i )
 				{
 					case DataShop.eCATEGORY.COOK_ITEM:
-						Common.GoSetActive( Common.GoFindChild(this.gameObject, GO_NAME_COOKITEM), isNoneData );
+						Common.GoSetActive( Common.GoFindChild(this.gameObject, GO_NAME_COOKITEM), isHaveData );
 						break;
 					case DataShop.eCATEGORY.USEFUL_ITEM:
-						Common.GoSetActive( Common.GoFindChild(this.gameObject, GO_NAME_USEFUL_ITEM), isNoneData );
+						Common.GoSetActive( Common.GoFindChild(this.gameObject, GO_NAME_USEFUL_ITEM), isHaveData );
 						break;
 					case DataShop.eCATEGORY.COOK_GRADEUP:
-						Common.GoSetActive( Common.GoFindChild(this.gameObject, GO_NAME_COOK_GRADEUP), isNoneData );
+						Common.GoSetActive( Common.GoFindChild(this.gameObject, GO_NAME_COOK_GRADEUP), isHaveData );
 						break;
 					case DataShop.eCATEGORY.OKAZU:
-						Common.GoSetActive( Common.GoFindChild(this.gameObject, GO_NAME_OKAZU), isNoneData );
+						Common.GoSetActive( Common.GoFindChild(this.gameObject, GO_NAME_OKAZU), isHaveData );
 						break;
 					case DataShop.eCATEGORY.REFORM:
-						Common.GoSetActive( Common.GoFindChild(this.gameObject, GO_NAME_REFORM), isNoneData );
+						Common.GoSetActive( Common.GoFindChild(this.gameObject, GO_NAME_REFORM), isHaveData );
 						break;
 				}
 			}

@@ -42,8 +42,8 @@ public class TapStart : GMonoBehaviour {
 			PopupAgreement prefab = Resources.Load<PopupAgreement>("Panels/PopupAgreement");
 			GameObject go = prefab.OpenByChildAndGetInstance();
 			if(go){
-				PopupAgreement apa = go.GetComponent<PopupAgreement>();
-				apa.Init(this);
+				PopupAgreement popupAgreement = go.GetComponent<PopupAgreement>();
+				popupAgreement.Init(this);
 				return ;
 			}
 		}

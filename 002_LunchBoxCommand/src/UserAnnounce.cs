@@ -225,8 +225,8 @@ public class UserAnnounce : GMonoBehaviour {
 	{
 		isAnnounceOpen = true;
 		GameObject nowPopup	= Resources.Load<PopupAnnounce>( "Panels/PopupAnnounce" ).OpenByChildAndGetInstance();
-		PopupAnnounce popAutoTitle = nowPopup.GetComponent<PopupAnnounce>();
-		popAutoTitle.Init( type, id, num, place );
+		PopupAnnounce popup = nowPopup.GetComponent<PopupAnnounce>();
+		popup.Init( type, id, num, place );
 	}
 
 	/// <summary>
@@ -239,8 +239,8 @@ public class UserAnnounce : GMonoBehaviour {
 		isAnnounceOpen = true;
 
 		GameObject nowPopup	= Resources.Load<PopupAnnounceExSilverEgg>( "Panels/PopupAnnounceExSilverEgg" ).OpenByChildAndGetInstance();
-		PopupAnnounceExSilverEgg popAutoTitle = nowPopup.GetComponent<PopupAnnounceExSilverEgg>();
-		popAutoTitle.Init( type, id, num, place );
+		PopupAnnounceExSilverEgg popup = nowPopup.GetComponent<PopupAnnounceExSilverEgg>();
+		popup.Init( type, id, num, place );
 	}
 
 	private void OpenPopupAnnounceGet( CacheSave.eAnnounceType type, int id, eAnnouncePlace place )
@@ -248,8 +248,8 @@ public class UserAnnounce : GMonoBehaviour {
 		isAnnounceOpen = true;
 
 		GameObject nowPopup = Resources.Load<PopupAnnounceGetLunchBoxObject>( "Panels/PopupAnnounceGetLunchBoxObject" ).OpenByChildAndGetInstance();
-		PopupAnnounceGetLunchBoxObject popAutoTitle = nowPopup.GetComponent<PopupAnnounceGetLunchBoxObject>();
-		popAutoTitle.Init( type, id, place );
+		PopupAnnounceGetLunchBoxObject popup = nowPopup.GetComponent<PopupAnnounceGetLunchBoxObject>();
+		popup.Init( type, id, place );
 	}
 
 	private void OpenPopupAnnounceAchievement( CacheSave.eAnnounceType type, int id, eAnnouncePlace place )
@@ -266,8 +266,8 @@ public class UserAnnounce : GMonoBehaviour {
 		isAnnounceOpen = true;
 
 		GameObject nowPopup =  Resources.Load<PopupAnnounceShop>( "Panels/PopupAnnounceShop" ).OpenByChildAndGetInstance();
-		PopupAnnounceShop popAutoTitle = nowPopup.GetComponent<PopupAnnounceShop>();
-		popAutoTitle.Init( type, id, place );
+		PopupAnnounceShop popup = nowPopup.GetComponent<PopupAnnounceShop>();
+		popup.Init( type, id, place );
 	}
 
 	public void SetOnClosePopupAnnounce( OnClose _onclose )
