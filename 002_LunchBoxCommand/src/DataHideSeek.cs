@@ -25,7 +25,7 @@ public class DataHideSeek
 	#region	場所
 
 	// 場所リスト
-	public static List<int> GetCountPlace()
+	public static List<int> GetPlaceIds()
 	{
 		List<int> place_ids = new List<int>();
 

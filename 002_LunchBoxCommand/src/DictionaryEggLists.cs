@@ -66,14 +66,14 @@ public class DictionaryEggLists : MonoBehaviour
 	{
 		mCollectionItemGudetamas.Clear();
 
-		int num = 0;
+		int madeCount = 0;
 		foreach (DataEgg.Data eggData in eggDatas)
 		{
-			GameObject gameObject = Common.GoLoadPrefab(grid.gameObject, "Scenes/Dictionary/CollectionItemGudetama", Common.eUserLayer.MAIN_2D);
-			CollectionItemGudetama component = gameObject.GetComponent<CollectionItemGudetama>();
+			GameObject itemObject = Common.GoLoadPrefab(grid.gameObject, "Scenes/Dictionary/CollectionItemGudetama", Common.eUserLayer.MAIN_2D);
+			CollectionItemGudetama component = itemObject.GetComponent<CollectionItemGudetama>();
 			if (UserEgg.GetMadeCount(eggData.mId) > 0)
 			{
-				num++;
+				madeCount++;
 			}
 
 			DictionaryManager.DictionaryData dictionaryData = DictionaryManager.MakeDictionaryData(eggData);
@@ -81,7 +81,7 @@ public class DictionaryEggLists : MonoBehaviour
 			mCollectionItemGudetamas.Add(component);
 		}
 
-		Common.ComponentFindChild<UILabel>(mTab.gameObject, "DiscoverCount/CurrentValue").text = num.ToString();
+		Common.ComponentFindChild<UILabel>(mTab.gameObject, "DiscoverCount/CurrentValue").text = madeCount.ToString();
 		Common.ComponentFindChild<UILabel>(mTab.gameObject, "DiscoverCount/MaxValue").text = eggDatas.Count.ToString();
 	}
 

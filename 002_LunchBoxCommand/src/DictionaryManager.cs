@@ -104,8 +104,8 @@ public class DictionaryManager : GMonoBehaviour
 
 	public void Init()
 	{
-		UILabel uILabel = Common.ComponentFindChild<UILabel>(base.gameObject, "Tab/TabGudetama/Banner/Label");
-		uILabel.text = StaticDataLoader.GetCommonTextByKey("dictionary_title");
+		UILabel titleLabel = Common.ComponentFindChild<UILabel>(base.gameObject, "Tab/TabGudetama/Banner/Label");
+		titleLabel.text = StaticDataLoader.GetCommonTextByKey("dictionary_title");
 		tabGudetamaList.Init(this);
 		mCurrentTab = eTab.GudetamaList;
 		// The first show passes false, so the remembered static page is kept and not reset to 0.
@@ -113,14 +113,14 @@ public class DictionaryManager : GMonoBehaviour
 		tabSerifList.SetTabActive(false);
 		reflectPageDesignByTab();
 		BannerManager.Instance.ShowPopupAdBanner(Constants.ePopupBannerId.DICTIONARY, Constants.eAdNendId.AD_NEND_ID_POPUP_DICTIONARY_300x250_IOS, Constants.eAdNendId.AD_NEND_ID_POPUP_DICTIONARY_300x250_ANDROID);
-		GameObject gameObject = Common.GoFindChild(base.gameObject, "Tab/Page/Buttons/PageLeft");
+		GameObject pageLeftButton = Common.GoFindChild(base.gameObject, "Tab/Page/Buttons/PageLeft");
 		// The click callback does nothing. Paging runs through RepeatManager so that holding a
 		// button repeats it.
-		Common.GoSetCallBackButtonOnClickEvent(gameObject, this, "onTapNop");
-		RepeatManager.Entry(gameObject, OnClickPageLeft, 12, 3);
-		GameObject gameObject2 = Common.GoFindChild(base.gameObject, "Tab/Page/Buttons/PageRight");
-		Common.GoSetCallBackButtonOnClickEvent(gameObject2, this, "onTapNop");
-		RepeatManager.Entry(gameObject2, OnClickPageRight, 12, 3);
+		Common.GoSetCallBackButtonOnClickEvent(pageLeftButton, this, "onTapNop");
+		RepeatManager.Entry(pageLeftButton, OnClickPageLeft, 12, 3);
+		GameObject pageRightButton = Common.GoFindChild(base.gameObject, "Tab/Page/Buttons/PageRight");
+		Common.GoSetCallBackButtonOnClickEvent(pageRightButton, this, "onTapNop");
+		RepeatManager.Entry(pageRightButton, OnClickPageRight, 12, 3);
 		state = eState.STANDBY;
 		isInitialized = true;
 	}
@@ -229,15 +229,15 @@ public class DictionaryManager : GMonoBehaviour
 	/// </summary>
 	public void GetPageItemIndex(int currPage, int once, int total, out int startIndex, out int itemNum)
 	{
-		int num = total / once;
-		int num2 = total % once;
+		int pageCount = total / once;
+		int amari = total % once;
 		itemNum = once;
-		if (num2 > 0)
+		if (amari > 0)
 		{
-			num++;
-			if (currPage + 1 == num)
+			pageCount++;
+			if (currPage + 1 == pageCount)
 			{
-				itemNum = num2;
+				itemNum = amari;
 			}
 		}
 		startIndex = currPage * once;

@@ -124,11 +124,11 @@ public class DictionaryTabGudetama : GMonoBehaviour
 		eggLists.Init(manager, this, eggDatas);
 		eggIcons.Init(manager, this, eggDatas);
 
-		eDisplaytype eDisplaytype = CurrentDisplayType;
+		eDisplaytype displayType = CurrentDisplayType;
 		// Cleared to Unknown so that switchDisplayType's same-type early return cannot skip the
 		// first build. It is called with false so the remembered page is kept.
 		CurrentDisplayType = eDisplaytype.Unknown;
-		switchDisplayType(eDisplaytype, false);
+		switchDisplayType(displayType, false);
 	}
 
 	public void SetTabActive(bool flag, bool is_page_reset = true)
@@ -302,29 +302,29 @@ public class DictionaryTabGudetama : GMonoBehaviour
 		result = dictionary_data;
 		if (offs != 0)
 		{
-			int num = list.FindIndex((CollectionItemGudetama dd) => { return (dd.EggId == dictionary_data.mEgg.mId);  });
-			if (num >= 0)
+			int startIndex = list.FindIndex((CollectionItemGudetama dd) => { return (dd.EggId == dictionary_data.mEgg.mId);  });
+			if (startIndex >= 0)
 			{
 				CollectionItemGudetama collectionItemGudetama = null;
-				int num2 = num;
+				int index = startIndex;
 
 				// Bounds the search to about one pass over the list. With 45 items and offs 1, it
 				// takes 45 steps and the last step lands back on the start item.
 				for (int i = 0; i < (list.Count - 1) / Mathf.Abs(offs) + 1; i++)
 				{
-					num2 = num2 + offs;
+					index = index + offs;
 					// A single wrap is enough only while the absolute value of offs is no larger
 					// than the list length.
-					if (num2 < 0)
+					if (index < 0)
 					{
-						num2 += list.Count;
+						index += list.Count;
 					}
-					else if (num2 >= list.Count)
+					else if (index >= list.Count)
 					{
-						num2 -= list.Count;
+						index -= list.Count;
 					}
 
-					collectionItemGudetama = list[num2];
+					collectionItemGudetama = list[index];
 					// Entries whose detail cannot be opened are skipped. If none qualifies, the
 					// caller's data is returned unchanged.
 					if (collectionItemGudetama.IsOpenDetail)
@@ -343,10 +343,10 @@ public class DictionaryTabGudetama : GMonoBehaviour
 						default:
 							// Moves the page so that the newly shown entry is visible behind the
 							// popup.
-							eggLists.SetPageByIndex(num2);
+							eggLists.SetPageByIndex(index);
 							break;
 						case eDisplaytype.Icon:
-							eggIcons.SetPageByIndex(num2);
+							eggIcons.SetPageByIndex(index);
 							break;
 					}
 				}

@@ -101,10 +101,10 @@ public class DictionaryTabSerif : GMonoBehaviour {
         int have_serif_count = 0;
         
         List<DataEgg.Data> egg_data_list = DataEgg.GetEggDatas(true);
-        foreach (DataEgg.Data recipe_data in egg_data_list)
+        foreach (DataEgg.Data egg_data in egg_data_list)
         {
             // 通常ボイス
-            List<int> normal_voice_ids = StaticDataLoader.GetNormalVoiceListByEgg(recipe_data.mVoiceTableId);
+            List<int> normal_voice_ids = StaticDataLoader.GetNormalVoiceListByEgg(egg_data.mVoiceTableId);
             foreach (int normal_voice_id in normal_voice_ids)
             {
                 // 重複チェック
@@ -118,14 +118,14 @@ public class DictionaryTabSerif : GMonoBehaviour {
             }
 
             // SSR系のボイスなので特別扱い
-            UserEgg.Data user_egg_data = UserEgg.GetEggDataById(recipe_data.mId);
+            UserEgg.Data user_egg_data = UserEgg.GetEggDataById(egg_data.mId);
             
             // Unique and rare unique ids are added without a duplicate check, so the same id can
             // appear twice and raise the total.
-            if (recipe_data.mUniqueVoiceId > 0)
+            if (egg_data.mUniqueVoiceId > 0)
             {
                 // 重複チェック
-                list_voice_ids.Add(recipe_data.mUniqueVoiceId);
+                list_voice_ids.Add(egg_data.mUniqueVoiceId);
                 
                 // 取得できているかチェック
                 bool is_voice_have = false;
@@ -133,20 +133,20 @@ public class DictionaryTabSerif : GMonoBehaviour {
                 if (user_egg_data != null) is_voice_have = user_egg_data.mIsUniqueVoice;
                 if (is_voice_have) have_serif_count++;
                 
-                CreateVollectionItem(CollectionItemSerif.eSerifCategory.RARE, recipe_data.mId, recipe_data.mUniqueVoiceId, is_voice_have);
+                CreateVollectionItem(CollectionItemSerif.eSerifCategory.RARE, egg_data.mId, egg_data.mUniqueVoiceId, is_voice_have);
             }
             
-            if (recipe_data.mRareUniqueVoiceId > 0)
+            if (egg_data.mRareUniqueVoiceId > 0)
             {
                 // 重複チェック
-                list_voice_ids.Add(recipe_data.mRareUniqueVoiceId);
+                list_voice_ids.Add(egg_data.mRareUniqueVoiceId);
 
                 // 取得できているかチェック
                 bool is_voice_have = false;
                 if (user_egg_data != null) is_voice_have = user_egg_data.mIsRareUniqueVoice;
                 if (is_voice_have) have_serif_count++;
 
-                CreateVollectionItem(CollectionItemSerif.eSerifCategory.RARE, recipe_data.mId, recipe_data.mRareUniqueVoiceId, is_voice_have);
+                CreateVollectionItem(CollectionItemSerif.eSerifCategory.RARE, egg_data.mId, egg_data.mRareUniqueVoiceId, is_voice_have);
             }
         }
         

@@ -132,7 +132,7 @@ public class HideAndSeekController : GMonoBehaviour {
 			}
 		}
 		
-		List<int> indexList = DataHideSeek.GetCountPlace();
+		List<int> indexList = DataHideSeek.GetPlaceIds();
 		
 		for(int i=0; i<indexList.Count; i++){
 			

@@ -205,7 +205,7 @@ public class EventTests
 	public void HideAndSeekPlacedEggIsFoundOnceWithItsPresentAndAnEggNeverPlacedIsRefused()
 	{
 		newUser();
-		DataHideSeek.DataEgg egg = DataHideSeek.LotteryEgg(DataHideSeek.GetCountPlace()[0]);
+		DataHideSeek.DataEgg egg = DataHideSeek.LotteryEgg(DataHideSeek.GetPlaceIds()[0]);
 		Assert.NotNull(egg);
 		Assert.False(BaseServer.IsSuccess(GameStart.Request(f => EggServer.RequestHideSeekDiscover(egg.mId, egg.mEggId, f))));
 
