@@ -49,12 +49,12 @@ public class AddedNumber : MonoBehaviour
     private void Update()
     {
         base.transform.localPosition = new Vector3(base.transform.localPosition.x, base.transform.localPosition.y + this.movePerFrame, 0f);
-        float num = this.timeOfDeath - Time.time;
+        float timeLeft = this.timeOfDeath - Time.time;
         // Alpha falls linearly over the last 0.25 s. For example, 0.1 s left gives an alpha of
         // 0.4. It is clamped at zero after the deadline.
-        if (num < 0.25f)
+        if (timeLeft < 0.25f)
         {
-            this.colorTranspency = num / 0.25f;
+            this.colorTranspency = timeLeft / 0.25f;
             this.colorTranspency = ((this.colorTranspency <= 0f) ? 0f : this.colorTranspency);
         }
         this.label.color = new Color(this.label.color.r, this.label.color.g, this.label.color.b, this.colorTranspency);

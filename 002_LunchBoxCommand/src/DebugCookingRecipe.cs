@@ -7,7 +7,7 @@ using UnityEngine;
 public class DebugCookingRecipe : MonoBehaviour
 {
 	//ステータス
-	private eState e_mState;
+	private eState m_eState;
 	enum eState
 	{
 		 INIT		//初期化中
@@ -20,7 +20,7 @@ public class DebugCookingRecipe : MonoBehaviour
 
 	void Start () 
 	{
-		e_mState = eState.INIT;
+		m_eState = eState.INIT;
 		
 		// The hidden template button is required; without it the panel destroys itself instead of
 		// building a partial list.
@@ -59,7 +59,7 @@ public class DebugCookingRecipe : MonoBehaviour
 		// origin.
 		Common.ComponentFindChild<UIGrid>(this.gameObject , "DragPanel/Grid").Reposition();
 		
-		e_mState = eState.IDLE;
+		m_eState = eState.IDLE;
 	}
 	
 	public void OnClickSelectRecipe()
@@ -76,9 +76,9 @@ public class DebugCookingRecipe : MonoBehaviour
 	public void OnClickClose()
 	{
 		// Ignores close while initialising or already closing.
-		if(e_mState != eState.IDLE)return;
+		if(m_eState != eState.IDLE)return;
 		
-		e_mState = eState.CLOSE;
+		m_eState = eState.CLOSE;
 		Destroy(this.gameObject);
 	}
 	

@@ -286,8 +286,8 @@ public class DoubleupManager : GMonoBehaviour
 				// rate of 200 turns 500 GP into 1000.
 				if(GameCtrl.GetData().mIsRouletteDoubleup && cwData.mDoubleupPanelId > 0)
 				{
-					DataDoubleup.Data dud = DataDoubleup.GetDoubleupDataByDoubleupPanelId(cwData.mDoubleupPanelId);
-					gpRate = dud.mGPRate / 100f;
+					DataDoubleup.Data doubleup_data = DataDoubleup.GetDoubleupDataByDoubleupPanelId(cwData.mDoubleupPanelId);
+					gpRate = doubleup_data.mGPRate / 100f;
 				}
 				mCountTo = mCountFrom * gpRate;
 				deco.SetActive(false);
@@ -296,7 +296,7 @@ public class DoubleupManager : GMonoBehaviour
 			}
 		} else {
 			// Any error outcome retries the same request.
-			PopupConnectionError.Open(PopupConnectionError.eType.RETRY, res_str, (PopupConnectionError.eResult result, PopupConnectionError peE) => {
+			PopupConnectionError.Open(PopupConnectionError.eType.RETRY, res_str, (PopupConnectionError.eResult result, PopupConnectionError popup) => {
 					DoubleupResultRequest();
 			}, true);
 		}

@@ -155,7 +155,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 	/// <param name="reward_data">次の報酬データ</param>
 	private void setEventPageNextReward( EventCookingPartyServer.eREWARD_TYPE reward_type, EventCookingPartyServer.RewardData reward_data )
 	{
-		string target_text;
+		string resource_path;
 		string path = string.Empty;
 		
 		switch( reward_type ){
@@ -181,19 +181,19 @@ public class EventCookingPartyManager : GMonoBehaviour
 		Common.GoSetActive(Common.GoFindChild(mGoTop, path + "NumValue"), (reward_data.mContentNum != 0) );
 		Common.GoSetLabelText( Common.GoFindChild(mGoTop, path + "NumValue"), reward_data.mContentNum.ToString() );
 
-		target_text = path + "GameResource";
-		string target_text2 = path + "Item";
-		string target_text3 = path + "Chara";
+		resource_path = path + "GameResource";
+		string item_path = path + "Item";
+		string chara_path = path + "Chara";
 		
 		// ガチャ
-		string target_text4 = path + "Gacha";
+		string gacha_path = path + "Gacha";
 
 		// All four icon groups are hidden first, so only the one chosen below stays visible when
 		// this method is called again for another reward.
-		Common.GoSetActive( Common.GoFindChild(mGoTop, target_text),  false );
-		Common.GoSetActive( Common.GoFindChild(mGoTop, target_text2), false );
-		Common.GoSetActive( Common.GoFindChild(mGoTop, target_text3), false );
-		Common.GoSetActive( Common.GoFindChild(mGoTop, target_text4), false );
+		Common.GoSetActive( Common.GoFindChild(mGoTop, resource_path),  false );
+		Common.GoSetActive( Common.GoFindChild(mGoTop, item_path), false );
+		Common.GoSetActive( Common.GoFindChild(mGoTop, chara_path), false );
+		Common.GoSetActive( Common.GoFindChild(mGoTop, gacha_path), false );
 
 		// Gacha rewards use their own course icon and ignore the content type.
 		if (reward_data.mGachaCourse == 0) {
@@ -201,10 +201,10 @@ public class EventCookingPartyManager : GMonoBehaviour
 			case UserPresent.eCONTENT_TYPE.GP:
 			case UserPresent.eCONTENT_TYPE.GOLD_EGG:
 			case UserPresent.eCONTENT_TYPE.SILVER_EGG:
-				Common.GoSetActive( Common.GoFindChild(mGoTop, target_text), true );
-				Common.GoSetActive( Common.GoFindChild(mGoTop, target_text+"/GP"),          		reward_data.mContentType == UserPresent.eCONTENT_TYPE.GP);
-				Common.GoSetActive( Common.GoFindChild(mGoTop, target_text+"/GoldEgg"),   		reward_data.mContentType == UserPresent.eCONTENT_TYPE.GOLD_EGG);
-				Common.GoSetActive( Common.GoFindChild(mGoTop, target_text+"/SilverEgg"), 		reward_data.mContentType == UserPresent.eCONTENT_TYPE.SILVER_EGG);
+				Common.GoSetActive( Common.GoFindChild(mGoTop, resource_path), true );
+				Common.GoSetActive( Common.GoFindChild(mGoTop, resource_path+"/GP"),          		reward_data.mContentType == UserPresent.eCONTENT_TYPE.GP);
+				Common.GoSetActive( Common.GoFindChild(mGoTop, resource_path+"/GoldEgg"),   		reward_data.mContentType == UserPresent.eCONTENT_TYPE.GOLD_EGG);
+				Common.GoSetActive( Common.GoFindChild(mGoTop, resource_path+"/SilverEgg"), 		reward_data.mContentType == UserPresent.eCONTENT_TYPE.SILVER_EGG);
 				break;
 
 			case UserPresent.eCONTENT_TYPE.ITEM:
@@ -217,14 +217,14 @@ public class EventCookingPartyManager : GMonoBehaviour
 				case 10:case 12:
 					DataEgg.Data egg_data = DataEgg.GetEggDataById(item_data.mEffect.mEffId);
 					if (egg_data != null) {
-						UISprite icon_image = Common.ComponentFindChild<UISprite>( mGoTop, target_text3 + "/Icon");
+						UISprite icon_image = Common.ComponentFindChild<UISprite>( mGoTop, chara_path + "/Icon");
 						globalObject.atlases.SetSpriteByEggId( icon_image, egg_data.mId, Atlases.eCharaSpriteType.ICON );
-						Common.GoSetActive( Common.GoFindChild(mGoTop, target_text3), true );
+						Common.GoSetActive( Common.GoFindChild(mGoTop, chara_path), true );
 					}
 					break;
 				default:
-					Common.GoSetActive( Common.GoFindChild(mGoTop, target_text2), true );
-					UISprite icon_image2 = Common.ComponentFindChild<UISprite>( mGoTop, target_text2 + "/Icon");
+					Common.GoSetActive( Common.GoFindChild(mGoTop, item_path), true );
+					UISprite icon_image2 = Common.ComponentFindChild<UISprite>( mGoTop, item_path + "/Icon");
 					globalObject.atlases.SetItemIconSprite( icon_image2, reward_data.mContentId);
 					break;
 				}
@@ -232,18 +232,18 @@ public class EventCookingPartyManager : GMonoBehaviour
 			case UserPresent.eCONTENT_TYPE.GUDETAMA:
 				DataEgg.Data egg_data2 = DataEgg.GetEggDataById(reward_data.mContentId);
 				if (egg_data2 != null) {
-					UISprite icon_image = Common.ComponentFindChild<UISprite>( mGoTop, target_text3 + "/Icon");
+					UISprite icon_image = Common.ComponentFindChild<UISprite>( mGoTop, chara_path + "/Icon");
 					globalObject.atlases.SetSpriteByEggId( icon_image, egg_data2.mId, Atlases.eCharaSpriteType.ICON );
-					Common.GoSetActive( Common.GoFindChild(mGoTop, target_text3), true );
+					Common.GoSetActive( Common.GoFindChild(mGoTop, chara_path), true );
 				}
 				break;
 			}
 		} else {
 			// ガチャ
-			Common.GoSetActive( Common.GoFindChild(mGoTop, target_text4), true );
+			Common.GoSetActive( Common.GoFindChild(mGoTop, gacha_path), true );
 			// The child name is zero-padded to two digits. For example, course 3 turns on
 			// "Icon03".
-			Common.GoSetActive( Common.GoFindChild(mGoTop, string.Format(target_text4+"/Icon{0:D2}",reward_data.mGachaCourse)), true );
+			Common.GoSetActive( Common.GoFindChild(mGoTop, string.Format(gacha_path+"/Icon{0:D2}",reward_data.mGachaCourse)), true );
 		}
 	}
 

@@ -169,8 +169,8 @@ public class FoodObject : MonoBehaviour
 	/// </summary>
 	public Vector2 GetPixelRect()
 	{
-		Vector2 rot = this.mFoodData.pixelRect;
-		return new Vector2(rot.x * transform.localScale.x, rot.y * transform.localScale.y);
+		Vector2 pixelRect = this.mFoodData.pixelRect;
+		return new Vector2(pixelRect.x * transform.localScale.x, pixelRect.y * transform.localScale.y);
 	}
 
 	public Vector2 GetRawPixelRect()

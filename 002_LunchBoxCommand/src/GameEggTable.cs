@@ -1002,7 +1002,7 @@ public class GameEggTable : GMonoBehaviour
 			}
 			globalObject.cacheSave.AddGpPlayLogTap( tap_gp );
 			
-			TabGPProcess();
+			TapGPProcess();
 		}
 	}
 
@@ -1033,7 +1033,7 @@ public class GameEggTable : GMonoBehaviour
 		Common.GoFindChild( gameObject, "Plate" ).SetActive( mEgg.mIsDish );
 	}
 
-	private void TabGPProcess()
+	private void TapGPProcess()
 	{
 		GameObject getCoin = getCoinPool.GetInstance(transform);
 		if(getCoin == null)
@@ -1182,8 +1182,8 @@ public class GameEggTable : GMonoBehaviour
 			return;
 		}
 
-		int ltNum = globalObject.cacheSave.GetCountSmokeTimeAdvent();
-		if( mSerifSmokeObject == null && ltNum > 0 )
+		int smokeAdventCount = globalObject.cacheSave.GetCountSmokeTimeAdvent();
+		if( mSerifSmokeObject == null && smokeAdventCount > 0 )
 		{
 			CreateSmoke();
 			mSerifSmokeObject.Init( this );

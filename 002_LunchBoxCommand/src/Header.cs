@@ -12,7 +12,7 @@ public class Header : GMonoBehaviour
 	private UILabel mGpLabel;
 	private UILabel mGoldGpLabel;
 	private UILabel mLevelLabel;
-	private UILabel mFooterObject;
+	private UILabel mLevelTitleLabel;
 	private Animator mGoldAnim;
 	private Animator mSilverAnim;
 	private Animator mLevelAnim;
@@ -61,13 +61,13 @@ public class Header : GMonoBehaviour
 		}
 	}
 	
-	private UILabel footerObject
+	private UILabel levelTitleLabel
 	{
 		get{
 			// Searched from the parent transform, not from this object, so the path must exist
 			// under the parent.
-			if( mFooterObject == null ) { mFooterObject = transform.parent.FindChild( "Header/HeaderUI/Lv/LabelLevel" ).GetComponent<UILabel>(); }
-			return mFooterObject;
+			if( mLevelTitleLabel == null ) { mLevelTitleLabel = transform.parent.FindChild( "Header/HeaderUI/Lv/LabelLevel" ).GetComponent<UILabel>(); }
+			return mLevelTitleLabel;
 		}
 	}
 	

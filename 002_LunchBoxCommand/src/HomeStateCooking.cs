@@ -328,7 +328,7 @@ public class HomeStateCooking : HomeStateObjectBase // ステートベース継�
 	/// グレードアップに必要なアイテムID
 	/// </summary>
 	/// <returns></returns>
-	int getNeedItemIdCurrentRecipe()
+	int getNeedItemIdCurrentCookWare()
 	{
 		return CookWareGradeUp.GetNeedItemIdCookWare(mCurrentCookWareID);
 	}
@@ -337,7 +337,7 @@ public class HomeStateCooking : HomeStateObjectBase // ステートベース継�
 	/// グレードアップ可能かどうか
 	/// </summary>
 	/// <returns></returns>
-	bool canUpGradeCurrentRecipe()
+	bool canUpGradeCurrentCookWare()
 	{
 		//グレードアップ必要条件を満たしているか
 		if (CookWareGradeUp.IsGradeUpCookWare(mCurrentCookWareID) == false)
@@ -900,12 +900,12 @@ public class HomeStateCooking : HomeStateObjectBase // ステートベース継�
 	//押下したときに呼び出し
 	void OnTapGradeUp()
 	{
-		if (canUpGradeCurrentRecipe() == false)
+		if (canUpGradeCurrentCookWare() == false)
 		{
 			return;
 		}
 		
-		int goods_id = getNeedItemIdCurrentRecipe();
+		int goods_id = getNeedItemIdCurrentCookWare();
 		if ( 0 == goods_id)
 		{
 			return;
@@ -1027,7 +1027,7 @@ public class HomeStateCooking : HomeStateObjectBase // ステートベース継�
 		bool isGradeUpEnable = !SceneManager.Search().IsTutorialMode();
 		if (isGradeUpEnable)
 		{
-			isGradeUpEnable = canUpGradeCurrentRecipe();
+			isGradeUpEnable = canUpGradeCurrentCookWare();
 		}
 		Common.GoSetActive(gradeUpButton, isGradeUpEnable);
 
@@ -1383,10 +1383,10 @@ public class HomeStateCooking : HomeStateObjectBase // ステートベース継�
 		{
 			// Each cookware announcement that is reserved refreshes the cookware and rebuilds the
 			// page list, keeping the index-based list in step.
-			bool NotReserveLevelUp = globalObject.userAnnounce.ReserveAnnounce(CacheSave.eAnnounceType.COOK_WARE,
+			bool isReservedLevelUp = globalObject.userAnnounce.ReserveAnnounce(CacheSave.eAnnounceType.COOK_WARE,
 				CookwareWrapper.GetItemIdByCookwareInfo(cookWare.mCookwareId, cookWare.mGrade));
 
-			if(NotReserveLevelUp == true)
+			if(isReservedLevelUp == true)
 			{
 				sceneHome.RefleshCookWare();
 				createRecipePage();

@@ -206,11 +206,11 @@ public class HomeStateInitialize : HomeStateObjectBase
 		HomeScrollButtonRight.SetActive(false);
 	
 		//通話たまご回収のお知らせを予約する.
-		int eggId = StaticDataLoader.GetConstantById((int)Constants.eConstants.EXCHANGE_SILVER_EGG_COUNT_MAX);
+		int exchangeNum = StaticDataLoader.GetConstantById((int)Constants.eConstants.EXCHANGE_SILVER_EGG_COUNT_MAX);
 		// A notice is reserved only when the silver egg count has reached the configured limit,
 		// for example 120 eggs against a limit of 100.
-		if (g2User.GetUserData().mSilverEgg >= eggId) {
-			globalObject.userAnnounce.ReserveAnnounce(CacheSave.eAnnounceType.SILVER_EGG_EXCHANGE, eggId, g2User.GetUserData().mSilverEgg);
+		if (g2User.GetUserData().mSilverEgg >= exchangeNum) {
+			globalObject.userAnnounce.ReserveAnnounce(CacheSave.eAnnounceType.SILVER_EGG_EXCHANGE, exchangeNum, g2User.GetUserData().mSilverEgg);
 		}
 
 		//デイリー実績体験モード終了お知らせを予約する.

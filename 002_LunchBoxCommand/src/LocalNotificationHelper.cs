@@ -154,13 +154,13 @@ public class LocalNotificationHelper : GMonoBehaviour {
 		List<UserCookware.Data> userCookWares = UserCookware.GetUserCookWareDatas ( );
 		foreach ( UserCookware.Data userCookWare in userCookWares ) {
 			
-			s_notification_text.Record notice1 = StaticDataLoader.GetNotificationTextByCookWareId(userCookWare.mCookwareId, Constants.eNotificationType.COOKING_FINISH);
-			s_notification_text.Record notice2 = StaticDataLoader.GetNotificationTextByCookWareId(userCookWare.mCookwareId, Constants.eNotificationType.EGG_ROT);
+			s_notification_text.Record finishText = StaticDataLoader.GetNotificationTextByCookWareId(userCookWare.mCookwareId, Constants.eNotificationType.COOKING_FINISH);
+			s_notification_text.Record rotText = StaticDataLoader.GetNotificationTextByCookWareId(userCookWare.mCookwareId, Constants.eNotificationType.EGG_ROT);
 
 			MyLocalNotification notice = new MyLocalNotification ();
 			notice.id = id;
 			notice.title = title;
-			notice.message = notice1.Text;
+			notice.message = finishText.Text;
 			notice.fireDate = DateTime.MaxValue;
 			SetLocalNotification( notice );
 			id++;
@@ -168,7 +168,7 @@ public class LocalNotificationHelper : GMonoBehaviour {
 			notice = new MyLocalNotification ();
 			notice.id = id;
 			notice.title = title;
-			notice.message = notice2.Text;
+			notice.message = rotText.Text;
 			notice.fireDate = DateTime.MaxValue;
 			SetLocalNotification( notice );
 			id++;

@@ -294,9 +294,9 @@ public class LunchBoxSaveData
         ret_record.fortune_last_day = DateTime.Parse(cacheSaveData.mFortuneLastDay);
         ret_record.lunchbox_id = cacheSaveData.mBoxId;
 
-        foreach (CacheSave.Data.LunchBox.Food liped_data in cacheSaveData.mFoodLists)
+        foreach (CacheSave.Data.LunchBox.Food food in cacheSaveData.mFoodLists)
         {
-            ret_record.foodDataRecord.Add(exchgCacheSaveDataFood2FoodDataRecord(liped_data));
+            ret_record.foodDataRecord.Add(exchgCacheSaveDataFood2FoodDataRecord(food));
         }
 
         ret_record.save_slot_open_level = cacheSaveData.mSaveSlotOpenLevel;

@@ -578,17 +578,17 @@ public class PanelFlipController : MiniGameController
 	{
 		if( !go_name ) return;
 
-		string spr_type = string.Empty;
+		string reward_text = string.Empty;
 		switch( reward_data.mContentType )
 		{
-		case UserPresent.eCONTENT_TYPE.GP:		spr_type = reward_data.mContentNum.ToString() + " " + GDUtillity.GetContentName( reward_data.mContentId, reward_data.mContentType, false );	break;
+		case UserPresent.eCONTENT_TYPE.GP:		reward_text = reward_data.mContentNum.ToString() + " " + GDUtillity.GetContentName( reward_data.mContentId, reward_data.mContentType, false );	break;
 		case UserPresent.eCONTENT_TYPE.GOLD_EGG:
-		case UserPresent.eCONTENT_TYPE.SILVER_EGG:		spr_type = GDUtillity.GetContentName( reward_data.mContentId, reward_data.mContentType, false ) + " " + reward_data.mContentNum.ToString() + "個";	break;
-		case UserPresent.eCONTENT_TYPE.ITEM:		spr_type = GDUtillity.GetContentName( reward_data.mContentId, reward_data.mContentType, false );	break;
-		case UserPresent.eCONTENT_TYPE.GUDETAMA:	spr_type = GDUtillity.GetContentName( reward_data.mContentId, reward_data.mContentType, false );	break;
+		case UserPresent.eCONTENT_TYPE.SILVER_EGG:		reward_text = GDUtillity.GetContentName( reward_data.mContentId, reward_data.mContentType, false ) + " " + reward_data.mContentNum.ToString() + "個";	break;
+		case UserPresent.eCONTENT_TYPE.ITEM:		reward_text = GDUtillity.GetContentName( reward_data.mContentId, reward_data.mContentType, false );	break;
+		case UserPresent.eCONTENT_TYPE.GUDETAMA:	reward_text = GDUtillity.GetContentName( reward_data.mContentId, reward_data.mContentType, false );	break;
 		}
 
-		Common.GoSetLabelText( go_name, spr_type );
+		Common.GoSetLabelText( go_name, reward_text );
 	}
 
 	// プレゼントアイコン指定.
@@ -730,16 +730,15 @@ public class PanelFlipController : MiniGameController
 		GameObject goPopupPrefab = ABLoader.Load<GameObject>(AB_NAME, "MiniGame_PopupRewardCheck");
 		if( !goPopupPrefab ) return;
 
-		// This local name hides the goParent property and refers to the popup's grid.
-		GameObject goParent = Common.GoFindChild( goPopupPrefab, "TransformObject/Scroll/ScrollView/Grid" );
-		Common.GoKillChild( goParent );
+		GameObject goGrid = Common.GoFindChild( goPopupPrefab, "TransformObject/Scroll/ScrollView/Grid" );
+		Common.GoKillChild( goGrid );
 
 		MiniGameServer.PanalFlipData panel_data = MiniGameServer.GetPanalFlipData();
 		foreach( MiniGameServer.PanalFlipRewardData reward_data in panel_data.mRewardDataLists )
 		{
 			GameObject goPresent = ABLoader.Load<GameObject>(AB_NAME, "RewardItemDetail");
 			if( !goPresent ) continue;
-			Common.GoSetParent( goPresent, goParent );
+			Common.GoSetParent( goPresent, goGrid );
 
 			setRewardString( Common.GoFindChild( goPresent, "ItemName/Label" ), reward_data );
 
@@ -758,7 +757,7 @@ public class PanelFlipController : MiniGameController
 			Common.GoSetParent( goRewardIconPrefab, goIconParent );
 			setRewardIcon( goRewardIconPrefab, reward_data );
 		}
-		Common.GoGridReset( goParent );
+		Common.GoGridReset( goGrid );
 
 		PopupController controller = goPopupPrefab.GetComponent<PopupController>();
 		if( controller )

@@ -173,9 +173,9 @@ public class PopupAchievement : PopupController
 						}
 						// The 3 picks the lunch-box entry used for selection only; with no match
 						// the icon sprite is left unchanged.
-						DataLunchBox.Data mLunchBoxData =  DataLunchBox.GetLunchBoxObjectByOpenId(itemData.mId,3);//3は選択のみ
-						if(mLunchBoxData!=null)
-							globalObject.atlases.SetLunchboxSprite(sprite,Atlases.eLunchBoxAtlasType.ICON,mLunchBoxData.mSpData.mIconName);
+						DataLunchBox.Data lunchBoxData =  DataLunchBox.GetLunchBoxObjectByOpenId(itemData.mId,3);//3は選択のみ
+						if(lunchBoxData!=null)
+							globalObject.atlases.SetLunchboxSprite(sprite,Atlases.eLunchBoxAtlasType.ICON,lunchBoxData.mSpData.mIconName);
 						break;
 					case ( int )DataItem.eITEM_CATEGORY.REFORM:
 						//リタマゴ設定変更券

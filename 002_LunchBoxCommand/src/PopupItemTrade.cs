@@ -156,7 +156,7 @@ public class PopupItemTrade : PopupController {
     mAfterItem = DataItem.GetItemDataById(tradeData.mImageId);
     mBeforeItem = DataItem.GetItemDataById(tradeData.mPayContent);
 
-    int before_itemid = UserItem.GetItemHaveCountById( mBeforeItem.mId );
+    int before_have_count = UserItem.GetItemHaveCountById( mBeforeItem.mId );
     int beforeValue = mTradeData.mPayValue;
     // Only the first content entry is shown, so the trade data must carry at least one content or
     // this throws.
@@ -266,7 +266,7 @@ public class PopupItemTrade : PopupController {
       Common.GoSetLabelText( Common.GoFindChild( gameObject, "TransformObject/TradeSuccess/Result/ResultWindow/BG/Label" ), explainText );
     }
 
-    Common.GoSetLabelText( Common.GoFindChild( gameObject, "TransformObject/ItemBefore/ValueHave/LabelValue" ), before_itemid.ToString() );
+    Common.GoSetLabelText( Common.GoFindChild( gameObject, "TransformObject/ItemBefore/ValueHave/LabelValue" ), before_have_count.ToString() );
     SetIconSprite( Common.GoFindChild( gameObject, "TransformObject/ItemBefore/ItemImage" ), mBeforeItem );
     SetIconSprite( Common.GoFindChild( gameObject, "TransformObject/ItemAfter/ItemImage" ), mAfterItem );
 
@@ -274,7 +274,7 @@ public class PopupItemTrade : PopupController {
     labeltitle.text = mTradeData.mTitle;
 
     // ボタンを押せる/押せないを切り替えるために、残数が足りているかを渡す
-    Purchasable( ( before_itemid >= beforeValue ) );
+    Purchasable( ( before_have_count >= beforeValue ) );
     Refresh();
 
     // Outside the tutorial the back key closes through OnClose; inside it the close button

@@ -22,10 +22,10 @@ public class PopupPureAdvertisement : PopupController
 		//	リクエストカウント加算
 		DataPureAd.AddPureAdReqCount(1);
 
-		UISprite mAdSprtie = Common.ComponentFindChild<UISprite>(gameObject, "TransformObject/AdSprite");
-		mAdSprtie.atlas = ABLoader.Load<UIAtlas>(mAdData.mAbName, mAdData.mAtlasName);
+		UISprite adSprite = Common.ComponentFindChild<UISprite>(gameObject, "TransformObject/AdSprite");
+		adSprite.atlas = ABLoader.Load<UIAtlas>(mAdData.mAbName, mAdData.mAtlasName);
 		// The sprite name in the bundle atlas is the ad ID.
-		mAdSprtie.spriteName = mAdData.mAdId.ToString();
+		adSprite.spriteName = mAdData.mAdId.ToString();
 		
 		
 		//	スプライトサイズ変更

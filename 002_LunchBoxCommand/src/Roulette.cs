@@ -473,8 +473,8 @@ public class Roulette : GMonoBehaviour
 		}
 
 		//掌握系
-		DataItem.Data data3 = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.ROULETTE_STOP);
-		if(UserItem.IsHave(data3.mId))
+		DataItem.Data stopData = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.ROULETTE_STOP);
+		if(UserItem.IsHave(stopData.mId))
 		{
 			mStopSelf = true;
 		}

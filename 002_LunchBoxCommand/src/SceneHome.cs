@@ -203,9 +203,9 @@ public class SceneHome : GMonoBehaviour {
 		GameObject gudetama = GameObject.FindGameObjectWithTag("Gudetama");
 		if(gudetama != null)
 		{
-			GameEggTable buzzBuzz = gudetama.GetComponent<GameEggTable>();
-			if(buzzBuzz != null)
-				buzzBuzz.DestroySerifSmoke();
+			GameEggTable eggTable = gudetama.GetComponent<GameEggTable>();
+			if(eggTable != null)
+				eggTable.DestroySerifSmoke();
 		}
 
 	}

@@ -118,8 +118,8 @@ public class SceneShop : GMonoBehaviour {
     if (!isTutorial && globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(18)) != 1) {
       // 交換屋が開かれていない状態でチュートリアル終了(強制終了)なら
       // 交換屋をチュートリアルで開き直す
-      var shop = DataItem.GetItemDataByEffType( 114 );
-      if( shop != null && UserItem.IsHave(shop.mId)) {
+      var itemData = DataItem.GetItemDataByEffType( 114 );
+      if( itemData != null && UserItem.IsHave(itemData.mId)) {
         SceneManager.Search().OpenTScene("TSceneItemTrade");
       }
     }

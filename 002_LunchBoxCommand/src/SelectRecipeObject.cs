@@ -279,16 +279,16 @@ public class SelectRecipeObject : GMonoBehaviour {
                     DateTime now = GameCtrl.GetNowDateTime();
 
                     // 残り期限を算出.
-                    TimeSpan wakuwaku = lastLimitDateTime - now;
+                    TimeSpan remainSpan = lastLimitDateTime - now;
                     string label = "";
                     // 日にちで.
-                    int day = (int)wakuwaku.TotalDays;
-                    int hour = (int)wakuwaku.TotalHours;
-                    int minute = (int)wakuwaku.TotalMinutes;
+                    int day = (int)remainSpan.TotalDays;
+                    int hour = (int)remainSpan.TotalHours;
+                    int minute = (int)remainSpan.TotalMinutes;
                     // Under an hour shows minutes; 30 seconds left rounds up to 1 minute, while a
                     // time already past shows 0 or a negative number.
                     if( day <= 0 && hour <= 0 ){
-                        if( minute <= 0 && (int)wakuwaku.TotalSeconds > 0 ) {
+                        if( minute <= 0 && (int)remainSpan.TotalSeconds > 0 ) {
                             minute = 1;
                         }
                         label = "あと" + minute.ToString() + "分";

@@ -10,9 +10,9 @@ public class SpriteFill : MonoBehaviour {
 	{
 	}
 
-	public void SetFillAngle(float angle)
+	public void SetFillAngle(float amount)
 	{
 		UISprite s = gameObject.GetComponent<UISprite>();
-		s.fillAmount = angle;
+		s.fillAmount = amount;
 	}
 }

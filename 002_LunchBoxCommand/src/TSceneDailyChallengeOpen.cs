@@ -64,8 +64,8 @@ public class TSceneDailyChallengeOpen : TSceneBase
 			SetActiveTSceneCollider( false );
 			// The mask collider blocks every tap except the one this step wants, since the general
 			// tutorial collider is off.
-			GameObject he = Common.GoFindChild( base.gameObject, "Camera(70)Main/2DOpacity/Panel(70)back/MaskCollider" );
-			he.SetActive( true );
+			GameObject maskCollider = Common.GoFindChild( base.gameObject, "Camera(70)Main/2DOpacity/Panel(70)back/MaskCollider" );
+			maskCollider.SetActive( true );
 			break;
 		}
 	}

@@ -51,9 +51,9 @@ public class TitleManager : GMonoBehaviour {
 		initEventTitle ();
 
         //ユーザー固有IDを表示.
-        UILabel pID = Common.ComponentFindChild<UILabel>(this.gameObject, "Camera(00)Main/2DOpacity/Panel(00)back/IDLabel");
-        if (pID != null) {
-            pID.text = StaticDataLoader.GetSystemTextByKey("scene_title_id_name") + g2User.GetUserData().mUserCode;
+        UILabel idLabel = Common.ComponentFindChild<UILabel>(this.gameObject, "Camera(00)Main/2DOpacity/Panel(00)back/IDLabel");
+        if (idLabel != null) {
+            idLabel.text = StaticDataLoader.GetSystemTextByKey("scene_title_id_name") + g2User.GetUserData().mUserCode;
         }
 	}
 
@@ -142,8 +142,8 @@ public class TitleManager : GMonoBehaviour {
 		if (data == null) {return;	}
 		
 		// The event id is zero-padded to four digits. For example, id 12 gives "Event/Event0012".
-		string labelPath = "Event/Event" + string.Format ("{0:D4}", data.mId);
-		GameObject prefab = ABLoader.Load<GameObject> (labelPath, "Event_EventPageRoot");
+		string eventAbPath = "Event/Event" + string.Format ("{0:D4}", data.mId);
+		GameObject prefab = ABLoader.Load<GameObject> (eventAbPath, "Event_EventPageRoot");
 		if (!prefab) {			return;		}
 		Common.GoSetParent (prefab, Common.GoFindChild (this.gameObject, "Camera(00)Main/2DOpacity/Panel(00)back/EventObject"));
 }

@@ -110,13 +110,13 @@ public class UserLogs
 			//今までのリストに要素追加
 			mUserLogDatas.Add(new_user_log_data);
 			//送信用リストの作成
-			List<string> mUserlogList = new List<string>();
+			List<string> userLogList = new List<string>();
 			foreach (UserLogData ulData in mUserLogDatas) {
-				mUserlogList.Add(MiniJsonWrapper.ToJson (ulData));
+				userLogList.Add(MiniJsonWrapper.ToJson (ulData));
 			}
 			//データセット用の辞書に値を設定
 			Dictionary<string, string> tDataDic = new Dictionary<string, string>();
-			tDataDic[SAVE_DATA_NAME] = Json.Serialize(mUserlogList);
+			tDataDic[SAVE_DATA_NAME] = Json.Serialize(userLogList);
 
 			//セーブデータ文字列の作成
 			string save_str = Json.Serialize (tDataDic);
@@ -155,18 +155,18 @@ public class UserLogs
 
 			//ユーザーログをテーブルに変換
 			//データの解析
-			IList mUserLogList = (IList)Json.Deserialize (jsonDic[SAVE_DATA_NAME].ToString());
+			IList userLogList = (IList)Json.Deserialize (jsonDic[SAVE_DATA_NAME].ToString());
 
-			for (int i = 0; i < mUserLogList.Count; ++i) {
-				IDictionary mUserLogDic = (IDictionary)Json.Deserialize (mUserLogList [i].ToString ());
+			for (int i = 0; i < userLogList.Count; ++i) {
+				IDictionary userLogDic = (IDictionary)Json.Deserialize (userLogList [i].ToString ());
 
 				UserLogData ulData = new UserLogData(
-					int.Parse(mUserLogDic["mEggId"].ToString())
-					,int.Parse(mUserLogDic["mEggSpall"].ToString())
-					,int.Parse(mUserLogDic["mGp"].ToString())
-					,int.Parse(mUserLogDic["mMakeCount"].ToString())
-					,int.Parse(mUserLogDic["mUserLevel"].ToString())
-					,int.Parse(mUserLogDic["mDateTime"].ToString())
+					int.Parse(userLogDic["mEggId"].ToString())
+					,int.Parse(userLogDic["mEggSpall"].ToString())
+					,int.Parse(userLogDic["mGp"].ToString())
+					,int.Parse(userLogDic["mMakeCount"].ToString())
+					,int.Parse(userLogDic["mUserLevel"].ToString())
+					,int.Parse(userLogDic["mDateTime"].ToString())
 				);
 				mUserLogDatas.Add(ulData.Clone());
 			}
