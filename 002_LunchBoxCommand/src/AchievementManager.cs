@@ -383,7 +383,7 @@ public class AchievementManager : GMonoBehaviour
         DateTime nowDate = GameCtrl.GetNowDateTime();
 
         //処理時刻をチェックする
-        if (lastDate.Hour >= StaticDataLoader.GetConstantById(16))
+        if (lastDate.Hour >= StaticDataLoader.GetConstantById((int)Constants.eConstants.CHANGE_DATE_HOUR))
         {
             //最終達成時刻が夕方より遅い場合、処理日を翌日にする
             changeDate = changeDate.AddDays(1);

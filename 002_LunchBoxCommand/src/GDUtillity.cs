@@ -191,8 +191,8 @@ public class GDUtillity
             if (g2User.GetUserData().mGetRareSerifRateItemTime > GameCtrl.GetNowDateTime())
             {
                 // Item bonuses apply only while the item time is still later than now.
-                addRareUniqueRate = StaticDataLoader.GetConstantById(10);
-                addRevGetItemSecRate = StaticDataLoader.GetConstantById(11);
+                addRareUniqueRate = StaticDataLoader.GetConstantById((int)Constants.eConstants.UNIQU_SERIF_RARE_UP_VALUE);
+                addRevGetItemSecRate = StaticDataLoader.GetConstantById((int)Constants.eConstants.UNIQU_RARE_SERIF_RARE_UP_VALUE);
             }
 
             // ユニークか否かの抽選

@@ -637,7 +637,7 @@ public class GlobalObject : MonoBehaviour
 		IAPHelperInit();
 
 		// Frame rate comes from static data entry 4.
-		Application.targetFrameRate = StaticDataLoader.GetConstantById(4);
+		Application.targetFrameRate = StaticDataLoader.GetConstantById((int)Constants.eConstants.APP_FRAMERATE);
 
 		// ステータス情報を動画選択クラスへ通知
 		AdMovieSelector.InitAll();

@@ -1435,7 +1435,7 @@ public class HomeStateCooking : HomeStateObjectBase // ステートベース継�
 		{
 			// An exchange announcement is reserved whenever the silver egg count reaches the
 			// configured threshold, and again on every later check while it stays there.
-			int exchangeNum = StaticDataLoader.GetConstantById(15);
+			int exchangeNum = StaticDataLoader.GetConstantById((int)Constants.eConstants.EXCHANGE_SILVER_EGG_COUNT_MAX);
 			if (g2User.GetUserData().mSilverEgg >= exchangeNum)
 			{
 				globalObject.userAnnounce.ReserveAnnounce(CacheSave.eAnnounceType.SILVER_EGG_EXCHANGE, exchangeNum, g2User.GetUserData().mSilverEgg);

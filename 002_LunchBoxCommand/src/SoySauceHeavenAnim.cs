@@ -360,7 +360,7 @@ public class SoySauceHeavenAnim : GMonoBehaviour {
 
         // Lifetime comes from static data and is only set after landing, so the countdown never
         // runs mid-flight.
-        mRestAliveSec = StaticDataLoader.GetConstantById( 19 );
+        mRestAliveSec = StaticDataLoader.GetConstantById( (int)Constants.eConstants.SOYSAUCE_HEAVEN_DISAPPEAR_SEC );
 
         mState = eState.ATTAINABLE;
     }

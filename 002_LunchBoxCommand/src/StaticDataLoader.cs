@@ -716,7 +716,7 @@ public class StaticDataLoader
 	public static System.DateTime GetChangeDateTime()
 	{
 		System.DateTime now = GameCtrl.GetNowDateTime();
-		System.DateTime t = new System.DateTime (now.Year, now.Month, now.Day, GetConstantById (16), GetConstantById (17), GetConstantById (18));
+		System.DateTime t = new System.DateTime (now.Year, now.Month, now.Day, GetConstantById ((int)Constants.eConstants.CHANGE_DATE_HOUR), GetConstantById ((int)Constants.eConstants.CHANGE_DATE_MINUTE), GetConstantById ((int)Constants.eConstants.CHANGE_DATE_SEC));
 		return t;
 	}
 

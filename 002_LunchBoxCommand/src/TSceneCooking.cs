@@ -65,7 +65,7 @@ public class TSceneCooking : TSceneBase
 		// call Init twice.
 		if( !gameEggTable.IsInitialized )
 		{
-			gameEggTable.Init( 1, true, true );
+			gameEggTable.Init( Constants.DEFAULT_EGG_ID, true, true );
 		}
 
 		HeaderAccessor.headerUIObject.SetActive(false);
