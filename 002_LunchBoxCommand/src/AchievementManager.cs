@@ -257,11 +257,11 @@ public class AchievementManager : GMonoBehaviour
 		}
         // The challenge tutorial takes priority; the daily tutorial runs only when flag 14 is set
         // and flag 15 is not.
-        if (globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(6)) != 1) {
+        if (globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_CHALLENGE_END)) != 1) {
             SceneManager.Search().OpenTScene("TSceneChallenge");
         }
-        else if (globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(14)) == 1
-            && globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(15)) != 1)
+        else if (globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.UNLOCK_DAILY_CHALLENGE)) == 1
+            && globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_DAILY_CHALLENGE_END)) != 1)
         {
             SceneManager.Search().OpenTScene("TSceneDailyChallenge");
         }

@@ -170,7 +170,7 @@ public class DoubleupManager : GMonoBehaviour
 		//------------------------------------
 		// Tutorial用のポップアップ表示
 		//------------------------------------
-		string tutorial_flag = StaticDataLoader.GetTutorialFlagNameById(19);
+		string tutorial_flag = StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_DOUBLEUP_END);
 		// Shows the tutorial image only while flag 19 is unset; Close sets that flag.
 		if(!string.IsNullOrEmpty(tutorial_flag)) {
 			if( globalObject.cacheSave.GetFlagValue( tutorial_flag ) != 1 ) {
@@ -320,7 +320,7 @@ public class DoubleupManager : GMonoBehaviour
 		//------------------------------------
 		// tutorial result flut
 		//------------------------------------
-		string tutorial_flag = StaticDataLoader.GetTutorialFlagNameById(19);
+		string tutorial_flag = StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_DOUBLEUP_END);
 		if(!string.IsNullOrEmpty(tutorial_flag)) {
 			if( globalObject.cacheSave.GetFlagValue( tutorial_flag ) != 1 ) {
 				globalObject.cacheSave.SetFlagValue( tutorial_flag, 1 );

@@ -368,7 +368,7 @@ public class GameEggTable : GMonoBehaviour
 		if( bIsHome )
 		{
 			// The smoke effect only becomes possible at home once tutorial flag 13 has been set.
-			string key_name = StaticDataLoader.GetTutorialFlagNameById( 13 );
+			string key_name = StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.UNLOCK_SMOKE_SOYSAUCE );
 			mIsSmokeSoySauceEnable = globalObject.cacheSave.GetFlagValue( key_name ) > 0;
 		}
 

@@ -1005,7 +1005,7 @@ public class HomeStateCooking : HomeStateObjectBase // ステートベース継�
 		}
 
 		// チュートリアルが終わっていなければチュートリアル表示
-		if (globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(1)) != 1)
+		if (globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_COOKING_END)) != 1)
 		{
 			SceneManager.Search().OpenTScene("TSceneCookingSelectRecipe");
 		}
@@ -1373,7 +1373,7 @@ public class HomeStateCooking : HomeStateObjectBase // ステートベース継�
 			if (GameCtrl.GetData().mDailyAchieveOpenLevel <= g2User.GetUserData().mLevel)
 			{
 				globalObject.userAnnounce.ReserveAnnounce(CacheSave.eAnnounceType.DAILY_ACHIEVEMENT_OPEN, 0);
-				globalObject.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById(14), 1);
+				globalObject.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.UNLOCK_DAILY_CHALLENGE), 1);
 			}
 		}
 

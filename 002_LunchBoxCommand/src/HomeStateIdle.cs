@@ -83,7 +83,7 @@ public class HomeStateIdle : HomeStateObjectBase
                     ScrollButtonLeft.Enable();
 
                     // 調理場を解放したらドーンと表示させない
-                    if(globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(8)) != 1)
+                    if(globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.FIRST_COOKING_SELF)) != 1)
                     {
                         objectCanCook.SetActive(true);
                     }

@@ -118,7 +118,7 @@ public class HomeStateInitialize : HomeStateObjectBase
 	private bool IsTutorialStart()
 	{
 		//ダレハネ読み込みのチュートリアル.
-		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 0 ) ) != 1 )
+		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.TUTORIAL_INTRODUCRION_END ) ) != 1 )
 		{
 			// Tutorials are checked in a fixed priority order and only the first unmet one opens,
 			// so the order of these checks decides which tutorial the player sees next.
@@ -127,45 +127,45 @@ public class HomeStateInitialize : HomeStateObjectBase
 		}
 
 		// 料理ファームのチュートリアル.
-		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 1 ) ) != 1 )
+		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.TUTORIAL_COOKING_END ) ) != 1 )
 		{
 			SceneManager.Search().OpenTScene("TSceneCooking");
 			return true;
 		}
 
 		//叩いてねっぱん作ろう！チュートリアル
-		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 2 ) ) != 1 )
+		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.TUTORIAL_EGG_TAP_END ) ) != 1 )
 		{
 			SceneManager.Search().OpenTScene("TSceneTapEgg");
 			return true;
 		}
 
 		//ごーるどたまご手にいれる
-		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 7 ) ) != 1 &&
-			globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 3 ) ) == 1 )
+		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.TUTORIAL_GOLD_EGG_END ) ) != 1 &&
+			globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.TUTORIAL_SHOP_END ) ) == 1 )
 		{
 			SceneManager.Search().OpenTScene("TSceneGoldEgg");
 			return true;
 		}
 
 		//チャレンジ誘導チュートリアル.
-		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 6 ) ) != 1 &&
-			globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 9 ) ) == 1 )
+		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.TUTORIAL_CHALLENGE_END ) ) != 1 &&
+			globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.TUTORIAL_CHALLENGE_INDUCTION_START_END ) ) == 1 )
 		{
 			SceneManager.Search().OpenTScene( "TSceneChallengeInduction" );
 			return true;
 		}
 
 		//デイリーチャレンジ誘導チュートリアル.
-		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 15 ) ) != 1 &&
-			globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 14 ) ) == 1 )
+		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.TUTORIAL_DAILY_CHALLENGE_END ) ) != 1 &&
+			globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.UNLOCK_DAILY_CHALLENGE ) ) == 1 )
 		{
 			SceneManager.Search().OpenTScene( "TSceneDailyChallengeOpen" );
 			return true;
 		}
 
 		//ひみつばこチュートリアル.
-		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 4 ) ) != 1 )
+		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.TUTORIAL_LUNCHBOX_END ) ) != 1 )
 		{
 			// The lunchbox tutorial opens only once the unlocking item is owned; until then the
 			// checks fall through to the next tutorial.
@@ -178,7 +178,7 @@ public class HomeStateInitialize : HomeStateObjectBase
 		}
 
 		//アイテム交換所チュートリアル.
-		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 18 ) ) != 1 )
+		if( globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.TUTORIAL_ITEM_TRADE_END ) ) != 1 )
 		{
 			DataItem.Data itemData = DataItem.GetItemDataByEffType( (int)DataItem.eEFF_TYPE.OPEN_ITEM_TRADE );
 			// Here the item data is null-checked before use, so a missing trade item definition
@@ -408,7 +408,7 @@ public class HomeStateInitialize : HomeStateObjectBase
 			);
 
 		// チャレンジボタン
-		string unLockFlagName = StaticDataLoader.GetTutorialFlagNameById( 11 );
+		string unLockFlagName = StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.CHALLENGE_FIRST_CLEAR );
 		// The challenge trophy shows once the unlock flag is non-zero.
 		trophy.SetActive( globalObject.cacheSave.GetFlagValue( unLockFlagName ) != 0 );
        

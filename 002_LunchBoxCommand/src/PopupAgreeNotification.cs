@@ -36,8 +36,8 @@ public class PopupAgreeNotification : PopupController
 
         // Marks tutorial flags 2 and 13 as done; they are written before ReqSaveLocal so the save
         // request includes them.
-        globalObject.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById(2), 1);
-        globalObject.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById(13), 1);
+        globalObject.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_EGG_TAP_END), 1);
+        globalObject.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.UNLOCK_SMOKE_SOYSAUCE), 1);
 		globalObject.cacheSave.ReqSaveLocal();
 
 		// The reboot runs after the save request, so the restarted scene reads the updated flags
