@@ -151,7 +151,7 @@ public class DictionaryTabSerif : GMonoBehaviour {
         }
         
         // 罪も特別扱い
-        DataItem.Data item_data = DataItem.GetItemDataByEffType(100);
+        DataItem.Data item_data = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.LUNCH_BOX_OPEN);
         List<DataDiagnostic.Data> diag_list = DataDiagnostic.GetDiagnosticLists();
         foreach (DataDiagnostic.Data diag_data in diag_list)
         {

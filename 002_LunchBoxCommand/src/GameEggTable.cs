@@ -605,7 +605,7 @@ public class GameEggTable : GMonoBehaviour
 			bool is_appear_soy_sauce_heaven = false;
 			if( g2User.GetUserData().mGetSoySauceHeavenItemTime > GameCtrl.GetNowDateTime() )//ヘブン時間
 			{
-				soy_sauce_heaven_item = DataItem.GetItemDataByEffType( 11 );
+				soy_sauce_heaven_item = DataItem.GetItemDataByEffType( (int)DataItem.eEFF_TYPE.SOY_SAUCE_HEAVEN_UP );
 				is_appear_soy_sauce_heaven = true;
 			}
 
@@ -817,7 +817,7 @@ public class GameEggTable : GMonoBehaviour
 			serif_id = GDUtillity.GetRandomSerif( mEgg, false );
 
 			//レア特殊台詞ｂ
-			DataItem.Data rapis_serif_b = DataItem.GetItemDataByEffType(105);
+			DataItem.Data rapis_serif_b = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.RARE_UNIQUE_SERIF_OPEN);
 			// Without the item of effect type 105, the rare unique line is replaced by the
 			// ordinary unique line.
 			if ( !UserItem.IsHave( rapis_serif_b.mId ) && serif_id == mEgg.mRareUniqueVoiceId)
@@ -983,7 +983,7 @@ public class GameEggTable : GMonoBehaviour
 			int tap_gp = g2User.GetUserData().mGpData.mTapGP;
 			if( mIsTapItemTime )
 			{
-				DataItem.Data tap_item = DataItem.GetItemDataByEffType( 9 );
+				DataItem.Data tap_item = DataItem.GetItemDataByEffType( (int)DataItem.eEFF_TYPE.TAP_GP_RATE_UP );
 				
 				int rand_gp = Common.RandRange( tap_item.mEffect.mEffParam2, tap_item.mEffect.mEffParam3 );
 				// Guards against item parameters of zero or less, so the multiplier never drops

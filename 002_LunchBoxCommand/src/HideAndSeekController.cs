@@ -74,7 +74,7 @@ public class HideAndSeekController : GMonoBehaviour {
 			// 出現特効ブーストが有効か
 			bool bAppearanceBoost = false;
 			if (g2User.GetUserData ().mGetHideSeekRateItemTime > nowDt) {
-				DataItem.Data dataItem = DataItem.GetItemDataByEffType (10);
+				DataItem.Data dataItem = DataItem.GetItemDataByEffType ((int)DataItem.eEFF_TYPE.HIDE_SEEK_RATE_UP);
 				if (dataItem != null) {
 					// 前回の出現時間＋アイテムブースト間隔
 					DateTime plusBoostTime = globalObject.cacheSave.GetHideSeekLastAppearTime ().AddSeconds (dataItem.mEffect.mEffParam2);
