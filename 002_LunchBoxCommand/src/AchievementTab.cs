@@ -123,7 +123,7 @@ public class AchievementTab : GMonoBehaviour
 			{
 				case AchievementManager.eTab.USUALLY:	// 通常
 				{
-					if( achievementData.mCategory != 1 )
+					if( achievementData.mCategory != ( int )DataAchieve.eACHIEVE_CATEGORY.NORMAL )
 					{
 						continue;
 					}
@@ -131,7 +131,7 @@ public class AchievementTab : GMonoBehaviour
 				}
 				case AchievementManager.eTab.DAILY:		// 日替わり
 				{
-					if( achievementData.mCategory != 2 )
+					if( achievementData.mCategory != ( int )DataAchieve.eACHIEVE_CATEGORY.DAILY )
 					{
 						continue;
 					}

@@ -20,7 +20,7 @@ public class ButtonBuyLunchboxSlotItem : GMonoBehaviour
 
 		transform.FindChild("Frame/LabelGp").GetComponent<UILabel>().text = GDUtillity.IntToCommaString(shop_data.mPrice);
 		// Pay type 2 uses the gold frame.
-		if (shop_data.mPayType == 2)
+		if (shop_data.mPayType == (int)DataShop.ePAY_TYPE.GOLD_EGG)
 		{
 			transform.FindChild("Frame").GetComponent<UISprite>().spriteName = "Item_FrameGold";
 		}

@@ -75,7 +75,7 @@ public class ButtonItemTrade:GMonoBehaviour
             Common.GoSetActive( Common.GoFindChild(parent, "Icons/CharaIcon" ), false );
 
             // Uses the item id as the open id with 3 as the second argument.
-            DataLunchBox.Data data = DataLunchBox.GetLunchBoxObjectByOpenId( item_data.mId, 3 );
+            DataLunchBox.Data data = DataLunchBox.GetLunchBoxObjectByOpenId( item_data.mId, (int)DataLunchBox.eOPEN_TYPE.HAVE_ITEM );
 
             if( data != null && sprite_lunch_box != null )
             {

@@ -55,8 +55,8 @@ public class ButtonShopItem : GMonoBehaviour {
 		
 		transform.FindChild ( "LabelGp" ).GetComponent<UILabel>().text = GDUtillity.IntToCommaString(mShopData.mPrice);
 		// Pay type 1 shows the GP backing and 2 the gold backing; any other value shows neither.
-		Common.GoSetActive( Common.GoFindChild( gameObject, "GPBack" ), mShopData.mPayType == 1 );
-		Common.GoSetActive( Common.GoFindChild( gameObject, "GoldBack" ), mShopData.mPayType == 2 );
+		Common.GoSetActive( Common.GoFindChild( gameObject, "GPBack" ), mShopData.mPayType == (int)DataShop.ePAY_TYPE.GP );
+		Common.GoSetActive( Common.GoFindChild( gameObject, "GoldBack" ), mShopData.mPayType == (int)DataShop.ePAY_TYPE.GOLD_EGG );
 		
 		// アイテムのスプライトをセット
 		if( mShopData.mCategory == (int)DataShop.eCATEGORY.REFORM )

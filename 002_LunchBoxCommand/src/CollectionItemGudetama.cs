@@ -27,7 +27,7 @@ public class CollectionItemGudetama : GMonoBehaviour {
       if(recipeEggData != null){
         // Roulette type 3 is handled here the same way Init treats its isTapOrTray flag: such eggs
         // report no recipe.
-        if(recipeEggData.mRouletteType == 3){
+        if(recipeEggData.mRouletteType == (int)DataRecipeEgg.eROULLETE_TYPE.FAILURE){
           return recipe_id;
         }
       }
@@ -77,7 +77,7 @@ public class CollectionItemGudetama : GMonoBehaviour {
       
       var recipeEggData = DataRecipeEgg.GetRecipeEggDataById(mDictionaryData.mEgg.mId);
       if(recipeEggData != null){
-        if(recipeEggData.mRouletteType == 3){
+        if(recipeEggData.mRouletteType == (int)DataRecipeEgg.eROULLETE_TYPE.FAILURE){
           return cookware_id;
         }
       }
@@ -102,7 +102,7 @@ public class CollectionItemGudetama : GMonoBehaviour {
       
       var recipeEggData = DataRecipeEgg.GetRecipeEggDataById(mDictionaryData.mEgg.mId);
       if(recipeEggData != null){
-        if(recipeEggData.mRouletteType == 3){
+        if(recipeEggData.mRouletteType == (int)DataRecipeEgg.eROULLETE_TYPE.FAILURE){
           return string.Empty;
         }
       }
@@ -145,7 +145,7 @@ public class CollectionItemGudetama : GMonoBehaviour {
     var isTapOrTray = false;
     var recipeEggData = DataRecipeEgg.GetRecipeEggDataById(mDictionaryData.mEgg.mId);
     if(recipeEggData != null){
-      if(recipeEggData.mRouletteType == 3){
+      if(recipeEggData.mRouletteType == (int)DataRecipeEgg.eROULLETE_TYPE.FAILURE){
         isTapOrTray = true;
       }
     }
@@ -265,7 +265,7 @@ public class CollectionItemGudetama : GMonoBehaviour {
     var recipeEggData1 = DataRecipeEgg.GetRecipeEggDataById(a.mDictionaryData.mEgg.mId);
     // Must match the roulette type 3 rule in CookwareId. Otherwise the paging groups and this
     // order would split into different blocks.
-    if(recipeEggData1 == null || recipeEggData1.mRouletteType != 3){
+    if(recipeEggData1 == null || recipeEggData1.mRouletteType != (int)DataRecipeEgg.eROULLETE_TYPE.FAILURE){
       if (a.mDictionaryData.mRecipeEgg != null) {
         a_recipe_id = a.mDictionaryData.mRecipeEgg.mRecipeId;
         var recipe_data = DataRecipe.GetRecipeDataById(a_recipe_id);
@@ -280,7 +280,7 @@ public class CollectionItemGudetama : GMonoBehaviour {
     var b_rarity = 0;
     var b_recipe_id = 0;
     var recipeEggData2 = DataRecipeEgg.GetRecipeEggDataById(b.mDictionaryData.mEgg.mId);
-    if(recipeEggData2 == null || recipeEggData2.mRouletteType != 3){
+    if(recipeEggData2 == null || recipeEggData2.mRouletteType != (int)DataRecipeEgg.eROULLETE_TYPE.FAILURE){
       if (b.mDictionaryData.mRecipeEgg != null) {
         b_recipe_id = b.mDictionaryData.mRecipeEgg.mRecipeId;
         var recipe_data = DataRecipe.GetRecipeDataById(b_recipe_id);

@@ -57,13 +57,13 @@ public class CookItemCheck : GMonoBehaviour {
     bool do_new = false;
     List<DataRecipeEgg.Data> egg_datas = new List<DataRecipeEgg.Data>();
     // Gathers the eggs of recipes that are unlocked for this cookware and ready to cook, from
-    // level 1 and from level 3 where the egg is open.
+    // display type NORMAL and from display type SECRET where the egg is open.
     List<DataRecipe.Data> recipe_datas = DataRecipe.GetRecipeDatasByCookwareId( mCookWareId, -1 );
     foreach( DataRecipe.Data recipe in recipe_datas ) {
       if(activeCookWare.unlock_recipe_ids.Contains( recipe.mId ) == true
       && UserRecipe.GetRecipeStatus( recipe.mId ) == UserRecipe.eRecipeStatus.CAN_COOK) {
-        List<DataRecipeEgg.Data> baby_datas = DataRecipeEgg.GetRecipeEggDataByRecipeId( recipe.mId, 1 );
-        List<DataRecipeEgg.Data> expert_datas = DataRecipeEgg.GetRecipeEggDataByRecipeId( recipe.mId, 3 );
+        List<DataRecipeEgg.Data> baby_datas = DataRecipeEgg.GetRecipeEggDataByRecipeId( recipe.mId, (int)DataRecipeEgg.eDISP_TYPE.NORMAL );
+        List<DataRecipeEgg.Data> expert_datas = DataRecipeEgg.GetRecipeEggDataByRecipeId( recipe.mId, (int)DataRecipeEgg.eDISP_TYPE.SECRET );
         foreach( DataRecipeEgg.Data data in expert_datas ) {
           if(DataRecipeEgg.IsOpenEgg( data ) == true) {
             baby_datas.Add( data );

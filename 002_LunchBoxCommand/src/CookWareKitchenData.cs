@@ -84,7 +84,7 @@ public class CookWareKitchenData {
 			foreach(DataRecipe.Data data in datas) {
 				//解放条件が指定のものは表示
 				if( data.mGrade == 1 ) {
-					if(data.mCondition.mOpenCondition == 1 && data.mCondition.mCookingCondition == 1) {
+					if(data.mCondition.mOpenCondition == (int)DataRecipe.eOPEN_CONDITION.DEFAULT_OPEN && data.mCondition.mCookingCondition == (int)DataRecipe.eCOOKING_CONDITION.DEFAULT_OPEN) {
 						if( result == false ) {
 							// レシピアンロックしたことをお知らせする
 							result = globalObject.cacheSave.AddAnnounce( CacheSave.eAnnounceType.GET_RECIPE, data.mId);

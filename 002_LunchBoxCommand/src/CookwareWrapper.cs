@@ -59,7 +59,7 @@ public class CookwareWrapper : MonoBehaviour
 	public static int GetHappeningEggNum(int recipe_id)
 	{
 		// Null from the lookup is treated as zero eggs.
-		List<DataRecipeEgg.Data> datas = DataRecipeEgg.GetRecipeEggDataByRecipeId( recipe_id, 2 );
+		List<DataRecipeEgg.Data> datas = DataRecipeEgg.GetRecipeEggDataByRecipeId( recipe_id, (int)DataRecipeEgg.eDISP_TYPE.HAPPENING );
 		if( datas == null )	return 0;
 		return datas.Count;
 	}

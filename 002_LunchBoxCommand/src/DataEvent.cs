@@ -317,7 +317,7 @@ public class DataEvent
 	/// <summary>
 	/// UNKNOWN (the default) means every category. Returns the stored instances, not copies.
 	/// </summary>
-	public static List<Data> GetDatas(eEVENT_CATEGORY category = 0)
+	public static List<Data> GetDatas(eEVENT_CATEGORY category = eEVENT_CATEGORY.UNKNOWN)
 	{
 		List<Data> event_datas = new List<Data>();
 		mEventDatas.ForEach((Data event_data) =>
@@ -336,7 +336,7 @@ public class DataEvent
 		return event_datas;
 	}
 
-	public static List<Data> GetEnableDatas(eEVENT_CATEGORY category = 0)
+	public static List<Data> GetEnableDatas(eEVENT_CATEGORY category = eEVENT_CATEGORY.UNKNOWN)
 	{
 		List<Data> event_datas = new List<Data>();
 		mEventDatas.ForEach((Data event_data) =>
@@ -374,7 +374,7 @@ public class DataEvent
 		return event_datas;
 	}
 
-	public static Data GetEnableData(eEVENT_CATEGORY category = 0)
+	public static Data GetEnableData(eEVENT_CATEGORY category = eEVENT_CATEGORY.UNKNOWN)
 	{
 		foreach (Data event_data in mEventDatas)
 		{

@@ -190,7 +190,7 @@ public class DictionaryManager : GMonoBehaviour
 	public void OnClickPageLeft(int counter)
 	{
 		// Paging is ignored while a popup is open.
-		if (state != 0)
+		if (state != eState.STANDBY)
 		{
 			return;
 		}
@@ -207,7 +207,7 @@ public class DictionaryManager : GMonoBehaviour
 
 	public void OnClickPageRight(int counter)
 	{
-		if (state != 0)
+		if (state != eState.STANDBY)
 		{
 			return;
 		}

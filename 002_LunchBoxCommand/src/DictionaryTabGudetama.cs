@@ -360,7 +360,7 @@ public class DictionaryTabGudetama : GMonoBehaviour
 	{
 		// Allows only one popup. The state is set before opening so that paging and further taps
 		// are blocked.
-		if (mManager.State != 0)
+		if (mManager.State != DictionaryManager.eState.STANDBY)
 		{
 			return false;
 		}

@@ -214,7 +214,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 				// Item categories 10 and 12 are shown with a character icon taken from the item's
 				// effect id, not with the item icon. If no egg data is found, no icon is shown at
 				// all.
-				case 10:case 12:
+				case (int)DataItem.eITEM_CATEGORY.ITEM_GUDETAMA:case (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX_GUDETAMA:
 					DataEgg.Data egg_data = DataEgg.GetEggDataById(item_data.mEffect.mEffId);
 					if (egg_data != null) {
 						UISprite icon_image = Common.ComponentFindChild<UISprite>( mGoTop, chara_path + "/Icon");
@@ -851,7 +851,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 				DataItem.Data item_data = null;
 				item_data = DataItem.GetItemDataById(reward_data.mContentId);
 				switch(item_data.mCategory) {
-				case 10:case 12:
+				case (int)DataItem.eITEM_CATEGORY.ITEM_GUDETAMA:case (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX_GUDETAMA:
 					DataEgg.Data egg_data = DataEgg.GetEggDataById(item_data.mEffect.mEffId);
 					if (egg_data != null) {
 						UISprite icon_image = Common.ComponentFindChild<UISprite>( go, "TransformObject/Icons/CHARA"+ "/Icon");
@@ -1398,7 +1398,7 @@ public class EventCookingPartyManager : GMonoBehaviour
 					// Categories 10 and 12 use the item's effect id directly as the egg id for the
 					// character icon. Unlike the next-reward panel, there is no egg data lookup
 					// here.
-					case 10:case 12:
+					case (int)DataItem.eITEM_CATEGORY.ITEM_GUDETAMA:case (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX_GUDETAMA:
 						Common.GoSetActive( Common.GoFindChild(goItem, "Icons/Chara"), true );
 						UISprite icon_image = Common.ComponentFindChild<UISprite>( goItem, "Icons/Chara/Icon");
 						globalObject.atlases.SetSpriteByEggId( icon_image, item_data.mEffect.mEffId, Atlases.eCharaSpriteType.ICON );

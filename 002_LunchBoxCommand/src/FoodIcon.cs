@@ -77,7 +77,7 @@ public class FoodIcon : GMonoBehaviour
 		this.foodId = id;
 		UISprite bgSprite = Common.ComponentFindChild<UISprite>(this.gameObject, "Back");
 		// Categories 1 and 4 use the character background; all others use the bento background.
-		if( foodCategory == 1 || foodCategory == 4 )
+		if( foodCategory == (int)DataLunchBox.eLUNCHBOX_CATEGORY.GUDETAMA || foodCategory == (int)DataLunchBox.eLUNCHBOX_CATEGORY.LUNCHBOX_GUDETAMA )
 		{
             globalObject.atlases.SetLunchboxSprite(bgSprite, Atlases.eLunchBoxAtlasType.ICON, "CharaIcon_BentoBack");
 		}

@@ -703,7 +703,7 @@ public class GachaManager : GMonoBehaviour
 			}
 			// Items in category 5 whose id is a course's ticket_id add to that course's ticket
 			// count. Every course with that ticket is updated, not only the current one.
-			if (itemData.mCategory != 5)
+			if (itemData.mCategory != (int)DataItem.eITEM_CATEGORY.TICKET)
 			{
 				continue;
 			}

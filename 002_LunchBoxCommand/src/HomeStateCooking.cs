@@ -1156,8 +1156,8 @@ public class HomeStateCooking : HomeStateObjectBase // ステートベース継�
 		{
 			// Egg lists of types 1 and 3 are combined; the comment above names them normal and
 			// secret.
-			List<DataRecipeEgg.Data> recipeEggs = DataRecipeEgg.GetRecipeEggDataByRecipeId(recipe_id, 1);
-			recipeEggs.AddRange(DataRecipeEgg.GetRecipeEggDataByRecipeId(recipe_id, 3));
+			List<DataRecipeEgg.Data> recipeEggs = DataRecipeEgg.GetRecipeEggDataByRecipeId(recipe_id, (int)DataRecipeEgg.eDISP_TYPE.NORMAL);
+			recipeEggs.AddRange(DataRecipeEgg.GetRecipeEggDataByRecipeId(recipe_id, (int)DataRecipeEgg.eDISP_TYPE.SECRET));
 
 			List<s_select_gudetama_menu_pos.Record> records = StaticDataLoader.GetReipePlacementDatasByGudetamaNum(recipeEggs.Count);
 			selectGudetamaObject = new SelectGudetamaObject[recipeEggs.Count];
@@ -1414,7 +1414,7 @@ public class HomeStateCooking : HomeStateObjectBase // ステートベース継�
 		foreach (DataAchieve.Data clearAchieve in newClearAchieves)
 		{
 			// デイリー
-			if (clearAchieve.mCategory == 2)
+			if (clearAchieve.mCategory == (int)DataAchieve.eACHIEVE_CATEGORY.DAILY)
 			{
 				globalObject.userAnnounce.ReserveAnnounce(CacheSave.eAnnounceType.DAILY_ACHIEVEMENT_CLEAR, clearAchieve.mId);
 			}
@@ -1465,7 +1465,7 @@ public class HomeStateCooking : HomeStateObjectBase // ステートベース継�
 		EntryGudetamaData(userData.mCookData.mCreateEggId);
 
 		// 調理失敗アイテムの場合
-		if (userData.mCookData.mContentType == 4)
+		if (userData.mCookData.mContentType == (int)UserPresent.eCONTENT_TYPE.ITEM)
 		{
 			currentCookWare.failure_item_id = userData.mCookData.mContentId;
 			currentCookWare.cooking_result = DataRecipeEgg.eROULLETE_TYPE.FAILURE;
@@ -1902,7 +1902,7 @@ public class HomeStateCooking : HomeStateObjectBase // ステートベース継�
 					gpRate = doubleupData.mGPRate / 100.0f;
 					isRouletteBonus = false;
 				}
-				if (userData.mStatus == 7)
+				if (userData.mStatus == (int)UserCookware.eCOOKWARE_STATE.ROULETTE_DOUBLE_UP_FREE)
 				{
 					isRouletteBonus = false;
 				}

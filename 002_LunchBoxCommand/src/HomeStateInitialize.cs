@@ -229,11 +229,11 @@ public class HomeStateInitialize : HomeStateObjectBase
 			}
 
 			//クリア達成済みの場合.
-			if( achiveData.mCategory == 1 )
+			if( achiveData.mCategory == (int)DataAchieve.eACHIEVE_CATEGORY.NORMAL )
 			{
 				globalObject.userAnnounce.ReserveAnnounce( CacheSave.eAnnounceType.ACHIEVEMENT_CLEAR , achiveData.mId , 1 );
 			}
-			else if( achiveData.mCategory == 2 )
+			else if( achiveData.mCategory == (int)DataAchieve.eACHIEVE_CATEGORY.DAILY )
 			{
 				globalObject.userAnnounce.ReserveAnnounce( CacheSave.eAnnounceType.DAILY_ACHIEVEMENT_CLEAR , achiveData.mId , 1 );
 			}
@@ -739,7 +739,7 @@ public class HomeStateInitialize : HomeStateObjectBase
 
 					// Category 2 reserves a daily clear notice; every other category reserves a
 					// normal one.
-					if( data.mCategory == 2 )
+					if( data.mCategory == (int)DataAchieve.eACHIEVE_CATEGORY.DAILY )
 					{
 						globalObject.userAnnounce.ReserveAnnounce( CacheSave.eAnnounceType.DAILY_ACHIEVEMENT_CLEAR , data.mId , 1 );
 					}

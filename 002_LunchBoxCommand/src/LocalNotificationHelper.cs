@@ -36,7 +36,7 @@ public class LocalNotificationHelper : GMonoBehaviour {
 			
 			// Ids advance by two per cookware even when skipped, so each cookware keeps its own
 			// pair of ids across refreshes.
-			if (userCookWare.mStatus != 2) {	// CookingStatus.FINISH=2 : 磨き終わってないなら計算しない
+			if (userCookWare.mStatus != (int)UserCookware.eCOOKWARE_STATE.COOKING) {	// eCOOKWARE_STATE.COOKING=2 : 調理中でないなら計算しない
 				id++;
 				id++;
 				continue;

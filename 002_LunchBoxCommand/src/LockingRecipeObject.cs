@@ -98,7 +98,7 @@ public class LockingRecipeObject : MonoBehaviour
 		mSelectRecipeObject = selectRecipeObject;
 
 		//GP購入か、GE購入へ分岐.
-		if (_recipe.mCondition.mCookingCondition == 3)
+		if (_recipe.mCondition.mCookingCondition == (int)DataRecipe.eCOOKING_CONDITION.NEED_JEWEL)
 		{
 			iconGP.gameObject.SetActive(false);
 			iconGoldEgg.gameObject.SetActive(true);

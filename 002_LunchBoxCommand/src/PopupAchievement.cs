@@ -171,9 +171,9 @@ public class PopupAchievement : PopupController
 							Common.GoSetActive( Common.GoFindChild(goContentLunch,"BentoIcon"),false);
 							sprite = Common.ComponentFindChild< UISprite >( goContentLunch, "GudetamaIcon" );
 						}
-						// The 3 picks the lunch-box entry used for selection only; with no match
+						// The 3 (HAVE_ITEM) is not used by the lookup, which matches the id only; with no match
 						// the icon sprite is left unchanged.
-						DataLunchBox.Data lunchBoxData =  DataLunchBox.GetLunchBoxObjectByOpenId(itemData.mId,3);//3は選択のみ
+						DataLunchBox.Data lunchBoxData =  DataLunchBox.GetLunchBoxObjectByOpenId(itemData.mId,( int )DataLunchBox.eOPEN_TYPE.HAVE_ITEM);//3はアイテム所持(HAVE_ITEM)
 						if(lunchBoxData!=null)
 							globalObject.atlases.SetLunchboxSprite(sprite,Atlases.eLunchBoxAtlasType.ICON,lunchBoxData.mSpData.mIconName);
 						break;
@@ -238,7 +238,7 @@ public class PopupAchievement : PopupController
 		if( ( eggId > 0 ) && ( UserAchieve.IsAchieveClear( data.mId ) == false ) )
 		{
 			DataRecipeEgg.Data recipeEggData	= DataRecipeEgg.GetRecipeEggDataById( eggId );
-			if( ( recipeEggData == null ) || ( recipeEggData.mDispType == 3)  )	// リタマゴ
+			if( ( recipeEggData == null ) || ( recipeEggData.mDispType == ( int )DataRecipeEgg.eDISP_TYPE.SECRET)  )	// リタマゴ
 			{
 				sprite.color = Color.black;
 				Common.GoSetLabelText( Common.GoFindChild( this.gameObject, "TransformObject/LabelSubTitle" ), StaticDataLoader.GetCommonTextByKey( "secret_gudetama" ) );

@@ -94,7 +94,7 @@ public class PopupHideAndSeek : PopupController
 			{
 				// Category 2 achievements use the daily clear announce. All others use the normal
 				// clear announce.
-				if (current.mCategory == 2)
+				if (current.mCategory == (int)DataAchieve.eACHIEVE_CATEGORY.DAILY)
 				{
 					this.globalObject.userAnnounce.ReserveAnnounce(CacheSave.eAnnounceType.DAILY_ACHIEVEMENT_CLEAR, current.mId, 1);
 				}

@@ -190,7 +190,7 @@ public class SceneAchievement : GMonoBehaviour
 					if( UserAchieve.IsAchieveClear( data.mId ) == true )
 					{
 						// 那智タン通知配置
-						if( data.mCategory == 2 )
+						if( data.mCategory == (int)DataAchieve.eACHIEVE_CATEGORY.DAILY )
 						{
 							globalObject.userAnnounce.ReserveAnnounce( CacheSave.eAnnounceType.DAILY_ACHIEVEMENT_CLEAR, data.mId, 1 );
 						}else{

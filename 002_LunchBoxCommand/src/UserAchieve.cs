@@ -204,7 +204,7 @@ public class UserAchieve {
 
             // Achievements of category 2 are skipped until the player's level reaches the daily
             // achievement open level.
-            if( (achieve_data.mCategory == 2) && (GameCtrl.GetData().mDailyAchieveOpenLevel > g2User.GetUserData().mLevel) ) {
+            if( (achieve_data.mCategory == ( int )DataAchieve.eACHIEVE_CATEGORY.DAILY) && (GameCtrl.GetData().mDailyAchieveOpenLevel > g2User.GetUserData().mLevel) ) {
                 continue;
             }
 

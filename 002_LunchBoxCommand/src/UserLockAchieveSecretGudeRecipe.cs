@@ -28,7 +28,7 @@ public class UserLockAchieveSecretGudeRecipe
 		foreach(DataRecipeEgg.Data recipeData in recipeDatas)
 		{
 			//「秘伝のタレ入りのレシピ」以外はチェックしない
-			if(recipeData.mHiddenType != 4)
+			if(recipeData.mHiddenType != (int)DataRecipeEgg.eHIDDEN_TYPE.HAVE_DATA)
 			{
 				continue;
 			}

@@ -109,25 +109,25 @@ public class UserRecipe
 
 
         // 料理一覧後の開放条件チェック
-		if (data_recipe.mCondition.mOpenCondition == 1)
+		if (data_recipe.mCondition.mOpenCondition == (int)DataRecipe.eOPEN_CONDITION.DEFAULT_OPEN)
 		{ //1:アプリ初期起動時
 			return true;
 		}
-		else if (data_recipe.mCondition.mOpenCondition == 5)
+		else if (data_recipe.mCondition.mOpenCondition == (int)DataRecipe.eOPEN_CONDITION.HAVE_GUDETAMA)
 		{ // 5:持っている卵による
             if (!UserEgg.IsHaveEggById(data_recipe.mCondition.mOpenConditionValue))
             {
                 return false;
             }
         }
-		else if (data_recipe.mCondition.mOpenCondition == 6)
+		else if (data_recipe.mCondition.mOpenCondition == (int)DataRecipe.eOPEN_CONDITION.HAVE_ITEM)
 		{ // 6:持っているアイテムによる
 			if (!UserItem.IsHave (data_recipe.mCondition.mOpenConditionValue))
 			{
 				return false;
 			}
 		}
-        else if (data_recipe.mCondition.mOpenCondition == 7)
+        else if (data_recipe.mCondition.mOpenCondition == (int)DataRecipe.eOPEN_CONDITION.SEL_RECIPE_COOK_COUNT)
         { // 7:卵のコンプ数
             if (data_recipe.mCondition.mOpenConditionValue2 > UserEgg.GetMakeCountByRecipeId(data_recipe.mCondition.mOpenConditionValue))
             {
@@ -141,7 +141,7 @@ public class UserRecipe
             {
                 switch (data_recipe.mCondition.mOpenCondition)
                 {
-					case 3: // 3:選択したレシピレシピによる
+					case (int)DataRecipe.eOPEN_CONDITION.COMP_RECIPES: // 3:選択したレシピレシピによる
 					foreach (int need_id in data_recipe.mNeedOpenRecipeIds)
 					{
                         if (!IsCompleteRecipe(need_id))
@@ -151,8 +151,8 @@ public class UserRecipe
                     }
                     break;
 
-					case 4: // 4:または選択したレシピレシピによる
-					case 2: // 2:または選択したレシピレシピにより開放。レシピコンプリート
+					case (int)DataRecipe.eOPEN_CONDITION.HAVE_SERVER_DATA: // 4:または選択したレシピレシピによる
+					case (int)DataRecipe.eOPEN_CONDITION.HAVE_RECIPE: // 2:または選択したレシピレシピにより開放。レシピコンプリート
 					return false;
 				}
             }
@@ -172,7 +172,7 @@ public class UserRecipe
         if (data_recipe == null) { return false; }
 
         // 条件によって、表示するか切り替える
-        if (data_recipe.mCondition.mOpenCondition == 3)
+        if (data_recipe.mCondition.mOpenCondition == (int)DataRecipe.eOPEN_CONDITION.COMP_RECIPES)
         {   // 3:// 3:選択したレシピレシピによる
             foreach (int need_id in data_recipe.mNeedOpenRecipeIds)
             {
@@ -203,7 +203,7 @@ public class UserRecipe
         if (user_cookware == null) { return false; }
 
         //料理条件で購入状態にする
-        if (data_recipe.mCondition.mCookingCondition == 1)
+        if (data_recipe.mCondition.mCookingCondition == (int)DataRecipe.eCOOKING_CONDITION.DEFAULT_OPEN)
         { // 1:常時
             return true;
         }
@@ -258,7 +258,7 @@ public class UserRecipe
         int num = 0;
         foreach (var data in recipe_egg)
         {
-            if ((UserEgg.GetMadeCount(data.mEggId) <= 0) || (data.mRouletteType == 3)) { continue; }  //持ってない、チート抽選対象外
+            if ((UserEgg.GetMadeCount(data.mEggId) <= 0) || (data.mRouletteType == (int)DataRecipeEgg.eROULLETE_TYPE.FAILURE)) { continue; }  //持ってない、チート抽選対象外
 
             num++;
             if (num >= data_recipe.mNeedCollectionNum) { return true; }
