@@ -43,7 +43,7 @@ public class AddedNumber : MonoBehaviour
         // The label rises 72 units over the lifetime, assuming the target frame rate is reached.
         // For example, at 60 fps and 1 s it moves 1.2 per frame. A targetFrameRate of -1 or 0
         // breaks this.
-        this.movePerFrame = 72f / (float)(Application.targetFrameRate * time);
+        this.movePerFrame = 72f / (Application.targetFrameRate * time);
     }
 
     private void Update()

@@ -34,7 +34,7 @@ public class Calory : MonoBehaviour
 			s.gameObject.SetActive(true);
 			
 			//数値取得
-			int n = (int)num % (int)Mathf.Pow(10, i);
+			int n = num % (int)Mathf.Pow(10, i);
 			// Picks digit i, e.g. 1234 with i=3: 1234 % 1000 = 234, then 234 / 100 = 2.
 			if(i > 1) n = n / (int)Mathf.Pow(10, i-1);
 

@@ -213,7 +213,7 @@ public class DataCache
         {
             string file_path = GDUtillity.PathCombine(DC_FILE_PATH, dc_name + DC_FILE_EXT);
 
-            string json_str = MiniJsonWrapper.ToJson((T)obj);
+            string json_str = MiniJsonWrapper.ToJson(obj);
             File.WriteAllText(file_path, ABEncrypt.EncryptString(json_str));
 
             return DataCache.renewFileInfo(dc_name, ver);

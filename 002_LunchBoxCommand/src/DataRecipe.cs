@@ -305,7 +305,7 @@ public class DataRecipe
 				}
 				break;
 			}
-			if (grade < 0 || grade == (int)data.mGrade)
+			if (grade < 0 || grade == data.mGrade)
 			{
 				result_data.Add(data.Clone());
 			}

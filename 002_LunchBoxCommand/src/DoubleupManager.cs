@@ -501,7 +501,7 @@ public class DoubleupManager : GMonoBehaviour
 		//桁数
 		int figureNum = (int)Mathf.Log10((float)value) + 1;
 		//コンマ数
-		int commaNum  = (int)(figureNum / 3);
+		int commaNum  = (figureNum / 3);
 		if( (figureNum % 3) == 0) {
 			commaNum--;
 		}

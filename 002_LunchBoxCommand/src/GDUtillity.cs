@@ -111,7 +111,7 @@ public class GDUtillity
     {
         // Hours 18 to 23 and 0 to 3 both count as NIGHT, so night wraps past midnight; ALWAYS is
         // never returned for a valid hour.
-        int hour = (int)GameCtrl.GetNowDateTime().Hour;
+        int hour = GameCtrl.GetNowDateTime().Hour;
 
         if (hour >= 4 && hour < 12)
         {
@@ -149,8 +149,8 @@ public class GDUtillity
             // TotalHours is used for hours so a span over a day is not wrapped; for example
             // 26h5m3s gives 26:05:03.
             hours = (int)ts.TotalHours < 10 ? "0" + (int)ts.TotalHours : ""+(int)ts.TotalHours;
-            minutes = (int)ts.Minutes < 10 ? "0" + (int)ts.Minutes : ""+(int)ts.Minutes;
-            seconds = (int)ts.Seconds < 10 ? "0" + (int)ts.Seconds : ""+(int)ts.Seconds;
+            minutes = ts.Minutes < 10 ? "0" + ts.Minutes : ""+ts.Minutes;
+            seconds = ts.Seconds < 10 ? "0" + ts.Seconds : ""+ts.Seconds;
             //残り時間　テキスト型保管
             residueTime = string.Format("{0}:{1}:{2}", hours, minutes, seconds);
         }

@@ -303,7 +303,7 @@ public class GachaServer : BaseServer {
 
 		// Only the exact uppercase text FATAL_ERROR counts; any other result value, including
 		// FAILED, is not fatal.
-		if ((string)obj ["result"].ToString () != "FATAL_ERROR") {
+		if (obj ["result"].ToString () != "FATAL_ERROR") {
 			return false;
 		}
 

@@ -102,7 +102,7 @@ public class HideAndSeekController : GMonoBehaviour {
 				}
 
 				// 保存された出現率を取得
-				int appearPercent = (int)globalObject.cacheSave.GetHideSeekAppearRate();
+				int appearPercent = globalObject.cacheSave.GetHideSeekAppearRate();
 				// 出現率が 0 ならば基礎出現率を設定、それ以外ならば増加時間と現在時間をチェック
 				if( appearPercent == 0 ) {
 					appearPercent = dataTime.mDefaultPercent;

@@ -615,9 +615,9 @@ public class PanelFlipController : MiniGameController
 			int item_id = reward_data.mContentId;
 			switch( reward_data.mContentType )
 			{
-			case UserPresent.eCONTENT_TYPE.GP:				item_id = (int)DataItem.ITEM_ID_GP;			break;
-			case UserPresent.eCONTENT_TYPE.GOLD_EGG:		item_id = (int)DataItem.ITEM_ID_GOLD_EGG;	break;
-			case UserPresent.eCONTENT_TYPE.SILVER_EGG:		item_id = (int)DataItem.ITEM_ID_SILVER_EGG;	break;
+			case UserPresent.eCONTENT_TYPE.GP:				item_id = DataItem.ITEM_ID_GP;			break;
+			case UserPresent.eCONTENT_TYPE.GOLD_EGG:		item_id = DataItem.ITEM_ID_GOLD_EGG;	break;
+			case UserPresent.eCONTENT_TYPE.SILVER_EGG:		item_id = DataItem.ITEM_ID_SILVER_EGG;	break;
 			}
 			Common.GoSetActive( Common.GoFindChild(go_icon, "Icon/Item"), true );
 			UISprite spr_item = Common.ComponentFindChild<UISprite>( go_icon, "Icon/Item/IconSprite" );

@@ -15,7 +15,7 @@ public class TSceneItemTrade : TSceneBase
 		base.Start();
 		// The path is fixed to the shop scene's hierarchy; a renamed node leaves mShopManager null
 		// and every later step fails.
-		mShopManager = (ShopManager)Common.ComponentFindChild<ShopManager>(SceneManager.Search().sceneRoot.gameObject, "Camera(00)Main/2DOpacity/Panel(00)back/ShopManager");
+		mShopManager = Common.ComponentFindChild<ShopManager>(SceneManager.Search().sceneRoot.gameObject, "Camera(00)Main/2DOpacity/Panel(00)back/ShopManager");
 		GameObject objectShopIndex = Common.GoFindChild(mShopManager.gameObject, "ShopIndex");
        	// The scroll bar is used without a null check, so it must exist under ShopIndex.
        	UIScrollBar scrollbarShopIndex = Common.ComponentFindChild<UIScrollBar>(mShopManager.gameObject, "ShopIndex/ScrollBar");

@@ -101,7 +101,7 @@ public class TSceneShop : TSceneBase
 			// new total.
 			DataItem.Data data = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.TAP_GP_RATE_UP);
 			DataShop.Data shopData = DataShop.GetShopDataByItemId(data.mId);
-			globalObject.cacheSave.AddGpPlayLogTap((int)shopData.mPrice);
+			globalObject.cacheSave.AddGpPlayLogTap(shopData.mPrice);
 			mShopManager.mPopupBuyItem.Refresh();
 			break;
 		default:
