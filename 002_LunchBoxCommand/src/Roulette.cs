@@ -972,9 +972,9 @@ public class Roulette : GMonoBehaviour
 
 	void SetRouletteAngle(List<RoulettePanel> plats)
 	{
-		int s = 0;
-		int j = 0;
-		int f = 0;
+		int successIndex = 0;
+		int surpriseIndex = 0;
+		int failureIndex = 0;
 		float defaultAngle = 0;
 
 		foreach(RoulettePanel p in plats)
@@ -982,18 +982,18 @@ public class Roulette : GMonoBehaviour
 			GameObject plate;
 			if(p.eAttribute == DataRecipeEgg.eROULLETE_TYPE.SUCCESS)
 			{
-				plate = mSpriteSuccesses[s];
-				++s;
+				plate = mSpriteSuccesses[successIndex];
+				++successIndex;
 			}
 			else if(p.eAttribute == DataRecipeEgg.eROULLETE_TYPE.FAILURE)
 			{
-				plate = mSpriteFailures[f];
-				++f;
+				plate = mSpriteFailures[failureIndex];
+				++failureIndex;
 			}
 			else
 			{
-				plate = mSpriteSurprises[j];
-				++j;
+				plate = mSpriteSurprises[surpriseIndex];
+				++surpriseIndex;
 			}
 			plate.GetComponent<UISprite>().fillAmount = p.width;
 			plate.transform.eulerAngles = new Vector3(0, 0, (defaultAngle + p.width) * -360);
@@ -1086,9 +1086,9 @@ public class Roulette : GMonoBehaviour
 	{
 		//現在の回転速度をだす
 		mSpeedMaxSecond = mRouletteData.mMaxSpdSecond / 100f;
-		float amountAmount = mSpeedMaxSecondCount / mSpeedMaxSecond;
-		amountAmount = Mathf.Clamp(amountAmount, 0, 1);
-		mSpinSpeed = Mathf.Lerp(0, mSpeedMax, amountAmount);
+		float rate = mSpeedMaxSecondCount / mSpeedMaxSecond;
+		rate = Mathf.Clamp(rate, 0, 1);
+		mSpinSpeed = Mathf.Lerp(0, mSpeedMax, rate);
 		mSpeedMaxSecondCount += Time.deltaTime;
 		AmountRouletteRotation(mSpinSpeed * Time.deltaTime);
 		if(mSpeedMaxSecond <= mSpeedMaxSecondCount)
@@ -1180,10 +1180,10 @@ public class Roulette : GMonoBehaviour
 				//チュートリアル用の固定場所
 				if(SceneManager.Search().IsTutorialMode())
 				{
-					float check = rouletteArrow.transform.localRotation.eulerAngles.z;
-					float subjuct = check - (mSpinSpeed * Time.deltaTime);
-					if(((check < mTutorialAngle) && (mTutorialAngle < subjuct)) ||
-						((subjuct < mTutorialAngle) && (mTutorialAngle < check))
+					float currentAngle = rouletteArrow.transform.localRotation.eulerAngles.z;
+					float nextAngle = currentAngle - (mSpinSpeed * Time.deltaTime);
+					if(((currentAngle < mTutorialAngle) && (mTutorialAngle < nextAngle)) ||
+						((nextAngle < mTutorialAngle) && (mTutorialAngle < currentAngle))
 						)
 					{
 						rouletteArrow.transform.localRotation = Quaternion.Euler(0, 0, mTutorialAngle);
@@ -1218,9 +1218,9 @@ public class Roulette : GMonoBehaviour
 		}
 
 		//減速している部分
-		float amountAmount = mSpeedDownSecoudCount / mSpeedDownSecond;
-		amountAmount = Mathf.Clamp(amountAmount, 0, 1);
-		mSpinSpeed = Mathf.Lerp(speedDownPower, 0.001f, amountAmount);
+		float rate = mSpeedDownSecoudCount / mSpeedDownSecond;
+		rate = Mathf.Clamp(rate, 0, 1);
+		mSpinSpeed = Mathf.Lerp(speedDownPower, 0.001f, rate);
 
 		mSpeedPower -= mSpinSpeed * Time.deltaTime;
 		AmountRouletteRotation(mSpinSpeed * Time.deltaTime);
@@ -1269,12 +1269,12 @@ public class Roulette : GMonoBehaviour
 		float spd = 0;
 		spd += 360.0f * roundCount;
 		float changeAngle = 0;
-		float mConstSpeed = spd;
+		float restAngle = spd;
 		while(true)
 		{
-			mConstSpeed -= _amountSpeed;
+			restAngle -= _amountSpeed;
 			changeAngle += _amountSpeed;
-			if(mConstSpeed <= 0)
+			if(restAngle <= 0)
 			{
 				break;
 			}
