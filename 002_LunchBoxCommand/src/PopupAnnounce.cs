@@ -132,15 +132,15 @@ public class PopupAnnounce : PopupController
 	/// </summary>
 	private GameObject CreateItemIcon(string prefabName)
 	{
-		GameObject gameObject = Resources.Load("AnnounceItems/" + prefabName) as GameObject;
-		GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject) as GameObject;
-		Transform transform = gameObject2.transform;
+		GameObject prefab = Resources.Load("AnnounceItems/" + prefabName) as GameObject;
+		GameObject instance = UnityEngine.Object.Instantiate(prefab) as GameObject;
+		Transform transform = instance.transform;
 		transform.parent = this.itemParent;
 		transform.localScale = Vector3.one;
 		transform.localPosition = Vector3.zero;
 		transform.localRotation = Quaternion.Euler(Vector3.zero);
-		gameObject = null;
-		return gameObject2;
+		prefab = null;
+		return instance;
 	}
 
 	/// <summary>

@@ -44,16 +44,16 @@ public class PopupGoldEggUse : PopupController
 		// popup forces it on while open.
 		activeHeaderUIObject = HeaderAccessor.headerUIObject.activeSelf;
 		HeaderAccessor.headerUIObject.SetActive(true);
-		GameObject TransformObject = gameObject;
+		GameObject go = gameObject;
 
 		// タイトル
-		Common.GoSetLabelText(Common.GoFindChild(TransformObject,"TransformObject/LabelTitle"),title);
+		Common.GoSetLabelText(Common.GoFindChild(go,"TransformObject/LabelTitle"),title);
 
 		// 説明文
-		Common.GoSetLabelText(Common.GoFindChild(TransformObject,"TransformObject/ExplainBG/LabelExPlain"),text);
+		Common.GoSetLabelText(Common.GoFindChild(go,"TransformObject/ExplainBG/LabelExPlain"),text);
 
 		// 画像
-		Common.GoSetParent(objectAnim, Common.GoFindChild(TransformObject, "TransformObject/AnimParent"));
+		Common.GoSetParent(objectAnim, Common.GoFindChild(go, "TransformObject/AnimParent"));
 
 		// 初期化完了をキャッチアップできるように、このタイミングでフィールド変数を切り替える
 		mSelectNo		= false;
@@ -64,16 +64,16 @@ public class PopupGoldEggUse : PopupController
 		// 無料の場合
 		if(gold_egg_price == 0)
 		{
-			Common.GoSetActive(Common.GoFindChild(TransformObject, "TransformObject/Price"), false);
-			Common.GoSetActive(Common.GoFindChild(TransformObject, "TransformObject/Free"), true);
+			Common.GoSetActive(Common.GoFindChild(go, "TransformObject/Price"), false);
+			Common.GoSetActive(Common.GoFindChild(go, "TransformObject/Free"), true);
 			RefreshButtons(true);
 		}
 		else
 		{
 			// 料金
-			Common.GoSetLabelText(Common.GoFindChild(TransformObject, "TransformObject/Price/LabelPrice"),mGoldEggPrice.ToString());
-			Common.GoSetActive(Common.GoFindChild(TransformObject, "TransformObject/Price"), true);
-			Common.GoSetActive(Common.GoFindChild(TransformObject, "TransformObject/Free"), false);
+			Common.GoSetLabelText(Common.GoFindChild(go, "TransformObject/Price/LabelPrice"),mGoldEggPrice.ToString());
+			Common.GoSetActive(Common.GoFindChild(go, "TransformObject/Price"), true);
+			Common.GoSetActive(Common.GoFindChild(go, "TransformObject/Free"), false);
 			// Insufficient balance hides the execute button and shows the buy-gold-egg button
 			// instead; the same comparison is rerun after the purchase popup closes.
 			RefreshButtons(g2User.GetUserData().mGoldEgg >= mGoldEggPrice);

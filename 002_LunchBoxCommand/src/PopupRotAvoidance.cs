@@ -97,10 +97,10 @@ public class PopupRotAvoidance : PopupController
 	///--------------------------------------------------------
 	public void SetView()
 	{
-		GameObject TransformObject = gameObject;
+		GameObject go = gameObject;
 
 		// アイコンの画像更新
-		UISprite object_sprite = Common.ComponentFindChild<UISprite>(TransformObject, "TransformObject/Icons/Icon");
+		UISprite object_sprite = Common.ComponentFindChild<UISprite>(go, "TransformObject/Icons/Icon");
 
 		if	(object_sprite != null)
 		{
@@ -121,25 +121,25 @@ public class PopupRotAvoidance : PopupController
 		effect_text = "[3F1D0CFF]" + effect_text + "[-]";
 
 		// 説明文を埋める
-		Common.GoSetLabelText(Common.GoFindChild(TransformObject, "TransformObject/Description/Label"), effect_text);
+		Common.GoSetLabelText(Common.GoFindChild(go, "TransformObject/Description/Label"), effect_text);
 
 		// ゴールドエッグ残高に応じて色替えしたり
 		bool can_buy = g2User.GetUserData().mGoldEgg >= mShopData.mPrice;
 
 		// 値段埋める
-		Common.GoSetLabelText(Common.GoFindChild(TransformObject, "TransformObject/Pay/Price"), mShopData.mPrice.ToString());
+		Common.GoSetLabelText(Common.GoFindChild(go, "TransformObject/Pay/Price"), mShopData.mPrice.ToString());
 
 		if(can_buy)
 		{
-			Common.GoSetActive(Common.GoFindChild(TransformObject, "TransformObject/Attention"), false);
-			Common.GoSetActive(Common.GoFindChild(TransformObject, "TransformObject/ButtonBuyGoldEgg"), false);
-			Common.GoSetActive(Common.GoFindChild(TransformObject, "TransformObject/BuyButton"), true);
+			Common.GoSetActive(Common.GoFindChild(go, "TransformObject/Attention"), false);
+			Common.GoSetActive(Common.GoFindChild(go, "TransformObject/ButtonBuyGoldEgg"), false);
+			Common.GoSetActive(Common.GoFindChild(go, "TransformObject/BuyButton"), true);
 		}
 		else
 		{
-			Common.GoSetActive(Common.GoFindChild(TransformObject, "TransformObject/Attention"), true);
-			Common.GoSetActive(Common.GoFindChild(TransformObject, "TransformObject/ButtonBuyGoldEgg"), true);
-			Common.GoSetActive(Common.GoFindChild(TransformObject, "TransformObject/BuyButton"), false);
+			Common.GoSetActive(Common.GoFindChild(go, "TransformObject/Attention"), true);
+			Common.GoSetActive(Common.GoFindChild(go, "TransformObject/ButtonBuyGoldEgg"), true);
+			Common.GoSetActive(Common.GoFindChild(go, "TransformObject/BuyButton"), false);
 		}
 	}
 
