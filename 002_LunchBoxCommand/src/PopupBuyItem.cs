@@ -258,9 +258,9 @@ public class PopupBuyItem : PopupController
 						// Effect 106 also queues a cook-ware notice. For 106 and 110, mEffParam1
 						// is read as a cookware id, and each of its recipes that IsBuyRecipe
 						// accepts is queued as a recipe notice.
-						if (content_item.mEffect.mEffId == 106 || content_item.mEffect.mEffId == 110) {
+						if (content_item.mEffect.mEffId == (int)DataItem.eEFF_TYPE.COOKWARE_ADD || content_item.mEffect.mEffId == (int)DataItem.eEFF_TYPE.COOKWARE_GRADEUP) {
 							// 106 : 調理器具開放
-							if (content_item.mEffect.mEffId == 106) {
+							if (content_item.mEffect.mEffId == (int)DataItem.eEFF_TYPE.COOKWARE_ADD) {
 								globalObject.userAnnounce.ReserveAnnounce(CacheSave.eAnnounceType.COOK_WARE, content.mContentId);
 							}
 							
@@ -329,14 +329,14 @@ public class PopupBuyItem : PopupController
 		base.Refresh();
 
 		// ※システム実装について※：一応Gold, 生卵、2個以上の金卵の支払い
-		if (mShopData.mPayType == 2) {
+		if (mShopData.mPayType == (int)DataShop.ePAY_TYPE.GOLD_EGG) {
 			transform.FindChild ( "TransformObject/Price/GPCoin" ).GetComponent<UISprite>().spriteName = "IconGold";
 			labelPriceGold.text = GDUtillity.IntToCommaString(mShopData.mPrice);
 		} else {
 			labelPriceGP.text = GDUtillity.IntToCommaString(mShopData.mPrice);
 		}
-		labelPriceGold.gameObject.SetActive(mShopData.mPayType == 2);
-		labelPriceGP.gameObject.SetActive(mShopData.mPayType == 1);
+		labelPriceGold.gameObject.SetActive(mShopData.mPayType == (int)DataShop.ePAY_TYPE.GOLD_EGG);
+		labelPriceGP.gameObject.SetActive(mShopData.mPayType == (int)DataShop.ePAY_TYPE.GP);
 		
 		// 購入済みかどうか
 		if (DataShop.IsHaveShopItemById(mShopData.mId) == true)
@@ -356,13 +356,13 @@ public class PopupBuyItem : PopupController
 				var is_pay = false;
 				switch (mShopData.mPayType)
 				{
-					case 1:
+					case (int)DataShop.ePAY_TYPE.GP:
 						// GP is checked against the cached total and gold eggs against the user
 						// data. Any other pay type leaves is_pay false.
 						is_pay = (globalObject.cacheSave.GetNowTotalGP () >= mShopData.mPrice);
 						break;
 						
-					case 2:
+					case (int)DataShop.ePAY_TYPE.GOLD_EGG:
 						is_pay = (user.mGoldEgg >= mShopData.mPrice);
 						break;
 				}
@@ -418,7 +418,7 @@ public class PopupBuyItem : PopupController
 				itemSprite.color = Color.gray;
 				attention.gameObject.SetActive(true);
 				switch (mShopData.mPayType) {
-				case 1:
+				case (int)DataShop.ePAY_TYPE.GP:
 					attention.spriteName = "GPAttention";
 					buttonBuyGoldEgg.SetActive(false);
 					shopButton.gameObject.SetActive(true);
@@ -426,7 +426,7 @@ public class PopupBuyItem : PopupController
 					
 				// Too little gold swaps the buy button for the buy-gold-egg button. Too little GP
 				// keeps the buy button, greyed out.
-				case 2:
+				case (int)DataShop.ePAY_TYPE.GOLD_EGG:
 					attention.spriteName = "GoldEggAttention";
 					buttonBuyGoldEgg.SetActive(true);
 					shopButton.gameObject.SetActive(false);
