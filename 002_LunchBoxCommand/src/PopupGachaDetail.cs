@@ -187,7 +187,7 @@ public class PopupGachaDetail : PopupController
 	
 		// Category 10 is shown with a character icon found through its recipe egg; 11 and 12 use
 		// lunch box icons; everything else uses the item icon.
-		if(dataItem.mCategory == 10)
+		if(dataItem.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_GUDETAMA)
 		{	//キャラ
 
 			UISprite spriteCharaIcon = Common.ComponentFindChild<UISprite>(objContentItem, "Button/Icons/CharaIcon");
@@ -208,8 +208,8 @@ public class PopupGachaDetail : PopupController
 				iconBack.color = new Color32( 233, 165, 63, 255 );
 			}
 		}
-		else if( dataItem.mCategory == 11
-		    || dataItem.mCategory == 12
+		else if( dataItem.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX
+		    || dataItem.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX_GUDETAMA
 		  )
 		{ // ランチボックス
 			
@@ -220,7 +220,7 @@ public class PopupGachaDetail : PopupController
 			Common.GoSetActive(Common.GoFindChild(objContentItem, "Button/Icons/CharaIcon"), false);
 			
 			// The second argument 3 is passed as is to the lunch box lookup.
-			DataLunchBox.Data dataLunchBox = DataLunchBox.GetLunchBoxObjectByOpenId(dataItem.mId, 3);
+			DataLunchBox.Data dataLunchBox = DataLunchBox.GetLunchBoxObjectByOpenId(dataItem.mId, (int)DataLunchBox.eOPEN_TYPE.HAVE_ITEM);
 			
 			if( dataLunchBox != null && spriteBentoIcon != null )
 			{
@@ -230,7 +230,7 @@ public class PopupGachaDetail : PopupController
 			UISprite iconBack = Common.ComponentFindChild<UISprite>(objContentItem, "Button/Icons/IconBack/Back");
 			if (iconBack != null)
 			{
-				if( dataItem.mCategory == 12 )
+				if( dataItem.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX_GUDETAMA )
 				{
 					iconBack.color = new Color32(233, 165, 63, 255);
 				}

@@ -162,20 +162,20 @@ public class PopupGachaResult : PopupController
         UISprite uISprite2 = null;
         // Category 10 shows the lunchbox food sprite of the recipe egg. It looks it up through the
         // egg id, not through the item id.
-        if (itemDataById.mCategory == 10)
+        if (itemDataById.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_GUDETAMA)
         {
             Common.GoSetActive(Common.GoFindChild(base.gameObject, "TransformObject/Items/ScaleItem"), true);
             uISprite = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/Items/ScaleItem/Sprite");
             DataRecipeEgg.Data recipeEggDataByItemId = DataRecipeEgg.GetRecipeEggDataByItemId(itemId);
-            DataLunchBox.Data lunchBoxObjectByOpenId = DataLunchBox.GetLunchBoxObjectByOpenId(recipeEggDataByItemId.mEggId, 2);
+            DataLunchBox.Data lunchBoxObjectByOpenId = DataLunchBox.GetLunchBoxObjectByOpenId(recipeEggDataByItemId.mEggId, (int)DataLunchBox.eOPEN_TYPE.GUDETAMA_COOKING);
             globalObject.atlases.SetLunchboxSprite(uISprite, Atlases.eLunchBoxAtlasType.FOOD, lunchBoxObjectByOpenId.mSpData.mSpriteName1);
         }
-        else if (itemDataById.mCategory == 11 || itemDataById.mCategory == 12)
+        else if (itemDataById.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX || itemDataById.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX_GUDETAMA)
         {
             Common.GoSetActive(Common.GoFindChild(base.gameObject, "TransformObject/Items/ScaleItem"), true);
             uISprite = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/Items/ScaleItem/Sprite");
             uISprite2 = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/Items/ScaleItem/SpriteBack");
-            DataLunchBox.Data lunchBoxObjectByOpenId2 = DataLunchBox.GetLunchBoxObjectByOpenId(itemDataById.mId, 3);
+            DataLunchBox.Data lunchBoxObjectByOpenId2 = DataLunchBox.GetLunchBoxObjectByOpenId(itemDataById.mId, (int)DataLunchBox.eOPEN_TYPE.HAVE_ITEM);
             if (!string.IsNullOrEmpty(lunchBoxObjectByOpenId2.mSpData.mSpriteName2))
             {
                 globalObject.atlases.SetLunchboxSprite(uISprite, Atlases.eLunchBoxAtlasType.FOOD, lunchBoxObjectByOpenId2.mSpData.mSpriteName2);
@@ -263,11 +263,11 @@ public class PopupGachaResult : PopupController
         {
             Common.GoSetActive(Common.GoFindChild(base.gameObject, "TransformObject/KiraKiraItems"), false);
             Common.GoSetActive(Common.GoFindChild(base.gameObject, "TransformObject/Items"), true);
-            if (itemDataById.mCategory == 10)
+            if (itemDataById.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_GUDETAMA)
             {
                 this.mExplain = string.Format(StaticDataLoader.GetCommonTextByKey("gacha_result_text_recipes"), itemTextDataById.gacha_name);
             }
-            else if (itemDataById.mCategory == 11 || itemDataById.mCategory == 12)
+            else if (itemDataById.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX || itemDataById.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX_GUDETAMA)
             {
                 this.mExplain = string.Format(StaticDataLoader.GetCommonTextByKey("gacha_result_lunchbox_object_text"), itemTextDataById.gacha_name, num);
             }

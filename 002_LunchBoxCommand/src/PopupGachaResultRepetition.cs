@@ -71,7 +71,7 @@ public class PopupGachaResultRepetition : PopupController
             int itemCount = item.value;
             UISprite itemIcon;
             UISprite iconBack;
-            if (itemData.mCategory == 1 || itemData.mCategory == 5)
+            if (itemData.mCategory == (int)DataItem.eITEM_CATEGORY.USEFUL || itemData.mCategory == (int)DataItem.eITEM_CATEGORY.TICKET)
             {
                 itemIcon = Common.ComponentFindChild<UISprite>(eggObject, "Icons/Item/Icon");
                 Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Lunch"), false);
@@ -83,7 +83,7 @@ public class PopupGachaResultRepetition : PopupController
             }
             else
             {
-                if (itemData.mCategory == 10)
+                if (itemData.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_GUDETAMA)
                 {
                     itemIcon = Common.ComponentFindChild<UISprite>(eggObject, "Icons/Gudetama/Icon");
                     Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Lunch"), false);
@@ -106,7 +106,7 @@ public class PopupGachaResultRepetition : PopupController
                     Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Item"), false);
                     Common.GoSetActive(Common.GoFindChild(eggObject, "Icons/Gudetama"), false);
                     iconBack = Common.ComponentFindChild<UISprite>(eggObject, "Icons/Lunch/Back");
-                    DataLunchBox.Data lunchBoxObjectByOpenId = DataLunchBox.GetLunchBoxObjectByOpenId(itemData.mId, 3);
+                    DataLunchBox.Data lunchBoxObjectByOpenId = DataLunchBox.GetLunchBoxObjectByOpenId(itemData.mId, (int)DataLunchBox.eOPEN_TYPE.HAVE_ITEM);
                     if (lunchBoxObjectByOpenId != null)
                     {
                         globalObject.atlases.SetLunchboxSprite(itemIcon, Atlases.eLunchBoxAtlasType.ICON, lunchBoxObjectByOpenId.mSpData.mIconName);

@@ -292,7 +292,7 @@ public class PopupItemTrade : PopupController {
 
     // Category 10 shows the character icon, 11 and 12 the lunch box icon, and anything else the
     // item icon; only the chosen child stays active.
-    if( item_data.mCategory == 10 ) {
+    if( item_data.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_GUDETAMA ) {
       // 卵だったら
 
       UISprite eggSprite = Common.ComponentFindChild<UISprite>( parent, "Icons/CharaIcon" );
@@ -314,7 +314,7 @@ public class PopupItemTrade : PopupController {
         backSprite.color = new Color32( 233, 165, 63, 255 );
       }
 
-    } else if( item_data.mCategory == 11 || item_data.mCategory == 12 ) {
+    } else if( item_data.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX || item_data.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX_GUDETAMA ) {
       // 料理だったら
 
       UISprite bentoSptite = Common.ComponentFindChild<UISprite>( parent, "Icons/BentoIcon" );
@@ -323,7 +323,7 @@ public class PopupItemTrade : PopupController {
       Common.GoSetActive( Common.GoFindChild( parent, "Icons/CharaIcon" ), false);
 
       // お弁当データを取得
-      DataLunchBox.Data lunchboxData = DataLunchBox.GetLunchBoxObjectByOpenId( item_data.mId, 3 );
+      DataLunchBox.Data lunchboxData = DataLunchBox.GetLunchBoxObjectByOpenId( item_data.mId, (int)DataLunchBox.eOPEN_TYPE.HAVE_ITEM );
 
       // お弁当のアイコン画像をセット
       if( lunchboxData != null && bentoSptite != null ) {
@@ -332,7 +332,7 @@ public class PopupItemTrade : PopupController {
 
       UISprite backSprite = Common.ComponentFindChild<UISprite>( parent, "Icons/IconBack/Back" );
       if( backSprite != null ) {
-        if( item_data.mCategory == 12 ) {
+        if( item_data.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX_GUDETAMA ) {
           backSprite.color = new Color32( 233, 165, 63, 255 );
         }
         else {
@@ -367,21 +367,21 @@ public class PopupItemTrade : PopupController {
 
     UISprite itemSprite = null;
     UISprite itemSpriteBack = null;
-    if( itemData.mCategory == 10 ) {
+    if( itemData.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_GUDETAMA ) {
       Common.GoSetActive( Common.GoFindChild( parent, "Items/ScaleItem" ), true );
       itemSprite = Common.ComponentFindChild<UISprite>( parent, "Items/ScaleItem/Sprite" );
       DataRecipeEgg.Data recipeData = DataRecipeEgg.GetRecipeEggDataByItemId( itemData.mId );
       // Unlike SetIconSprite, no null checks are made here, so the egg must have both recipe and
       // lunch box data.
-      DataLunchBox.Data lunchboxData = DataLunchBox.GetLunchBoxObjectByOpenId( recipeData.mEggId, 2 );
+      DataLunchBox.Data lunchboxData = DataLunchBox.GetLunchBoxObjectByOpenId( recipeData.mEggId, (int)DataLunchBox.eOPEN_TYPE.GUDETAMA_COOKING );
       globalObject.atlases.SetLunchboxSprite( itemSprite, Atlases.eLunchBoxAtlasType.FOOD, lunchboxData.mSpData.mSpriteName1 );
     }
-    else if( itemData.mCategory == 11 || itemData.mCategory == 12 ) {
+    else if( itemData.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX || itemData.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX_GUDETAMA ) {
       Common.GoSetActive( Common.GoFindChild( parent, "Items/ScaleItem" ), true );
 
       itemSprite = Common.ComponentFindChild<UISprite>( parent, "Items/ScaleItem/Sprite" );
       itemSpriteBack = Common.ComponentFindChild<UISprite>( parent, "Items/ScaleItem/SpriteBack" );
-      DataLunchBox.Data lunchboxData = DataLunchBox.GetLunchBoxObjectByOpenId( itemData.mId, 3 );
+      DataLunchBox.Data lunchboxData = DataLunchBox.GetLunchBoxObjectByOpenId( itemData.mId, (int)DataLunchBox.eOPEN_TYPE.HAVE_ITEM );
 
       if( !string.IsNullOrEmpty( lunchboxData.mSpData.mSpriteName2 ) ) {
         globalObject.atlases.SetLunchboxSprite( itemSprite, Atlases.eLunchBoxAtlasType.FOOD, lunchboxData.mSpData.mSpriteName2 );
