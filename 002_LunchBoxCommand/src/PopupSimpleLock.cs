@@ -83,7 +83,7 @@ public class PopupSimpleLock : PopupController {
 
 		// Progress is appended only for this hidden type, and only when the achievement record
 		// exists; otherwise the lock text stands alone.
-		if (recipeEggData.mHiddenType == 2) {
+		if (recipeEggData.mHiddenType == (int)DataRecipeEgg.eHIDDEN_TYPE.ACHIEVEMENT) {
 			DataAchieve.Data achieveData = DataAchieve.GetAchieveDataById(recipeEggData.mHiddenUnionInt);
 			if (achieveData != null) {
 				// The needed count is passed to the user lookup as well as shown as the
@@ -113,7 +113,7 @@ public class PopupSimpleLock : PopupController {
 		s_recipe_text.Record rec = StaticDataLoader.GetRecipeTextDataById (recipeId);
 		conditionLabel.text = rec.lock_text;
 
-		if (recipeData.mCondition.mOpenCondition == 7) {
+		if (recipeData.mCondition.mOpenCondition == (int)DataRecipe.eOPEN_CONDITION.SEL_RECIPE_COOK_COUNT) {
 			int makeCount = UserEgg.GetMakeCountByRecipeId(recipeData.mCondition.mOpenConditionValue);
 			// Clamp the made count to the target so the progress line never reads past its goal,
 			// e.g. 12 made against 10 needed shows "10 / 10".

@@ -357,7 +357,7 @@ public class Roulette : GMonoBehaviour
 		//happeningが無いレシピでは表示を隠す
 		List<DataRecipeEgg.Data> recipeEggDataList = DataRecipeEgg.GetRecipeEggDataByRecipeId(mActiveCookWare.cookingRecipeId);
 
-		recipeEggDataList = recipeEggDataList.FindAll(x => x.mRouletteType == 2);
+		recipeEggDataList = recipeEggDataList.FindAll(x => x.mRouletteType == (int)DataRecipeEgg.eROULLETE_TYPE.HAPPENING);
 		if(recipeEggDataList == null || recipeEggDataList.Count <= 0)
 		{
 			Common.GoSetActive(Common.GoFindChild(gameObject, "GameObject/Help/Grid/Happening/Mask"), true);

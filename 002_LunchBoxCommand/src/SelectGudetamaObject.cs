@@ -98,7 +98,7 @@ public class SelectGudetamaObject : GMonoBehaviour
         mIsSecret = false;
 		// Display type 3 eggs stay secret until unlocked; every button colour is set black so the
 		// silhouette stays black when pressed or hovered.
-		if( recipe_egg_data.mDispType == 3 && !secret_open ){
+		if( recipe_egg_data.mDispType == (int)DataRecipeEgg.eDISP_TYPE.SECRET && !secret_open ){
             mIsSecret = true;
             // グレースケール状態にする、食べる系統は不可視状態にしないと見えてしまうので.
             UIButton uibutton = sprite_go.GetComponent<UIButton>();

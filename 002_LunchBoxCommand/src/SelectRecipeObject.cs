@@ -111,25 +111,25 @@ public class SelectRecipeObject : GMonoBehaviour {
         for ( int i = 0; i < EggsDatas.Count; i++ ) {
             DataRecipeEgg.Data eggData = EggsDatas[i];
             //ルーレットは50%の判定があるので種類としてカウントしない
-            if(eggData.mRouletteType == 3){ continue; }
+            if(eggData.mRouletteType == (int)DataRecipeEgg.eROULLETE_TYPE.FAILURE){ continue; }
 
             // Hidden types 10, 4 and 3 count only when their event is active, the egg is owned, or
             // the item is owned; other types always count.
             switch(eggData.mHiddenType){
                 // イベント
-            case 10:
+            case (int)DataRecipeEgg.eHIDDEN_TYPE.EVENT:
                 if( !DataEvent.CheckEnableEventById( eggData.mHiddenUnionInt ) ) {
                     continue;
                 }
                 break;
             // エッグ
-            case 4:
+            case (int)DataRecipeEgg.eHIDDEN_TYPE.HAVE_DATA:
                 if(!UserEgg.IsHaveEggById( eggData.mEggId ) ) {
                     continue;
                 }
                 break;
             // アイテム
-            case 3:
+            case (int)DataRecipeEgg.eHIDDEN_TYPE.ITEM:
                 if( UserItem.IsHave( eggData.mHiddenUnionInt ) == false ) {
                     continue;
                 }
@@ -187,11 +187,11 @@ public class SelectRecipeObject : GMonoBehaviour {
             bool isHaveLimitIcon = false;
             bool isHaveEventIcon = false;
             
-            // Icons come from type 1 eggs plus roulette eggs that are open.
-            List<DataRecipeEgg.Data> egg_datas = DataRecipeEgg.GetRecipeEggDataByRecipeId(this.mRecipe.mId, 1);
+            // Icons come from type 1 eggs plus secret eggs that are open.
+            List<DataRecipeEgg.Data> egg_datas = DataRecipeEgg.GetRecipeEggDataByRecipeId(this.mRecipe.mId, (int)DataRecipeEgg.eDISP_TYPE.NORMAL);
 
             // エッグタイプのルーレットがある場合は、プラスする.
-            List<DataRecipeEgg.Data> roulette_egg_datas = DataRecipeEgg.GetRecipeEggDataByRecipeId(this.mRecipe.mId, 3);
+            List<DataRecipeEgg.Data> roulette_egg_datas = DataRecipeEgg.GetRecipeEggDataByRecipeId(this.mRecipe.mId, (int)DataRecipeEgg.eDISP_TYPE.SECRET);
             foreach(DataRecipeEgg.Data e in roulette_egg_datas){
                 if(DataRecipeEgg.IsOpenEgg(e)){
                     egg_datas.Add(e);
@@ -212,11 +212,11 @@ public class SelectRecipeObject : GMonoBehaviour {
                 bool isShow = true;
                 // Display type 3 eggs show the LIMIT icon only when their event is an active
                 // limited recipe event; otherwise they would show it before they can appear.
-                if( 3 == egg.mDispType ){
+                if( (int)DataRecipeEgg.eDISP_TYPE.SECRET == egg.mDispType ){
                     isShow= false;
                     switch(egg.mHiddenType){
                     // イベントなら.
-                    case 10:
+                    case (int)DataRecipeEgg.eHIDDEN_TYPE.EVENT:
                         List<DataEvent.Data> eventDatas = DataEvent.GetEnableDatas(DataEvent.eEVENT_CATEGORY.LIMITED_RECIPES);
                         if( eventDatas != null &&
                             eventDatas.Find( x => x.mId == egg.mHiddenUnionInt) !=null)
