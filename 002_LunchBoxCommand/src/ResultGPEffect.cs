@@ -152,7 +152,7 @@ public class ResultGPEffect : MonoBehaviour {
 
 					// For the status the server marks as a free chance, the free popup opens
 					// automatically after the count finishes.
-					if(mUserCookware.mStatus == 7)
+					if(mUserCookware.mStatus == (int)UserCookware.eCOOKWARE_STATE.ROULETTE_DOUBLE_UP_FREE)
 					{	//サーバから決められてきたフリーの場合は
 						StartCoroutine(OpenFreePopup());
 					}
@@ -287,7 +287,7 @@ public class ResultGPEffect : MonoBehaviour {
 		m_eState = eState.POPUP;
 
 		// フリーの場合はポップを出す
-		if(mUserCookware.mStatus == 7)
+		if(mUserCookware.mStatus == (int)UserCookware.eCOOKWARE_STATE.ROULETTE_DOUBLE_UP_FREE)
 		{
 			// 一回だけ無料
 			var popupObj = Resources.Load<PopupGoldEggUse>("Panels/PopupGoldEggUse").OpenByChildAndGetInstance();
