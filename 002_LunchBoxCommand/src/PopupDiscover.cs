@@ -305,15 +305,15 @@ public class PopupDiscover : PopupController
 	{
 		state = eState.IDLE;
 
-		if ( this.globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById( 11 )) == 1
-				 && this.globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 9 ) ) != 1 )
+		if ( this.globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.CHALLENGE_FIRST_CLEAR )) == 1
+				 && this.globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.TUTORIAL_CHALLENGE_INDUCTION_START_END ) ) != 1 )
 		{
 			this.mTutorial = true;
 			SceneManager.Search().OpenTScene( "TSceneChallengeInductionStart" );
 			return;
 		}
-		else if ( this.globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 14 ) ) == 1
-				 && this.globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 15 ) ) != 1 )
+		else if ( this.globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.UNLOCK_DAILY_CHALLENGE ) ) == 1
+				 && this.globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.TUTORIAL_DAILY_CHALLENGE_END ) ) != 1 )
 		{
 			this.mTutorial = true;
 			return;
@@ -461,11 +461,11 @@ public class PopupDiscover : PopupController
 			this.InitActiveCookWare();
 
 			if (!this.mTutorial){
-				this.globalObject.cacheSave.SetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 8 ), 1 );
+				this.globalObject.cacheSave.SetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.FIRST_COOKING_SELF ), 1 );
 			}
 
-			if( this.globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( 18 ) ) != 1 ) {
-				DataItem.Data itemData = DataItem.GetItemDataByEffType(114);
+			if( this.globalObject.cacheSave.GetFlagValue( StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.TUTORIAL_ITEM_TRADE_END ) ) != 1 ) {
+				DataItem.Data itemData = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.OPEN_ITEM_TRADE);
 				if( itemData != null && UserItem.IsHave(itemData.mId)) {
 					this.mTutorial = true;
 				}

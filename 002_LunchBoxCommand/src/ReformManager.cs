@@ -57,7 +57,7 @@ public class ReformManager:GMonoBehaviour
     private void OnSceneChanged()
     {
         // Opens the makeover tutorial until tutorial flag 16 is set to 1.
-        if(globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(16)) != 1)
+        if(globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_REFORM_END)) != 1)
         {
             SceneManager.Search().OpenTScene("TSceneReform");
         }

@@ -76,7 +76,7 @@ public class SceneLunchBox : GMonoBehaviour{
 	//---------------------------------
 	private void OnSceneLoaded() {
 		//初回のみヘルプを案内する
-		if(globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(5)) != 1) {
+		if(globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_LUNCHBOX_HELP_END)) != 1) {
 			PopupCommon.Open(PopupCommon.eType.YES_NO,
 				StaticDataLoader.GetCommonTextByKey("popup_lunchbox_help_title"),
 				StaticDataLoader.GetCommonTextByKey("popup_lunchbox_help_text"),
@@ -84,7 +84,7 @@ public class SceneLunchBox : GMonoBehaviour{
 					lunchBoxManager.OnClickButtonHelp();
 				},
 				() => {
-					globalObject.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById(5), 1);
+					globalObject.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_LUNCHBOX_HELP_END), 1);
 				});
 		}
 	}

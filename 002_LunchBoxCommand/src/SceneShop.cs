@@ -97,10 +97,10 @@ public class SceneShop : GMonoBehaviour {
     HeaderAccessor.panelObject.GetComponent<Header>().Init();
 
     var isTutorial = false;
-    if (globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(3)) != 1) {
+    if (globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_SHOP_END)) != 1) {
       // ショップが開かれていない状態でチュートリアル終了(強制終了)なら
       // ショップをチュートリアルで開き直す
-      var item = DataItem.GetItemDataByEffType(101);
+      var item = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.DICTIONARY_OPEN);
       // If the reward item from the shop tutorial is missing, the tutorial is restarted; otherwise
       // the flag is marked done and saved locally.
       if (!UserItem.IsHave(item.mId)) {
@@ -108,17 +108,17 @@ public class SceneShop : GMonoBehaviour {
         SceneManager.Search().OpenTScene("TSceneShop");
       } else {
         // ショップ開いたことにする。
-        globalObject.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById(3), 1);
+        globalObject.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_SHOP_END), 1);
         globalObject.cacheSave.ReqSaveLocal();
       }
     }
 
     // Only one tutorial starts per load; the trade tutorial is skipped while the shop tutorial
     // runs, and it needs the item with effect type 114.
-    if (!isTutorial && globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById(18)) != 1) {
+    if (!isTutorial && globalObject.cacheSave.GetFlagValue(StaticDataLoader.GetTutorialFlagNameById((int)TSceneIds.eFlagID.TUTORIAL_ITEM_TRADE_END)) != 1) {
       // 交換屋が開かれていない状態でチュートリアル終了(強制終了)なら
       // 交換屋をチュートリアルで開き直す
-      var itemData = DataItem.GetItemDataByEffType( 114 );
+      var itemData = DataItem.GetItemDataByEffType( (int)DataItem.eEFF_TYPE.OPEN_ITEM_TRADE );
       if( itemData != null && UserItem.IsHave(itemData.mId)) {
         SceneManager.Search().OpenTScene("TSceneItemTrade");
       }
