@@ -179,7 +179,7 @@ public class PopupCookingStart : PopupController {
 	    // is applied.
 	    if ( BaseServer.IsSuccess(res_str) ) {
             if( !SceneManager.Search().IsTutorialMode() ){
-                globalObject.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById( 8 ),1);
+                globalObject.cacheSave.SetFlagValue(StaticDataLoader.GetTutorialFlagNameById( (int)TSceneIds.eFlagID.FIRST_COOKING_SELF ),1);
             }
 
             this.CloseAndCookingStart();
@@ -277,7 +277,7 @@ public class PopupCookingStart : PopupController {
 		{return;}
 
 		// レビューを促すレベルを取得
-		int review_mantion_lv = StaticDataLoader.GetConstantById(12);
+		int review_mantion_lv = StaticDataLoader.GetConstantById((int)Constants.eConstants.USER_REVIEW_POPUP_LEVEL);
 		
 		// A constant of -1 means no review level is set, so the prompt is skipped.
 		if(review_mantion_lv == -1){return;} // 念の為にミスっていた場合にリターン.
