@@ -176,7 +176,7 @@ public class PopupDictionary : PopupController {
             gp_get = "????";
             gp_need = gp_get;
         }
-        else if (dictionary_data.mEgg.mId == 1)
+        else if (dictionary_data.mEgg.mId == Constants.DEFAULT_EGG_ID)
         {
             // ゆで卵は「-」
             gp_get = " - ";
@@ -308,7 +308,7 @@ public class PopupDictionary : PopupController {
         button_table_set.SetActive(false);
         
         // ゆで卵も含めて食卓にセットする
-        DataItem.Data item_data = DataItem.GetItemDataByEffType(104);
+        DataItem.Data item_data = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.DICTIONARY_TABLE_SET);
         // The table-set button only appears if the item with effect type 104 exists and is owned.
         if (item_data != null)
         {

@@ -447,7 +447,7 @@ public class ShopManager : GMonoBehaviour
 			}
 			// The trade counter opens only while the user holds the item with effect type 114;
 			// with no such item it stays closed.
-			DataItem.Data itemData = DataItem.GetItemDataByEffType(114);
+			DataItem.Data itemData = DataItem.GetItemDataByEffType((int)DataItem.eEFF_TYPE.OPEN_ITEM_TRADE);
 			bool isOpenItemTrade = false;
 
 			if(itemData != null && UserItem.IsHave( itemData.mId ) ){
@@ -494,19 +494,19 @@ public class ShopManager : GMonoBehaviour
 		// type never counts as owned. True on the first owned entry.
 		foreach (DataTrade.Data.ContentData data in trade_data.mContentData) {
 			switch (data.mContentType) {
-				case 4:
+				case (int)UserPresent.eCONTENT_TYPE.ITEM:
 					if (UserItem.IsHave (data.mContentId))
 						return true;
 					break;
-				case 5:
+				case (int)UserPresent.eCONTENT_TYPE.GUDETAMA:
 					if (UserEgg.GetEggDataById (data.mContentId) != null)
 						return true;
 					break;
-				case 6:
+				case (int)UserPresent.eCONTENT_TYPE.COOKWARE:
 					if (UserCookware.GetUserCookWareDataById (data.mContentId) != null)
 						return true;
 					break;
-				case 7:
+				case (int)UserPresent.eCONTENT_TYPE.RECIPE:
 					if (UserRecipe.GetUserRecipeDataById (data.mContentId) != null)
 						return true;
 					break;
