@@ -100,7 +100,7 @@ public class ReformPopupChangeConfirm:GMonoBehaviour
                         continue;
                     }
                     // Only category 1 achievements already cleared get an announcement queued.
-                    if(achieve_data.mCategory == 1)
+                    if(achieve_data.mCategory == (int)DataAchieve.eACHIEVE_CATEGORY.NORMAL)
                     {
                         globalObject.userAnnounce.ReserveAnnounce(CacheSave.eAnnounceType.ACHIEVEMENT_CLEAR, achieve_data.mId, 1);
                     }
