@@ -15,11 +15,11 @@ public class PopupConfirmAllDeleteFood : PopupController {
 
 
 		//タイトル
-		((UILabel)con.FindChild("TransformObject/LabelTitle").gameObject.GetComponent<UILabel>()).text
+		(con.FindChild("TransformObject/LabelTitle").gameObject.GetComponent<UILabel>()).text
 				= StaticDataLoader.GetCommonTextByKey("all_delete_title");
 
 		//説明文
-		((UILabel)con.FindChild("TransformObject/TextBack/Label").gameObject.GetComponent<UILabel>()).text
+		(con.FindChild("TransformObject/TextBack/Label").gameObject.GetComponent<UILabel>()).text
 				= StaticDataLoader.GetCommonTextByKey("all_delete_explain");
 
 		yes = _yes;
