@@ -158,52 +158,52 @@ public class PopupGachaResult : PopupController
             manager.OccurredErrorFinish();
             return;
         }
-        UISprite uISprite = null;
-        UISprite uISprite2 = null;
+        UISprite itemSprite = null;
+        UISprite itemSpriteBack = null;
         // Category 10 shows the lunchbox food sprite of the recipe egg. It looks it up through the
         // egg id, not through the item id.
         if (itemDataById.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_GUDETAMA)
         {
             Common.GoSetActive(Common.GoFindChild(base.gameObject, "TransformObject/Items/ScaleItem"), true);
-            uISprite = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/Items/ScaleItem/Sprite");
+            itemSprite = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/Items/ScaleItem/Sprite");
             DataRecipeEgg.Data recipeEggDataByItemId = DataRecipeEgg.GetRecipeEggDataByItemId(itemId);
             DataLunchBox.Data lunchBoxObjectByOpenId = DataLunchBox.GetLunchBoxObjectByOpenId(recipeEggDataByItemId.mEggId, (int)DataLunchBox.eOPEN_TYPE.GUDETAMA_COOKING);
-            globalObject.atlases.SetLunchboxSprite(uISprite, Atlases.eLunchBoxAtlasType.FOOD, lunchBoxObjectByOpenId.mSpData.mSpriteName1);
+            globalObject.atlases.SetLunchboxSprite(itemSprite, Atlases.eLunchBoxAtlasType.FOOD, lunchBoxObjectByOpenId.mSpData.mSpriteName1);
         }
         else if (itemDataById.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX || itemDataById.mCategory == (int)DataItem.eITEM_CATEGORY.ITEM_LUNCHBOX_GUDETAMA)
         {
             Common.GoSetActive(Common.GoFindChild(base.gameObject, "TransformObject/Items/ScaleItem"), true);
-            uISprite = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/Items/ScaleItem/Sprite");
-            uISprite2 = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/Items/ScaleItem/SpriteBack");
+            itemSprite = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/Items/ScaleItem/Sprite");
+            itemSpriteBack = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/Items/ScaleItem/SpriteBack");
             DataLunchBox.Data lunchBoxObjectByOpenId2 = DataLunchBox.GetLunchBoxObjectByOpenId(itemDataById.mId, (int)DataLunchBox.eOPEN_TYPE.HAVE_ITEM);
             if (!string.IsNullOrEmpty(lunchBoxObjectByOpenId2.mSpData.mSpriteName2))
             {
-                globalObject.atlases.SetLunchboxSprite(uISprite, Atlases.eLunchBoxAtlasType.FOOD, lunchBoxObjectByOpenId2.mSpData.mSpriteName2);
-                uISprite.gameObject.SetActive(true);
+                globalObject.atlases.SetLunchboxSprite(itemSprite, Atlases.eLunchBoxAtlasType.FOOD, lunchBoxObjectByOpenId2.mSpData.mSpriteName2);
+                itemSprite.gameObject.SetActive(true);
             }
             if (!string.IsNullOrEmpty(lunchBoxObjectByOpenId2.mSpData.mSpriteName1))
             {
-                globalObject.atlases.SetLunchboxSprite(uISprite2, Atlases.eLunchBoxAtlasType.FOOD, lunchBoxObjectByOpenId2.mSpData.mSpriteName1);
-                uISprite2.gameObject.SetActive(true);
+                globalObject.atlases.SetLunchboxSprite(itemSpriteBack, Atlases.eLunchBoxAtlasType.FOOD, lunchBoxObjectByOpenId2.mSpData.mSpriteName1);
+                itemSpriteBack.gameObject.SetActive(true);
             }
         }
         else
         {
             Common.GoSetActive(Common.GoFindChild(base.gameObject, "TransformObject/Items/NormalItem"), true);
-            uISprite = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/Items/NormalItem/Sprite");
+            itemSprite = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/Items/NormalItem/Sprite");
             // Normal item sprites are named by a zero-padded id. For example, id 37 gives
             // "ItemGacha0037".
             string text = "ItemGacha" + itemId.ToString("D4");
             UIAtlas uIAtlas = Atlases.GetAtlasBySpriteName(text, manager.gachaItemAtlases);
-            uISprite.atlas = uIAtlas;
-            uISprite.spriteName = text;
+            itemSprite.atlas = uIAtlas;
+            itemSprite.spriteName = text;
         }
-        // Every branch above assigns uISprite, so this call cannot hit a null sprite from the
+        // Every branch above assigns itemSprite, so this call cannot hit a null sprite from the
         // branching.
-        uISprite.MakePixelPerfect();
-        if (uISprite2 != null)
+        itemSprite.MakePixelPerfect();
+        if (itemSpriteBack != null)
         {
-            uISprite2.MakePixelPerfect();
+            itemSpriteBack.MakePixelPerfect();
         }
 
         if (data.win_flag == 1)
@@ -228,34 +228,34 @@ public class PopupGachaResult : PopupController
         // their normal slot. The exchange animation in FinishOpen then shows the swap.
         if (data.sub_item_value > 0)
         {
-            DataItem.Data itemDataById2 = DataItem.GetItemDataById(DataItem.ITEM_ID_GOLD_KIRAKIRA);
-            this.mExplain = string.Format(StaticDataLoader.GetCommonTextByKey("gacha_result_text_kirakira_num"), itemTextDataById.gacha_name, itemDataById2.mName, data.sub_item_value);
-            UISprite uISprite3 = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/KiraKiraItems/BeforeItem/Pivot_Egg/Sprite");
-            if (uISprite != null && uISprite.gameObject.activeSelf)
+            DataItem.Data kirakiraData = DataItem.GetItemDataById(DataItem.ITEM_ID_GOLD_KIRAKIRA);
+            this.mExplain = string.Format(StaticDataLoader.GetCommonTextByKey("gacha_result_text_kirakira_num"), itemTextDataById.gacha_name, kirakiraData.mName, data.sub_item_value);
+            UISprite beforeSprite = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/KiraKiraItems/BeforeItem/Pivot_Egg/Sprite");
+            if (itemSprite != null && itemSprite.gameObject.activeSelf)
             {
-                uISprite3.spriteName = uISprite.spriteName;
-                uISprite3.atlas = uISprite.atlas;
-                uISprite3.width = uISprite.width;
-                uISprite3.height = uISprite.height;
-                uISprite.gameObject.SetActive(false);
+                beforeSprite.spriteName = itemSprite.spriteName;
+                beforeSprite.atlas = itemSprite.atlas;
+                beforeSprite.width = itemSprite.width;
+                beforeSprite.height = itemSprite.height;
+                itemSprite.gameObject.SetActive(false);
             }
             else
             {
-                uISprite3.gameObject.SetActive(false);
+                beforeSprite.gameObject.SetActive(false);
             }
-            UISprite uISprite4 = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/KiraKiraItems/BeforeItem/Pivot_Egg/SpriteBack");
-            if (uISprite2 != null && uISprite2.gameObject.activeSelf)
+            UISprite beforeSpriteBack = Common.ComponentFindChild<UISprite>(base.gameObject, "TransformObject/KiraKiraItems/BeforeItem/Pivot_Egg/SpriteBack");
+            if (itemSpriteBack != null && itemSpriteBack.gameObject.activeSelf)
             {
-                uISprite4.spriteName = uISprite2.spriteName;
-                uISprite4.atlas = uISprite2.atlas;
-                uISprite4.width = uISprite2.width;
-                uISprite4.height = uISprite2.height;
-                uISprite4.gameObject.SetActive(true);
-                uISprite2.gameObject.SetActive(false);
+                beforeSpriteBack.spriteName = itemSpriteBack.spriteName;
+                beforeSpriteBack.atlas = itemSpriteBack.atlas;
+                beforeSpriteBack.width = itemSpriteBack.width;
+                beforeSpriteBack.height = itemSpriteBack.height;
+                beforeSpriteBack.gameObject.SetActive(true);
+                itemSpriteBack.gameObject.SetActive(false);
             }
             else
             {
-                uISprite4.gameObject.SetActive(false);
+                beforeSpriteBack.gameObject.SetActive(false);
             }
             Common.GoSetActive(Common.GoFindChild(base.gameObject, "TransformObject/KiraKiraItems"), true);
         }

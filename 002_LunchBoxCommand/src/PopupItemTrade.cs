@@ -210,43 +210,43 @@ public class PopupItemTrade : PopupController {
     string explainContent2 = string.Empty;
     string explainSignText    = StaticDataLoader.GetCommonTextByKey("item_trade_num_text");
 
-    string splitName1 = string.Empty;
-    string splitName2 = string.Empty;
+    string beforeName = string.Empty;
+    string afterName = string.Empty;
 
     s_item_text.Record beforeItemInfo = StaticDataLoader.GetItemTextDataById( mBeforeItem.mId );
     s_item_text.Record afterItemInfo = StaticDataLoader.GetItemTextDataById( mAfterItem.mId );
     if( !string.IsNullOrEmpty( beforeItemInfo.gacha_name ) ) {
-      splitName1 = beforeItemInfo.gacha_name;
+      beforeName = beforeItemInfo.gacha_name;
     }
     else {
-      splitName1 = mBeforeItem.mName;
+      beforeName = mBeforeItem.mName;
     }
 
     if( !string.IsNullOrEmpty( afterItemInfo.gacha_name ) ) {
-      splitName2 = afterItemInfo.gacha_name;
+      afterName = afterItemInfo.gacha_name;
     }
     else {
-      splitName2 = mAfterItem.mName;
+      afterName = mAfterItem.mName;
     }
 
     // The count template is skipped for unique items or when the text key is missing; the template
     // takes the name as {0} and the count as {1}.
     if( mBeforeItem.mIsUnique || string.IsNullOrEmpty( explainSignText ) ) {
       // ユニークな場合は個数表示しない
-      explainContent1 = splitName1;
+      explainContent1 = beforeName;
     }
     else {
       // ユニークじゃない場合は個数表示
-      explainContent1 = string.Format( explainSignText, splitName1, beforeValue.ToString() );
+      explainContent1 = string.Format( explainSignText, beforeName, beforeValue.ToString() );
     }
 
     if( mAfterItem.mIsUnique || string.IsNullOrEmpty( explainSignText ) ) {
       // ユニークな場合は個数表示しない
-      explainContent2 = splitName2;
+      explainContent2 = afterName;
     }
     else {
       // ユニークじゃない場合は個数表示
-      explainContent2 = string.Format( explainSignText, splitName2, afterValue.ToString() );
+      explainContent2 = string.Format( explainSignText, afterName, afterValue.ToString() );
     }
 
     if( !string.IsNullOrEmpty( explainText ) ) {
