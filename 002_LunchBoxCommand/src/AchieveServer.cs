@@ -55,8 +55,7 @@ public class AchieveServer : BaseServer {
                 // the request is released.
                 if (on_finished != null) { on_finished(res_str); }
 
-                CWww.Kill(wwwGid);
-                if (mWwwGid == wwwGid) { mWwwGid = 0; }
+                ReleaseRequest(ref mWwwGid, wwwGid);
             }
         );
     }
@@ -87,8 +86,7 @@ public class AchieveServer : BaseServer {
 
                 if (on_finished != null) { on_finished(res_str); }
 
-                CWww.Kill(wwwGid);
-                if (mWwwGid == wwwGid) { mWwwGid = 0; }
+                ReleaseRequest(ref mWwwGid, wwwGid);
             }
         );
     }

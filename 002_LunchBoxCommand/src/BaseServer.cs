@@ -124,4 +124,13 @@ public class BaseServer{
         return WWW.UnEscapeURL(des_dict[NAME_ERROR_TEXT].ToString()).Replace("\\n", "\n");
     }
 
+	/// <summary>
+	/// Kills the request gid once its callback has run, and clears the class's handle only while
+	/// it still holds gid, so a request started meanwhile keeps its own handle.
+	/// </summary>
+	protected static void ReleaseRequest(ref uint handle, uint gid)
+	{
+		CWww.Kill(gid);
+		if (handle == gid) { handle = 0; }
+	}
 }

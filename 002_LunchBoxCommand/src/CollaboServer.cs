@@ -104,8 +104,7 @@ public class CollaboServer : BaseServer
 
                 if (on_finished != null) { on_finished(res_str); }
 
-                CWww.Kill(gid);
-                if (mWwwGid == gid) { mWwwGid = 0; }
+                ReleaseRequest(ref mWwwGid, gid);
             }
         );
     }

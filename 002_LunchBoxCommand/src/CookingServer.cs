@@ -83,10 +83,7 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 
@@ -154,10 +151,7 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 
@@ -205,10 +199,7 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 
@@ -248,10 +239,7 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 
 		});
 	}
@@ -291,10 +279,7 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 
@@ -326,10 +311,7 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 
@@ -363,10 +345,7 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 
@@ -398,10 +377,7 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 
@@ -446,10 +422,7 @@ public class CookingServer : BaseServer {
 			if (on_finished != null) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 
@@ -487,10 +460,7 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 
 	}
@@ -525,10 +495,7 @@ public class CookingServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 }

@@ -61,10 +61,7 @@ public class EggServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 
@@ -101,10 +98,7 @@ public class EggServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 
@@ -137,10 +131,7 @@ public class EggServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 
@@ -205,10 +196,7 @@ public class EggServer : BaseServer {
 			if( on_finished != null ) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if( mWwwGid == gid ) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 }

@@ -199,10 +199,7 @@ public class EventCookingPartyServer : BaseServer {
 			if (on_finished != null) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if (mWwwGid == gid) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 
@@ -244,10 +241,7 @@ public class EventCookingPartyServer : BaseServer {
 			if (on_finished != null) {
 				on_finished(res_str);
 			}
-			CWww.Kill(gid);
-			if (mWwwGid == gid) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
 		});
 	}
 

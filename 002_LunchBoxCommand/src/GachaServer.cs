@@ -274,10 +274,7 @@ public class GachaServer : BaseServer {
 			// on_finished runs whether or not IsSuccess passed, receiving the raw reply string;
 			// callers must check the result themselves.
 			if (on_finished != null) on_finished (res_str);
-			CWww.Kill (gid);
-			if (mWwwGid == gid) {
-				mWwwGid = 0;
-			}
+			ReleaseRequest(ref mWwwGid, gid);
         });
 
         return true;

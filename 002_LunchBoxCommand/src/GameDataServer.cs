@@ -610,10 +610,7 @@ public class GameDataServer : BaseServer
 
             // The handle is killed after on_finished, so the callback can still use the request; a
             // request the callback starts itself keeps its own handle.
-            CWww.Kill(www_gid);
-            if (mWwwGid == www_gid) {
-                mWwwGid = 0;
-            }
+            ReleaseRequest(ref mWwwGid, www_gid);
         } );
     }
 

@@ -42,11 +42,7 @@ public class InformationServer : BaseServer
                 on_finished(res_str);
             }
 
-            CWww.Kill(gid);
-            if (mWwwGid == gid)
-            {
-                mWwwGid = 0;
-            }
+            ReleaseRequest(ref mWwwGid, gid);
         } );
     }
 

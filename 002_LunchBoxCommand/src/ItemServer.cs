@@ -47,11 +47,7 @@ public class ItemServer : BaseServer
                 on_finished(res_str);
             }
 
-            CWww.Kill(gid);
-            if (mWwwGid == gid)
-            {
-                mWwwGid = 0;
-            }
+            ReleaseRequest(ref mWwwGid, gid);
         } );
     }
     

@@ -36,11 +36,7 @@ public class JewelServer : BaseServer
             {
                 on_finished(res_str);
             }
-            CWww.Kill(gid);
-            if (mWwwGid == gid)
-            {
-                mWwwGid = 0;
-            }
+            ReleaseRequest(ref mWwwGid, gid);
         } );
     }
 
@@ -88,11 +84,7 @@ public class JewelServer : BaseServer
                 on_finished (res_str);
             }   
 
-            CWww.Kill (gid);
-            if (mWwwGid == gid)
-            {
-                mWwwGid = 0;
-            }
+            ReleaseRequest(ref mWwwGid, gid);
         } );  
     }  
 

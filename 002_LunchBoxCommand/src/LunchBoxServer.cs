@@ -75,11 +75,7 @@ public class LunchBoxServer : BaseServer
 				// The handle is killed after the callback runs, so the callback still sees the
 				// live request; each reply kills its own request and clears mWwwGid only while it
 				// still holds that request's handle.
-				CWww.Kill(gid);
-				if (mWwwGid == gid)
-				{
-					mWwwGid = 0;
-				}
+				ReleaseRequest(ref mWwwGid, gid);
 			}
 		);
 	}

@@ -168,11 +168,7 @@ public class MiniGameServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(gid);
-				if (mWwwGid == gid)
-				{
-					mWwwGid = 0;
-				}
+				ReleaseRequest(ref mWwwGid, gid);
 			}
 		);
 	}
@@ -232,11 +228,7 @@ public class MiniGameServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(gid);
-				if (mWwwGid == gid)
-				{
-					mWwwGid = 0;
-				}
+				ReleaseRequest(ref mWwwGid, gid);
 			}
 		);
 	}
@@ -300,11 +292,7 @@ public class MiniGameServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(gid);
-				if (mWwwGid == gid)
-				{
-					mWwwGid = 0;
-				}
+				ReleaseRequest(ref mWwwGid, gid);
 			}
 		);
 	}

@@ -77,11 +77,7 @@ public class PresentServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(gid);
-				if (mWwwGid == gid)
-				{
-					mWwwGid = 0;
-				}
+				ReleaseRequest(ref mWwwGid, gid);
 			}
 		);
 	}
@@ -175,11 +171,7 @@ public class PresentServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(gid);
-				if (mWwwGid == gid)
-				{
-					mWwwGid = 0;
-				}
+				ReleaseRequest(ref mWwwGid, gid);
 			}
 		);
 	}
@@ -246,11 +238,7 @@ public class PresentServer : BaseServer
 					{
 						on_finished(res_str);
 					}
-					CWww.Kill(gid);
-					if (mWwwGid == gid)
-					{
-						mWwwGid = 0;
-					}
+					ReleaseRequest(ref mWwwGid, gid);
 				}
 			);
 	}

@@ -44,11 +44,7 @@ public class PurchaseServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(gid);
-				if (mWwwGid == gid)
-				{
-					mWwwGid = 0;
-				}
+				ReleaseRequest(ref mWwwGid, gid);
 			}
 		);
 	}
@@ -100,11 +96,7 @@ public class PurchaseServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(gid);
-				if (mWwwGid == gid)
-				{
-					mWwwGid = 0;
-				}
+				ReleaseRequest(ref mWwwGid, gid);
 			}
 		);
 	}

@@ -62,11 +62,7 @@ public class ReformServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(gid);
-				if (mWwwGid == gid)
-				{
-					mWwwGid = 0;
-				}
+				ReleaseRequest(ref mWwwGid, gid);
 			}
 		);
 	}

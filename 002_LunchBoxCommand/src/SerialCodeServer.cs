@@ -49,11 +49,7 @@ public class SerialCodeServer : BaseServer
 				{
 					on_finished(res_str);
 				}
-				CWww.Kill(gid);
-				if (mWwwGid == gid)
-				{
-					mWwwGid = 0;
-				}
+				ReleaseRequest(ref mWwwGid, gid);
 			}
 		);
 	}

@@ -28,7 +28,7 @@ public class WebSiteLogServer : BaseServer
           on_finished(res_str);
         }
         
-        CWww.Kill(gid); if (mWwwGid == gid) { mWwwGid = 0; }
+        ReleaseRequest(ref mWwwGid, gid);
       });
   }
 }
