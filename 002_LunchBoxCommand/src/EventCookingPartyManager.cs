@@ -512,7 +512,9 @@ public class EventCookingPartyManager : GMonoBehaviour
 		else {
 			mCurrentRewardType = EventCookingPartyServer.eREWARD_TYPE.OVERALL;
 		}
-		switchActiveObject();
+		if(DataEvent.IsWithinHoldingPeriod( mEventInfo )){
+			switchActiveObject();
+		}
 
 		//期間外チェック
 		if(DataEvent.IsWithinHoldingPeriod( mEventInfo )){

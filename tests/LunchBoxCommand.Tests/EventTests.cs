@@ -56,6 +56,16 @@ public class EventTests
 		Assert.Equal(presents + reached, UserPresent.GetUserPresentDatas().Count);
 		Assert.True(BaseServer.IsSuccess(GameStart.Request(f => EventCookingPartyServer.RequestGetData(party.mId, f))));
 		Assert.DoesNotContain(EventCookingPartyServer.GetData().mRewardDataList, r => r.mIsCanRecieve);
+
+		// Once the holding period is over, the page shows the receive period and neither points panel.
+		party.mToDate = GameCtrl.GetNowDateTime().AddMinutes(-1);
+		root = scene("Event");
+		root.AddComponent<EventManager>();
+		Transform info = null;
+		Assert.True(closingPopups(root, () => (info = root.transform.Find("Camera(00)Main/2DOpacity/Event_EventPage(Clone)/Infomation/TransformObject")) != null && info.Find("ReceivePeriod").gameObject.activeSelf));
+		Engine.RunFrame(1f / 30f);
+		Assert.False(info.Find("OverAll").gameObject.activeSelf);
+		Assert.False(info.Find("Solo").gameObject.activeSelf);
 	}
 
 	[Fact]
