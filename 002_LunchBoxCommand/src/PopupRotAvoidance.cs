@@ -154,7 +154,8 @@ public class PopupRotAvoidance : PopupController
 			return;
 		}
 		
-		// REQ blocks repeated taps until the server callback returns the state to IDLE.
+		// REQ blocks repeated taps until the server callback: a failure returns the state to IDLE,
+		// a success closes the popup.
 		m_eState = eState.REQ;
 
 		// 通信開始
@@ -194,11 +195,8 @@ public class PopupRotAvoidance : PopupController
 			else
 			{
 				PopupConnectionError.Open(PopupConnectionError.eType.CLOSE, res_str);
+				m_eState = eState.IDLE;
 			}
-
-			// After a success this overwrites the CLOSE set by RouletteInit, so the closed popup
-			// ends in IDLE.
-			m_eState = eState.IDLE;
 		});
 	}
 

@@ -175,5 +175,20 @@ public class CookingTests
 		Assert.True(GameStart.RunUntil(() => cookwares.Find("ItemPotG02(Clone)") != null));
 		Assert.Equal(2, cookware().mGrade);
 		Assert.True(GameStart.RunUntil(() => UnityEngine.Object.FindObjectOfType<PopupAnnounce>() != null));
+
+		// The rot avoidance bought on the cooking screen moves the cooking on, and a tap while it closes buys nothing more.
+		Assert.True(BaseServer.IsSuccess(GameStart.Request(cb => CookingServer.RequestCookingStart(1, 1, cb))));
+		CookWareKitchenData active = new CookWareKitchenData();
+		active.Init(cookware());
+		PopupRotAvoidance rot = Resources.Load<PopupController>("Panels/PopupRotAvoidance").OpenByChildAndGetInstance().GetComponent<PopupRotAvoidance>();
+		rot.Init(cooking, active);
+		int gold_egg = g2User.GetUserData().mGoldEgg;
+		int from = GameStart.Server.Calls.Count;
+		rot.OnClickUse();
+		Assert.True(GameStart.RunUntil(() => g2User.GetUserData().mGoldEgg < gold_egg));
+		rot.OnClickUse();
+		Engine.RunFrame(1f / 30f);
+		Assert.Equal(1, GameStart.CallCount("cooking/rot_avoidance", from));
+		Assert.Equal(gold_egg - 1, g2User.GetUserData().mGoldEgg);
 	}
 }
