@@ -13,7 +13,8 @@ public class PopupManager : MonoBehaviour {
 
 		PopupController popupPanel = prefab.GetComponent<PopupController>();
 		if (popupPanel) {
-			popupPanel.OpenByChild(prefab);
+			popupPanel = Instantiate(popupPanel) as PopupController;
+			popupPanel.OpenByChild(popupPanel.gameObject);
 			BackButtonDispatcher.Add(popupPanel.Close, false);
 		}
 	}

@@ -102,4 +102,20 @@ public class SceneTests
 		root.ClosePopupAll();
 		Assert.False(root.IsOpenPopup());
 	}
+
+	[Fact]
+	public void APopupManagersPopupIsShownAndTheBackKeyClosesIt()
+	{
+		SceneRoot root = createScene("Home");
+		PopupManager manager = new GameObject("Button").AddComponent<PopupManager>();
+		manager.PopupPath = "Panels";
+		manager.PopupName = "PopupPresent";
+
+		manager.Open();
+		PopupController popup = root.GetComponentInChildren<PopupController>();
+		Assert.True(GameStart.RunUntil(popup.IsIdle));
+		BackButtonDispatcher.PopAndExecute();
+		Assert.True(GameStart.RunUntil(() => popup == null));
+		Assert.False(root.IsOpenPopup());
+	}
 }
