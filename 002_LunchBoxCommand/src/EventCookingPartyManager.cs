@@ -512,12 +512,11 @@ public class EventCookingPartyManager : GMonoBehaviour
 		else {
 			mCurrentRewardType = EventCookingPartyServer.eREWARD_TYPE.OVERALL;
 		}
-		if(DataEvent.IsWithinHoldingPeriod( mEventInfo )){
-			switchActiveObject();
-		}
 
 		//期間外チェック
 		if(DataEvent.IsWithinHoldingPeriod( mEventInfo )){
+			switchActiveObject();
+
 			// シノプシス表示
 			if (globalObject.cacheSave.GetEventPoint( mEventInfo.mId, EventCookingPartyServer.eREWARD_TYPE.OVERALL ) == 0) {
 				mGoSynopsisPopup = openSynopsisPopup();
